@@ -1,0 +1,10 @@
+using UnityEngine;
+using ElmeNex.BubbleShooter;
+
+/// <summary>
+/// Adds no behaviour beyond PopUpsManager.
+/// </summary>
+public class PopUpManagerAddLives : PopUpsManager
+{
+    
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+using ElmeNex.BubbleShooter;
+
+
+/// <summary>
+/// Adds no behaviour beyond PopUpsManager.
+/// </summary>
+public class PopUpManagerItemBag : PopUpsManager
+{
+    
+}
