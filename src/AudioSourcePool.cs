@@ -14,7 +14,7 @@ public class AudioSourcePool
     /// With separate objects each source gets its own child at the parent's position. Otherwise all
     /// sources sit on the parent itself.
     /// </summary>
-    public AudioSourcePool(int _maxsounds, GameObject _parent, bool createAsSeparateGameObjects, AudioSource _refAudioSource = null)
+    public AudioSourcePool(int _maxsounds, GameObject _parent, bool createAsSeparateGameObjects = false, AudioSource _refAudioSource = null)
     {
         audioSources = new LinkedList<AudioSource>();
         for (int i = 0; i < _maxsounds; i++)

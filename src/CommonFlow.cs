@@ -21,7 +21,7 @@ public class CommonFlow : SingletonGameObject<CommonFlow>
         popUpsMgr.OnCloseCurrentPopUp += HandleOnAllClosed;
     }
 
-    public void ShowPopUpGroup(string popup,System.Action onIdleCallback)
+    public void ShowPopUpGroup(string popup,System.Action onIdleCallback = null)
     {
         popUpsMgr.ShowPopUpGroup(popup, onIdleCallback);
         SingletonGameObject<BubbleShooter>.Instance.pauseTimeCounting();

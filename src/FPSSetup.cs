@@ -113,7 +113,7 @@ public static class ExtensionMethods
 	{
 		string version = SystemInfo.graphicsDeviceVersion;
 		bool ret = true;
-		Debug.Log("supportsstencilbuffer: " + version);
+		UnityEngine.Debug.Log("supportsstencilbuffer: " + version);
 		// Any non-ES device reports true; ES 2.0 gives false, 2.1 or 3.x give true.
 		if (version.Contains("OpenGL ES"))
 		{

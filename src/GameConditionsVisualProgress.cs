@@ -3,6 +3,7 @@ using ElmeNex.BubbleShooter.Internal;
 using ElmeNex.BubbleShooter;
 using System;
 using UnityEngine.UI;
+using com.CYNORIX.GameManagerFramework;
 
 /// <summary>
 /// A single condition's counter. TIME shows the remaining value and turns its colour toward red

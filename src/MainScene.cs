@@ -53,7 +53,7 @@ public class MainScene : TLPScene
 		{
 			yield return new WaitForEndOfFrame();
 		}
-		while (SingletonGameObject<PersistentDataSystem>.Instance.remoteStorageState == PersistentDataSystem.storageState.loading);
+		while (SingletonGameObject<PersistentDataSystem>.Instance.remoteStorageState == RemoteStorageState.Loading);
 
 		com.CYNORIX.GameManagerFramework.SingletonGameManager.Instance.LoadLevel("worldscroll 1");
 	}

@@ -17,7 +17,7 @@ public class PurchaseItem {
     {
       case ElmeNex.BubbleShooter.PurchasesSystem.StorePlatform.Android:
         return AndroidID;
-      case ElmeNex.BubbleShooter.PurchasesSystem.StorePlatform.IOS:
+      case ElmeNex.BubbleShooter.PurchasesSystem.StorePlatform.Apple:
         return IOSID;
       default:
         return AndroidID;

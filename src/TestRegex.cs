@@ -2,8 +2,34 @@ using UnityEngine;
 using System;
 using System.Text.RegularExpressions;
 
-public static class TestRegex {
+public class TestRegex : MonoBehaviour {
 	
+	public string[] testSubjects;
+	public bool getOnlyNumbers = true;
+
+
+	void Update () {
+		if (Input.GetKeyDown(KeyCode.A))
+		{
+			foreach( string s in testSubjects)
+			{
+				if (getOnlyNumbers)
+				{
+					Debug.Log(GetNumbersFromString(s).ToString());
+				}
+			}
+		}
+		if (Input.GetKeyDown(KeyCode.I))
+		{
+			foreach( string s in testSubjects)
+			{
+				if (getOnlyNumbers)
+				{
+					Debug.Log(GetNumbersFromString(s).ToString());
+				}
+			}
+		}
+	}
 	public static int GetCentsNumbersFromString(string priceWithCurrency){
 		int result = 0;
 		//test with 0,99€
@@ -34,4 +60,25 @@ public static class TestRegex {
 		return result; 
 	}
 	
+	public static float GetNumbersFromString(string s)
+	{
+		string regex = @"\D";
+		string[] partitions = Regex.Split(s, regex);
+		string matchPartition = "MISSMATCH";
+		
+		for (int i = 0; i < partitions.Length; i++)
+		{
+			if (Regex.IsMatch(partitions[i], regex))
+			{
+				matchPartition = partitions[i];
+			}
+		}
+		// Splitting on every non-digit character leaves digit runs. "4.99 USD" gives "4" and "99",
+		// which joined give 4.99.
+		matchPartition = partitions[0] + (partitions.Length > 1? "."+partitions[1] : string.Empty);
+		
+		float dev = -1;
+		bool result = float.TryParse(matchPartition, out dev);
+		return dev;
+	}
 }

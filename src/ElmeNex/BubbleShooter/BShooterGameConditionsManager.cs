@@ -137,7 +137,7 @@ namespace ElmeNex.BubbleShooter
             PointsPrefab = Resources.Load("PointsPrefab") as GameObject;
             pool = new GameObjectPool("PointsPool",PointsPrefab,InitialPointsPoolSize);
 
-            foreach (BubbleData bd in bShooterData.bubbleDatas.data)
+            foreach (BubbleData bd in bShooterData.data)
             {
                 if(bd.bubbleType == BubbleType.TARGET)
                 {

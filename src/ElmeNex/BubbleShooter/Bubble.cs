@@ -1084,7 +1084,7 @@ namespace ElmeNex.BubbleShooter
             {
                 if (n > 0)
                 {
-                    newData = main.GetRandomBulletDataFromLevel();
+                    newData = main.GetRandomBulletDataFromLevel(true, null);
                 }
                 else
                 {
@@ -1162,7 +1162,7 @@ namespace ElmeNex.BubbleShooter
             base.NewCollisionSystemPostAction(fd, td, bubble, ev);
             // Child cells forward to the parent so the colour test and reselection happen once for
             // the whole linked group, not per cell.
-            if (fd.dataType == BubbleComboDataType.DATA && fd.bubbleOriginId != -1)
+            if (fd.dataType == FocusDataType.BULLET && fd.bubbleOriginId != -1)
             {
                 if (parentBubble == null)
                 {

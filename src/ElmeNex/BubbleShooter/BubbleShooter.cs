@@ -745,7 +745,7 @@ namespace ElmeNex.BubbleShooter
             {
                 for (int j = 0; j < level.hexGrids[i].bubbles.Count; j++)
                 {
-                    if (level.hexGrids[i].bubbles[j].bubbleState == Bubble.STATE.ACTIVE && !bubblesIdsInScene.Contains(level.hexGrids[i].bubbles[j].bubbleId))
+                    if (level.hexGrids[i].bubbles[j].bubbleState == BubbleState.NORMAL && !bubblesIdsInScene.Contains(level.hexGrids[i].bubbles[j].bubbleId))
                     {
                         // The real id is stored in the list, and bubbleId is used for the data
                         // lookup just below. Both base checks add to the base list; the second one

@@ -77,7 +77,7 @@ namespace ElmeNex.BubbleShooter {
 			
 			if(started){
 				foreach(Bubble b in bubblesInsideColliderAndViewport){
-					if(b.bubbleState==EnumBBTypes.BubbleState.NORMAL){
+					if(b.bubbleState==BubbleState.NORMAL){
 						originalLayer = b.gameObject.layer;
 						b.gameObject.layer = 0;
 						int results = Physics2D.OverlapCircleNonAlloc(b.transform.position,(b.GetComponent<Collider2D>() as CircleCollider2D).radius,cResults,rayLayer);
@@ -90,7 +90,7 @@ namespace ElmeNex.BubbleShooter {
 									otherBubble!=b && 
 									b.hexGrid!=null && !b.isDead && 
 									otherBubble.hexGrid!=b.hexGrid && 
-									otherBubble.bubbleState == EnumBBTypes.BubbleState.NORMAL && 
+									otherBubble.bubbleState == BubbleState.NORMAL && 
 									otherBubble.CanBeOverlapped(b.bubbleId)){
 
 									bubblesToDestroy.Add(otherBubble);

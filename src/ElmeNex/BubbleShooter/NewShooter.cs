@@ -572,7 +572,7 @@ namespace ElmeNex.BubbleShooter{
 		public void DoIn(){
 			anim.Play (shooterAnimationInClip.name);
 			main.HandleShooterIn (this);
-			if (main.forceTorrilorRataSinPro) {
+			if (main.forceGuillermoRataSinPro) {
 				laserSightConfigData = new LaserSightConfigData ();
 				laserSightConfigData.doFixedLenghtOnBounce = false; 
 				laserSightConfigData.drawLines = true; 

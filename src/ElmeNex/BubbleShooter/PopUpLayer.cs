@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
+using com.CYNORIX.GameManagerFramework;
 
 
 namespace ElmeNex.BubbleShooter

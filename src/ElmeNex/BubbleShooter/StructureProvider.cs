@@ -61,7 +61,7 @@ namespace ElmeNex.BubbleShooter
                 BubbleData bData = main.GetBubbleDataById(bubbleId);
 
                 // Good bubbles get pooled
-                if (bData.bubbleType == Bubble.EffectType.GOOD)
+                if (bData.bubbleType == BubbleType.BASE)
                 {
                     for (int k = 0; k < bShooterData.bubblePoolAmmoutById; k++)
                     {

@@ -515,7 +515,7 @@ namespace ElmeNex.BubbleShooter
                     matchCondition = main.conditions[i];
                     
                     outCopy.Clear();
-                    outCopy = collisionObject.hexGrid.GetMatchForNew(originBubble, focusOriginHexCoord, outCopy, originBubble.bubbleId, matchCondition);
+                    outCopy = collisionObject.hexGrid.GetMatchForNew(originBubble, focusOriginHexCoord, outCopy, originBubble.bubbleId, matchCondition, false);
                     
                     
                     if (matchCondition.ValidMatch(outCopy))
@@ -971,7 +971,7 @@ namespace ElmeNex.BubbleShooter
             
             BubbleData bd = main.GetBubbleDataById(bullet.bubbleId);
 
-            Bubble b = collisionObject.hexGrid.CreateBubbleOn2(hc, bd);
+            Bubble b = collisionObject.hexGrid.CreateBubbleOn2(hc, bd, false);
             if (collisionObject is Bubble)
             {
                 collisionObject.hexGrid.CollidedNew(bullet, collisionObject as Bubble, rh);

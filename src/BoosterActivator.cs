@@ -1,0 +1,61 @@
+using UnityEngine;
+using ElmeNex.BubbleShooter;
+using ElmeNex.BubbleShooter.Internal;
+
+/// <summary>
+/// Applies the boosters the player switched on in the level pop-up. Each one used takes a unit of
+/// its stock and is switched off again. The extra slot adds a reload slot to the shooter, so call
+/// this before the shooter starts. Extra bubbles and extra time share the EXTRA_BUBBLES stock; they
+/// add shots, or seconds in a level without a shot limit, once the level is ready.
+/// </summary>
+public class BoosterActivator : MonoBehaviour
+{
+	public int extraBubbles = 3;
+	public int extraSeconds = 10;
+
+	public void ActivateUsedBoosters()
+	{
+		BubbleShooter main = SingletonGameObject<BubbleShooter>.Instance;
+		if (UseBooster(BOOSTER_TYPES.ADD_BUBBLE_SLOT, BOOSTER_TYPES.ADD_BUBBLE_SLOT))
+		{
+			main.shootersReloadSlots++;
+		}
+		if (UseBooster(BOOSTER_TYPES.EXTRA_BUBBLES, BOOSTER_TYPES.EXTRA_BUBBLES) | UseBooster(BOOSTER_TYPES.EXTRA_TIME, BOOSTER_TYPES.EXTRA_BUBBLES))
+		{
+			main.OnBubbleGameStartReady.AddListener(AddExtraBubblesOrTime);
+		}
+	}
+
+	/// <summary>
+	/// True when the booster is switched on and its stock has a unit, which is then used up.
+	/// </summary>
+	protected bool UseBooster(BOOSTER_TYPES booster, BOOSTER_TYPES stock)
+	{
+		PersistentDataSystem pds = SingletonGameObject<PersistentDataSystem>.Instance;
+		int units = pds.GetBoosterAmount(stock);
+		if (!pds.IsBoosterActive(booster) || units <= 0)
+		{
+			return false;
+		}
+		pds.SetBoosterAmount(stock, units - 1);
+		pds.SetBoosterActive(booster, false);
+		return true;
+	}
+
+	protected void AddExtraBubblesOrTime()
+	{
+		BubbleShooter main = SingletonGameObject<BubbleShooter>.Instance;
+		main.OnBubbleGameStartReady.RemoveListener(AddExtraBubblesOrTime);
+		if (main.gameConditionsManager.hasBulletsLimitCondition)
+		{
+			// The loss rule and the shooter's own supply grow together, as when a game is continued.
+			main.gameConditionsManager.ModifyMaxBullets(extraBubbles);
+			main.newShootersManager.currentShooter.bulletsProvider.Consume(-extraBubbles);
+			AnalyticsManager.MovesGainedByBooster(extraBubbles);
+		}
+		else
+		{
+			main.gameConditionsManager.AddTime(extraSeconds);
+		}
+	}
+}

@@ -1,0 +1,4 @@
+namespace Facebook
+{
+	public enum HttpMethod { GET }
+}

@@ -1,0 +1,153 @@
+// Part of the stand-in for the Unity engine: Engine, the control of the stand-in for the host and the tests.
+//
+// How the host drives it:
+//   Engine.RegisterScene("Main", () => { ...new GameObject(...), AddComponent, set fields... });  // in build order (build index)
+//   Engine.Prefab("Bubble") gives an asset GameObject: build children under it with SetParent before adding their
+//     components; prefab scripts never wake, are not found by Find/FindObjectOfType and survive scene loads.
+//   Engine.Build(() => ...) builds objects (or ScriptableObject assets) as loaded content: their Awake/OnEnable run
+//     when the build is complete, and null serialized fields get Unity's defaults ("" / empty array / new object).
+//     Scene builds run this way by themselves.
+//   Engine.RegisterResource("Prefabs/X", asset)  // Resources.Load looks here first, then in ResourcesFolder (text files)
+//   Engine.LoadScene("Main")  // now; Application.LoadLevel from scripts loads at the start of the next frame
+//   each step: Engine.SetMouse/SetTouch/KeyDown/KeyUp, then Engine.Frame() / RunFrames(n) / RunSeconds(s)
+//   Engine.QuitRequested turns true on Application.Quit; Engine.Exceptions holds what scripts threw (also logged).
+//   Engine.Reset() before each test: destroys every object and forgets scenes, resources, time, input and
+//     in-memory PlayerPrefs (they are read again from the file under Application.persistentDataPath).
+// A frame: pending level load, input snapshot, time step, Later actions, Start, FixedUpdate steps (0.02 s of game
+// time each) with the 2D physics step and WaitForFixedUpdate, Start, Update, coroutines (yield null, WaitForSeconds, async) and Invokes, LateUpdate,
+// WaitForEndOfFrame, due Destroys.
+// Instantiate: see Cloner.cs for what is copied. Wire UI events to methods of components (not lambdas) so clones
+// call their own copies.
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+namespace UnityEngine.StandIn
+{
+	public static class Engine
+	{
+		public static TextWriter LogWriter { get; set; } = Console.Out;
+		public static readonly List<Exception> Exceptions = new List<Exception>();
+		public static bool QuitRequested { get; set; }
+		public static NetworkReachability InternetReachability { get; set; } = NetworkReachability.NotReachable;
+
+		static string resourcesFolder;
+		// The folder Resources.Load reads files from; by default src/Resources, found above the current or the program's folder.
+		public static string ResourcesFolder
+		{
+			get { return resourcesFolder ??= FindResources(Directory.GetCurrentDirectory()) ?? FindResources(AppContext.BaseDirectory); }
+			set { resourcesFolder = value; }
+		}
+		static string FindResources(string dir)
+		{
+			for (; dir != null; dir = Path.GetDirectoryName(dir))
+				if (Directory.Exists(Path.Combine(dir, "src", "Resources"))) return Path.Combine(dir, "src", "Resources");
+			return null;
+		}
+
+		public static void RegisterScene(string name, Action build) { Scenes.names.Add(name); Scenes.builders.Add(build); }
+		public static void LoadScene(string name) { Scenes.Load(Scenes.IndexOf(name)); }
+
+		public static void RegisterResource(string path, Object asset)
+		{
+			if (!Resources.registered.TryGetValue(path, out List<Object> list)) Resources.registered[path] = list = new List<Object>();
+			list.Add(asset);
+		}
+
+		public static GameObject Prefab(string name)
+		{
+			var go = new GameObject(name);
+			go.asset = true;
+			return go;
+		}
+
+		public static void Build(Action build)
+		{
+			World.BeginBuild();
+			try { build(); }
+			finally { World.EndBuild(); }
+		}
+
+		public static void Seed(int seed) { Random.InitState(seed); }
+		public static void SetScreen(int width, int height) { Screen.width = width; Screen.height = height; }
+
+		// Input for the next frames (screen pixels, origin bottom left).
+		public static void SetMouse(Vector2 position, bool down) { Input.setMouse = position; Input.setMouseDown = down; }
+		public static void SetTouch(Vector2 position, bool down) { Input.setTouch = Input.setMouse = position; Input.setTouchDown = down; }
+		public static void KeyDown(KeyCode key) { Input.setKeys.Add(key); }
+		public static void KeyUp(KeyCode key) { Input.setKeys.Remove(key); }
+
+		// Sends OnApplicationPause(paused) to the live scripts, as when the app goes to the background and back.
+		public static void Pause(bool paused)
+		{
+			foreach (Component mb in World.components.ToArray()) if (mb.live) Messages.Send(mb, "OnApplicationPause", paused);
+		}
+
+		// Runs an action at the start of the next frame (answers that come back from outside, as UnitySendMessage's do).
+		static readonly List<Action> nextFrame = new List<Action>();
+		internal static void Later(Action action) { nextFrame.Add(action); }
+
+		public static void Frame()
+		{
+			Scenes.LoadPending();
+			Input.Snapshot();
+			Time.frameCount++;
+			Time.timeD += Time.FrameStep * Time.timeScale;
+			Time.unscaledD += Time.FrameStep;
+			Action[] later = nextFrame.ToArray();
+			nextFrame.Clear();
+			foreach (Action a in later) a();
+			RunStarts();
+			while (Time.fixedD + Time.fixedDeltaTime <= Time.timeD)
+			{
+				Time.fixedD += Time.fixedDeltaTime;
+				Time.inFixedStep = true;
+				try
+				{
+					foreach (Component mb in World.components.ToArray()) if (mb.live && mb.started) Messages.Send(mb, "FixedUpdate");
+					Physics2D.Simulate(Time.fixedDeltaTime);
+					Scheduler.Resume(Coroutine.Wait.FixedUpdate);
+				}
+				finally { Time.inFixedStep = false; }
+			}
+			RunStarts();
+			foreach (Component mb in World.components.ToArray()) if (mb.live && mb.started) Messages.Send(mb, "Update");
+			Scheduler.Resume(Coroutine.Wait.NextFrame);
+			Scheduler.Resume(Coroutine.Wait.Seconds);
+			Scheduler.Resume(Coroutine.Wait.Async);
+			Scheduler.RunInvokes();
+			foreach (Component mb in World.components.ToArray()) if (mb.live && mb.started) Messages.Send(mb, "LateUpdate");
+			Scheduler.Resume(Coroutine.Wait.EndOfFrame);
+			World.DestroyDue();
+			World.Sweep();
+			Scheduler.Sweep();
+		}
+		static void RunStarts()
+		{
+			foreach (Component mb in World.components.ToArray())
+				if (mb.live && !mb.started) { mb.started = true; Messages.Send(mb, "Start"); }
+		}
+
+		public static void RunFrames(int frames) { for (int i = 0; i < frames; i++) Frame(); }
+		// Frames for that many seconds of real (unscaled) time.
+		public static void RunSeconds(float seconds) { RunFrames((int)Math.Ceiling(seconds / Time.FrameStep - 0.001)); }
+
+		public static void Reset()
+		{
+			World.Clear();
+			Scheduler.Clear();
+			Scenes.Clear();
+			Resources.Clear();
+			Time.Reset();
+			Input.Reset();
+			PlayerPrefs.Forget();
+			Random.InitState(0);
+			Application.logCallback = null;
+			Exceptions.Clear();
+			nextFrame.Clear();
+			QuitRequested = false;
+			Screen.width = 720;
+			Screen.height = 1280;
+		}
+	}
+}

@@ -1,0 +1,16 @@
+// Part of the stand-in for the Unity engine: UI ScrollRect, holds its content and scroll position.
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+	public class ScrollRect : UIBehaviour
+	{
+		RectTransform m_Content;
+		float m_HorizontalNormalizedPosition;
+		float m_VerticalNormalizedPosition = 1f;
+
+		public RectTransform content { get { return m_Content; } set { m_Content = value; } }
+		public float horizontalNormalizedPosition { get { return m_HorizontalNormalizedPosition; } set { m_HorizontalNormalizedPosition = value; } }
+		public float verticalNormalizedPosition { get { return m_VerticalNormalizedPosition; } set { m_VerticalNormalizedPosition = value; } }
+	}
+}

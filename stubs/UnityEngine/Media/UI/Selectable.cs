@@ -1,0 +1,60 @@
+// Part of the stand-in for the Unity engine: Selectable, the base of the interactive UI controls (interactable, colours, selection).
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+	[System.Serializable]
+	public struct ColorBlock
+	{
+		public Color normalColor, highlightedColor, pressedColor, disabledColor;
+		public float colorMultiplier, fadeDuration;
+		public static ColorBlock defaultColorBlock
+		{
+			get
+			{
+				return new ColorBlock { normalColor = Color.white, highlightedColor = new Color(0.96f, 0.96f, 0.96f, 1f), pressedColor = new Color(0.78f, 0.78f, 0.78f, 1f),
+					disabledColor = new Color(0.78f, 0.78f, 0.78f, 0.5f), colorMultiplier = 1f, fadeDuration = 0.1f };
+			}
+		}
+	}
+
+	public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler, ISelectHandler, IDeselectHandler
+	{
+		bool m_Interactable = true;
+		ColorBlock m_Colors = ColorBlock.defaultColorBlock;
+
+		public bool interactable { get { return m_Interactable; } set { m_Interactable = value; } }
+		public ColorBlock colors { get { return m_Colors; } set { m_Colors = value; } }
+
+		/// <summary>interactable, and no parent CanvasGroup forbids interaction.</summary>
+		public virtual bool IsInteractable()
+		{
+			if (!m_Interactable) return false;
+			for (Transform t = transform; t != null; t = t.parent)
+				foreach (var g in t.GetComponents<CanvasGroup>())
+				{
+					if (g.enabled && !g.interactable) return false;
+					if (g.enabled && g.ignoreParentGroups) return true;
+				}
+			return true;
+		}
+
+		public virtual void Select()
+		{
+			if (EventSystem.current == null || EventSystem.current.alreadySelecting) return;
+			EventSystem.current.SetSelectedGameObject(gameObject);
+		}
+
+		public virtual void OnPointerDown(PointerEventData eventData)
+		{
+			if (eventData.button != PointerEventData.InputButton.Left) return;
+			if (IsInteractable() && EventSystem.current != null) EventSystem.current.SetSelectedGameObject(gameObject, eventData);
+		}
+
+		public virtual void OnPointerUp(PointerEventData eventData) { }
+		public virtual void OnPointerEnter(PointerEventData eventData) { }
+		public virtual void OnPointerExit(PointerEventData eventData) { }
+		public virtual void OnSelect(BaseEventData eventData) { }
+		public virtual void OnDeselect(BaseEventData eventData) { }
+	}
+}
