@@ -118,6 +118,7 @@ namespace UnityEngine
 		// In the object's own axes.
 		public void Translate(Vector3 translation) { position += TransformDirection(translation); }
 		public void Rotate(Vector3 eulers) { localRot = localRot * Quaternion.Euler(eulers); }
+		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
 		// The old form: turns about a world axis through the object's own position, the angle in radians.
 		[System.Obsolete("Use Rotate")]
 		public void RotateAround(Vector3 axis, float angle) { rotation = Quaternion.AngleAxis(angle * Mathf.Rad2Deg, axis) * rotation; }
