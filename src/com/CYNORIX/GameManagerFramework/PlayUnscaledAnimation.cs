@@ -4,7 +4,8 @@ namespace com.CYNORIX.GameManagerFramework
 {
     /// <summary>
     /// Drives one clip of the Animation on this GameObject by unscaled time, so it plays while the
-    /// game is paused. It removes itself when a non-looping clip ends or another clip replaces it.
+    /// game is paused. It removes itself once the clip stops: at its end, or when another clip
+    /// replaces it.
     /// </summary>
     public class PlayUnscaledAnimation : MonoBehaviour
     {
@@ -27,7 +28,8 @@ namespace com.CYNORIX.GameManagerFramework
         void Update()
         {
             state.time = Time.unscaledTime - startTime;
-            if (!anim.IsPlaying(clipName) || (state.wrapMode != WrapMode.Loop && state.time >= state.length))
+            // A clip that does not loop stops once its time passes its end; a replaced one stops too.
+            if (!anim.IsPlaying(clipName))
             {
                 Destroy(this);
             }
