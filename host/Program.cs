@@ -1,8 +1,25 @@
-// The start: does the engine's part of running the game on the stand-in (see README).
+// The start: does the engine's part of running the game on the stand-in (see README). Reads commands from
+// standard input, one per line (Commands.Help); --seed N makes runs repeat; GAME_DATA_PATH sets the data folder.
+using UnityEngine;
+using UnityEngine.StandIn;
+
 public static class Program
 {
 	public static int Main(string[] args)
 	{
+		int seed = 0;
+		int i = System.Array.IndexOf(args, "--seed");
+		if (i >= 0 && i + 1 < args.Length) seed = int.Parse(args[i + 1]);
+		Content.Start(seed);
+		System.Console.Write(Commands.Look());
+		string line;
+		while (!Engine.QuitRequested && (line = System.Console.ReadLine()) != null)
+		{
+			string answer = Commands.Run(line);
+			if (answer == null) break;
+			System.Console.Write(answer);
+		}
+		PlayerPrefs.Save();
 		return 0;
 	}
 }

@@ -48,7 +48,7 @@ namespace UnityEngine.Events
 			foreach (var c in calls)
 			{
 				if (!c.target || string.IsNullOrEmpty(c.methodName)) continue;
-				MethodInfo m = Find(c.target.GetType(), c.methodName, c.argument != null ? 1 : args.Length);
+				MethodInfo m = Find(c.target.GetType(), c.methodName, c.argument != null ? new[] { c.argument } : args);
 				if (m == null) throw new MissingMethodException(c.target.GetType().Name, c.methodName);
 				var ps = m.GetParameters();
 				try { m.Invoke(c.target, ps.Length == 0 ? null : c.argument != null ? new[] { c.argument } : args); }
@@ -61,7 +61,8 @@ namespace UnityEngine.Events
 			}
 		}
 
-		static MethodInfo Find(Type t, string name, int argc)
+		// The overload whose parameters take the arguments, else one without parameters.
+		static MethodInfo Find(Type t, string name, object[] args)
 		{
 			const BindingFlags f = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static;
 			for (; t != null; t = t.BaseType)
@@ -70,9 +71,9 @@ namespace UnityEngine.Events
 				foreach (var m in t.GetMethods(f | BindingFlags.DeclaredOnly))
 				{
 					if (m.Name != name) continue;
-					int n = m.GetParameters().Length;
-					if (n == argc) return m;
-					if (n == 0) zero = m;
+					var ps = m.GetParameters();
+					if (ps.Length == 0) zero = m;
+					else if (ps.Length == args.Length && Array.TrueForAll(ps, p => args[p.Position] == null || p.ParameterType.IsInstanceOfType(args[p.Position]))) return m;
 				}
 				if (zero != null) return zero;
 			}

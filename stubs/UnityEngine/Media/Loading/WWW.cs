@@ -13,6 +13,8 @@ namespace UnityEngine
 		AssetBundle bundle;
 		public string error { get; private set; }
 
+		readonly int frame = Time.frameCount;
+
 		public WWW(string url)
 		{
 			this.url = url;
@@ -29,9 +31,10 @@ namespace UnityEngine
 			catch (Exception) { error = "Couldn't open file " + path; }
 		}
 
-		public bool isDone { get { return true; } }
-		public float progress { get { return 1f; } }
-		public override bool keepWaiting { get { return false; } }
+		// Done from the next frame on, as a download never ends in the frame that starts it.
+		public bool isDone { get { return Time.frameCount > frame; } }
+		public float progress { get { return isDone ? 1f : 0f; } }
+		public override bool keepWaiting { get { return !isDone; } }
 		public byte[] bytes { get { return data ?? new byte[0]; } }
 		public string text { get { return Decode(data); } }
 

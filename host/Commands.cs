@@ -1,0 +1,261 @@
+// The typed commands of the start (see README): each runs on the stand-in and answers with what it shows or what changed.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Text;
+using com.CYNORIX.GameManagerFramework;
+using ElmeNex.BubbleShooter;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+
+public static class Commands
+{
+	public const string Help = "commands: look | click <name or path> | tap <x> <y> | drag <x1> <y1> <x2> <y2> | shoot <x> <y> | key <KeyCode> | type <name> <text> | wait <seconds> | quit";
+
+	/// <summary>Runs one command line. Returns the text to show; null for quit.</summary>
+	public static string Run(string line)
+	{
+		string[] a = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+		if (a.Length == 0) return "";
+		if (a[0] == "quit") return null;
+		if (a[0] == "look") return Look();
+		string before = Look(), said;
+		try { said = Act(a, line.Trim()); }
+		catch (UsageException) { return "? " + Help + "\n"; }
+		catch (Exception e)
+		{
+			// What a script throws from a command's input is logged and the game goes on, as in Unity.
+			Engine.Exceptions.Add(e);
+			Debug.LogException(e);
+			said = "";
+		}
+		if (a[0] != "wait") Settle();
+		return said + Changes(before, Look());
+	}
+
+	static string Act(string[] a, string line)
+	{
+		switch (a[0])
+		{
+			case "click":
+				string target = line.Substring(5 + line.Substring(5).IndexOf(Arg(a, 1)));
+				GameObject go = Find(target, g => ExecuteEvents.GetEventHandler<IPointerClickHandler>(g) != null);
+				if (go == null) return "no active " + target + " to click\n";
+				GameObject took = UIInput.Click(go, ScreenPoint(go));
+				return took == null ? Path(go) + " took no click\n" : "clicked " + Path(took) + "\n";
+			case "tap":
+				Vector2 p = Point(a, 1);
+				Touch(p, p, 1);
+				return "tapped " + p.x + "," + p.y + "\n";
+			case "drag":
+				Touch(Point(a, 1), Point(a, 3), 20);
+				return "dragged\n";
+			case "shoot":
+				Touch(Point(a, 1), Point(a, 1), 10);
+				for (int i = 0; i < 600 && BubbleShooter.exists && BubbleShooter.Instance.newShootersManager != null
+					&& BubbleShooter.Instance.newShootersManager.shootInProgress; i++) Engine.Frame();
+				return "shot\n";
+			case "key":
+				KeyCode key;
+				if (!Enum.TryParse(Arg(a, 1), true, out key)) throw new UsageException();
+				Engine.KeyDown(key);
+				Engine.Frame();
+				Engine.KeyUp(key);
+				Engine.Frame();
+				return "key " + key + "\n";
+			case "type":
+				GameObject fieldGo = Find(Arg(a, 1), g => g.GetComponent<InputField>() != null);
+				if (fieldGo == null) return "no active input field " + a[1] + "\n";
+				UIInput.Type(fieldGo.GetComponent<InputField>(), line.Substring(line.IndexOf(a[1], 4) + a[1].Length).Trim());
+				return "typed\n";
+			case "wait":
+				Engine.RunSeconds(Num(a, 1));
+				return "waited\n";
+		}
+		throw new UsageException();
+	}
+
+	class UsageException : Exception { }
+
+	static string Arg(string[] a, int i)
+	{
+		if (i >= a.Length) throw new UsageException();
+		return a[i];
+	}
+
+	static float Num(string[] a, int i)
+	{
+		float f;
+		if (!float.TryParse(Arg(a, i), NumberStyles.Float, CultureInfo.InvariantCulture, out f)) throw new UsageException();
+		return f;
+	}
+
+	static Vector2 Point(string[] a, int i) { return new Vector2(Num(a, i), Num(a, i + 1)); }
+
+	/// <summary>Runs frames until the scene, the loading and the pop-up managers have stayed the same for a second (at most 30 s).</summary>
+	public static void Settle()
+	{
+		string last = null;
+		for (int frames = 0, same = 0; frames < 1800 && same < 60; frames++)
+		{
+			Engine.Frame();
+			string now = State();
+			same = now == last && !now.Contains("busy") ? same + 1 : 0;
+			last = now;
+		}
+	}
+
+	static string State()
+	{
+		var sb = new StringBuilder(Application.loadedLevelName);
+		if (SingletonGameManager.exists && SingletonGameManager.Instance.isLoading) sb.Append(" busy");
+		foreach (PopUpsManager m in UnityEngine.Object.FindObjectsOfType<PopUpsManager>())
+			sb.Append(m.state == PopUpsManagerState.IDLE && m.intentions.Count == 0 ? " " : " busy").Append(m.currentGroupPopUps.Count);
+		return sb.ToString();
+	}
+
+	// A touch at screen pixels held for some frames, moving from p to q; the pointer handler of the world object
+	// under p (3D or 2D collider seen by a camera) gets down/up/click as Unity's physics raycasters would give it.
+	static void Touch(Vector2 p, Vector2 q, int frames)
+	{
+		float distance;
+		GameObject hit = WorldHit(p, out distance);
+		Engine.SetTouch(p, true);
+		if (hit != null) UIInput.Press(hit, p, distance);
+		for (int i = 1; i <= frames; i++)
+		{
+			Engine.Frame();
+			Engine.SetTouch(Vector2.Lerp(p, q, (float)i / frames), true);
+		}
+		Engine.SetTouch(q, false);
+		if (hit != null) UIInput.Release();
+		Engine.Frame();
+	}
+
+	static GameObject WorldHit(Vector2 p, out float distance)
+	{
+		distance = 0f;
+		foreach (Camera cam in Camera.allCameras)
+		{
+			RaycastHit hit;
+			if (Physics.Raycast(cam.ScreenPointToRay(p), out hit, 1000f, ~(1 << 2)) && Handles(hit.collider.gameObject))
+			{
+				distance = hit.distance;
+				return hit.collider.gameObject;
+			}
+			Collider2D c = cam.orthographic ? Physics2D.OverlapPoint(cam.ScreenToWorldPoint(p)) : null;
+			if (c != null && Handles(c.gameObject)) return c.gameObject;
+		}
+		return null;
+	}
+
+	static bool Handles(GameObject go)
+	{
+		return ExecuteEvents.GetEventHandler<IPointerClickHandler>(go) != null || ExecuteEvents.GetEventHandler<IPointerDownHandler>(go) != null;
+	}
+
+	// The active object named so (or whose path ends so) that the pointer can reach; the newest one when several.
+	static GameObject Find(string name, Func<GameObject, bool> fits)
+	{
+		return Objects().Where(g => (g.name == name || Path(g) == name || Path(g).EndsWith("/" + name)) && fits(g))
+			.OrderBy(g => UIInput.CanHit(g) ? 1 : 0).LastOrDefault();
+	}
+
+	static IEnumerable<GameObject> Objects()
+	{
+		return UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject);
+	}
+
+	static string Path(GameObject go)
+	{
+		string path = go.name;
+		for (Transform t = go.transform.parent; t != null; t = t.parent) path = t.name + "/" + path;
+		return path;
+	}
+
+	// Where the object is on the screen: a UI object's own position, a world object's through the camera.
+	static Vector2 ScreenPoint(GameObject go)
+	{
+		if (go.GetComponent<RectTransform>() != null || Camera.main == null) return go.transform.position;
+		return Camera.main.WorldToScreenPoint(go.transform.position);
+	}
+
+	/// <summary>The scene, the open pop-up groups, the active UI texts and buttons, what else takes clicks, and the game.</summary>
+	public static string Look()
+	{
+		var lines = new List<string> { "scene " + Application.loadedLevelName };
+		foreach (PopUpsManager m in UnityEngine.Object.FindObjectsOfType<PopUpsManager>())
+			lines.Add("pop-ups " + m.name + ": " + (m.currentGroupPopUps.Count == 0 ? "none" : string.Join(", ", m.currentGroupPopUps.Where(l => l != null).Select(l => l.name))) + " (" + m.state + ")");
+		foreach (GameObject go in Objects())
+		{
+			Text text = go.GetComponent<Text>();
+			if (text != null && text.isActiveAndEnabled && text.GetComponentInParent<Button>() == null) lines.Add("text " + Path(go) + " \"" + text.text + "\"");
+			Button button = go.GetComponent<Button>();
+			if (button != null && button.isActiveAndEnabled)
+			{
+				Text label = go.GetComponentInChildren<Text>();
+				lines.Add("button " + Path(go) + (label != null ? " \"" + label.text + "\"" : "") + (button.IsInteractable() && UIInput.CanHit(go) ? "" : " (not interactable)"));
+			}
+			else if (go.GetComponent<RectTransform>() == null && go.GetComponents<MonoBehaviour>().Any(c => c is IPointerClickHandler && c.isActiveAndEnabled) && Camera.main != null)
+			{
+				Vector3 s = Camera.main.WorldToScreenPoint(go.transform.position);
+				if (s.z > 0 && s.x >= 0 && s.y >= 0 && s.x <= Screen.width && s.y <= Screen.height) lines.Add("tap " + Path(go) + " at " + (int)s.x + " " + (int)s.y + MapButton(go));
+			}
+		}
+		LookGame(lines);
+		return string.Join("\n", lines) + "\n";
+	}
+
+	// A map level button: locked or open, and the stars shown beside it.
+	static string MapButton(GameObject go)
+	{
+		WorldButton b = go.GetComponent<WorldButton>();
+		if (b == null) return "";
+		Transform stars = go.transform.parent != null ? go.transform.parent.Find("Estrellas") : null;
+		int shown = 0;
+		for (int i = 0; stars != null && i < stars.childCount; i++) if (stars.GetChild(i).gameObject.activeInHierarchy) shown++;
+		return (b.Blocked ? " locked" : " open") + " stars " + shown;
+	}
+
+	// In gameplay: each grid row by row (q,r=id:name per cell), the shooter's loaded bullets, score, shots left, time.
+	static void LookGame(List<string> lines)
+	{
+		if (!BubbleShooter.exists) return;
+		BubbleShooter bs = BubbleShooter.Instance;
+		if (!bs.bubbleShooterGameStarted || bs.level == null || bs.level.hexGrids == null) return;
+		for (int i = 0; i < bs.level.hexGrids.Count; i++)
+		{
+			HexGrid grid = bs.level.hexGrids[i];
+			if (grid == null) continue;
+			foreach (var row in grid.bubbles.Where(b => b != null).GroupBy(b => b.hexCoordR).OrderBy(r => r.Key))
+				lines.Add("grid " + i + " row " + row.Key + ": " + string.Join(" ", row.OrderBy(b => b.hexCoordQ).Select(b => b.hexCoordQ + "," + b.hexCoordR + "=" + Name(b.bData))));
+		}
+		NewShooter shooter = bs.newShootersManager != null ? bs.newShootersManager.currentShooter : null;
+		if (shooter != null)
+		{
+			var bullets = new List<string>();
+			if (shooter.selectedBubble != null) bullets.Add(Name(shooter.selectedBubble.bData));
+			for (NewShooterReloadSlot slot = shooter.reloadSlot; slot != null && bullets.Count < 10; slot = slot.nextReloadSlot)
+				if (slot.currentBullet != null && slot.currentBullet != shooter.selectedBubble) bullets.Add(Name(slot.currentBullet.bData));
+			lines.Add("shooter " + string.Join(", ", bullets));
+		}
+		BShooterGameConditionsManager c = bs.gameConditionsManager;
+		if (c != null) lines.Add("score " + c.score + " shots left " + c.shotsRemaining + " time " + bs.levelTime + (c.GetMaxTime() > 0 ? " of " + c.GetMaxTime() : ""));
+	}
+
+	static string Name(BubbleData d) { return d == null ? "-" : d.id + ":" + d.descriptiveName; }
+
+	// Lines now shown that were not before (+) and lines gone (-).
+	static string Changes(string before, string after)
+	{
+		var was = before.Split('\n').ToList();
+		var now = after.Split('\n').ToList();
+		var sb = new StringBuilder();
+		foreach (string l in was.Where(l => l != "" && !now.Contains(l))) sb.Append("- ").Append(l).Append('\n');
+		foreach (string l in now.Where(l => l != "" && !was.Contains(l))) sb.Append("+ ").Append(l).Append('\n');
+		return sb.ToString();
+	}
+}

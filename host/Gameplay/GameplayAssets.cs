@@ -1,0 +1,135 @@
+// The gameplay's assets as the editor would hold them: the BubbleShooterData asset with one BubbleData per kind
+// of bubble, and the prefabs it points to (bubbles, bullets, aiming dots, grid, shooter, walls, points pop-up).
+using System;
+using ElmeNex.BubbleShooter;
+using UnityEngine;
+using UnityEngine.StandIn;
+
+public static class GameplayAssets
+{
+	// Layer indices of BubbleShooter.RaysLayer (every collider the bullet and the aiming line test) and VisualLayer.
+	public const int RaysLayer = 8, VisualLayer = 9;
+
+	static BubbleShooterData data;
+
+	public static BubbleShooterData Data()
+	{
+		if (data != null) return data;
+		data = ScriptableObject.CreateInstance<BubbleShooterData>();
+		data.name = "BubbleShooterData";
+		string[] colours = { "Red", "Blue", "Green", "Yellow", "Purple" };
+		for (int i = 0; i < colours.Length; i++) Add(i + 1, colours[i], BubbleType.BASE, typeof(Bubble), true);
+		Add(6, "Ice", BubbleType.BLOCKER, typeof(BubbleBreakable), false).bubblePrefab.life = 2;
+		Add(7, "Star", BubbleType.TARGET, typeof(BubbleStar), false);
+		((BubbleFog)Add(9, "Fog", BubbleType.SPECIAL, typeof(BubbleFog), false).bubblePrefab).HiddenBubbleId = 1;
+		Add(10, "Mimetic", BubbleType.SPECIAL, typeof(BubbleMimetic), false);
+		Add(20, "Rainbow", BubbleType.POWER_UP, typeof(Bubble), true).canBeShoot = false;
+		Add(21, "ColorReplacement", BubbleType.JOKER, typeof(BubbleColorReplacement), true).canBeShoot = false;
+		foreach (BubbleData bd in data.data)
+			if (bd.bubbleType == BubbleType.BLOCKER) bd.bubblePrefab.getHitEvent = BubbleAdvancedTriggered.ON_DIRECT_HIT | BubbleAdvancedTriggered.ON_INDIRECT_HIT;
+		data.hexGridPrefabs.Add(Grid());
+		data.NewShooterPrefab = Shooter();
+		data.wallPrefab = Wall("Wall");
+		data.wallSidePrefab = Wall("WallSide");
+		Engine.RegisterResource("PointsPrefab", Points("PointsPrefab"));
+		Engine.RegisterResource("PointsPrefab_7", Points("PointsPrefab_7"));
+		return data;
+	}
+
+	// A kind of bubble: its map prefab (collider on the rays layer) and, when shot, its bullet and aiming dot prefabs.
+	static BubbleData Add(int id, string name, BubbleType type, Type bubbleType, bool bullet)
+	{
+		var bd = new BubbleData { id = id, descriptiveName = name, bubbleType = type, canBeInMap = true, canBeShoot = bullet };
+		GameObject go = Engine.Prefab("Bubble_" + name);
+		go.layer = RaysLayer;
+		Transform visual = Child(go, "visual").transform;
+		visual.gameObject.AddComponent<SpriteRenderer>();
+		bd.bubblePrefab = (Bubble)go.AddComponent(bubbleType);
+		bd.bubblePrefab.visual = visual;
+		go.AddComponent<CircleCollider2D>().radius = 0.5f;
+		if (bullet)
+		{
+			GameObject b = Engine.Prefab("Bullet_" + name);
+			Transform bv = Child(b, "visual").transform;
+			bv.gameObject.AddComponent<SpriteRenderer>();
+			bd.bubbleBulletPrefab = b.AddComponent<BubbleBullet>();
+			bd.bubbleBulletPrefab.visualRepresentation = bv;
+			bd.bubbleBulletPrefab.circleVirtualRadius = 0.5f;
+			GameObject dot = Engine.Prefab("Dot_" + name);
+			dot.AddComponent<SpriteRenderer>();
+			bd.dotPrefab = dot.AddComponent<LaserSightDot>();
+		}
+		data.data.Add(bd);
+		return bd;
+	}
+
+	static GameObject Child(GameObject parent, string name)
+	{
+		var go = new GameObject(name);
+		go.transform.SetParent(parent.transform, false);
+		return go;
+	}
+
+	static HexGrid Grid()
+	{
+		GameObject go = Engine.Prefab("HexGrid");
+		go.AddComponent<Rigidbody2D>().isKinematic = true;
+		HexGrid hg = go.AddComponent<HexGrid>();
+		hg.nhc = go.AddComponent<NewHexCoords>();
+		hg.data = go.AddComponent<HexGridDataComponent>();
+		hg.hexGridDisplacementControl = go.AddComponent<HexGridDisplacementControl>();
+		return hg;
+	}
+
+	// The shooter: body (where bullets leave), its chain of reload slots (the loaded bullet, then the next ones).
+	static NewShooter Shooter()
+	{
+		GameObject go = Engine.Prefab("Shooter");
+		Transform body = Child(go, "body").transform;
+		Transform visual = Child(go, "visual").transform;
+		var slots = new NewShooterReloadSlot[3];
+		for (int i = 0; i < slots.Length; i++)
+		{
+			GameObject s = Child(go, "ReloadSlot" + i);
+			s.transform.localPosition = new Vector3(-1.2f * i, -0.6f * i, 0f);
+			slots[i] = s.AddComponent<NewShooterReloadSlot>();
+			if (i > 0) slots[i - 1].nextReloadSlot = slots[i];
+		}
+		NewShooter ns = go.AddComponent<NewShooter>();
+		ns.bulletsProvider = go.AddComponent<NewBulletsProvider>();
+		ns.anim = go.AddComponent<Animator>();
+		ns.body = body;
+		ns.visual = visual;
+		ns.reloadSlot = slots[0];
+		ns.shooterAnimationInClip = Clip("Shooter_In");
+		ns.shooterAnimationOutClip = Clip("Shooter_Out");
+		ns.shooterAnimationIdleClip = Clip("Shooter_Idle");
+		ns.shooterAnimationOffClip = Clip("Shooter_Off");
+		for (int i = 1; i < slots.Length; i++) ns.ReloadSlotsGraphics.Add(Child(go, "SlotGraphic" + i));
+		return ns;
+	}
+
+	static AnimationClip Clip(string name)
+	{
+		return new AnimationClip { name = name, length = 0.5f };
+	}
+
+	static BShooterWall Wall(string name)
+	{
+		GameObject go = Engine.Prefab(name);
+		go.layer = RaysLayer;
+		go.AddComponent<BoxCollider2D>();
+		return go.AddComponent<BShooterWall>();
+	}
+
+	// The "+points" pop-up: its animation ends after a while and the pop-up goes back to the pool.
+	static GameObject Points(string name)
+	{
+		GameObject go = Engine.Prefab(name);
+		Child(go, "text").AddComponent<TypogenicText>();
+		var anim = go.AddComponent<Animation>();
+		anim.clip = Clip("Points");
+		go.AddComponent<PointsMgr>().anim = anim;
+		return go;
+	}
+}

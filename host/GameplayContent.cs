@@ -1,0 +1,120 @@
+// The gameplay as the editor would hold it: the level list, the persistent BubbleShooter object with its parts,
+// and the scenes "Gameplay_dyn" and "Reload". The level files are in src/Resources/Levels.
+using System.Collections.Generic;
+using ElmeNex.BubbleShooter;
+using UnityEngine;
+using UnityEngine.StandIn;
+
+public static class GameplayContent
+{
+	static GameLevelsData levels;
+
+	// The levels of the map, in order: Level_01 is unlocked first; each names the next.
+	public static GameLevelsData LevelsData()
+	{
+		if (levels != null) return levels;
+		GameConditionType[] goals = { GameConditionType.CLEAR_TOP, GameConditionType.TIME, GameConditionType.SCORE,
+			GameConditionType.CLEAR_TOP, GameConditionType.FREE_STAR, GameConditionType.OTHER };
+		levels = ScriptableObject.CreateInstance<GameLevelsData>();
+		levels.name = "GameLevelsData";
+		levels.datas = new List<GameLevelData>();
+		for (int i = 0; i < goals.Length; i++)
+			levels.datas.Add(new GameLevelData
+			{
+				progressValue = i,
+				CylinderPiece = MapContent.PiecePath(i),
+				levelName = LevelName(i),
+				nextLevelName = i + 1 < goals.Length ? LevelName(i + 1) : "",
+				scene = "Gameplay_dyn",
+				unlocksAtThisLevel = new List<UnlockableTypes>(),
+				gameCondition = goals[i],
+				MaxPointsPerLevel = 6000,
+				StarPoints = new List<int> { 1000, 2500, 4000 }
+			});
+		levels.FinalLevelIndex = goals.Length - 1;
+		return levels;
+	}
+
+	static string LevelName(int i) { return "Level_" + (i + 1).ToString("00"); }
+
+	// The BubbleShooter object (it keeps itself across scene loads) and its parts; built by the caller inside
+	// Engine.Build, before anything that reads BubbleShooter.Instance wakes.
+	public static GameObject CreateBubbleShooter()
+	{
+		LayerMask.SetLayerName(GameplayAssets.RaysLayer, "Bubbles");
+		LayerMask.SetLayerName(GameplayAssets.VisualLayer, "BubblesVisual");
+		var go = new GameObject("BubbleShooter");
+		BubbleShooter main = go.AddComponent<BubbleShooter>();
+		main.bShooterData = GameplayAssets.Data();
+		main.RaysLayer = GameplayAssets.RaysLayer;
+		main.VisualLayer = GameplayAssets.VisualLayer;
+		main.levelFileName = LevelName(0);
+		main.level = Part<BShooterLevel>(go, "Level");
+		main.sProvider = Part<StructureProvider>(go, "StructureProvider");
+		main.newShootersManager = Part<NewShootersManager>(go, "Shooters");
+		main.newShootersManager.enabled = false;
+		main.collisionHandler = Part<ExampleCollisionsHandler>(go, "CollisionsHandler");
+		main.gameConditionsManager = Part<BShooterGameConditionsManager>(go, "GameConditions");
+		main.level.gcManager = main.gameConditionsManager;
+		main.turnsProvider = Part<Turns>(go, "Turns");
+		main.powerUpMgr = Part<PowerUpMgr>(go, "PowerUps");
+		main.conditions.Add(MatchRules(go));
+
+		// The area the grids move in; the level file sets its corners. Its first child shows it in the editor.
+		var limits = new GameObject("DisplacementLimits", typeof(RectTransform));
+		limits.transform.SetParent(go.transform, false);
+		new GameObject("Quad").transform.SetParent(limits.transform, false);
+		main.displacementLimits = (RectTransform)limits.transform;
+
+		Camera cam = Part<Camera>(go, "GameplayCamera");
+		cam.orthographic = true;
+		cam.orthographicSize = 8f;
+		cam.transform.position = new Vector3(0f, 0f, -10f);
+		main.camera = cam;
+
+		VisualBulletsCounter counter = Part<VisualBulletsCounter>(go, "ShotsCounter");
+		GameObject text = new GameObject("Text");
+		text.transform.SetParent(counter.transform, false);
+		GameObject infinite = new GameObject("Infinite");
+		infinite.transform.SetParent(counter.transform, false);
+		Set(counter, "text", text.AddComponent<TextMesh>());
+		Set(counter, "infinite", infinite);
+		return go;
+	}
+
+	static T Part<T>(GameObject parent, string name) where T : Component
+	{
+		var go = new GameObject(name);
+		go.transform.SetParent(parent.transform, false);
+		return go.AddComponent<T>();
+	}
+
+	// Plain colour matching: each colour (and the power-up bubbles) matches its own colour.
+	static BSMatchConditionBase MatchRules(GameObject parent)
+	{
+		MatchConditionA rules = Part<MatchConditionA>(parent, "MatchRules");
+		foreach (BubbleData bd in GameplayAssets.Data().data)
+			if (bd.bubbleType == BubbleType.BASE)
+				rules.conditionsOR.Add(new BubbleMatchCondition { bubbleId = bd.id, bubbleIds = new List<int> { bd.id } });
+		return rules;
+	}
+
+	// An inspector field the script keeps protected.
+	static void Set(object target, string field, object value)
+	{
+		target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(target, value);
+	}
+
+	public static void Register()
+	{
+		Engine.RegisterScene("Gameplay_dyn", () =>
+		{
+			var scene = new GameObject("GamePlayScene");
+			scene.AddComponent<GamePlayScene>();
+			var ui = new GameObject("UI");
+			ui.transform.SetParent(scene.transform, false);
+			ui.AddComponent<ClosablePopsUpMgr>();
+		});
+		Engine.RegisterScene("Reload", () => new GameObject("ReloadScene").AddComponent<ReloadScene>());
+	}
+}

@@ -1,0 +1,134 @@
+// The world map as the Unity editor would hold it: the scene "worldscroll 1" (TLPScene and its sounds, the camera,
+// the cylinder with CylinderInitializer, CylinderSectionLoader, TouchRotator, LimitController and the sphere the
+// rotator hits on the "Cylinder" layer, the sky, the player's portrait) and the cylinder pieces as Resources
+// prefabs, each holding the WorldButtons of its levels. Blank placeholder art and sound.
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.StandIn;
+
+public static class MapContent
+{
+	const int LevelsPerPiece = 4;
+	const float Radius = 10f, Spacing = 22.5f;
+
+	/// <summary>The Resources path of the cylinder piece that holds the level with that progressValue.</summary>
+	public static string PiecePath(int progressValue)
+	{
+		return PieceName(progressValue / LevelsPerPiece);
+	}
+
+	static string PieceName(int piece) { return "worldpiece_" + (piece + 1); }
+
+	public static void Register()
+	{
+		List<GameLevelData> levels = GameplayContent.LevelsData().datas;
+		int last = 0;
+		foreach (GameLevelData level in levels) last = Mathf.Max(last, level.progressValue);
+		for (int p = 0; p <= last / LevelsPerPiece; p++) Engine.RegisterResource(PieceName(p), Piece(p, last / LevelsPerPiece, levels));
+		GameObject selection = Engine.Prefab(AppData.NewLevelPrefab);
+		Child(selection.transform, "Unlock");
+		Engine.RegisterResource(AppData.NewLevelPrefab, selection);
+		Engine.RegisterScene("worldscroll 1", Scene);
+	}
+
+	static void Scene()
+	{
+		var cameraObject = new GameObject("Main Camera") { tag = "MainCamera" };
+		Camera camera = cameraObject.AddComponent<Camera>();
+		cameraObject.transform.rotation = Quaternion.Euler(45f, 0f, 0f);
+		cameraObject.transform.position = cameraObject.transform.rotation * new Vector3(0f, 0f, -18f);
+
+		var audio = new GameObject("AudioManagerPerScene");
+		var perScene = audio.AddComponent<AudioManagerPerScene>();
+		perScene.SceneBackgroundMusic = new AudioClip { name = "map_music" };
+		foreach (string id in new[] { "map_button_click", "map_star_1", "map_star_2", "map_star_3" }) Sound(Child(audio.transform, id), id);
+		Set(new GameObject("worldscroll").AddComponent<TLPScene>(), "audioManagerPerScene", perScene);
+
+		var sky = new GameObject("Sky");
+		sky.AddComponent<MeshRenderer>().sharedMaterial = new Material((Shader)null);
+		sky.AddComponent<SkyMixer>();
+
+		var cylinder = new GameObject("Cylinder") { layer = Content.CylinderLayer };
+		cylinder.AddComponent<SphereCollider>().radius = Radius;
+		cylinder.AddComponent<CylinderSectionLoader>();
+		var touch = cylinder.AddComponent<TouchRotator>();
+		touch.Camera3d = camera;
+		var limits = cylinder.AddComponent<LimitController>();
+		limits.camera3D = camera;
+		limits.touch = touch;
+		var initializer = cylinder.AddComponent<CylinderInitializer>();
+		initializer.m_Camera = camera;
+		initializer.limitController = limits;
+		initializer.audioPlayer = Sound(cylinder, "map_rotate");
+		initializer.InitialPiece = PiecePath(0);
+		initializer.InitialAngle = 36f;
+
+		var portraits = new GameObject("FacebookPortraitMgr");
+		var portraitMgr = portraits.AddComponent<FacebookPlayerPortraitManager>();
+		GameObject portrait = Child(portraits.transform, "PlayerPortrait");
+		portrait.AddComponent<SpriteRenderer>();
+		Set(portraitMgr, "_playerPortrait", portrait.AddComponent<FacebookCameraFacingBillboard>());
+		Set(portraitMgr, "_initializer", initializer);
+		initializer.FacebookPortrait = portrait.transform;
+		initializer.FacebooPortraitMgr = portraitMgr;
+	}
+
+	static GameObject Piece(int p, int lastPiece, List<GameLevelData> levels)
+	{
+		GameObject root = Engine.Prefab(PieceName(p));
+		var piece = root.AddComponent<CylinderMapPiece>();
+		piece.NextPath = p < lastPiece ? PieceName(p + 1) : "";
+		piece.PrevPath = p > 0 ? PieceName(p - 1) : "";
+		piece.SkyTexture = new Texture2D(1, 1) { name = "sky_" + p };
+		// The vectors the script (it runs in edit mode) saved in the prefab for offsets of 0.
+		piece.referenceVectors = root.AddComponent<CylinderReferenceVectors>();
+		piece.referenceVectors.forwardVector = piece.referenceVectors.SkyForwardVector = Vector3.up;
+		piece.referenceVectors.backwardVector = piece.referenceVectors.SkyBackwardVector = Vector3.back;
+		var buttons = new List<WorldButton>();
+		foreach (GameLevelData level in levels)
+			if (level.progressValue / LevelsPerPiece == p) buttons.Add(Button(root.transform, level));
+		Set(piece, "buttons", buttons);
+		return root;
+	}
+
+	// A level's button on the cylinder surface, with its locked look ("..._off") and its stars ("Estrellas") beside it.
+	static WorldButton Button(Transform piece, GameLevelData level)
+	{
+		Transform slot = Child(piece, "Slot_" + level.levelName).transform;
+		slot.localRotation = Quaternion.AngleAxis(Spacing * (level.progressValue % LevelsPerPiece - (LevelsPerPiece - 1) / 2f), Vector3.right);
+		slot.localPosition = slot.localRotation * new Vector3(0f, Radius, 0f);
+		GameObject go = Child(slot, level.levelName);
+		go.transform.localPosition = new Vector3(0f, 0.5f, 0f);
+		var button = go.AddComponent<WorldButton>();
+		button.ButtonIndex = level.progressValue;
+		button.myRenderer = go.AddComponent<MeshRenderer>();
+		go.AddComponent<SphereCollider>().radius = 0.6f;
+		go.AddComponent<Animation>().clip = new AnimationClip { name = button.SelectAnimation };
+		button.deactivatedButton = Child(slot, level.levelName + "_off");
+		button.deactivatedButton.AddComponent<MeshRenderer>();
+		Transform stars = Child(slot, "Estrellas").transform;
+		for (int i = 1; i <= 3; i++) Child(stars, "Star" + i).AddComponent<Animator>();
+		return button;
+	}
+
+	static PlayAudioFromAnim Sound(GameObject go, string id)
+	{
+		var sound = go.AddComponent<PlayAudioFromAnim>();
+		sound.audioId = id;
+		sound.audioClip = new AudioClip { name = id };
+		return sound;
+	}
+
+	static GameObject Child(Transform parent, string name)
+	{
+		var go = new GameObject(name);
+		go.transform.SetParent(parent, false);
+		return go;
+	}
+
+	static void Set(object target, string field, object value)
+	{
+		target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
+	}
+}
