@@ -23,7 +23,7 @@ public static class Commands
 		if (a[0] == "quit") return null;
 		if (a[0] == "look") return Look();
 		string before = Look(), said;
-		try { said = Act(a, line.Trim()); }
+		try { said = Act(a, line.Trim().Substring(a[0].Length).Trim()); }
 		catch (UsageException) { return "? " + Help + "\n"; }
 		catch (Exception e)
 		{
@@ -36,14 +36,15 @@ public static class Commands
 		return said + Changes(before, Look());
 	}
 
-	static string Act(string[] a, string line)
+	// rest: the line after the command word.
+	static string Act(string[] a, string rest)
 	{
 		switch (a[0])
 		{
 			case "click":
-				string target = line.Substring(5 + line.Substring(5).IndexOf(Arg(a, 1)));
-				GameObject go = Find(target, g => ExecuteEvents.GetEventHandler<IPointerClickHandler>(g) != null);
-				if (go == null) return "no active " + target + " to click\n";
+				Arg(a, 1);
+				GameObject go = Find(rest, g => ExecuteEvents.GetEventHandler<IPointerClickHandler>(g) != null);
+				if (go == null) return "no active " + rest + " to click\n";
 				GameObject took = UIInput.Click(go, ScreenPoint(go));
 				return took == null ? Path(go) + " took no click\n" : "clicked " + Path(took) + "\n";
 			case "tap":
@@ -69,7 +70,7 @@ public static class Commands
 			case "type":
 				GameObject fieldGo = Find(Arg(a, 1), g => g.GetComponent<InputField>() != null);
 				if (fieldGo == null) return "no active input field " + a[1] + "\n";
-				UIInput.Type(fieldGo.GetComponent<InputField>(), line.Substring(line.IndexOf(a[1], 4) + a[1].Length).Trim());
+				UIInput.Type(fieldGo.GetComponent<InputField>(), rest.Substring(a[1].Length).Trim());
 				return "typed\n";
 			case "wait":
 				Engine.RunSeconds(Num(a, 1));
@@ -117,12 +118,12 @@ public static class Commands
 		return sb.ToString();
 	}
 
-	// A touch at screen pixels held for some frames, moving from p to q; the pointer handler of the world object
-	// under p (3D or 2D collider seen by a camera) gets down/up/click as Unity's physics raycasters would give it.
+	// A touch at screen pixels held for some frames, moving from p to q; on a tap the pointer handler of the world
+	// object under it (3D or 2D collider seen by a camera) gets down/up/click as Unity's physics raycasters give it.
 	static void Touch(Vector2 p, Vector2 q, int frames)
 	{
-		float distance;
-		GameObject hit = WorldHit(p, out distance);
+		float distance = 0f;
+		GameObject hit = p == q ? WorldHit(p, out distance) : null;
 		Engine.SetTouch(p, true);
 		if (hit != null) UIInput.Press(hit, p, distance);
 		for (int i = 1; i <= frames; i++)

@@ -63,6 +63,8 @@ public static class MapContent
 		initializer.audioPlayer = Sound(cylinder, "map_rotate");
 		initializer.InitialPiece = PiecePath(0);
 		initializer.InitialAngle = 36f;
+		initializer.InterpolationTime = 2f;
+		initializer.InterpolationFB = 1f;
 
 		var portraits = new GameObject("FacebookPortraitMgr");
 		var portraitMgr = portraits.AddComponent<FacebookPlayerPortraitManager>();

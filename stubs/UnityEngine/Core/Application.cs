@@ -23,7 +23,9 @@ namespace UnityEngine
 			get
 			{
 				string path = Environment.GetEnvironmentVariable("GAME_DATA_PATH");
-				return string.IsNullOrEmpty(path) ? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".bubbleshooter") : path;
+				if (string.IsNullOrEmpty(path)) path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".bubbleshooter");
+				Directory.CreateDirectory(path);  // the device's data folder always exists
+				return path;
 			}
 		}
 		public static string temporaryCachePath { get { return Path.Combine(persistentDataPath, "cache"); } }

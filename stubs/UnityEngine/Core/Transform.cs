@@ -76,6 +76,8 @@ namespace UnityEngine
 		public void SetParent(Transform p) { SetParent(p, true); }
 		public void SetParent(Transform p, bool worldPositionStays)
 		{
+			for (Transform t = p; t != null; t = t.parentT)
+				if (t == this) { Debug.LogError("A game object can't be its own parent."); return; }
 			Vector3 pos = position, scale = lossyScale;
 			Quaternion rot = rotation;
 			parentT?.children.Remove(this);
