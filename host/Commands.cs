@@ -45,6 +45,8 @@ public static class Commands
 				Arg(a, 1);
 				GameObject go = Find(rest, g => ExecuteEvents.GetEventHandler<IPointerClickHandler>(g) != null);
 				if (go == null) return "no active " + rest + " to click\n";
+				Selectable selectable = go.GetComponent<Selectable>();
+				if (selectable != null && !selectable.IsInteractable()) return Path(go) + " is not interactable\n";
 				GameObject took = UIInput.Click(go, ScreenPoint(go));
 				return took == null ? Path(go) + " took no click\n" : "clicked " + Path(took) + "\n";
 			case "tap":

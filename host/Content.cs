@@ -28,6 +28,7 @@ public static class Content
 	public static void Start(int seed)
 	{
 		Engine.Reset();
+		GameplayContent.Forget();
 		Engine.Seed(seed);
 		// The device's data folder exists before the game runs.
 		System.IO.Directory.CreateDirectory(Application.persistentDataPath);

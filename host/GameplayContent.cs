@@ -35,6 +35,9 @@ public static class GameplayContent
 		return levels;
 	}
 
+	// Engine.Reset drops the prefabs these assets point to: the next start builds them anew.
+	public static void Forget() { levels = null; GameplayAssets.Forget(); }
+
 	static string LevelName(int i) { return "Level_" + (i + 1).ToString("00"); }
 
 	// The BubbleShooter object (it keeps itself across scene loads) and its parts; built by the caller inside
@@ -79,6 +82,19 @@ public static class GameplayContent
 		infinite.transform.SetParent(counter.transform, false);
 		Set(counter, "text", text.AddComponent<TextMesh>());
 		Set(counter, "infinite", infinite);
+
+		// The bubbles' pop-in at the start and the win party: fireworks at these points, then the shots left.
+		IntroBubblesEffects party = Part<IntroBubblesEffects>(go, "IntroBubblesEffects");
+		party.winPartyPrefab = GameplayUi.Party("WinParty");
+		party.winPartyParticlePrefabs = new List<WinPartyObjectHandler> { GameplayUi.Party("Firework") };
+		party.fireworksPositions = new List<Transform>();
+		for (int i = 0; i < 3; i++)
+		{
+			Transform t = new GameObject("Firework" + i).transform;
+			t.SetParent(party.transform, false);
+			t.localPosition = new Vector3(-3f + 3f * i, 3f, 0f);
+			party.fireworksPositions.Add(t);
+		}
 		return go;
 	}
 
@@ -107,13 +123,23 @@ public static class GameplayContent
 
 	public static void Register()
 	{
+		GameplayUi.Register();
+		// DynamicLevelLoader places the backdrop, the UI (under the scene, where GamePlayScene finds its buttons)
+		// and the mascot (BubbleShooter.currCharacter). PauseManager slows time while a pop-up is open.
 		Engine.RegisterScene("Gameplay_dyn", () =>
 		{
 			var scene = new GameObject("GamePlayScene");
-			scene.AddComponent<GamePlayScene>();
-			var ui = new GameObject("UI");
-			ui.transform.SetParent(scene.transform, false);
-			ui.AddComponent<ClosablePopsUpMgr>();
+			GamePlayScene gps = scene.AddComponent<GamePlayScene>();
+			gps.uiStarsTarget = Part<FreeStarsTarget>(scene, "StarsTarget");
+			Transform mascot = new GameObject("Mascot").transform;
+			DynamicLevelLoader loader = Part<DynamicLevelLoader>(scene, "LevelLoader");
+			loader.littlePrincePlanet = GameplayUi.Entries(null, "Backdrop");
+			loader.littlePrincePlanet.AddRange(GameplayUi.Entries(scene.transform, "UIGamePlay"));
+			loader.charLittlePrincePlanet = GameplayUi.Entries(mascot, "Character");
+			loader.charLittlePrincePlanetDay = GameplayUi.Entries(mascot, "Character");
+			PauseManager pause = Part<PauseManager>(scene, "PauseManager");
+			foreach (string id in new[] { CommonFlowPopUpsManager.POPUP_YOU_WON, CommonFlowPopUpsManager.POPUP_LOSE_CONFIRM, CommonFlowPopUpsManager.POPUP_LOSE_TIMED })
+				pause.NotPausablePopUps.Add(Resources.Load<PopUpGroupAsset>(PopUpsContent.Path + id));
 		});
 		Engine.RegisterScene("Reload", () => new GameObject("ReloadScene").AddComponent<ReloadScene>());
 	}

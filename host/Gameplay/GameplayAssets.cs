@@ -12,6 +12,8 @@ public static class GameplayAssets
 
 	static BubbleShooterData data;
 
+	public static void Forget() { data = null; }
+
 	public static BubbleShooterData Data()
 	{
 		if (data != null) return data;
@@ -58,6 +60,11 @@ public static class GameplayAssets
 			GameObject dot = Engine.Prefab("Dot_" + name);
 			dot.AddComponent<SpriteRenderer>();
 			bd.dotPrefab = dot.AddComponent<LaserSightDot>();
+			// A shot left at the win goes off as this effect (bonus points).
+			GameObject fx = Engine.Prefab("WinEffect_" + name);
+			fx.AddComponent<Animator>();
+			bd.winBubbleEffect = fx.AddComponent<BubbleExplosionFX>();
+			bd.winBubbleEffect.state = "Explosion";
 		}
 		data.data.Add(bd);
 		return bd;

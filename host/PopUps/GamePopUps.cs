@@ -31,6 +31,7 @@ public static class GamePopUps
 		PopUpYouLoseLayerTimed lose = P.Layer<PopUpYouLoseLayerTimed>(CommonFlowPopUpsManager.POPUP_LOSE_TIMED, "Out of moves");
 		lose.character = P.Ui("Character", lose.transform).gameObject;
 		lose.waitTime = 2f;
+		lose.nextPopUp = CommonFlowPopUpsManager.POPUP_LOSE_CONFIRM;
 		P.Group(CommonFlowPopUpsManager.POPUP_LOSE_TIMED, lose);
 
 		P.Group(CommonFlowPopUpsManager.POPUP_ADD_MOVEMENTS, AddMovements());

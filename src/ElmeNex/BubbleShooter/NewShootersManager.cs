@@ -28,6 +28,7 @@ namespace ElmeNex.BubbleShooter
             inputManager.Subscribe("ShootersMDown", InputMouseType.MouseDown, InputPriority.VERY_LOW, handleMouseAim, CancelAim);
             inputManager.Subscribe("ShootersMMove", InputMouseType.MouseMove, InputPriority.VERY_LOW, handleMouseAim, CancelAim);
             inputManager.Subscribe("ShootersMUp", InputMouseType.MouseUp, InputPriority.VERY_LOW, handleMouseUp, CancelAim);
+            inputManager.Subscribe("ShootersMClick", InputMouseType.MouseClick, InputPriority.VERY_LOW, handleMouseClick, CancelAim);
         }
 
         protected override void OnDisable()
@@ -35,6 +36,7 @@ namespace ElmeNex.BubbleShooter
             inputManager.UnSubscribe("ShootersMDown");
             inputManager.UnSubscribe("ShootersMMove");
             inputManager.UnSubscribe("ShootersMUp");
+            inputManager.UnSubscribe("ShootersMClick");
             base.OnDisable();
         }
 
@@ -95,6 +97,18 @@ namespace ElmeNex.BubbleShooter
                 return;
             }
             ForceCurrentShooterShoot(ToWorld(position));
+        }
+
+        /// <summary>
+        /// A quick tap that never left the cancel band (no hemisphere set) swaps the loaded bullets,
+        /// as the tutorial's next-bullet step does; the release that follows shoots nothing.
+        /// </summary>
+        protected void handleMouseClick(InputData data, Vector2 position)
+        {
+            if (shootersActivated && !shootInProgress && currentShooter.hemisfere == BSShooterTouchHemisfere.NOT_SET)
+            {
+                currentShooter.RotateBulletsRight();
+            }
         }
 
         /// <summary>

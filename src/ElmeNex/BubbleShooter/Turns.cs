@@ -498,7 +498,7 @@ namespace ElmeNex.BubbleShooter
             BubbleData bd = main.GetBubbleDataById(id);
 
             // A bullet whose data cannot sit in the map never becomes a bubble. It leaves
-            // originBubble null and validMatch false, so the focus is created as BECOME_ORPHAN.
+            // originBubble null and validMatch false, so the focus is created as NONE.
             if (!bd.canBeInMap)
             {
                 
@@ -537,7 +537,7 @@ namespace ElmeNex.BubbleShooter
             fd.bulletResult =
                 validMatch
                     ? BubbleAdvancedTriggeredResult.BECOME_MATCHED
-                    : BubbleAdvancedTriggeredResult.BECOME_ORPHAN;
+                    : BubbleAdvancedTriggeredResult.NONE;
 
             fd.collisionBubble = collisionObject as Bubble;
 
@@ -766,7 +766,8 @@ namespace ElmeNex.BubbleShooter
             }
 
             // This destroys the shot bubble if the first-turn branch did not already consume it,
-            // which is the case for BECOME_ORPHAN shots.
+            // which is the case when a hit turned it BECOME_ORPHAN; a shot that matched nothing
+            // (NONE) stays and sticks.
             if (fd.bubbleOrigin != null)
             {
 

@@ -1,0 +1,134 @@
+// The gameplay scene's own objects as the editor holds them: the UIGamePlay prefab (score bar, condition widgets,
+// power-up buttons and the pause button with their pop-up managers), the mascot and backdrop prefabs that
+// DynamicLevelLoader places, and the win party. Registered as Resources "Gameplay/<name>".
+using System.Collections.Generic;
+using com.CYNORIX.AssetObjects;
+using ElmeNex.BubbleShooter;
+using UnityEngine;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+using P = PopUpsContent;
+
+public static class GameplayUi
+{
+	public const string Path = "Gameplay/";
+
+	/// <summary>An AssetObject for the gameplay prefab registered under name.</summary>
+	public static AssetObject Asset(string name)
+	{
+		return new AssetObject { assetName = name, path = Path + name };
+	}
+
+	public static void Register()
+	{
+		Engine.RegisterResource(Path + "UIGamePlay", UiPrefab());
+		Engine.RegisterResource(Path + "Character", Character());
+		GameObject backdrop = Engine.Prefab("Backdrop");
+		backdrop.AddComponent<SpriteRenderer>();
+		Engine.RegisterResource(Path + "Backdrop", backdrop);
+	}
+
+	// The mascot: its Animator and state machine (CharacterAnimationHandler; the lose pop-up shows a copy).
+	static GameObject Character()
+	{
+		GameObject go = Engine.Prefab("Character");
+		go.AddComponent<StateMachine>();
+		go.AddComponent<CharacterAnimationHandler>().anim = go.AddComponent<Animator>();
+		return go;
+	}
+
+	// The in-game UI. Its root carries the ClosablePopsUpMgr whose buttons GamePlayScene turns on and off.
+	static GameObject UiPrefab()
+	{
+		GameObject go = Engine.Prefab("UIGamePlay");
+		go.AddComponent<RectTransform>();
+		Transform canvas = P.Ui("Canvas", go.transform);
+		canvas.gameObject.AddComponent<Canvas>();
+		canvas.gameObject.AddComponent<GraphicRaycaster>();
+		((RectTransform)canvas).sizeDelta = new Vector2(Screen.width, Screen.height);
+		ScoreBar(canvas);
+		Conditions(canvas);
+		CreatePowerUp creator = P.Ui("PowerUps", canvas).gameObject.AddComponent<CreatePowerUp>();
+		foreach (POWERUP_TYPES t in new[] { POWERUP_TYPES.Rainbow, POWERUP_TYPES.Fireball, POWERUP_TYPES.ColorReplacement })
+			PowerUp(t, creator, canvas);
+		PopUpManagerPauseGame pause = Manager<PopUpManagerPauseGame>("PauseManager", canvas, GamePopUps.Pause);
+		pause.PauseParent = P.Ui("PauseParent", canvas);
+		P.Button("Pause", canvas, "Pause", pause, "ShowPopUpGroup", GamePopUps.Pause);
+		go.AddComponent<ClosablePopsUpMgr>();
+		return go;
+	}
+
+	static void ScoreBar(Transform canvas)
+	{
+		ScoreBarMgr bar = P.Ui("ScoreBar", canvas).gameObject.AddComponent<ScoreBarMgr>();
+		bar.anim = P.Ui("Bar", bar.transform).gameObject.AddComponent<Animator>();
+		for (int i = 1; i <= 3; i++) bar.Stars.Add(P.Ui("Star" + i, bar.transform).gameObject.AddComponent<Animation>());
+		bar.audioPlayer = bar.gameObject.AddComponent<PlayAudioFromAnimMultiple>();
+		bar.audioPlayer.audioClips = new[] { new AudioClip(), new AudioClip(), new AudioClip() };
+	}
+
+	// One widget prefab per kind of condition; GameConditionsUI places the level's widgets under the top bar.
+	static void Conditions(Transform canvas)
+	{
+		GameConditionsUI ui = P.Ui("GameConditions", canvas).gameObject.AddComponent<GameConditionsUI>();
+		ui.menuUpLeft = P.Ui("TopLeft", ui.transform).gameObject;
+		ui.menuUpRight = P.Ui("TopRight", ui.transform).gameObject;
+		P.Set(ui, "visualProgressParent1", P.Ui("Goals", ui.menuUpLeft.transform));
+		P.Set(ui, "visualProgressParent2", P.Ui("Goals2", ui.menuUpRight.transform));
+		foreach (string kind in new[] { "clearTop", "score", "freeStar", "freeRose", "snowGlobes", "time", "pages" })
+		{
+			GameObject w = Engine.Prefab(char.ToUpper(kind[0]) + kind.Substring(1) + "Goal");
+			w.AddComponent<RectTransform>();
+			GameConditionsVisualProgress vp = w.AddComponent<GameConditionsVisualProgress>();
+			vp.text = P.Text("Value", w.transform, "");
+			vp.targetBoingAnimation = w.AddComponent<Animation>();
+			vp.targetBoingAnimation.clip = new AnimationClip { name = "Boing", length = 0.3f };
+			P.Set(ui, kind + "VisualPrefab", vp);
+		}
+	}
+
+	// A power-up button: its count display, and its manager (uses one from stock or opens the buy pop-up).
+	static void PowerUp(POWERUP_TYPES type, CreatePowerUp creator, Transform canvas)
+	{
+		PopUpManagerPowerupGameplay m = Manager<PopUpManagerPowerupGameplay>(type + "Manager", canvas,
+			CommonFlowPopUpsManager.POPUP_BUY_POWERUP, CommonFlowPopUpsManager.POPUP_NEED_SUNSETS,
+			CommonFlowPopUpsManager.POPUP_SUCCESSFUL, CommonFlowPopUpsManager.POPUP_ERROR);
+		m.powerup = type;
+		m.buyPowerupPopUpGroup = CommonFlowPopUpsManager.POPUP_BUY_POWERUP;
+		m.powerUpCreator = creator;
+		Button b = P.Button(type.ToString(), canvas, type.ToString(), m, "CheckPowerupAmount");
+		m.display = b.gameObject.AddComponent<PowerUpCountDisplay>();
+		m.display.plusSignGameObject = P.Ui("Plus", b.transform).gameObject;
+		m.display.itemCountGameObject = P.Ui("Count", b.transform).gameObject;
+		m.display.itemCountText = m.display.itemCountGameObject.AddComponent<Text>();
+	}
+
+	// A pop-up manager with its groups, main layer and placeholder.
+	static T Manager<T>(string name, Transform canvas, params string[] groups) where T : PopUpsManager
+	{
+		Transform t = P.Ui(name, canvas);
+		T m = t.gameObject.AddComponent<T>();
+		m.popUpsAssetObjects = P.AssetObjects(groups);
+		Transform main = P.Ui("MainLayer", t);
+		main.gameObject.AddComponent<CanvasGroup>();
+		m.mainLayer = main.gameObject.AddComponent<PopUpLayer>();
+		m.mainLayer.manager = m;
+		m.placeholder = P.Ui("PopUps", t);
+		return m;
+	}
+
+	// The win party and its fireworks, which remove themselves after a while.
+	public static WinPartyObjectHandler Party(string name)
+	{
+		GameObject go = Engine.Prefab(name);
+		go.AddComponent<ParticleSystem>();
+		return go.AddComponent<WinPartyObjectHandler>();
+	}
+
+	public static List<DynamicLevelLoaderData> Entries(Transform parent, params string[] names)
+	{
+		var list = new List<DynamicLevelLoaderData>();
+		foreach (string n in names) list.Add(new DynamicLevelLoaderData { parent = parent, asset = Asset(n) });
+		return list;
+	}
+}

@@ -1,0 +1,133 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using ElmeNex.BubbleShooter;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+// Level 1 as a player gets there; its bottom row R=-4 holds pairs (Q 2,3 / 4,5 / 6,7 / 8,9), the shooter stands below.
+public class GameplayTests
+{
+	static BubbleShooter Main { get { return BubbleShooter.Instance; } }
+	static HexGrid Grid { get { return Main.level.hexGrids[0]; } }
+	static NewShooter Shooter { get { return Main.newShootersManager.currentShooter; } }
+	static Bubble At(int q, int r) { return Grid.nhc.GetBubbleFromHexCoord(new BSHexCoord(q, r)); }
+	static Vector3 Cell(int q, int r) { return Grid.nhc.GetWorldPosition(new BSHexCoord(q, r)); }
+	static Vector2 OnScreen(Vector3 world) { return Main.camera.WorldToScreenPoint(world); }
+
+	static void StartLevel1()
+	{
+		Environment.SetEnvironmentVariable("GAME_DATA_PATH", Path.Combine(Path.GetTempPath(), "bs-tests-" + Guid.NewGuid()));
+		Content.Start(1);
+		Commands.Run("click Play");
+		Commands.Run("tap 360 640");
+		Commands.Run("click PopupPlayLevelFromMapConfirmPopUp(Clone)/Play");
+		Commands.Run("click Popup_Target_ClearTop(Clone)/Close");
+	}
+
+	// Touch at a world point, held while the shooter turns to it (it turns softly), released; then the shot and its turns run.
+	static void Shoot(Vector3 world)
+	{
+		Engine.SetTouch(OnScreen(world), true);
+		Engine.RunFrames(90);
+		Engine.SetTouch(OnScreen(world), false);
+		Engine.RunSeconds(3);
+	}
+
+	[Fact]
+	public void ShotAtPairOfLoadedColourPopsItAndScores()
+	{
+		StartLevel1();
+		int id = Shooter.selectedBubble.bubbleId, q = 2;
+		while (At(q, -4).bubbleId != id || At(q + 1, -4).bubbleId != id) q += 2;
+		Shoot(Cell(q < 5 ? q : q + 1, -4));
+		Assert.Null(At(q, -4));
+		Assert.Null(At(q + 1, -4));
+		Assert.DoesNotContain(" " + q + ",-4=", Commands.Look());
+		Assert.True(Main.gameConditionsManager.score >= 30);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// A red shot under the blue pair matches nothing and sticks there; a blue shot that pops the pair leaves it hanging: it falls.
+	[Fact]
+	public void NonMatchingShotSticksAndFallsWhenWhatHoldsItPops()
+	{
+		StartLevel1();
+		Assert.Contains("\nshooter 1:Red, 2:Blue\n", Commands.Look());
+		Shoot(Cell(7, -4));
+		Assert.Equal(1, At(7, -5).bubbleId);
+		Assert.Equal(0, Main.gameConditionsManager.score);
+		Shoot(Cell(6, -5) - new Vector3(0.1f, 0f));
+		Assert.Null(At(6, -4));
+		Assert.Null(At(7, -5));
+		Assert.DoesNotContain(" 7,-5=", Commands.Look());
+	}
+
+	[Fact]
+	public void TapOnShooterSwapsLoadedBulletsAndAfterAShotTheNextComesUp()
+	{
+		StartLevel1();
+		BubbleBullet first = Shooter.selectedBubble, second = Shooter.reloadSlot.nextReloadSlot.currentBullet;
+		Vector2 shooter = OnScreen(Shooter.body.position);
+		Commands.Run("tap " + shooter.x + " " + shooter.y);
+		Assert.Same(second, Shooter.selectedBubble);
+		Assert.Same(first, Shooter.reloadSlot.nextReloadSlot.currentBullet);
+		Shoot(Cell(2, -4));
+		Assert.Same(first, Shooter.selectedBubble);
+		Assert.NotNull(Shooter.reloadSlot.nextReloadSlot.currentBullet);
+		Assert.Equal(24, Main.gameConditionsManager.shotsRemaining);
+	}
+
+	[Fact]
+	public void ShotAtSideWallBouncesAndLandsWhereTheSightEnded()
+	{
+		StartLevel1();
+		Vector3 landed = Vector3.zero;
+		Main.OnBubbleCreated.AddListener(b => landed = b.transform.position);
+		Shoot(new Vector3(-3.5f, -1f));
+		List<BounceData> sight = Shooter.bounceDatas;
+		Assert.True(sight.Count >= 3);
+		Assert.Equal(-4f, sight[1].worldPoint.x, 1);
+		Assert.True(Vector3.Distance(sight[sight.Count - 1].worldPoint, landed) < 0.6f);
+	}
+
+	[Fact]
+	public void ReleaseInsideCancelBandShootsNothing()
+	{
+		StartLevel1();
+		BubbleBullet loaded = Shooter.selectedBubble;
+		Vector2 body = OnScreen(Shooter.body.position), above = OnScreen(Shooter.body.position + Vector3.up * 1.5f);
+		Commands.Run("drag " + above.x + " " + above.y + " " + body.x + " " + body.y);
+		Assert.Same(loaded, Shooter.selectedBubble);
+		Assert.False(Main.newShootersManager.shootInProgress);
+		Assert.Equal(25, Main.gameConditionsManager.shotsRemaining);
+	}
+
+	// Rules on bubbles put below the board: a group of exactly three matches, two do not; a bubble is an orphan unless a
+	// chain of bubbles links it to an anchor cell (the top row), even when the anchor's bubble is all that is left.
+	[Fact]
+	public void MatchNeedsThreeAndOnlyWhatAnAnchorHoldsStays()
+	{
+		StartLevel1();
+		BSMatchConditionBase rules = Main.conditions[0];
+		BubbleData red = Main.GetBubbleDataById(1);
+		Func<int, int, Bubble> put = (q, r) => Grid.CreateBubbleOn(new BSHexCoord(q, r), red, false);
+		Func<Bubble, bool> matches = b => rules.ValidMatch(Grid.GetMatchForNew(b, b.newHexCoord, new List<Bubble>(), b.bubbleId, rules, false));
+		put(3, -9);
+		put(4, -9);
+		put(8, -9);
+		Assert.True(matches(put(4, -10)));
+		Assert.False(matches(put(8, -10)));
+
+		Grid.DestroyBubble(At(1, 0), false);
+		Grid.DestroyBubble(At(1, -1), false);
+		Bubble hanging = put(0, -1);
+		var orphans = new List<Bubble>();
+		Grid.GetOrphans(ref orphans, true);
+		Assert.Equal(5, orphans.Count);
+		Assert.DoesNotContain(At(0, 0), orphans);
+		Assert.DoesNotContain(hanging, orphans);
+		Assert.All(orphans, b => Assert.True(b.newHexCoord.r <= -9));
+	}
+}
