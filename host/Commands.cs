@@ -57,9 +57,9 @@ public static class Commands
 				Touch(Point(a, 1), Point(a, 3), 20);
 				return "dragged\n";
 			case "shoot":
-				Touch(Point(a, 1), Point(a, 1), 10);
-				for (int i = 0; i < 600 && BubbleShooter.exists && BubbleShooter.Instance.newShootersManager != null
-					&& BubbleShooter.Instance.newShootersManager.shootInProgress; i++) Engine.Frame();
+				// Held 1.5 s: the shooter turns softly towards the point before the release.
+				Touch(Point(a, 1), Point(a, 1), 90);
+				for (int i = 0; i < 600 && BubbleShooter.exists && Busy(BubbleShooter.Instance); i++) Engine.Frame();
 				return "shot\n";
 			case "key":
 				KeyCode key;
@@ -122,6 +122,14 @@ public static class Commands
 
 	// A touch at screen pixels held for some frames, moving from p to q; on a tap the pointer handler of the world
 	// object under it (3D or 2D collider seen by a camera) gets down/up/click as Unity's physics raycasters give it.
+	// The shot flies, or its turns (matches, falling orphans, the game conditions' test) go on.
+	static bool Busy(BubbleShooter main)
+	{
+		Turns turns = main.turnsProvider;
+		return main.newShootersManager != null && main.newShootersManager.shootInProgress
+			|| turns != null && (turns.focusDatas.Count > 0 || turns.focusDatasDepletedThisTurn || turns.triggerGameConditionsTest);
+	}
+
 	static void Touch(Vector2 p, Vector2 q, int frames)
 	{
 		float distance = 0f;

@@ -110,7 +110,8 @@ public static class MapContent
 		button.deactivatedButton = Child(slot, level.levelName + "_off");
 		button.deactivatedButton.AddComponent<MeshRenderer>();
 		Transform stars = Child(slot, "Estrellas").transform;
-		for (int i = 1; i <= 3; i++) Child(stars, "Star" + i).AddComponent<Animator>();
+		// The stars start hidden; the button shows those its best score earns.
+		for (int i = 1; i <= 3; i++) { GameObject star = Child(stars, "Star" + i); star.AddComponent<Animator>(); star.SetActive(false); }
 		return button;
 	}
 

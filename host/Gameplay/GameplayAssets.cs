@@ -48,7 +48,7 @@ public static class GameplayAssets
 		visual.gameObject.AddComponent<SpriteRenderer>();
 		bd.bubblePrefab = (Bubble)go.AddComponent(bubbleType);
 		bd.bubblePrefab.visual = visual;
-		go.AddComponent<CircleCollider2D>().radius = 0.5f;
+		go.AddComponent<CircleCollider2D>().radius = 0.45f;
 		if (bullet)
 		{
 			GameObject b = Engine.Prefab("Bullet_" + name);

@@ -26,26 +26,25 @@ public class GameplayTests
 		Commands.Run("click Popup_Target_ClearTop(Clone)/Close");
 	}
 
-	// Touch at a world point, held while the shooter turns to it (it turns softly), released; then the shot and its turns run.
-	static void Shoot(Vector3 world)
+	static string Shoot(Vector3 world)
 	{
-		Engine.SetTouch(OnScreen(world), true);
-		Engine.RunFrames(90);
-		Engine.SetTouch(OnScreen(world), false);
-		Engine.RunSeconds(3);
+		Vector2 p = OnScreen(world);
+		return Commands.Run("shoot " + (int)p.x + " " + (int)p.y);
 	}
 
+	// The pair is shot from the side towards the shooter, so the bullet lands below the pair: three pop, 10 points each.
 	[Fact]
-	public void ShotAtPairOfLoadedColourPopsItAndScores()
+	public void ShotAtPairOfLoadedColourPopsTheThreeAndScores()
 	{
 		StartLevel1();
-		int id = Shooter.selectedBubble.bubbleId, q = 2;
+		int id = Shooter.selectedBubble.bubbleId, q = 2, count = Grid.bubbles.Count;
 		while (At(q, -4).bubbleId != id || At(q + 1, -4).bubbleId != id) q += 2;
-		Shoot(Cell(q < 5 ? q : q + 1, -4));
-		Assert.Null(At(q, -4));
-		Assert.Null(At(q + 1, -4));
+		string said = Shoot(Cell(q < 5 ? q : q + 1, -4));
+		Assert.Contains("- grid 0 row -4: ", said);
 		Assert.DoesNotContain(" " + q + ",-4=", Commands.Look());
-		Assert.True(Main.gameConditionsManager.score >= 30);
+		Assert.Null(At(q + 1, -4));
+		Assert.Equal(count - 2, Grid.bubbles.Count);
+		Assert.Equal(30, Main.gameConditionsManager.score);
 		Assert.Empty(Engine.Exceptions);
 	}
 

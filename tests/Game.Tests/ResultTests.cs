@@ -36,23 +36,33 @@ public class ResultTests
 		return g == null ? null : g.name;
 	}
 
-	// Shoots straight at a bubble of the loaded colour (match) or of another one, preferring one no other bubble hides
-	// and, to match, one with a neighbour of its colour (waits when nothing is loaded).
+	// To match: at the empty cell, reachable in a straight line, beside a bubble of the loaded colour, one with a
+	// neighbour of its colour first. To lose: straight at the lowest bubble of another colour.
 	static void Shoot(bool match)
 	{
 		BubbleShooter bs = BubbleShooter.Instance;
 		BubbleBullet bullet = bs.newShootersManager.currentShooter.selectedBubble;
-		var bubbles = bs.level.hexGrids.SelectMany(g => g.bubbles).Where(b => b != null).ToList();
+		NewHexCoords hex = bs.level.hexGrids[0].nhc;
+		Func<BSHexCoord, Bubble> at = c => hex.GetBubbleFromHexCoord(c);
+		Func<BSHexCoord, Vector2> pos = c => hex.GetWorldPosition(c);
+		Func<Bubble, BSHexCoord> cell = b => new BSHexCoord(b.hexCoordQ, b.hexCoordR);
+		var bubbles = bs.level.hexGrids[0].bubbles.Where(b => b != null && at(cell(b)) == b).ToList();
 		if (bullet == null || bubbles.Count == 0) { Commands.Run("wait 1"); return; }
 		Vector2 from = bs.newShootersManager.currentShooter.transform.position;
-		Func<Bubble, Vector2> at = b => b.transform.position;
-		float size = bubbles.Count < 2 ? 1f : bubbles.SelectMany(b => bubbles.Where(o => o != b).Select(o => Vector2.Distance(at(b), at(o)))).Min();
-		Func<Bubble, Vector2, bool> hides = (b, to) => Vector2.Distance(at(b), from + Vector2.ClampMagnitude(Vector2.Dot(at(b) - from, (to - from).normalized) * (to - from).normalized, (to - from).magnitude)) < size;
-		Bubble target = bubbles.OrderBy(t => (t.bubbleId == bullet.bData.id) == match ? 0 : 2)
-			.ThenBy(t => bubbles.Any(b => b != t && hides(b, at(t))) ? 1 : 0)
-			.ThenBy(t => match && bubbles.Any(b => b != t && b.bubbleId == t.bubbleId && Vector2.Distance(at(b), at(t)) < size * 1.1f) ? 0 : 1)
-			.ThenBy(t => at(t).y).First();
-		Vector3 s = bs.camera.WorldToScreenPoint(at(target));
+		// Nothing but the cell's own neighbours within a bubble of the straight path to it.
+		Func<BSHexCoord, bool> reachable = c => bubbles.All(b => c.Neighbors().Contains(cell(b)) ? true
+			: Vector2.Distance(b.transform.position, from + Vector2.ClampMagnitude(Vector2.Dot((Vector2)b.transform.position - from, (pos(c) - from).normalized) * (pos(c) - from).normalized, (pos(c) - from).magnitude)) > 1.05f);
+		Vector2 aim;
+		if (match)
+		{
+			var cells = bubbles.Where(b => b.bubbleId == bullet.bData.id)
+				.OrderBy(b => cell(b).Neighbors().Any(n => at(n) != null && at(n).bubbleId == b.bubbleId) ? 0 : 1)
+				.SelectMany(b => cell(b).Neighbors()).Where(c => at(c) == null && pos(c).y > from.y + 2f && Mathf.Abs(pos(c).x - from.x) < 4f && reachable(c));
+			if (!cells.Any()) { Commands.Run("wait 1"); Commands.Run("shoot " + Screen.width / 2 + " " + Screen.height * 3 / 4); return; }
+			aim = pos(cells.First());
+		}
+		else aim = bubbles.Where(b => b.bubbleId != bullet.bData.id).OrderBy(b => b.transform.position.y).Select(b => (Vector2)b.transform.position).DefaultIfEmpty(pos(cell(bubbles[0]))).First();
+		Vector3 s = bs.camera.WorldToScreenPoint(aim);
 		Commands.Run("shoot " + (int)s.x + " " + (int)s.y);
 	}
 
@@ -75,18 +85,23 @@ public class ResultTests
 		Assert.Contains("/Popup_you_won(Clone)/Score \"" + Conditions.score + "\"", Commands.Look());
 		Assert.Equal(stars, UnityEngine.Object.FindObjectOfType<GameResultConfirm>().Stars.Count(a => a.GetCurrentAnimatorStateInfo(0).IsName("Stars_win")));
 
+		// Back on the map, it turns to the new level and opens it by itself.
 		Commands.Run("click Map");
+		Commands.Run("wait 6");
 		string[] map = Commands.Look().Split('\n');
 		Assert.Contains(map, l => l.Contains("/Level_01 at ") && l.EndsWith(" open stars " + stars));
 		Assert.Contains(map, l => l.Contains("/Level_02 at ") && l.EndsWith(" open stars 0"));
+		Assert.Contains("pop-ups CommonFlow: PopupPlayLevelFromMapConfirmPopUp(Clone) (IDLE)", map);
 		Assert.Empty(Engine.Exceptions);
 
-		// A new start keeps both (the map's stars beside level 1 are not set up again then: WorldButton, see report).
+		// A new start keeps both.
 		PlayerPrefs.Save();
 		Content.Start(1);
 		Commands.Run("click Play");
-		Assert.Contains("/Level_02 at ", Commands.Look().Split('\n').Single(l => l.EndsWith(" open stars 0")));
-		Assert.Equal(stars, Data.GetLevelStars("Level_01"));
+		Commands.Run("wait 3");
+		map = Commands.Look().Split('\n');
+		Assert.Contains(map, l => l.Contains("/Level_01 at ") && l.EndsWith(" open stars " + stars));
+		Assert.Contains(map, l => l.Contains("/Level_02 at ") && l.EndsWith(" open stars 0"));
 	}
 
 	[Fact]
@@ -121,7 +136,7 @@ public class ResultTests
 		Commands.Run("click Close");
 		Assert.Equal("Popup_you_lose_time", Group());
 		Assert.Equal(AppData.maxLives - 1, Data.GetLives());
-		Commands.Run("wait 3");
+		Commands.Run("wait 6");
 		Assert.Equal("Popup_youlose_score", Group());
 		Assert.Empty(Engine.Exceptions);
 	}

@@ -118,8 +118,10 @@ namespace UnityEngine
 
 		internal static void Clear()
 		{
-			foreach (GameObject go in objects.ToArray())
-				if (!go.destroyed && go.transform.parentT == null) DestroyNow(go);
+			// Again while teardown code (OnDestroy asking for a singleton) made new objects.
+			for (int round = 0; round < 10 && objects.Exists(o => !o.destroyed); round++)
+				foreach (GameObject go in objects.ToArray())
+					if (!go.destroyed && go.transform.parentT == null) DestroyNow(go);
 			objects.Clear();
 			components.Clear();
 			destroyQueue.Clear();
