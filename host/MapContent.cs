@@ -74,6 +74,12 @@ public static class MapContent
 		Set(portraitMgr, "_initializer", initializer);
 		initializer.FacebookPortrait = portrait.transform;
 		initializer.FacebooPortraitMgr = portraitMgr;
+
+		// The map's top bar: lives and coins.
+		Transform hud = PopUpsContent.Ui("Canvas", null);
+		hud.gameObject.AddComponent<Canvas>();
+		hud.gameObject.AddComponent<LifeTextUpdater>().text = PopUpsContent.Text("Lives", hud, "");
+		hud.gameObject.AddComponent<CoinsTextUpdater>().text = PopUpsContent.Text("Coins", hud, "");
 	}
 
 	static GameObject Piece(int p, int lastPiece, List<GameLevelData> levels)
