@@ -178,6 +178,7 @@ public class GameConditionsUI : MonoBehaviour {
 			{
 				gct= getWinCondTypeFromGameCondData(gcd);
 				toList = true;
+				visual = null;
 				switch(gct)
 				{
 				case GameConditionType.CLEAR_TOP :
@@ -197,8 +198,6 @@ public class GameConditionsUI : MonoBehaviour {
 					toList = false;
 					cachedFreeStarVisualProgress = visual;
 					levelTarget = gct;
-					// visual is declared outside this loop, so an OTHER type falls through with
-					// the previous widget, which is then re-parented and has its type overwritten.
 					break;
 
 				case GameConditionType.FREE_ROSE :

@@ -54,7 +54,8 @@ public class HexGridRotator : HexGrid {
 		base.Update ();
 	}
 
-	private void FixedUpdate(){
+	protected override void FixedUpdate(){
+		base.FixedUpdate ();
 		currentSpeed*=Friction;
 	}
 

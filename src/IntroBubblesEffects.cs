@@ -177,7 +177,7 @@ public class IntroBubblesEffects : BubbleShooterMonoBehaviour
 					e.SetBubbleState(BubbleState.ORPHAN);
 					e.SetType(BubbleType.BASE);
 					Explosions.Add(e);
-					main.gameConditionsManager.AddExplosions(Explosions);
+					main.gameConditionsManager.AddExplosions(new List<BubbleExplosionFX> { e });
 					e.transform.position = p;
 					e.transform.localRotation = Quaternion.identity;
 

@@ -27,14 +27,50 @@ public static class GameplayAssets
 		Add(10, "Mimetic", BubbleType.SPECIAL, typeof(BubbleMimetic), false);
 		Add(20, "Rainbow", BubbleType.POWER_UP, typeof(Bubble), true).canBeShoot = false;
 		Add(21, "ColorReplacement", BubbleType.JOKER, typeof(BubbleColorReplacement), true).canBeShoot = false;
+		// Ice that shows its cracks: a clip per life left, the whole one on spawn.
+		var frost = (BubbleIce)Add(8, "Frost", BubbleType.BLOCKER, typeof(BubbleIce), false).bubblePrefab;
+		frost.life = 2;
+		frost.spriteRenderer = frost.visual.GetComponent<SpriteRenderer>();
+		frost.animator = frost.gameObject.AddComponent<Animator>();
+		frost.rewind = Clip("Frost_Whole");
+		frost.animClips.Add(new HitAnim { lives = 1, clip = Clip("Frost_Cracked") });
+		// A plain bubble no colour matches: a colour replacement turns it into its colour.
+		Add(11, "Stone", BubbleType.NORMAL, typeof(Bubble), false);
+		// Two portals, each the other's exit: the shot goes through, it does not stop on them.
+		foreach (int id in new[] { 13, 14 })
+		{
+			var portal = (BubblePortal)Add(id, "Portal" + id, BubbleType.SPECIAL, typeof(BubblePortal), false).bubblePrefab;
+			portal.exitBubblePortalId = 27 - id;
+			portal.DoTriggerTurnProccess = false;
+			portal.IsSolidToBullet = false;
+		}
+		LinkCell((BubbleLinked)Add(16, "Linked", BubbleType.SPECIAL, typeof(BubbleLinked), false).bubblePrefab);
+		// The star that keeps its (rotating) grid turning.
+		var starAuto = (BubbleStarAuto)Add(18, "StarAuto", BubbleType.TARGET, typeof(BubbleStarAuto), false).bubblePrefab;
+		starAuto.currentSpeed = 0.5f;
+		starAuto.MovementDirection = HexGridRotator.DIRECTION.RIGHT;
+		// The page (GameConditionsUI.idPages): two cells that take a colour of the level; a shot of that colour pops it.
+		var pages = (BubblePaged)Add(36, "Pages", BubbleType.PUZZLE, typeof(BubblePaged), false).bubblePrefab;
+		pages.sprite = pages.visual.GetComponent<SpriteRenderer>();
+		Color[] tints = { Color.red, Color.blue, Color.green, Color.yellow, Color.magenta };
+		for (int i = 0; i < tints.Length; i++) pages.MetamorphosisSetup.Add(new PageData { BubbleId = i + 1, color = tints[i] });
+		pages.getHitEvent = BubbleAdvancedTriggered.ON_DIRECT_HIT;
+		LinkCell(pages);
 		foreach (BubbleData bd in data.data)
 			if (bd.bubbleType == BubbleType.BLOCKER) bd.bubblePrefab.getHitEvent = BubbleAdvancedTriggered.ON_DIRECT_HIT | BubbleAdvancedTriggered.ON_INDIRECT_HIT;
-		data.hexGridPrefabs.Add(Grid());
+		data.hexGridPrefabs.Add(Grid("HexGrid", typeof(HexGrid)));
+		// prefabIdx 1: a grid that spins round its origin when hit.
+		var rotator = (HexGridRotator)Grid("HexGridRotator", typeof(HexGridRotator));
+		rotator.RotationPerAngle = AnimationCurve.Linear(0f, 1f, 1f, 1f);
+		rotator.SpeedPerDistance = AnimationCurve.Linear(0f, 1f, 1f, 1f);
+		data.hexGridPrefabs.Add(rotator);
 		data.NewShooterPrefab = Shooter();
 		data.wallPrefab = Wall("Wall");
 		data.wallSidePrefab = Wall("WallSide");
 		Engine.RegisterResource("PointsPrefab", Points("PointsPrefab"));
-		Engine.RegisterResource("PointsPrefab_7", Points("PointsPrefab_7"));
+		// Each target kind has its own "+points" pop-up.
+		foreach (BubbleData bd in data.data)
+			if (bd.bubbleType == BubbleType.TARGET) Engine.RegisterResource("PointsPrefab_" + bd.id, Points("PointsPrefab_" + bd.id));
 		return data;
 	}
 
@@ -70,6 +106,22 @@ public static class GameplayAssets
 		return bd;
 	}
 
+	// The second cell of a two-cell bubble, on the parent's right neighbour: the parent carries it (BubbleLinked).
+	static void LinkCell(BubbleLinked parent)
+	{
+		GameObject go = Child(parent.gameObject, "cell");
+		go.layer = RaysLayer;
+		go.transform.localPosition = new Vector3(1f, 0f, 0f);
+		Transform visual = Child(go, "visual").transform;
+		visual.gameObject.AddComponent<SpriteRenderer>();
+		var cell = (BubbleLinked)go.AddComponent(parent.GetType());
+		cell.visual = visual;
+		cell.getHitEvent = parent.getHitEvent;
+		cell.parentBubble = parent;
+		go.AddComponent<CircleCollider2D>().radius = 0.45f;
+		parent.linkedBubbles.Add(cell);
+	}
+
 	static GameObject Child(GameObject parent, string name)
 	{
 		var go = new GameObject(name);
@@ -77,11 +129,11 @@ public static class GameplayAssets
 		return go;
 	}
 
-	static HexGrid Grid()
+	static HexGrid Grid(string name, Type type)
 	{
-		GameObject go = Engine.Prefab("HexGrid");
+		GameObject go = Engine.Prefab(name);
 		go.AddComponent<Rigidbody2D>().isKinematic = true;
-		HexGrid hg = go.AddComponent<HexGrid>();
+		var hg = (HexGrid)go.AddComponent(type);
 		hg.nhc = go.AddComponent<NewHexCoords>();
 		hg.data = go.AddComponent<HexGridDataComponent>();
 		hg.hexGridDisplacementControl = go.AddComponent<HexGridDisplacementControl>();

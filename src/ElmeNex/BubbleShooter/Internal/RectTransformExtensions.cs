@@ -17,18 +17,8 @@ namespace ElmeNex.BubbleShooter.Internal
         /// </summary>
         public static void SetSize(this RectTransform rt, Vector2 size)
         {
-            rt.SetWidth(size.x);
-            rt.SetHeight(size.y);
-        }
-
-        public static void SetWidth(this RectTransform rt, float width)
-        {
-            rt.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, width);
-        }
-
-        public static void SetHeight(this RectTransform rt, float height)
-        {
-            rt.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, height);
+            rt.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, size.x);
+            rt.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, size.y);
         }
 
         /// <summary>

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
 using UnityEngine.Events;
 
@@ -17,7 +16,8 @@ namespace com.CYNORIX.GameManagerFramework
         public class SceneEvent : UnityEvent<BaseScene> { }
 
         /// <summary>
-        /// Coroutines run, one after the other, before a scene unloads.
+        /// Coroutines hooked to run before a scene unloads. The code only ever unregisters from it;
+        /// nothing registers, so there is nothing to run.
         /// </summary>
         public class CoroutineFuncs
         {
@@ -26,11 +26,6 @@ namespace com.CYNORIX.GameManagerFramework
             public void RemoveFunc<T>(Func<T, IEnumerator> func)
             {
                 funcs.Remove(func);
-            }
-
-            public List<Func<T, IEnumerator>> GetFuncs<T>()
-            {
-                return funcs.OfType<Func<T, IEnumerator>>().ToList();
             }
         }
 
@@ -88,10 +83,6 @@ namespace com.CYNORIX.GameManagerFramework
         private IEnumerator LoadLevelProcess(string sceneName, int request)
         {
             BeforeUnloadLevel.Invoke(currentScene);
-            foreach (Func<BaseScene, IEnumerator> func in BeforeUnloadLevelCoroutine.GetFuncs<BaseScene>())
-            {
-                yield return StartCoroutine(func(currentScene));
-            }
             yield return null;
             if (request != loadRequest)
                 yield break;

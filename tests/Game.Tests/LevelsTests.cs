@@ -1,0 +1,28 @@
+using System;
+using System.IO;
+using ElmeNex.BubbleShooter;
+using ElmeNex.BubbleShooter.Internal;
+using UnityEngine.StandIn;
+using Xunit;
+
+// Every shipped level loads as the map's confirm pop-up loads it: its grids are built, the shooter is loaded, nothing throws.
+public class LevelsTests
+{
+	[Fact]
+	public void EveryLevelLoadsWithItsGridAndShooter()
+	{
+		foreach (GameLevelData level in GameplayContent.LevelsData().datas)
+		{
+			Environment.SetEnvironmentVariable("GAME_DATA_PATH", Path.Combine(Path.GetTempPath(), "bs-tests-" + Guid.NewGuid()));
+			Content.Start(1);
+			Commands.Run("click Play");
+			BubbleShooter.Instance.levelFileName = level.levelName;
+			SingletonGameObject<CommonFlow>.Instance.popUpsMgr.NewLevel(level, level.nextLevelName);
+			Commands.Settle();
+			string look = Commands.Look();
+			Assert.True(look.Contains("scene Gameplay_dyn") && look.Contains("grid 0 row ") && look.Contains("\nshooter "), level.levelName + ":\n" + look);
+			Assert.Equal(level.levelName, BubbleShooter.Instance.levelFileName);
+			Assert.Empty(Engine.Exceptions);
+		}
+	}
+}
