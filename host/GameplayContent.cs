@@ -80,8 +80,8 @@ public static class GameplayContent
 		text.transform.SetParent(counter.transform, false);
 		GameObject infinite = new GameObject("Infinite");
 		infinite.transform.SetParent(counter.transform, false);
-		Set(counter, "text", text.AddComponent<TextMesh>());
-		Set(counter, "infinite", infinite);
+		PopUpsContent.Set(counter, "text", text.AddComponent<TextMesh>());
+		PopUpsContent.Set(counter, "infinite", infinite);
 
 		// The bubbles' pop-in at the start and the win party: fireworks at these points, then the shots left.
 		IntroBubblesEffects party = Part<IntroBubblesEffects>(go, "IntroBubblesEffects");
@@ -116,11 +116,6 @@ public static class GameplayContent
 	}
 
 	// An inspector field the script keeps protected.
-	static void Set(object target, string field, object value)
-	{
-		target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(target, value);
-	}
-
 	public static void Register()
 	{
 		GameplayUi.Register();

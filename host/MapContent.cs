@@ -3,7 +3,6 @@
 // rotator hits on the "Cylinder" layer, the sky, the player's portrait) and the cylinder pieces as Resources
 // prefabs, each holding the WorldButtons of its levels. Blank placeholder art and sound.
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.StandIn;
 
@@ -43,7 +42,7 @@ public static class MapContent
 		var perScene = audio.AddComponent<AudioManagerPerScene>();
 		perScene.SceneBackgroundMusic = new AudioClip { name = "map_music" };
 		foreach (string id in new[] { "map_button_click", "map_star_1", "map_star_2", "map_star_3" }) Sound(Child(audio.transform, id), id);
-		Set(new GameObject("worldscroll").AddComponent<TLPScene>(), "audioManagerPerScene", perScene);
+		PopUpsContent.Set(new GameObject("worldscroll").AddComponent<TLPScene>(), "audioManagerPerScene", perScene);
 
 		var sky = new GameObject("Sky");
 		sky.AddComponent<MeshRenderer>().sharedMaterial = new Material((Shader)null);
@@ -70,8 +69,8 @@ public static class MapContent
 		var portraitMgr = portraits.AddComponent<FacebookPlayerPortraitManager>();
 		GameObject portrait = Child(portraits.transform, "PlayerPortrait");
 		portrait.AddComponent<SpriteRenderer>();
-		Set(portraitMgr, "_playerPortrait", portrait.AddComponent<FacebookCameraFacingBillboard>());
-		Set(portraitMgr, "_initializer", initializer);
+		PopUpsContent.Set(portraitMgr, "_playerPortrait", portrait.AddComponent<FacebookCameraFacingBillboard>());
+		PopUpsContent.Set(portraitMgr, "_initializer", initializer);
 		initializer.FacebookPortrait = portrait.transform;
 		initializer.FacebooPortraitMgr = portraitMgr;
 
@@ -96,7 +95,7 @@ public static class MapContent
 		var buttons = new List<WorldButton>();
 		foreach (GameLevelData level in levels)
 			if (level.progressValue / LevelsPerPiece == p) buttons.Add(Button(root.transform, level));
-		Set(piece, "buttons", buttons);
+		PopUpsContent.Set(piece, "buttons", buttons);
 		return root;
 	}
 
@@ -134,10 +133,5 @@ public static class MapContent
 		var go = new GameObject(name);
 		go.transform.SetParent(parent, false);
 		return go;
-	}
-
-	static void Set(object target, string field, object value)
-	{
-		target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
 	}
 }
