@@ -46,7 +46,7 @@ public static class GameplayUi
 		canvas.gameObject.AddComponent<Canvas>();
 		canvas.gameObject.AddComponent<GraphicRaycaster>();
 		((RectTransform)canvas).sizeDelta = new Vector2(Screen.width, Screen.height);
-		ScoreBar(canvas);
+		ScoreBar(go, canvas);
 		Conditions(canvas);
 		CreatePowerUp creator = P.Ui("PowerUps", canvas).gameObject.AddComponent<CreatePowerUp>();
 		foreach (POWERUP_TYPES t in new[] { POWERUP_TYPES.Rainbow, POWERUP_TYPES.Fireball, POWERUP_TYPES.ColorReplacement })
@@ -58,11 +58,13 @@ public static class GameplayUi
 		return go;
 	}
 
-	static void ScoreBar(Transform canvas)
+	// On the root: GameResultConfirm.Retry finds it there.
+	static void ScoreBar(GameObject root, Transform canvas)
 	{
-		ScoreBarMgr bar = P.Ui("ScoreBar", canvas).gameObject.AddComponent<ScoreBarMgr>();
-		bar.anim = P.Ui("Bar", bar.transform).gameObject.AddComponent<Animator>();
-		for (int i = 1; i <= 3; i++) bar.Stars.Add(P.Ui("Star" + i, bar.transform).gameObject.AddComponent<Animation>());
+		ScoreBarMgr bar = root.AddComponent<ScoreBarMgr>();
+		Transform holder = P.Ui("ScoreBar", canvas);
+		bar.anim = P.Ui("Bar", holder).gameObject.AddComponent<Animator>();
+		for (int i = 1; i <= 3; i++) bar.Stars.Add(P.Ui("Star" + i, holder).gameObject.AddComponent<Animation>());
 		bar.audioPlayer = bar.gameObject.AddComponent<PlayAudioFromAnimMultiple>();
 		bar.audioPlayer.audioClips = new[] { new AudioClip(), new AudioClip(), new AudioClip() };
 	}

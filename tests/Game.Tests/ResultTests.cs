@@ -138,6 +138,12 @@ public class ResultTests
 		Assert.Equal(AppData.maxLives - 1, Data.GetLives());
 		Commands.Run("wait 6");
 		Assert.Equal("Popup_youlose_score", Group());
+		// Retry (a life is left) plays the level again from its start.
+		Commands.Run("click Retry");
+		Assert.Equal("Gameplay_dyn", Application.loadedLevelName);
+		Assert.Null(Group());
+		Assert.Equal(25, Conditions.shotsRemaining);
+		Assert.Equal(0, Conditions.score);
 		Assert.Empty(Engine.Exceptions);
 	}
 
