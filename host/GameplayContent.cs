@@ -105,13 +105,13 @@ public static class GameplayContent
 		return go.AddComponent<T>();
 	}
 
-	// Plain colour matching: each colour (and the power-up bubbles) matches its own colour.
+	// Plain colour matching: each colour matches its own colour and the rainbow (id 20), which so matches every colour.
 	static BSMatchConditionBase MatchRules(GameObject parent)
 	{
 		MatchConditionA rules = Part<MatchConditionA>(parent, "MatchRules");
 		foreach (BubbleData bd in GameplayAssets.Data().data)
 			if (bd.bubbleType == BubbleType.BASE)
-				rules.conditionsOR.Add(new BubbleMatchCondition { bubbleId = bd.id, bubbleIds = new List<int> { bd.id } });
+				rules.conditionsOR.Add(new BubbleMatchCondition { bubbleId = bd.id, bubbleIds = new List<int> { bd.id, 20 } });
 		return rules;
 	}
 

@@ -49,6 +49,10 @@ public static class MapContent
 		sky.AddComponent<SkyMixer>();
 
 		var cylinder = new GameObject("Cylinder") { layer = Content.CylinderLayer };
+		// Turned half round about y, so the rotator's and the stops' positive turn (about the cylinder's own x) is the
+		// world's negative turn, which brings the later levels over the top and towards the camera. Set before the rotator
+		// takes it as its target.
+		cylinder.transform.rotation = Quaternion.Euler(0f, 180f, 0f);
 		cylinder.AddComponent<SphereCollider>().radius = Radius;
 		cylinder.AddComponent<CylinderSectionLoader>();
 		var touch = cylinder.AddComponent<TouchRotator>();

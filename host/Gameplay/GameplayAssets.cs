@@ -25,8 +25,14 @@ public static class GameplayAssets
 		Add(7, "Star", BubbleType.TARGET, typeof(BubbleStar), false);
 		((BubbleFog)Add(9, "Fog", BubbleType.SPECIAL, typeof(BubbleFog), false).bubblePrefab).HiddenBubbleId = 1;
 		Add(10, "Mimetic", BubbleType.SPECIAL, typeof(BubbleMimetic), false);
-		Add(20, "Rainbow", BubbleType.POWER_UP, typeof(Bubble), true).canBeShoot = false;
-		Add(21, "ColorReplacement", BubbleType.JOKER, typeof(BubbleColorReplacement), true).canBeShoot = false;
+		// The power-ups' bullets (BubbleShooter.GetDataByName); only a level's own colours are dealt, so these come from the buttons.
+		Add(20, "Rainbow", BubbleType.POWER_UP, typeof(Bubble), true);
+		Add(21, "ColorReplacement", BubbleType.JOKER, typeof(BubbleColorReplacement), true);
+		// The fireball burns through what it hits; its bullet shows a flame from its spawn on.
+		GameObject flame = Engine.Prefab("FireBallFlame");
+		flame.AddComponent<Animator>();
+		LPBulletEffect fx = Add(22, "FireBall", BubbleType.POWER_UP, typeof(Bubble), true, typeof(FireBallBulletNew)).bubbleBulletPrefab.gameObject.AddComponent<LPBulletEffect>();
+		fx.fxData.Add(new LPEffectData { onEvent = LPEffectEvent.SPAWN, prefab = flame.AddComponent<BubbleExplosionFX>() });
 		// Ice that shows its cracks: a clip per life left, the whole one on spawn.
 		var frost = (BubbleIce)Add(8, "Frost", BubbleType.BLOCKER, typeof(BubbleIce), false).bubblePrefab;
 		frost.life = 2;
@@ -75,7 +81,7 @@ public static class GameplayAssets
 	}
 
 	// A kind of bubble: its map prefab (collider on the rays layer) and, when shot, its bullet and aiming dot prefabs.
-	static BubbleData Add(int id, string name, BubbleType type, Type bubbleType, bool bullet)
+	static BubbleData Add(int id, string name, BubbleType type, Type bubbleType, bool bullet, Type bulletType = null)
 	{
 		var bd = new BubbleData { id = id, descriptiveName = name, bubbleType = type, canBeInMap = true, canBeShoot = bullet };
 		GameObject go = Engine.Prefab("Bubble_" + name);
@@ -90,7 +96,7 @@ public static class GameplayAssets
 			GameObject b = Engine.Prefab("Bullet_" + name);
 			Transform bv = Child(b, "visual").transform;
 			bv.gameObject.AddComponent<SpriteRenderer>();
-			bd.bubbleBulletPrefab = b.AddComponent<BubbleBullet>();
+			bd.bubbleBulletPrefab = (BubbleBullet)b.AddComponent(bulletType ?? typeof(BubbleBullet));
 			bd.bubbleBulletPrefab.visualRepresentation = bv;
 			bd.bubbleBulletPrefab.circleVirtualRadius = 0.5f;
 			GameObject dot = Engine.Prefab("Dot_" + name);

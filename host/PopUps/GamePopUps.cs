@@ -12,10 +12,11 @@ public static class GamePopUps
 
 	public static void Register()
 	{
-		foreach (string target in new[] { "ClearTop", "Time", "Rose", "Pages", "Stars" })
+		// The bare prefix: the target of the levels of another kind (score, other; CommonFlowPopUpsManager.GetPopUpFromGameCondition).
+		foreach (string target in new[] { "ClearTop", "Time", "Rose", "Pages", "Stars", "" })
 		{
 			string id = "Popup_Target_" + target;
-			PopUpGameplayData layer = P.Layer<PopUpGameplayData>(id, "Target: " + target);
+			PopUpGameplayData layer = P.Layer<PopUpGameplayData>(id, target == "" ? "Target" : "Target: " + target);
 			P.Button("Close", layer.transform, "Close", layer, "BtnClose");
 			P.Group(id, layer);
 		}

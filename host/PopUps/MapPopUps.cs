@@ -55,7 +55,9 @@ public static class MapPopUps
 		P.Button("Close", error.transform, "Close", error, "CheckOnCloseRedirection");
 		P.Group(CommonFlowPopUpsManager.POPUP_ERROR, error);
 		Message<PopUpLayerOKCancel>(CommonFlowPopUpsManager.POPUP_SUCCESSFUL, "Purchase successful");
-		Message<PopUpAddLifes>(CommonFlowPopUpsManager.POPUP_USING_SUNSETS, "No lives left");
+		// No lives left: ask friends for some (the asking pop-up) or close.
+		PopUpAddLifes noLives = Message<PopUpAddLifes>(CommonFlowPopUpsManager.POPUP_USING_SUNSETS, "No lives left");
+		P.Button("Ask", noLives.transform, "Ask friends", noLives, "GoTo", CommonFlowPopUpsManager.POPUP_BUY_LIVES);
 		Message<PopUpLayerOKCancel>(CommonFlowPopUpsManager.POPUP_VIDEO, "Watch a video");
 		PopUpAskLives lives = Message<PopUpAskLives>(CommonFlowPopUpsManager.POPUP_BUY_LIVES, "Ask friends for lives");
 		P.Button("Ask", lives.transform, "Ask", lives, "AskForLivesFB");
