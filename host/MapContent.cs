@@ -8,13 +8,16 @@ using UnityEngine.StandIn;
 
 public static class MapContent
 {
-	const int LevelsPerPiece = 4;
+	// A piece spans PieceSize·360° = 180° (the initializer's default), so Slots places, Spacing apart, run on evenly
+	// from one piece to the next. Level 1 sits in the first piece's third place: its stop (the piece's backward limit,
+	// 90° from the piece's centre) is then 56.25° beyond it, below the horizon as the map opens, as LimitController needs.
+	const int Slots = 8, FirstSlot = 2;
 	const float Radius = 10f, Spacing = 22.5f;
 
 	/// <summary>The Resources path of the cylinder piece that holds the level with that progressValue.</summary>
 	public static string PiecePath(int progressValue)
 	{
-		return PieceName(progressValue / LevelsPerPiece);
+		return PieceName((progressValue + FirstSlot) / Slots);
 	}
 
 	static string PieceName(int piece) { return "worldpiece_" + (piece + 1); }
@@ -24,7 +27,8 @@ public static class MapContent
 		List<GameLevelData> levels = GameplayContent.LevelsData().datas;
 		int last = 0;
 		foreach (GameLevelData level in levels) last = Mathf.Max(last, level.progressValue);
-		for (int p = 0; p <= last / LevelsPerPiece; p++) Engine.RegisterResource(PieceName(p), Piece(p, last / LevelsPerPiece, levels));
+		int lastPiece = (last + FirstSlot) / Slots;
+		for (int p = 0; p <= lastPiece; p++) Engine.RegisterResource(PieceName(p), Piece(p, lastPiece, levels));
 		GameObject selection = Engine.Prefab(AppData.NewLevelPrefab);
 		Child(selection.transform, "Unlock");
 		Engine.RegisterResource(AppData.NewLevelPrefab, selection);
@@ -98,7 +102,7 @@ public static class MapContent
 		piece.referenceVectors.backwardVector = piece.referenceVectors.SkyBackwardVector = Vector3.back;
 		var buttons = new List<WorldButton>();
 		foreach (GameLevelData level in levels)
-			if (level.progressValue / LevelsPerPiece == p) buttons.Add(Button(root.transform, level));
+			if (PiecePath(level.progressValue) == PieceName(p)) buttons.Add(Button(root.transform, level));
 		PopUpsContent.Set(piece, "buttons", buttons);
 		return root;
 	}
@@ -107,7 +111,7 @@ public static class MapContent
 	static WorldButton Button(Transform piece, GameLevelData level)
 	{
 		Transform slot = Child(piece, "Slot_" + level.levelName).transform;
-		slot.localRotation = Quaternion.AngleAxis(Spacing * (level.progressValue % LevelsPerPiece - (LevelsPerPiece - 1) / 2f), Vector3.right);
+		slot.localRotation = Quaternion.AngleAxis(Spacing * ((level.progressValue + FirstSlot) % Slots - (Slots - 1) / 2f), Vector3.right);
 		slot.localPosition = slot.localRotation * new Vector3(0f, Radius, 0f);
 		GameObject go = Child(slot, level.levelName);
 		go.transform.localPosition = new Vector3(0f, 0.5f, 0f);

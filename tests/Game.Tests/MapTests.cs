@@ -26,4 +26,20 @@ public class MapTests
 		Assert.Contains("pop-ups CommonFlow: none (IDLE)", Commands.Look());
 		Assert.Empty(Engine.Exceptions);
 	}
+
+	// With level 6 won the map opens on level 7, on the next piece: the loading pop-up closes and level 7 opens its pop-up.
+	[Fact]
+	public void ProgressIntoTheNextMapPieceOpensItsLevel()
+	{
+		Environment.SetEnvironmentVariable("GAME_DATA_PATH", Path.Combine(Path.GetTempPath(), "bs-tests-" + Guid.NewGuid()));
+		Content.Start(1);
+		SingletonGameObject<PersistentDataSystem>.Instance.SetBetterLevelWon("Level_06");
+		Commands.Run("click Play");
+		string level7 = Array.Find(Commands.Look().Split('\n'), l => l.StartsWith("tap ") && l.Contains("/Level_07 at "));
+		Assert.EndsWith(" open stars 0", level7);
+		string[] at = level7.Substring(level7.IndexOf(" at ") + 4).Split(' ');
+		Commands.Run("tap " + at[0] + " " + at[1]);
+		Assert.Contains("pop-ups CommonFlow: PopupPlayLevelFromMapConfirmPopUp(Clone) (IDLE)", Commands.Look());
+		Assert.Empty(Engine.Exceptions);
+	}
 }

@@ -4,9 +4,11 @@ namespace UnityEngine
 	public class ResourceRequest : AsyncOperation
 	{
 		readonly Object loaded;
+		readonly int frame = Time.frameCount;
 		public ResourceRequest(Object asset) { loaded = asset; }
 		public Object asset { get { return loaded; } }
-		public override bool isDone { get { return true; } }
-		public override float progress { get { return 1f; } }
+		// Done from the next frame on: a load never ends inside the call that starts it.
+		public override bool isDone { get { return Time.frameCount > frame; } }
+		public override float progress { get { return isDone ? 1f : 0f; } }
 	}
 }
