@@ -213,7 +213,9 @@ public static class Commands
 			else if (go.GetComponent<RectTransform>() == null && go.GetComponents<MonoBehaviour>().Any(c => c is IPointerClickHandler && c.isActiveAndEnabled) && Camera.main != null)
 			{
 				Vector3 s = Camera.main.WorldToScreenPoint(go.transform.position);
-				if (s.z > 0 && s.x >= 0 && s.y >= 0 && s.x <= Screen.width && s.y <= Screen.height) lines.Add("tap " + Path(go) + " at " + (int)s.x + " " + (int)s.y + MapButton(go));
+				float distance;
+				// Only what a tap there reaches (not a button behind the map's cylinder).
+				if (s.z > 0 && s.x >= 0 && s.y >= 0 && s.x <= Screen.width && s.y <= Screen.height && WorldHit(s, out distance) == go) lines.Add("tap " + Path(go) + " at " + (int)s.x + " " + (int)s.y + MapButton(go));
 			}
 		}
 		LookGame(lines);
