@@ -15,7 +15,7 @@ namespace UnityEngine
 		public static bool isPlaying { get { return true; } }
 		public static int targetFrameRate { get; set; } = -1;
 		public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
-		public static NetworkReachability internetReachability { get { return StandIn.Engine.InternetReachability; } }
+		public static NetworkReachability internetReachability { get { return NetworkReachability.NotReachable; } }
 
 		// From the GAME_DATA_PATH environment variable, else ~/.bubbleshooter.
 		public static string persistentDataPath
@@ -39,7 +39,7 @@ namespace UnityEngine
 		[Obsolete("Use SceneManager.LoadScene")]
 		public static void LoadLevel(int index) { Scenes.Request(index); }
 		[Obsolete("Use SceneManager.GetActiveScene")]
-		public static string loadedLevelName { get { return Scenes.loaded < 0 ? "" : Scenes.names[Scenes.loaded]; } }
+		public static string loadedLevelName { get { return SceneManagement.SceneManager.GetActiveScene().name; } }
 
 		// Sends OnApplicationQuit, saves PlayerPrefs and tells the host to stop (Engine.QuitRequested); the caller's code goes on.
 		public static void Quit()

@@ -7,8 +7,8 @@ namespace UnityEngine
 	public static class Input
 	{
 		// What the host has set, read at the start of each frame.
-		internal static Vector2 setMouse, setTouch;
-		internal static bool setMouseDown, setTouchDown;
+		internal static Vector2 setTouch;
+		internal static bool setTouchDown;
 		internal static readonly HashSet<KeyCode> setKeys = new HashSet<KeyCode>();
 
 		static Vector3 mouse;
@@ -29,21 +29,19 @@ namespace UnityEngine
 			hasTouch = setTouchDown || touchBefore;
 			if (hasTouch)
 			{
-				touch.fingerId = 0;
-				touch.deltaPosition = touchBefore ? setTouch - last : Vector2.zero;
 				touch.position = setTouch;
 				touch.phase = !setTouchDown ? TouchPhase.Ended : !touchBefore ? TouchPhase.Began
-					: touch.deltaPosition == Vector2.zero ? TouchPhase.Stationary : TouchPhase.Moved;
+					: setTouch == last ? TouchPhase.Stationary : TouchPhase.Moved;
 			}
 			touchBefore = setTouchDown;
-			mouseNow = setMouseDown || setTouchDown;
-			mouse = setTouchDown || hasTouch ? (Vector3)setTouch : (Vector3)setMouse;
+			mouseNow = setTouchDown;
+			mouse = setTouch;
 		}
 
 		internal static void Reset()
 		{
-			setMouse = setTouch = Vector2.zero;
-			setMouseDown = setTouchDown = mouseNow = mouseBefore = touchBefore = hasTouch = false;
+			setTouch = Vector2.zero;
+			setTouchDown = mouseNow = mouseBefore = touchBefore = hasTouch = false;
 			touch = default(Touch);
 			setKeys.Clear();
 			keysNow.Clear();
@@ -76,9 +74,7 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
-		public Vector2 deltaPosition { get; set; }
 		public TouchPhase phase { get; set; }
 	}
 

@@ -1,27 +1,16 @@
-// Part of the stand-in for the Unity engine: RectTransform, a Transform with a rectangle laid out against its parent's rectangle.
+// Part of the stand-in for the Unity engine: RectTransform, a Transform with a rectangle placed against the centre of its parent's
+// rectangle (the anchors stay at the middle: nothing sets them).
 namespace UnityEngine
 {
 	public sealed class RectTransform : Transform
 	{
 		public enum Axis { Horizontal = 0, Vertical = 1 }
 
-		public Vector2 anchorMin = new Vector2(0.5f, 0.5f);
-		public Vector2 anchorMax = new Vector2(0.5f, 0.5f);
 		public Vector2 pivot = new Vector2(0.5f, 0.5f);
 		public Vector2 sizeDelta = new Vector2(100f, 100f);
 
-		Vector2 ParentSize { get { return parentT is RectTransform p ? p.rect.size : Vector2.zero; } }
-
-		// The point of the parent's rectangle that anchoredPosition is measured from (the anchors, blended by the pivot).
-		Vector2 AnchorReference
-		{
-			get
-			{
-				Rect pr = parentT is RectTransform p ? p.rect : new Rect(0f, 0f, 0f, 0f);
-				Vector2 a = anchorMin + Vector2.Scale(anchorMax - anchorMin, pivot);
-				return pr.position + Vector2.Scale(a, pr.size);
-			}
-		}
+		// The point of the parent's rectangle that anchoredPosition is measured from.
+		Vector2 AnchorReference { get { return parentT is RectTransform p ? p.rect.center : Vector2.zero; } }
 
 		public Vector2 anchoredPosition
 		{
@@ -34,21 +23,13 @@ namespace UnityEngine
 			set { Vector2 p = AnchorReference + (Vector2)value; localPosition = new Vector3(p.x, p.y, value.z); }
 		}
 
-		// The rectangle in local space: its size follows the anchors' span of the parent plus sizeDelta; the pivot sits at the origin.
-		public Rect rect
-		{
-			get
-			{
-				Vector2 size = sizeDelta + Vector2.Scale(anchorMax - anchorMin, ParentSize);
-				return new Rect(-pivot.x * size.x, -pivot.y * size.y, size.x, size.y);
-			}
-		}
+		// The rectangle in local space: sizeDelta big, the pivot at the origin.
+		public Rect rect { get { return new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y); } }
 
 		public void SetSizeWithCurrentAnchors(Axis axis, float size)
 		{
-			Vector2 span = Vector2.Scale(anchorMax - anchorMin, ParentSize);
-			if (axis == Axis.Horizontal) sizeDelta = new Vector2(size - span.x, sizeDelta.y);
-			else sizeDelta = new Vector2(sizeDelta.x, size - span.y);
+			if (axis == Axis.Horizontal) sizeDelta = new Vector2(size, sizeDelta.y);
+			else sizeDelta = new Vector2(sizeDelta.x, size);
 		}
 
 		// Bottom left, top left, top right, bottom right, in world space.

@@ -42,9 +42,7 @@ namespace UnityEngine
 			foreach (GameObject go in World.objects.ToArray())
 				if (!go.destroyed && !go.asset && go.transform.parentT == null && !go.keepOnLoad) World.DestroyNow(go);
 			loaded = index;
-			World.BeginBuild();
-			try { builders[index](); }
-			finally { World.EndBuild(); }
+			StandIn.Engine.Build(builders[index]);
 			foreach (Component mb in World.components.ToArray()) if (mb.live) Messages.Send(mb, "OnLevelWasLoaded", index);
 		}
 

@@ -96,16 +96,17 @@ namespace UnityEngine
 		{
 			if (c.live) { c.live = false; Messages.Send(c, "OnDisable"); }
 			if (c.awoken) Messages.Send(c, "OnDestroy");
+			Halt(c);
+		}
+		// Stops a dead script's coroutines and Invokes.
+		static void Halt(Component c)
+		{
 			if (c is MonoBehaviour mb) { Scheduler.Stop(mb, r => true); Scheduler.CancelInvokes(mb); }
 		}
 		static void MarkDestroyed(GameObject go)
 		{
 			go.destroyed = true;
-			foreach (Component c in go.components)
-			{
-				c.destroyed = true;
-				if (c is MonoBehaviour mb) { Scheduler.Stop(mb, r => true); Scheduler.CancelInvokes(mb); }
-			}
+			foreach (Component c in go.components) { c.destroyed = true; Halt(c); }
 			foreach (Transform t in go.transform.children) MarkDestroyed(t.go);
 		}
 

@@ -49,8 +49,7 @@ namespace UnityEngine
 				if (!c.Cast(origin, dir, radius, distance, out d, out n)) continue;
 				Vector2 centroid = origin + dir * d;
 				Vector2 point = d > 0f ? centroid - n * radius : centroid;
-				float fraction = float.IsInfinity(distance) || distance <= 0f ? 0f : d / distance;
-				hits.Add(new RaycastHit2D(c, centroid, point, n, d, fraction));
+				hits.Add(new RaycastHit2D(c, centroid, point, n, d));
 			}
 			// Nearest first; OrderBy is stable, so equal distances keep collider order.
 			return hits.OrderBy(h => h.distance).ToList();
@@ -115,19 +114,6 @@ namespace UnityEngine
 			float minDepth = Mathf.NegativeInfinity, float maxDepth = Mathf.Infinity)
 		{
 			return Fill(PointAll(point, layerMask, minDepth, maxDepth), results);
-		}
-
-		public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask = DefaultRaycastLayers,
-			float minDepth = Mathf.NegativeInfinity, float maxDepth = Mathf.Infinity)
-		{
-			List<Collider2D> found = CircleAll(point, radius, layerMask, minDepth, maxDepth);
-			return found.Count > 0 ? found[0] : null;
-		}
-
-		public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask = DefaultRaycastLayers,
-			float minDepth = Mathf.NegativeInfinity, float maxDepth = Mathf.Infinity)
-		{
-			return CircleAll(point, radius, layerMask, minDepth, maxDepth).ToArray();
 		}
 
 		public static int OverlapCircleNonAlloc(Vector2 point, float radius, Collider2D[] results, int layerMask = DefaultRaycastLayers,

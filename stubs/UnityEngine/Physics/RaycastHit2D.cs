@@ -9,19 +9,17 @@ namespace UnityEngine
 		Vector2 m_Point;
 		Vector2 m_Normal;
 		float m_Distance;
-		float m_Fraction;
 		Collider2D m_Collider;
 
-		internal RaycastHit2D(Collider2D collider, Vector2 centroid, Vector2 point, Vector2 normal, float distance, float fraction)
+		internal RaycastHit2D(Collider2D collider, Vector2 centroid, Vector2 point, Vector2 normal, float distance)
 		{
-			m_Collider = collider; m_Centroid = centroid; m_Point = point; m_Normal = normal; m_Distance = distance; m_Fraction = fraction;
+			m_Collider = collider; m_Centroid = centroid; m_Point = point; m_Normal = normal; m_Distance = distance;
 		}
 
 		public Vector2 centroid { get { return m_Centroid; } set { m_Centroid = value; } }
 		public Vector2 point { get { return m_Point; } set { m_Point = value; } }
 		public Vector2 normal { get { return m_Normal; } set { m_Normal = value; } }
 		public float distance { get { return m_Distance; } set { m_Distance = value; } }
-		public float fraction { get { return m_Fraction; } set { m_Fraction = value; } }
 		public Collider2D collider { get { return m_Collider; } }
 		public Transform transform { get { return m_Collider != null ? m_Collider.transform : null; } }
 
@@ -30,7 +28,7 @@ namespace UnityEngine
 		public bool Equals(RaycastHit2D o)
 		{
 			return (object)m_Collider == o.m_Collider && m_Centroid.Equals(o.m_Centroid) && m_Point.Equals(o.m_Point)
-				&& m_Normal.Equals(o.m_Normal) && m_Distance.Equals(o.m_Distance) && m_Fraction.Equals(o.m_Fraction);
+				&& m_Normal.Equals(o.m_Normal) && m_Distance.Equals(o.m_Distance);
 		}
 
 		public override bool Equals(object other) { return other is RaycastHit2D h && Equals(h); }

@@ -4,7 +4,6 @@ namespace UnityEngine.SceneManagement
 	public struct Scene
 	{
 		public string name { get; internal set; }
-		public int buildIndex { get; internal set; }
 	}
 
 	public static class SceneManager
@@ -12,9 +11,6 @@ namespace UnityEngine.SceneManagement
 		// The scene is loaded at the start of the next frame.
 		public static void LoadScene(string sceneName) { Scenes.Request(Scenes.IndexOf(sceneName)); }
 		public static void LoadScene(int sceneBuildIndex) { Scenes.Request(sceneBuildIndex); }
-		public static Scene GetActiveScene()
-		{
-			return new Scene { buildIndex = Scenes.loaded, name = Scenes.loaded < 0 ? "" : Scenes.names[Scenes.loaded] };
-		}
+		public static Scene GetActiveScene() { return new Scene { name = Scenes.loaded < 0 ? "" : Scenes.names[Scenes.loaded] }; }
 	}
 }

@@ -9,11 +9,11 @@
 //     Scene builds run this way by themselves.
 //   Engine.RegisterResource("Prefabs/X", asset)  // Resources.Load looks here first, then in ResourcesFolder (text files)
 //   Engine.LoadScene("Main")  // now; Application.LoadLevel from scripts loads at the start of the next frame
-//   each step: Engine.SetMouse/SetTouch/KeyDown/KeyUp, then Engine.Frame() / RunFrames(n) / RunSeconds(s)
+//   each step: Engine.SetTouch/KeyDown/KeyUp, then Engine.Frame() / RunSeconds(s)
 //   Engine.QuitRequested turns true on Application.Quit; Engine.Exceptions holds what scripts threw (also logged).
 //   Engine.Reset() before each test: destroys every object and forgets scenes, resources, time, input and
 //     in-memory PlayerPrefs (they are read again from the file under Application.persistentDataPath).
-// A frame: pending level load, input snapshot, time step, Later actions, Start, FixedUpdate steps (0.02 s of game
+// A frame: pending level load, input snapshot, time step, Start, FixedUpdate steps (0.02 s of game
 // time each) with the 2D physics step and WaitForFixedUpdate, Start, Update, coroutines (yield null, WaitForSeconds, async) and Invokes, LateUpdate,
 // WaitForEndOfFrame, due Destroys.
 // Instantiate: see Cloner.cs for what is copied. Wire UI events to methods of components (not lambdas) so clones
@@ -29,7 +29,6 @@ namespace UnityEngine.StandIn
 		public static TextWriter LogWriter { get; set; } = Console.Out;
 		public static readonly List<Exception> Exceptions = new List<Exception>();
 		public static bool QuitRequested { get; set; }
-		public static NetworkReachability InternetReachability { get; set; } = NetworkReachability.NotReachable;
 
 		static string resourcesFolder;
 		// The folder Resources.Load reads files from; by default src/Resources, found above the current or the program's folder.
@@ -72,20 +71,9 @@ namespace UnityEngine.StandIn
 		public static void SetScreen(int width, int height) { Screen.width = width; Screen.height = height; }
 
 		// Input for the next frames (screen pixels, origin bottom left).
-		public static void SetMouse(Vector2 position, bool down) { Input.setMouse = position; Input.setMouseDown = down; }
-		public static void SetTouch(Vector2 position, bool down) { Input.setTouch = Input.setMouse = position; Input.setTouchDown = down; }
+		public static void SetTouch(Vector2 position, bool down) { Input.setTouch = position; Input.setTouchDown = down; }
 		public static void KeyDown(KeyCode key) { Input.setKeys.Add(key); }
 		public static void KeyUp(KeyCode key) { Input.setKeys.Remove(key); }
-
-		// Sends OnApplicationPause(paused) to the live scripts, as when the app goes to the background and back.
-		public static void Pause(bool paused)
-		{
-			foreach (Component mb in World.components.ToArray()) if (mb.live) Messages.Send(mb, "OnApplicationPause", paused);
-		}
-
-		// Runs an action at the start of the next frame (answers that come back from outside, as UnitySendMessage's do).
-		static readonly List<Action> nextFrame = new List<Action>();
-		internal static void Later(Action action) { nextFrame.Add(action); }
 
 		public static void Frame()
 		{
@@ -94,9 +82,6 @@ namespace UnityEngine.StandIn
 			Time.frameCount++;
 			Time.timeD += Time.FrameStep * Time.timeScale;
 			Time.unscaledD += Time.FrameStep;
-			Action[] later = nextFrame.ToArray();
-			nextFrame.Clear();
-			foreach (Action a in later) a();
 			RunStarts();
 			while (Time.fixedD + Time.fixedDeltaTime <= Time.timeD)
 			{
@@ -128,9 +113,8 @@ namespace UnityEngine.StandIn
 				if (mb.live && !mb.started) { mb.started = true; Messages.Send(mb, "Start"); }
 		}
 
-		public static void RunFrames(int frames) { for (int i = 0; i < frames; i++) Frame(); }
 		// Frames for that many seconds of real (unscaled) time.
-		public static void RunSeconds(float seconds) { RunFrames((int)Math.Ceiling(seconds / Time.FrameStep - 0.001)); }
+		public static void RunSeconds(float seconds) { for (int i = (int)Math.Ceiling(seconds / Time.FrameStep - 0.001); i > 0; i--) Frame(); }
 
 		public static void Reset()
 		{
@@ -144,7 +128,6 @@ namespace UnityEngine.StandIn
 			Random.InitState(0);
 			Application.logCallback = null;
 			Exceptions.Clear();
-			nextFrame.Clear();
 			QuitRequested = false;
 			Screen.width = 720;
 			Screen.height = 1280;
