@@ -1,4 +1,5 @@
-// Stands in for Prime31's GoogleIABManager, the component that raises the Google billing events.
+// Stands in for Prime31's GoogleIABManager, the component that raises the Google billing events
+// (never raised here: no purchase succeeds).
 using System;
 using UnityEngine;
 
@@ -7,11 +8,5 @@ namespace Prime31
 	public class GoogleIABManager : MonoBehaviour
 	{
 		public static event Action<GooglePurchase> consumePurchaseSucceededEvent;
-
-		internal static void RaiseConsumePurchaseSucceeded(GooglePurchase purchase)
-		{
-			if (consumePurchaseSucceededEvent != null)
-				consumePurchaseSucceededEvent(purchase);
-		}
 	}
 }

@@ -1,7 +1,7 @@
 // Part of the stand-in for the Unity engine: AudioSource, plays nothing but keeps the play position, so isPlaying ends when the clip would.
 namespace UnityEngine
 {
-	public enum AudioRolloffMode { Logarithmic = 0, Linear = 1, Custom = 2 }
+	public enum AudioRolloffMode { Logarithmic = 0 }
 
 	public sealed class AudioSource : Behaviour
 	{

@@ -6,7 +6,7 @@ namespace UnityEngine.EventSystems
 	public class EventSystem : UIBehaviour
 	{
 		static readonly List<EventSystem> systems = new List<EventSystem>();
-		public static EventSystem current { get { return systems.Count > 0 ? systems[0] : null; } set { systems.Remove(value); systems.Insert(0, value); } }
+		public static EventSystem current { get { return systems.Count > 0 ? systems[0] : null; } }
 
 		GameObject selected;
 		bool selecting;

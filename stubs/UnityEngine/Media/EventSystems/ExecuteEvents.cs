@@ -10,10 +10,7 @@ namespace UnityEngine.EventSystems
 		/// <summary>Calls the handler on every active, enabled component of target that implements T; true if any did.</summary>
 		public static bool Execute<T>(GameObject target, BaseEventData eventData, EventFunction<T> functor) where T : IEventSystemHandler
 		{
-			if (target == null || !target.activeInHierarchy) return false;
-			var handlers = new List<T>();
-			foreach (var c in target.GetComponents<Component>())
-				if (c is T h && (!(c is Behaviour b) || b.isActiveAndEnabled)) handlers.Add(h);
+			var handlers = Handlers<T>(target);
 			foreach (var h in handlers) functor(h, eventData);
 			return handlers.Count > 0;
 		}
@@ -22,7 +19,7 @@ namespace UnityEngine.EventSystems
 		public static GameObject GetEventHandler<T>(GameObject root) where T : IEventSystemHandler
 		{
 			for (Transform t = root != null ? root.transform : null; t != null; t = t.parent)
-				if (CanHandle<T>(t.gameObject)) return t.gameObject;
+				if (Handlers<T>(t.gameObject).Count > 0) return t.gameObject;
 			return null;
 		}
 
@@ -33,12 +30,13 @@ namespace UnityEngine.EventSystems
 			return go;
 		}
 
-		static bool CanHandle<T>(GameObject go) where T : IEventSystemHandler
+		static List<T> Handlers<T>(GameObject go) where T : IEventSystemHandler
 		{
-			if (!go.activeInHierarchy) return false;
-			foreach (var c in go.GetComponents<Component>())
-				if (c is T && (!(c is Behaviour b) || b.isActiveAndEnabled)) return true;
-			return false;
+			var handlers = new List<T>();
+			if (go != null && go.activeInHierarchy)
+				foreach (var c in go.GetComponents<Component>())
+					if (c is T h && (!(c is Behaviour b) || b.isActiveAndEnabled)) handlers.Add(h);
+			return handlers;
 		}
 	}
 }

@@ -35,8 +35,6 @@ namespace UnityEngine.Events
 			m_PersistentCalls.Add(new PersistentCall { target = target, methodName = methodName, argument = argument });
 		}
 
-		public int GetPersistentEventCount() { return m_PersistentCalls.Count; }
-
 		protected void Add(Delegate d) { Runtime.Add(d); }
 		protected void Remove(Delegate d) { Runtime.Remove(d); }
 		public void RemoveAllListeners() { Runtime.Clear(); }

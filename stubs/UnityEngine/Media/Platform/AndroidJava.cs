@@ -29,10 +29,7 @@ namespace UnityEngine
 			else if (methodName == "NewRequestExchangeCode") SendMessageToUnity("CallBack", "0");
 		}
 
-		public void CallStatic(string methodName, params object[] args) { Log(methodName, args); }
-		public T Get<T>(string fieldName) { Log("get " + fieldName, null); return Default<T>(fieldName); }
 		public T GetStatic<T>(string fieldName) { Log("get " + fieldName, null); return Default<T>(fieldName); }
-		public void Set<T>(string fieldName, T val) { Log("set " + fieldName, new object[] { val }); }
 		public void Dispose() { }
 
 		/// <summary>UnityPlayer.currentActivity is an object; other objects and values answer null/zero.</summary>

@@ -6,13 +6,11 @@ namespace UnityEngine
 {
 	public sealed class Ping
 	{
-		public readonly string ip;
 		public bool isDone { get; private set; }
 		public int time { get; private set; } = -1;
 
 		public Ping(string address)
 		{
-			ip = address;
 			string host = Environment.GetEnvironmentVariable("UNITY_STANDIN_PING_HOST");
 			try
 			{

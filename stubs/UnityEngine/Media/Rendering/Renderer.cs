@@ -7,7 +7,6 @@ namespace UnityEngine
 		[System.NonSerialized] Material instance;
 		public bool enabled = true;
 		public int sortingOrder;
-		public string sortingLayerName = "Default";
 
 		public Material sharedMaterial { get { return m_SharedMaterial; } set { m_SharedMaterial = value; instance = null; } }
 

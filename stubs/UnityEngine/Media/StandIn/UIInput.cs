@@ -11,15 +11,11 @@ namespace UnityEngine.StandIn
 		public static bool CanHit(GameObject go)
 		{
 			if (go == null || !go.activeInHierarchy) return false;
-			bool groupsOpen = true, raycasterSeen = false;
+			bool raycasterSeen = false;
 			for (Transform t = go.transform; t != null; t = t.parent)
 			{
 				foreach (var g in t.GetComponents<CanvasGroup>())
-					if (groupsOpen && g.enabled)
-					{
-						if (!g.blocksRaycasts) return false;
-						if (g.ignoreParentGroups) groupsOpen = false;
-					}
+					if (g.enabled && !g.blocksRaycasts) return false;
 				if (!raycasterSeen)
 					foreach (var r in t.GetComponents<BaseRaycaster>())
 					{
@@ -33,19 +29,14 @@ namespace UnityEngine.StandIn
 		static PointerEventData pressed;
 		static List<GameObject> entered = new List<GameObject>();
 
-		/// <summary>The pointer goes down on go (null: on nothing of the UI) at screenPosition: selection changes, enter, down.
-		/// distance is the hit distance handlers read from pointerCurrentRaycast. The pointer is over go until Release.</summary>
+		/// <summary>The pointer goes down on go (null: on nothing of the UI): selection changes, enter, down. distance is the hit
+		/// distance handlers read from pointerCurrentRaycast; no handler here reads screenPosition. The pointer is over go until Release.</summary>
 		public static void Press(GameObject go, Vector2 screenPosition, float distance = 0f)
 		{
 			if (pressed != null) Release();
 			EventSystem es = EventSystem.current;
 			if (go != null && !CanHit(go)) go = null;
-			var data = new PointerEventData(es)
-			{
-				position = screenPosition, pressPosition = screenPosition, button = PointerEventData.InputButton.Left, clickCount = 1, clickTime = Time.unscaledTime,
-				pointerCurrentRaycast = new RaycastResult { gameObject = go, distance = distance, screenPosition = screenPosition }
-			};
-			data.pointerPressRaycast = data.pointerCurrentRaycast;
+			var data = new PointerEventData(es) { pointerCurrentRaycast = new RaycastResult { gameObject = go, distance = distance } };
 			pressed = data;
 			if (es != null) es.pointerOverObject = go;
 			if (es != null && ExecuteEvents.GetEventHandler<ISelectHandler>(go) != es.currentSelectedGameObject) es.SetSelectedGameObject(null, data);
@@ -53,7 +44,6 @@ namespace UnityEngine.StandIn
 
 			entered.Clear();
 			for (Transform t = go.transform; t != null; t = t.parent) entered.Add(t.gameObject);
-			data.pointerEnter = go;
 			foreach (var g in entered) ExecuteEvents.Execute<IPointerEnterHandler>(g, data, (h, d) => h.OnPointerEnter((PointerEventData)d));
 
 			GameObject press = ExecuteEvents.ExecuteHierarchy<IPointerDownHandler>(go, data, (h, d) => h.OnPointerDown((PointerEventData)d));
@@ -74,7 +64,6 @@ namespace UnityEngine.StandIn
 				&& ExecuteEvents.Execute<IPointerClickHandler>(press, data, (h, d) => h.OnPointerClick((PointerEventData)d));
 			foreach (var g in entered) ExecuteEvents.Execute<IPointerExitHandler>(g, data, (h, d) => h.OnPointerExit((PointerEventData)d));
 			entered.Clear();
-			data.pointerEnter = null;
 			if (EventSystem.current != null) EventSystem.current.pointerOverObject = null;
 			return clicked ? press : null;
 		}
@@ -86,7 +75,7 @@ namespace UnityEngine.StandIn
 			return Release();
 		}
 
-		/// <summary>Types into an input field: it is selected (focused), gets the text, and the edit ends (onEndEdit).</summary>
+		/// <summary>Types into an input field: it is selected (focused), gets the text, and the edit ends.</summary>
 		public static void Type(InputField field, string text)
 		{
 			EventSystem es = EventSystem.current;

@@ -19,11 +19,7 @@ namespace UnityEngine.UI
 			m_OnClick.Invoke();
 		}
 
-		public virtual void OnPointerClick(PointerEventData eventData)
-		{
-			if (eventData.button != PointerEventData.InputButton.Left) return;
-			Press();
-		}
+		public virtual void OnPointerClick(PointerEventData eventData) { Press(); }
 
 		public virtual void OnSubmit(BaseEventData eventData) { Press(); }
 	}

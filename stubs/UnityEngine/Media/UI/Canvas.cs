@@ -3,22 +3,17 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine
 {
-	public enum RenderMode { ScreenSpaceOverlay = 0, ScreenSpaceCamera = 1, WorldSpace = 2 }
-
 	public sealed class Canvas : Behaviour
 	{
-		public RenderMode renderMode = RenderMode.ScreenSpaceOverlay;
 		public Camera worldCamera;
-		public int sortingOrder;
 	}
 
-	/// <summary>alpha, interactable and blocksRaycasts apply to the group's children (Selectable and the stand-in's pointer input read them).</summary>
+	/// <summary>interactable and blocksRaycasts apply to the group's children (Selectable and the stand-in's pointer input read them); alpha is held.</summary>
 	public sealed class CanvasGroup : Behaviour
 	{
 		public float alpha = 1f;
 		public bool interactable = true;
 		public bool blocksRaycasts = true;
-		public bool ignoreParentGroups;
 	}
 }
 

@@ -7,10 +7,8 @@ namespace UnityEngine.UI
 	{
 		RectTransform m_Content;
 		float m_HorizontalNormalizedPosition;
-		float m_VerticalNormalizedPosition = 1f;
 
 		public RectTransform content { get { return m_Content; } set { m_Content = value; } }
 		public float horizontalNormalizedPosition { get { return m_HorizontalNormalizedPosition; } set { m_HorizontalNormalizedPosition = value; } }
-		public float verticalNormalizedPosition { get { return m_VerticalNormalizedPosition; } set { m_VerticalNormalizedPosition = value; } }
 	}
 }

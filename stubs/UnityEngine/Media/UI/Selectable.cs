@@ -6,22 +6,13 @@ namespace UnityEngine.UI
 	[System.Serializable]
 	public struct ColorBlock
 	{
-		public Color normalColor, highlightedColor, pressedColor, disabledColor;
-		public float colorMultiplier, fadeDuration;
-		public static ColorBlock defaultColorBlock
-		{
-			get
-			{
-				return new ColorBlock { normalColor = Color.white, highlightedColor = new Color(0.96f, 0.96f, 0.96f, 1f), pressedColor = new Color(0.78f, 0.78f, 0.78f, 1f),
-					disabledColor = new Color(0.78f, 0.78f, 0.78f, 0.5f), colorMultiplier = 1f, fadeDuration = 0.1f };
-			}
-		}
+		public Color normalColor, disabledColor;
 	}
 
-	public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler, ISelectHandler, IDeselectHandler
+	public class Selectable : UIBehaviour, IPointerDownHandler, ISelectHandler, IDeselectHandler
 	{
 		bool m_Interactable = true;
-		ColorBlock m_Colors = ColorBlock.defaultColorBlock;
+		ColorBlock m_Colors = new ColorBlock { normalColor = Color.white, disabledColor = new Color(0.78f, 0.78f, 0.78f, 0.5f) };
 
 		public bool interactable { get { return m_Interactable; } set { m_Interactable = value; } }
 		public ColorBlock colors { get { return m_Colors; } set { m_Colors = value; } }
@@ -32,10 +23,7 @@ namespace UnityEngine.UI
 			if (!m_Interactable) return false;
 			for (Transform t = transform; t != null; t = t.parent)
 				foreach (var g in t.GetComponents<CanvasGroup>())
-				{
 					if (g.enabled && !g.interactable) return false;
-					if (g.enabled && g.ignoreParentGroups) return true;
-				}
 			return true;
 		}
 
@@ -47,13 +35,9 @@ namespace UnityEngine.UI
 
 		public virtual void OnPointerDown(PointerEventData eventData)
 		{
-			if (eventData.button != PointerEventData.InputButton.Left) return;
 			if (IsInteractable() && EventSystem.current != null) EventSystem.current.SetSelectedGameObject(gameObject, eventData);
 		}
 
-		public virtual void OnPointerUp(PointerEventData eventData) { }
-		public virtual void OnPointerEnter(PointerEventData eventData) { }
-		public virtual void OnPointerExit(PointerEventData eventData) { }
 		public virtual void OnSelect(BaseEventData eventData) { }
 		public virtual void OnDeselect(BaseEventData eventData) { }
 	}

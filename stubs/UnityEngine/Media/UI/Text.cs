@@ -3,7 +3,7 @@ namespace UnityEngine.UI
 {
 	public class Text : MaskableGraphic
 	{
-		protected string m_Text = "";
+		string m_Text = "";
 		public virtual string text { get { return m_Text; } set { m_Text = value ?? ""; } }
 	}
 }
