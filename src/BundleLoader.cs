@@ -19,7 +19,7 @@ public class BundleLoader : SingletonGameObject<BundleLoader>
 	/// </summary>
 	public event Action<uint> OnDownloadComplete;
 
-	public static string LocalPath(string bundleName)
+	private static string LocalPath(string bundleName)
 	{
 		return Path.Combine(Application.persistentDataPath, bundleName);
 	}
@@ -88,8 +88,9 @@ public class BundleLoader : SingletonGameObject<BundleLoader>
 		bool allOpen = true;
 		foreach (string bundleName in bundleNames)
 		{
-			string url = "file://" + LocalPath(bundleName);
-			if (File.Exists(LocalPath(bundleName)))
+			string path = LocalPath(bundleName);
+			string url = "file://" + path;
+			if (File.Exists(path))
 			{
 				yield return StartCoroutine(AssetBundleManager.downloadAssetBundle(url, 1));
 			}

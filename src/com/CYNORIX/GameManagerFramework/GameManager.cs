@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
 
@@ -21,11 +20,8 @@ namespace com.CYNORIX.GameManagerFramework
         /// </summary>
         public class CoroutineFuncs
         {
-            private readonly List<Delegate> funcs = new List<Delegate>();
-
             public void RemoveFunc<T>(Func<T, IEnumerator> func)
             {
-                funcs.Remove(func);
             }
         }
 
