@@ -120,8 +120,6 @@ public static class Commands
 		return sb.ToString();
 	}
 
-	// A touch at screen pixels held for some frames, moving from p to q; on a tap the pointer handler of the world
-	// object under it (3D or 2D collider seen by a camera) gets down/up/click as Unity's physics raycasters give it.
 	// The shot flies, or its turns (matches, falling orphans, the game conditions' test) go on.
 	static bool Busy(BubbleShooter main)
 	{
@@ -130,6 +128,8 @@ public static class Commands
 			|| turns != null && (turns.focusDatas.Count > 0 || turns.focusDatasDepletedThisTurn || turns.triggerGameConditionsTest);
 	}
 
+	// A touch at screen pixels held for some frames, moving from p to q; on a tap the pointer handler of the world
+	// object under it (3D or 2D collider seen by a camera) gets down/up/click as Unity's physics raycasters give it.
 	static void Touch(Vector2 p, Vector2 q, int frames)
 	{
 		float distance = 0f;

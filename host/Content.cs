@@ -4,10 +4,8 @@ using com.CYNORIX.GameManagerFramework;
 using ElmeNex.BubbleShooter;
 using ElmeNex.BubbleShooter.PurchasesSystem;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.StandIn;
-using UnityEngine.UI;
 
 public static class Content
 {
@@ -65,43 +63,17 @@ public static class Content
 		new GameObject("Loading").AddComponent<InitiateAssetBundleDownload>();
 	}
 
-	static T Child<T>(Transform parent) where T : Component
+	/// <summary>A plain (non-UI) object under parent; the UI ones are PopUpsContent.Ui.</summary>
+	public static GameObject Child(Transform parent, string name)
 	{
-		var go = new GameObject(typeof(T).Name);
-		go.transform.SetParent(parent, false);
-		return go.AddComponent<T>();
-	}
-
-	// UI helpers for the scenes built here.
-	public static GameObject Ui(string name, Transform parent)
-	{
-		var go = new GameObject(name, typeof(RectTransform));
+		var go = new GameObject(name);
 		go.transform.SetParent(parent, false);
 		return go;
 	}
 
-	public static GameObject Canvas(string name, Transform parent)
+	/// <summary>A plain object under parent holding a new T, named after T unless named.</summary>
+	public static T Child<T>(Transform parent, string name = null) where T : Component
 	{
-		GameObject go = Ui(name, parent);
-		go.AddComponent<Canvas>();
-		go.AddComponent<GraphicRaycaster>();
-		return go;
-	}
-
-	public static Text Text(string name, Transform parent, string text)
-	{
-		Text t = Ui(name, parent).AddComponent<Text>();
-		t.text = text;
-		return t;
-	}
-
-	public static Button Button(string name, Transform parent, string label, UnityAction onClick)
-	{
-		GameObject go = Ui(name, parent);
-		go.AddComponent<Image>();
-		Button b = go.AddComponent<Button>();
-		b.onClick.AddListener(onClick);
-		Text("Text", go.transform, label);
-		return b;
+		return Child(parent, name ?? typeof(T).Name).AddComponent<T>();
 	}
 }

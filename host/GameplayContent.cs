@@ -52,70 +52,57 @@ public static class GameplayContent
 		main.RaysLayer = GameplayAssets.RaysLayer;
 		main.VisualLayer = GameplayAssets.VisualLayer;
 		main.levelFileName = LevelName(0);
-		main.level = Part<BShooterLevel>(go, "Level");
-		main.sProvider = Part<StructureProvider>(go, "StructureProvider");
-		main.newShootersManager = Part<NewShootersManager>(go, "Shooters");
+		main.level = Content.Child<BShooterLevel>(go.transform, "Level");
+		main.sProvider = Content.Child<StructureProvider>(go.transform, "StructureProvider");
+		main.newShootersManager = Content.Child<NewShootersManager>(go.transform, "Shooters");
 		main.newShootersManager.enabled = false;
-		main.collisionHandler = Part<ExampleCollisionsHandler>(go, "CollisionsHandler");
-		main.gameConditionsManager = Part<BShooterGameConditionsManager>(go, "GameConditions");
+		main.collisionHandler = Content.Child<ExampleCollisionsHandler>(go.transform, "CollisionsHandler");
+		main.gameConditionsManager = Content.Child<BShooterGameConditionsManager>(go.transform, "GameConditions");
 		main.level.gcManager = main.gameConditionsManager;
-		main.turnsProvider = Part<Turns>(go, "Turns");
-		main.powerUpMgr = Part<PowerUpMgr>(go, "PowerUps");
+		main.turnsProvider = Content.Child<Turns>(go.transform, "Turns");
+		main.powerUpMgr = Content.Child<PowerUpMgr>(go.transform, "PowerUps");
 		main.conditions.Add(MatchRules(go));
 
 		// The area the grids move in; the level file sets its corners. Its first child shows it in the editor.
 		var limits = new GameObject("DisplacementLimits", typeof(RectTransform));
 		limits.transform.SetParent(go.transform, false);
-		new GameObject("Quad").transform.SetParent(limits.transform, false);
+		Content.Child(limits.transform, "Quad");
 		main.displacementLimits = (RectTransform)limits.transform;
 
-		Camera cam = Part<Camera>(go, "GameplayCamera");
+		Camera cam = Content.Child<Camera>(go.transform, "GameplayCamera");
 		cam.orthographic = true;
 		cam.orthographicSize = 8f;
 		cam.transform.position = new Vector3(0f, 0f, -10f);
 		main.camera = cam;
 
-		VisualBulletsCounter counter = Part<VisualBulletsCounter>(go, "ShotsCounter");
-		GameObject text = new GameObject("Text");
-		text.transform.SetParent(counter.transform, false);
-		GameObject infinite = new GameObject("Infinite");
-		infinite.transform.SetParent(counter.transform, false);
-		PopUpsContent.Set(counter, "text", text.AddComponent<TextMesh>());
-		PopUpsContent.Set(counter, "infinite", infinite);
+		VisualBulletsCounter counter = Content.Child<VisualBulletsCounter>(go.transform, "ShotsCounter");
+		PopUpsContent.Set(counter, "text", Content.Child<TextMesh>(counter.transform, "Text"));
+		PopUpsContent.Set(counter, "infinite", Content.Child(counter.transform, "Infinite"));
 
 		// The bubbles' pop-in at the start and the win party: fireworks at these points, then the shots left.
-		IntroBubblesEffects party = Part<IntroBubblesEffects>(go, "IntroBubblesEffects");
+		IntroBubblesEffects party = Content.Child<IntroBubblesEffects>(go.transform, "IntroBubblesEffects");
 		party.winPartyPrefab = GameplayUi.Party("WinParty");
 		party.winPartyParticlePrefabs = new List<WinPartyObjectHandler> { GameplayUi.Party("Firework") };
 		party.fireworksPositions = new List<Transform>();
 		for (int i = 0; i < 3; i++)
 		{
-			Transform t = new GameObject("Firework" + i).transform;
-			t.SetParent(party.transform, false);
+			Transform t = Content.Child(party.transform, "Firework" + i).transform;
 			t.localPosition = new Vector3(-3f + 3f * i, 3f, 0f);
 			party.fireworksPositions.Add(t);
 		}
 		return go;
 	}
 
-	static T Part<T>(GameObject parent, string name) where T : Component
-	{
-		var go = new GameObject(name);
-		go.transform.SetParent(parent.transform, false);
-		return go.AddComponent<T>();
-	}
-
 	// Plain colour matching: each colour matches its own colour and the rainbow (id 20), which so matches every colour.
 	static BSMatchConditionBase MatchRules(GameObject parent)
 	{
-		MatchConditionA rules = Part<MatchConditionA>(parent, "MatchRules");
+		MatchConditionA rules = Content.Child<MatchConditionA>(parent.transform, "MatchRules");
 		foreach (BubbleData bd in GameplayAssets.Data().data)
 			if (bd.bubbleType == BubbleType.BASE)
 				rules.conditionsOR.Add(new BubbleMatchCondition { bubbleId = bd.id, bubbleIds = new List<int> { bd.id, 20 } });
 		return rules;
 	}
 
-	// An inspector field the script keeps protected.
 	public static void Register()
 	{
 		GameplayUi.Register();
@@ -125,14 +112,14 @@ public static class GameplayContent
 		{
 			var scene = new GameObject("GamePlayScene");
 			GamePlayScene gps = scene.AddComponent<GamePlayScene>();
-			gps.uiStarsTarget = Part<FreeStarsTarget>(scene, "StarsTarget");
+			gps.uiStarsTarget = Content.Child<FreeStarsTarget>(scene.transform, "StarsTarget");
 			Transform mascot = new GameObject("Mascot").transform;
-			DynamicLevelLoader loader = Part<DynamicLevelLoader>(scene, "LevelLoader");
+			DynamicLevelLoader loader = Content.Child<DynamicLevelLoader>(scene.transform, "LevelLoader");
 			loader.littlePrincePlanet = GameplayUi.Entries(null, "Backdrop");
 			loader.littlePrincePlanet.AddRange(GameplayUi.Entries(scene.transform, "UIGamePlay"));
 			loader.charLittlePrincePlanet = GameplayUi.Entries(mascot, "Character");
 			loader.charLittlePrincePlanetDay = GameplayUi.Entries(mascot, "Character");
-			PauseManager pause = Part<PauseManager>(scene, "PauseManager");
+			PauseManager pause = Content.Child<PauseManager>(scene.transform, "PauseManager");
 			// The loading pop-up too: it opens as the scene goes, and nothing would restore the time after it.
 			foreach (string id in new[] { CommonFlowPopUpsManager.POPUP_YOU_WON, CommonFlowPopUpsManager.POPUP_LOSE_CONFIRM, CommonFlowPopUpsManager.POPUP_LOSE_TIMED, CommonFlowPopUpsManager.POPUP_LOADING })
 				pause.NotPausablePopUps.Add(Resources.Load<PopUpGroupAsset>(PopUpsContent.Path + id));

@@ -30,7 +30,7 @@ public static class MapContent
 		int lastPiece = (last + FirstSlot) / Slots;
 		for (int p = 0; p <= lastPiece; p++) Engine.RegisterResource(PieceName(p), Piece(p, lastPiece, levels));
 		GameObject selection = Engine.Prefab(AppData.NewLevelPrefab);
-		Child(selection.transform, "Unlock");
+		Content.Child(selection.transform, "Unlock");
 		Engine.RegisterResource(AppData.NewLevelPrefab, selection);
 		Engine.RegisterScene("worldscroll 1", Scene);
 	}
@@ -45,7 +45,7 @@ public static class MapContent
 		var audio = new GameObject("AudioManagerPerScene");
 		var perScene = audio.AddComponent<AudioManagerPerScene>();
 		perScene.SceneBackgroundMusic = new AudioClip { name = "map_music" };
-		foreach (string id in new[] { "map_button_click", "map_star_1", "map_star_2", "map_star_3" }) Sound(Child(audio.transform, id), id);
+		foreach (string id in new[] { "map_button_click", "map_star_1", "map_star_2", "map_star_3" }) Sound(Content.Child(audio.transform, id), id);
 		PopUpsContent.Set(new GameObject("worldscroll").AddComponent<TLPScene>(), "audioManagerPerScene", perScene);
 
 		var sky = new GameObject("Sky");
@@ -75,7 +75,7 @@ public static class MapContent
 
 		var portraits = new GameObject("FacebookPortraitMgr");
 		var portraitMgr = portraits.AddComponent<FacebookPlayerPortraitManager>();
-		GameObject portrait = Child(portraits.transform, "PlayerPortrait");
+		GameObject portrait = Content.Child(portraits.transform, "PlayerPortrait");
 		portrait.AddComponent<SpriteRenderer>();
 		PopUpsContent.Set(portraitMgr, "_playerPortrait", portrait.AddComponent<FacebookCameraFacingBillboard>());
 		PopUpsContent.Set(portraitMgr, "_initializer", initializer);
@@ -110,21 +110,21 @@ public static class MapContent
 	// A level's button on the cylinder surface, with its locked look ("..._off") and its stars ("Estrellas") beside it.
 	static WorldButton Button(Transform piece, GameLevelData level)
 	{
-		Transform slot = Child(piece, "Slot_" + level.levelName).transform;
+		Transform slot = Content.Child(piece, "Slot_" + level.levelName).transform;
 		slot.localRotation = Quaternion.AngleAxis(Spacing * ((level.progressValue + FirstSlot) % Slots - (Slots - 1) / 2f), Vector3.right);
 		slot.localPosition = slot.localRotation * new Vector3(0f, Radius, 0f);
-		GameObject go = Child(slot, level.levelName);
+		GameObject go = Content.Child(slot, level.levelName);
 		go.transform.localPosition = new Vector3(0f, 0.5f, 0f);
 		var button = go.AddComponent<WorldButton>();
 		button.ButtonIndex = level.progressValue;
 		button.myRenderer = go.AddComponent<MeshRenderer>();
 		go.AddComponent<SphereCollider>().radius = 0.6f;
 		go.AddComponent<Animation>().clip = new AnimationClip { name = button.SelectAnimation };
-		button.deactivatedButton = Child(slot, level.levelName + "_off");
+		button.deactivatedButton = Content.Child(slot, level.levelName + "_off");
 		button.deactivatedButton.AddComponent<MeshRenderer>();
-		Transform stars = Child(slot, "Estrellas").transform;
+		Transform stars = Content.Child(slot, "Estrellas").transform;
 		// The stars start hidden; the button shows those its best score earns.
-		for (int i = 1; i <= 3; i++) { GameObject star = Child(stars, "Star" + i); star.AddComponent<Animator>(); star.SetActive(false); }
+		for (int i = 1; i <= 3; i++) { GameObject star = Content.Child(stars, "Star" + i); star.AddComponent<Animator>(); star.SetActive(false); }
 		return button;
 	}
 
@@ -134,12 +134,5 @@ public static class MapContent
 		sound.audioId = id;
 		sound.audioClip = new AudioClip { name = id };
 		return sound;
-	}
-
-	static GameObject Child(Transform parent, string name)
-	{
-		var go = new GameObject(name);
-		go.transform.SetParent(parent, false);
-		return go;
 	}
 }

@@ -86,16 +86,14 @@ public static class GameplayAssets
 		var bd = new BubbleData { id = id, descriptiveName = name, bubbleType = type, canBeInMap = true, canBeShoot = bullet };
 		GameObject go = Engine.Prefab("Bubble_" + name);
 		go.layer = RaysLayer;
-		Transform visual = Child(go, "visual").transform;
-		visual.gameObject.AddComponent<SpriteRenderer>();
+		Transform visual = Content.Child<SpriteRenderer>(go.transform, "visual").transform;
 		bd.bubblePrefab = (Bubble)go.AddComponent(bubbleType);
 		bd.bubblePrefab.visual = visual;
 		go.AddComponent<CircleCollider2D>().radius = 0.45f;
 		if (bullet)
 		{
 			GameObject b = Engine.Prefab("Bullet_" + name);
-			Transform bv = Child(b, "visual").transform;
-			bv.gameObject.AddComponent<SpriteRenderer>();
+			Transform bv = Content.Child<SpriteRenderer>(b.transform, "visual").transform;
 			bd.bubbleBulletPrefab = (BubbleBullet)b.AddComponent(bulletType ?? typeof(BubbleBullet));
 			bd.bubbleBulletPrefab.visualRepresentation = bv;
 			bd.bubbleBulletPrefab.circleVirtualRadius = 0.5f;
@@ -115,24 +113,16 @@ public static class GameplayAssets
 	// The second cell of a two-cell bubble, on the parent's right neighbour: the parent carries it (BubbleLinked).
 	static void LinkCell(BubbleLinked parent)
 	{
-		GameObject go = Child(parent.gameObject, "cell");
+		GameObject go = Content.Child(parent.transform, "cell");
 		go.layer = RaysLayer;
 		go.transform.localPosition = new Vector3(1f, 0f, 0f);
-		Transform visual = Child(go, "visual").transform;
-		visual.gameObject.AddComponent<SpriteRenderer>();
+		Transform visual = Content.Child<SpriteRenderer>(go.transform, "visual").transform;
 		var cell = (BubbleLinked)go.AddComponent(parent.GetType());
 		cell.visual = visual;
 		cell.getHitEvent = parent.getHitEvent;
 		cell.parentBubble = parent;
 		go.AddComponent<CircleCollider2D>().radius = 0.45f;
 		parent.linkedBubbles.Add(cell);
-	}
-
-	static GameObject Child(GameObject parent, string name)
-	{
-		var go = new GameObject(name);
-		go.transform.SetParent(parent.transform, false);
-		return go;
 	}
 
 	static HexGrid Grid(string name, Type type)
@@ -150,12 +140,12 @@ public static class GameplayAssets
 	static NewShooter Shooter()
 	{
 		GameObject go = Engine.Prefab("Shooter");
-		Transform body = Child(go, "body").transform;
-		Transform visual = Child(go, "visual").transform;
+		Transform body = Content.Child(go.transform, "body").transform;
+		Transform visual = Content.Child(go.transform, "visual").transform;
 		var slots = new NewShooterReloadSlot[3];
 		for (int i = 0; i < slots.Length; i++)
 		{
-			GameObject s = Child(go, "ReloadSlot" + i);
+			GameObject s = Content.Child(go.transform, "ReloadSlot" + i);
 			s.transform.localPosition = new Vector3(-1.2f * i, -0.6f * i, 0f);
 			slots[i] = s.AddComponent<NewShooterReloadSlot>();
 			if (i > 0) slots[i - 1].nextReloadSlot = slots[i];
@@ -170,7 +160,7 @@ public static class GameplayAssets
 		ns.shooterAnimationOutClip = Clip("Shooter_Out");
 		ns.shooterAnimationIdleClip = Clip("Shooter_Idle");
 		ns.shooterAnimationOffClip = Clip("Shooter_Off");
-		for (int i = 1; i < slots.Length; i++) ns.ReloadSlotsGraphics.Add(Child(go, "SlotGraphic" + i));
+		for (int i = 1; i < slots.Length; i++) ns.ReloadSlotsGraphics.Add(Content.Child(go.transform, "SlotGraphic" + i));
 		return ns;
 	}
 
@@ -191,7 +181,7 @@ public static class GameplayAssets
 	static GameObject Points(string name)
 	{
 		GameObject go = Engine.Prefab(name);
-		Child(go, "text").AddComponent<TypogenicText>();
+		Content.Child<TypogenicText>(go.transform, "text");
 		var anim = go.AddComponent<Animation>();
 		anim.clip = Clip("Points");
 		go.AddComponent<PointsMgr>().anim = anim;

@@ -42,10 +42,7 @@ public static class GameplayUi
 	{
 		GameObject go = Engine.Prefab("UIGamePlay");
 		go.AddComponent<RectTransform>();
-		Transform canvas = P.Ui("Canvas", go.transform);
-		canvas.gameObject.AddComponent<Canvas>();
-		canvas.gameObject.AddComponent<GraphicRaycaster>();
-		((RectTransform)canvas).sizeDelta = new Vector2(Screen.width, Screen.height);
+		Transform canvas = P.Canvas("Canvas", go.transform);
 		ScoreBar(go, canvas);
 		Conditions(canvas);
 		CreatePowerUp creator = P.Ui("PowerUps", canvas).gameObject.AddComponent<CreatePowerUp>();
@@ -111,11 +108,7 @@ public static class GameplayUi
 		Transform t = P.Ui(name, canvas);
 		T m = t.gameObject.AddComponent<T>();
 		m.popUpsAssetObjects = P.AssetObjects(groups);
-		Transform main = P.Ui("MainLayer", t);
-		main.gameObject.AddComponent<CanvasGroup>();
-		m.mainLayer = main.gameObject.AddComponent<PopUpLayer>();
-		m.mainLayer.manager = m;
-		m.placeholder = P.Ui("PopUps", t);
+		P.Layers(m, t);
 		return m;
 	}
 

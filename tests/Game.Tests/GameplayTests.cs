@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using ElmeNex.BubbleShooter;
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -18,12 +17,8 @@ public class GameplayTests
 
 	static void StartLevel1()
 	{
-		Environment.SetEnvironmentVariable("GAME_DATA_PATH", Path.Combine(Path.GetTempPath(), "bs-tests-" + Guid.NewGuid()));
-		Content.Start(1);
-		Commands.Run("click Play");
-		Commands.Run("tap 360 640");
-		Commands.Run("click PopupPlayLevelFromMapConfirmPopUp(Clone)/Play");
-		Commands.Run("click Popup_Target_ClearTop(Clone)/Close");
+		Player.NewGame();
+		Player.StartLevel("Level_01");
 	}
 
 	static string Shoot(Vector3 world)

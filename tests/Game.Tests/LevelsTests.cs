@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using ElmeNex.BubbleShooter;
 using ElmeNex.BubbleShooter.Internal;
 using UnityEngine.StandIn;
@@ -13,8 +11,7 @@ public class LevelsTests
 	{
 		foreach (GameLevelData level in GameplayContent.LevelsData().datas)
 		{
-			Environment.SetEnvironmentVariable("GAME_DATA_PATH", Path.Combine(Path.GetTempPath(), "bs-tests-" + Guid.NewGuid()));
-			Content.Start(1);
+			Player.NewGame();
 			Commands.Run("click Play");
 			BubbleShooter.Instance.levelFileName = level.levelName;
 			SingletonGameObject<CommonFlow>.Instance.popUpsMgr.NewLevel(level, level.nextLevelName);

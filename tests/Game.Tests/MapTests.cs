@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using ElmeNex.BubbleShooter.Internal;
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -11,12 +9,9 @@ public class MapTests
 	[Fact]
 	public void NoLivesOffersAskingFriends()
 	{
-		Environment.SetEnvironmentVariable("GAME_DATA_PATH", Path.Combine(Path.GetTempPath(), "bs-tests-" + Guid.NewGuid()));
-		Content.Start(1);
-		Commands.Run("click Play");
+		Player.NewGame();
 		SingletonGameObject<PersistentDataSystem>.Instance.SetLives(0);
-		Commands.Run("tap 360 640");
-		Commands.Run("click PopupPlayLevelFromMapConfirmPopUp(Clone)/Play");
+		Player.StartLevel("Level_01");
 		Assert.Equal("worldscroll 1", Application.loadedLevelName);
 		Assert.Contains("pop-ups CommonFlow: Popup_Using_sunsets(Clone) (IDLE)", Commands.Look());
 
@@ -31,14 +26,11 @@ public class MapTests
 	[Fact]
 	public void ProgressIntoTheNextMapPieceOpensItsLevel()
 	{
-		Environment.SetEnvironmentVariable("GAME_DATA_PATH", Path.Combine(Path.GetTempPath(), "bs-tests-" + Guid.NewGuid()));
-		Content.Start(1);
+		Player.NewGame();
 		SingletonGameObject<PersistentDataSystem>.Instance.SetBetterLevelWon("Level_06");
 		Commands.Run("click Play");
-		string level7 = Array.Find(Commands.Look().Split('\n'), l => l.StartsWith("tap ") && l.Contains("/Level_07 at "));
-		Assert.EndsWith(" open stars 0", level7);
-		string[] at = level7.Substring(level7.IndexOf(" at ") + 4).Split(' ');
-		Commands.Run("tap " + at[0] + " " + at[1]);
+		Assert.EndsWith(" open stars 0", Player.MapButton("Level_07"));
+		Player.TapLevel("Level_07");
 		Assert.Contains("pop-ups CommonFlow: PopupPlayLevelFromMapConfirmPopUp(Clone) (IDLE)", Commands.Look());
 		Assert.Empty(Engine.Exceptions);
 	}

@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using ElmeNex.BubbleShooter;
 using ElmeNex.BubbleShooter.Internal;
 using UnityEngine;
@@ -13,13 +11,9 @@ public class PowerUpTests
 	[Fact]
 	public void RainbowFromStockIsLoadedAndShotPopsWhatItTouches()
 	{
-		Environment.SetEnvironmentVariable("GAME_DATA_PATH", Path.Combine(Path.GetTempPath(), "bs-tests-" + Guid.NewGuid()));
-		Content.Start(1);
+		Player.NewGame();
 		SingletonGameObject<PersistentDataSystem>.Instance.SetPowerUpAmount(POWERUP_TYPES.Rainbow, 1);
-		Commands.Run("click Play");
-		Commands.Run("tap 360 640");
-		Commands.Run("click PopupPlayLevelFromMapConfirmPopUp(Clone)/Play");
-		Commands.Run("click Popup_Target_ClearTop(Clone)/Close");
+		Player.StartLevel("Level_01");
 		Assert.Contains("+ shooter 20:Rainbow, ", Commands.Run("click Rainbow"));
 		Assert.Equal(0, SingletonGameObject<PersistentDataSystem>.Instance.GetPoweUpAmount(POWERUP_TYPES.Rainbow));
 		HexGrid grid = BubbleShooter.Instance.level.hexGrids[0];

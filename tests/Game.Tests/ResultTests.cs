@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using ElmeNex.BubbleShooter;
 using ElmeNex.BubbleShooter.Internal;
@@ -12,23 +11,6 @@ public class ResultTests
 {
 	static PersistentDataSystem Data { get { return SingletonGameObject<PersistentDataSystem>.Instance; } }
 	static BShooterGameConditionsManager Conditions { get { return BubbleShooter.Instance.gameConditionsManager; } }
-
-	static void NewGame()
-	{
-		Environment.SetEnvironmentVariable("GAME_DATA_PATH", Path.Combine(Path.GetTempPath(), "bs-tests-" + Guid.NewGuid()));
-		Content.Start(1);
-	}
-
-	// From the title to the level's confirm pop-up, Play (and the target pop-up closed when the level starts).
-	static void StartLevel(string level)
-	{
-		Commands.Run("click Play");
-		string tap = Commands.Look().Split('\n').Single(l => l.StartsWith("tap ") && l.Contains("/" + level + " at "));
-		string[] at = tap.Substring(tap.IndexOf(" at ") + 4).Split(' ');
-		Commands.Run("tap " + at[0] + " " + at[1]);
-		Commands.Run("click Play");
-		if (Application.loadedLevelName == "Gameplay_dyn") Commands.Run("click Close");
-	}
 
 	static string Group()
 	{
@@ -75,8 +57,8 @@ public class ResultTests
 	[Fact]
 	public void WinningLevelOneShowsScoreAndStarsAndUnlocksLevelTwoForGood()
 	{
-		NewGame();
-		StartLevel("Level_01");
+		Player.NewGame();
+		Player.StartLevel("Level_01");
 		ShootUntil("Popup_you_won", true);
 		Commands.Run("wait 10");
 		int stars = Data.GetLevelStars("Level_01");
@@ -107,9 +89,9 @@ public class ResultTests
 	[Fact]
 	public void LosingByShotsAndPayingCoinsGivesMoreShots()
 	{
-		NewGame();
+		Player.NewGame();
 		Data.SetCurrencyAmount(20);
-		StartLevel("Level_01");
+		Player.StartLevel("Level_01");
 		ShootUntil("Popup_AddMovements", false);
 		Assert.Equal(0, Conditions.shotsRemaining);
 		Commands.Run("click Buy");
@@ -125,9 +107,9 @@ public class ResultTests
 	[Fact]
 	public void LosingWithTooFewCoinsAsksForCoinsAndGivingUpTakesALife()
 	{
-		NewGame();
+		Player.NewGame();
 		Data.SetCurrencyAmount(5);
-		StartLevel("Level_01");
+		Player.StartLevel("Level_01");
 		ShootUntil("Popup_AddMovements", false);
 		Commands.Run("click Buy");
 		Assert.Equal("Popup_need_sunsets", Group());
@@ -147,24 +129,14 @@ public class ResultTests
 		Assert.Empty(Engine.Exceptions);
 	}
 
-	[Fact]
-	public void WithNoLivesTheLevelDoesNotStart()
-	{
-		NewGame();
-		Data.SetLives(0);
-		StartLevel("Level_01");
-		Assert.Equal("worldscroll 1", Application.loadedLevelName);
-		Assert.Equal("Popup_Using_sunsets", Group());
-	}
-
 	// Level 2 loses when its clock reaches 90 s; more time is measured from the limit (90 of 100 after +10 s).
 	[Fact]
 	public void ATimedLevelEndsByTimeAndContinuesFromTheLimit()
 	{
-		NewGame();
+		Player.NewGame();
 		Data.SetBetterLevelWon("Level_01");
 		Data.SetCurrencyAmount(6);
-		StartLevel("Level_02");
+		Player.StartLevel("Level_02");
 		Shoot(true);
 		Commands.Run("wait 85");
 		Assert.Null(Group());
@@ -187,7 +159,7 @@ public class ResultTests
 	[InlineData(BubbleGameConditionOperator.DIFFERENT, 20, "101")]
 	public void ConditionOperators(BubbleGameConditionOperator op, int shots, string winsAtScores)
 	{
-		NewGame();
+		Player.NewGame();
 		var rule = new GameConditionData { cMode = BubbleGameConditionMode.BULLETS, cOperator = op, number = 20 };
 		Conditions.InitTimeConditions(new System.Collections.Generic.List<BSGameConditionBase> { new BSGameConditionBase { conditionType = BubbleGameConditionType.LOSE, inclusiveConditions = { rule } } });
 		Assert.Equal(shots, Conditions.shotsRemaining);

@@ -1,6 +1,3 @@
-using System;
-using System.IO;
-using System.Linq;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
@@ -15,20 +12,17 @@ public class StartTests
 	[Fact]
 	public void BootTitleMapLevelOneAndGameplay()
 	{
-		Environment.SetEnvironmentVariable("GAME_DATA_PATH", Path.Combine(Path.GetTempPath(), "bs-tests-" + Guid.NewGuid()));
-		Content.Start(1);
+		Player.NewGame();
 		Assert.Equal("Main", Application.loadedLevelName);
 		Assert.Contains("button MainScene/Canvas/Buttons/Play \"Play\"\n", Commands.Look());
 
 		Commands.Run("click Play");
 		Assert.Equal("worldscroll 1", Application.loadedLevelName);
 		string[] look = Commands.Look().Split('\n');
-		string level1 = look.Single(l => l.StartsWith("tap ") && l.Contains("/Level_01 at "));
-		Assert.EndsWith(" open stars 0", level1);
+		Assert.EndsWith(" open stars 0", Player.MapButton("Level_01"));
 		Assert.Contains(look, l => l.Contains("/Level_02 at ") && l.Contains(" locked"));
 
-		string[] at = level1.Substring(level1.IndexOf(" at ") + 4).Split(' ');
-		Commands.Run("tap " + at[0] + " " + at[1]);
+		Player.TapLevel("Level_01");
 		Assert.Contains("pop-ups CommonFlow: PopupPlayLevelFromMapConfirmPopUp(Clone) (IDLE)", Commands.Look());
 
 		Commands.Run("click PopupPlayLevelFromMapConfirmPopUp(Clone)/Play");

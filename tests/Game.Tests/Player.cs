@@ -1,0 +1,38 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+
+// The steps the tests share: a new game, and the way a player goes from the title into a level.
+static class Player
+{
+	// A fresh start (the title) with its own empty data folder.
+	public static void NewGame()
+	{
+		Environment.SetEnvironmentVariable("GAME_DATA_PATH", Path.Combine(Path.GetTempPath(), "bs-tests-" + Guid.NewGuid()));
+		Content.Start(1);
+	}
+
+	// On the map: the level button's line in `look` ("tap .../Level_01 at x y open stars 0").
+	public static string MapButton(string level)
+	{
+		return Commands.Look().Split('\n').Single(l => l.StartsWith("tap ") && l.Contains("/" + level + " at "));
+	}
+
+	// On the map: taps the level's button where `look` shows it.
+	public static void TapLevel(string level)
+	{
+		string tap = MapButton(level);
+		string[] at = tap.Substring(tap.IndexOf(" at ") + 4).Split(' ');
+		Commands.Run("tap " + at[0] + " " + at[1]);
+	}
+
+	// From the title to the level's confirm pop-up, Play (and the target pop-up closed when the level starts).
+	public static void StartLevel(string level)
+	{
+		Commands.Run("click Play");
+		TapLevel(level);
+		Commands.Run("click Play");
+		if (Application.loadedLevelName == "Gameplay_dyn") Commands.Run("click Close");
+	}
+}
