@@ -149,7 +149,8 @@ public static class Commands
 	static GameObject WorldHit(Vector2 p, out float distance)
 	{
 		distance = 0f;
-		foreach (Camera cam in Camera.allCameras)
+		// The scene's main camera first: the gameplay camera kept over scene loads sees the map's far side.
+		foreach (Camera cam in Camera.allCameras.OrderBy(c => c != Camera.main))
 		{
 			RaycastHit hit;
 			if (Physics.Raycast(cam.ScreenPointToRay(p), out hit, 1000f, ~(1 << 2)) && Handles(hit.collider.gameObject))
@@ -200,6 +201,9 @@ public static class Commands
 		var lines = new List<string> { "scene " + Application.loadedLevelName };
 		foreach (PopUpsManager m in UnityEngine.Object.FindObjectsOfType<PopUpsManager>())
 			lines.Add("pop-ups " + m.name + ": " + (m.currentGroupPopUps.Count == 0 ? "none" : string.Join(", ", m.currentGroupPopUps.Where(l => l != null).Select(l => l.name))) + " (" + m.state + ")");
+		// The world map's pieces loaded now.
+		string[] pieces = UnityEngine.Object.FindObjectsOfType<CylinderMapPiece>().Select(p => p.name).OrderBy(n => n).ToArray();
+		if (pieces.Length > 0) lines.Add("map pieces " + string.Join(", ", pieces));
 		foreach (GameObject go in Objects())
 		{
 			Text text = go.GetComponent<Text>();

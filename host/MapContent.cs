@@ -8,11 +8,12 @@ using UnityEngine.StandIn;
 
 public static class MapContent
 {
-	// A piece spans PieceSize·360° = 180° (the initializer's default), so Slots places, Spacing apart, run on evenly
-	// from one piece to the next. Level 1 sits in the first piece's third place: its stop (the piece's backward limit,
-	// 90° from the piece's centre) is then 56.25° beyond it, below the horizon as the map opens, as LimitController needs.
-	const int Slots = 8, FirstSlot = 2;
-	const float Radius = 10f, Spacing = 22.5f;
+	// A piece spans PieceSize·360° = 90°, so Slots places, Spacing apart, run on evenly from one piece to the next.
+	// Level 1 sits in the first piece's third place: its stop (the piece's backward limit, 45° from the piece's centre)
+	// is then 56.25° beyond it, below the horizon as the map opens, as LimitController needs. The 8 levels end as far
+	// before the last piece's forward limit, the far stop.
+	const int Slots = 5, FirstSlot = 2;
+	const float PieceSize = 0.3125f, Radius = 10f, Spacing = PieceSize * 360f / Slots;
 
 	/// <summary>The Resources path of the cylinder piece that holds the level with that progressValue.</summary>
 	public static string PiecePath(int progressValue)
@@ -68,8 +69,9 @@ public static class MapContent
 		initializer.m_Camera = camera;
 		initializer.limitController = limits;
 		initializer.audioPlayer = Sound(cylinder, "map_rotate");
+		initializer.PieceSize = PieceSize;
 		initializer.InitialPiece = PiecePath(0);
-		initializer.InitialAngle = 36f;
+		initializer.InitialAngle = 2.25f;
 		initializer.InterpolationTime = 2f;
 		initializer.InterpolationFB = 1f;
 
@@ -104,6 +106,23 @@ public static class MapContent
 		foreach (GameLevelData level in levels)
 			if (PiecePath(level.progressValue) == PieceName(p)) buttons.Add(Button(root.transform, level));
 		PopUpsContent.Set(piece, "buttons", buttons);
+		// Clouds over the piece's middle, shown while it faces the camera (squared distances: within 10, out past 14).
+		Transform clouds = Marker(root.transform, "Clouds", 0f);
+		var fade = clouds.gameObject.AddComponent<ActivateClouds>();
+		fade.distanceObject = clouds;
+		fade.minDist = 100f;
+		fade.maxDist = 196f;
+		Content.Child(clouds, "Cloud").AddComponent<MeshRenderer>().sharedMaterial = new Material((Shader)null);
+		// Past the last level, at the piece's forward end: the "coming soon" sign.
+		if (p == lastPiece)
+		{
+			Transform soon = Marker(root.transform, "ComingSoon", PieceSize * 180f);
+			var sign = soon.gameObject.AddComponent<ActivateCommingSoon>();
+			sign.distanceObject = soon;
+			sign.minDist = 100f;
+			sign.maxDist = 196f;
+			Content.Child(soon, "Sign").AddComponent<Animator>();
+		}
 		return root;
 	}
 
@@ -126,6 +145,14 @@ public static class MapContent
 		// The stars start hidden; the button shows those its best score earns.
 		for (int i = 1; i <= 3; i++) { GameObject star = Content.Child(stars, "Star" + i); star.AddComponent<Animator>(); star.SetActive(false); }
 		return button;
+	}
+
+	// An object on the piece's surface, angle degrees forward from the piece's middle.
+	static Transform Marker(Transform piece, string name, float angle)
+	{
+		Transform t = Content.Child(piece, name).transform;
+		t.localPosition = Quaternion.AngleAxis(angle, Vector3.right) * new Vector3(0f, Radius, 0f);
+		return t;
 	}
 
 	static PlayAudioFromAnim Sound(GameObject go, string id)

@@ -129,7 +129,7 @@ public class CylinderMapPiece : MonoBehaviour {
     	}
 
     	/// <summary>
-    	/// Item 0 gets the backward stop (minLimit). Item 147 gets the forward stop (maxLimit), but
+    	/// Item 0 gets the backward stop (minLimit). The final level's item gets the forward stop (maxLimit), but
     	/// only while no max limit is set yet.
     	/// </summary>
     	private void AddLimit()
@@ -144,7 +144,7 @@ public class CylinderMapPiece : MonoBehaviour {
 
       			for (var ind = 0; ind < list.Length; ind++)
       			{
-      				if(premiumAdded == false && list[ind].ButtonIndex == 147)
+      				if(premiumAdded == false && list[ind].ButtonIndex == persistenceDataMngr.gameLevelsData.GetFinalLevel().progressValue)
       				{
       					premiumAdded = true;
 

@@ -1,0 +1,65 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+// The world map ("worldscroll 1") as a new player meets it, and the map scripts a scene may hold instead.
+public class WorldMapTests
+{
+	static string[] Look() { return Commands.Look().Split('\n'); }
+
+	static Material Sky() { return Object.FindObjectOfType<SkyMixer>().GetComponent<Renderer>().material; }
+
+	// Dragging up the map streams the next piece in and the first one out, the sky turns to the new piece's, the last
+	// level comes into view and the far stop holds the map there with "coming soon" shown; dragging back brings
+	// the first piece back and stops at level 1.
+	[Fact]
+	public void DraggingStreamsThePiecesBetweenTheStops()
+	{
+		Player.NewGame();
+		Commands.Run("click Play");
+		Assert.Contains("map pieces worldpiece_1", Look());
+		Assert.Equal("sky_0", Sky().mainTexture.name);
+
+		bool both = false;
+		for (int i = 0; i < 5; i++)
+		{
+			Commands.Run("drag 360 700 360 600");
+			both |= Look().Contains("map pieces worldpiece_1, worldpiece_2");
+		}
+		Assert.True(both);
+		Assert.Contains("map pieces worldpiece_2", Look());
+		Assert.Equal("sky_1", Sky().mainTexture.name);
+		string last = Player.MapButton("Level_08");
+		Assert.True(GameObject.Find("ComingSoon").transform.GetChild(0).gameObject.activeSelf);
+
+		Commands.Run("drag 360 700 360 600");
+		Assert.Equal(last.Substring(0, last.IndexOf(" at ")), Player.MapButton("Level_08").Substring(0, last.IndexOf(" at ")));
+		Assert.Contains("map pieces worldpiece_2", Look());
+
+		for (int i = 0; i < 6; i++) Commands.Run("drag 360 600 360 700");
+		Assert.Contains("map pieces worldpiece_1", Look());
+		Assert.EndsWith(" open stars 0", Player.MapButton("Level_01"));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// The current level carries the "NewLevel" marker; a locked level's tap does nothing, an open one's plays the
+	// button sound and opens its confirm pop-up.
+	[Fact]
+	public void LockedLevelsIgnoreTapsOpenOnesSoundAndAsk()
+	{
+		Player.NewGame();
+		Commands.Run("click Play");
+		Assert.NotNull(GameObject.Find("Level_01").transform.Find(AppData.NewLevelPrefab + "(Clone)"));
+		Assert.Null(GameObject.Find("Level_02").transform.Find(AppData.NewLevelPrefab + "(Clone)"));
+
+		Player.TapLevel("Level_02");
+		Assert.Contains("pop-ups CommonFlow: none (IDLE)", Look());
+		Assert.DoesNotContain(Object.FindObjectsOfType<AudioSource>(), s => s.clip != null && s.clip.name == "map_button_click");
+
+		Player.TapLevel("Level_01");
+		Assert.Contains("pop-ups CommonFlow: PopupPlayLevelFromMapConfirmPopUp(Clone) (IDLE)", Look());
+		Assert.Contains(Object.FindObjectsOfType<AudioSource>(), s => s.clip != null && s.clip.name == "map_button_click");
+		Assert.Empty(Engine.Exceptions);
+	}
+}
