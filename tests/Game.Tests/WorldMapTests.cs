@@ -10,8 +10,10 @@ public class WorldMapTests
 
 	static Material Sky() { return Object.FindObjectOfType<SkyMixer>().GetComponent<Renderer>().material; }
 
-	// Dragging up the map streams the next piece in and the first one out, the sky turns to the new piece's, the last
-	// level comes into view and the far stop holds the map there with "coming soon" shown; dragging back brings
+	static float Clouds(string piece) { return GameObject.Find(piece + "/Clouds/Cloud").GetComponent<Renderer>().material.GetFloat("Factor"); }
+
+	// Dragging up the map streams the next piece in and the first one out, the sky turns to the new piece's and its
+	// clouds show as it faces the camera, the last level comes into view and the far stop holds the map there with "coming soon" shown; dragging back brings
 	// the first piece back and stops at level 1.
 	[Fact]
 	public void DraggingStreamsThePiecesBetweenTheStops()
@@ -20,14 +22,17 @@ public class WorldMapTests
 		Commands.Run("click Play");
 		Assert.Contains("map pieces worldpiece_1", Look());
 		Assert.Equal("sky_0", Sky().mainTexture.name);
+		Assert.True(Clouds("worldpiece_1") > 0.5f);
 
-		bool both = false;
+		bool both = false, clouds = false;
 		for (int i = 0; i < 5; i++)
 		{
 			Commands.Run("drag 360 700 360 600");
 			both |= Look().Contains("map pieces worldpiece_1, worldpiece_2");
+			clouds |= GameObject.Find("worldpiece_2") != null && Clouds("worldpiece_2") > 0.5f;
 		}
 		Assert.True(both);
+		Assert.True(clouds);
 		Assert.Contains("map pieces worldpiece_2", Look());
 		Assert.Equal("sky_1", Sky().mainTexture.name);
 		string last = Player.MapButton("Level_08");
