@@ -31,7 +31,10 @@ public static class GameplayAssets
 		// The fireball burns through what it hits; its bullet shows a flame from its spawn on.
 		GameObject flame = Engine.Prefab("FireBallFlame");
 		flame.AddComponent<Animator>();
-		LPBulletEffect fx = Add(22, "FireBall", BubbleType.POWER_UP, typeof(Bubble), true, typeof(FireBallBulletNew)).bubbleBulletPrefab.gameObject.AddComponent<LPBulletEffect>();
+		BubbleData fire = Add(22, "FireBall", BubbleType.POWER_UP, typeof(Bubble), true, typeof(FireBallBulletNew));
+		// Not a bubble of the map: where the fireball stops it does not stay (Turns.CreateFocusFromBullet).
+		fire.canBeInMap = false;
+		LPBulletEffect fx = fire.bubbleBulletPrefab.gameObject.AddComponent<LPBulletEffect>();
 		fx.fxData.Add(new LPEffectData { onEvent = LPEffectEvent.SPAWN, prefab = flame.AddComponent<BubbleExplosionFX>() });
 		// Ice that shows its cracks: a clip per life left, the whole one on spawn.
 		var frost = (BubbleIce)Add(8, "Frost", BubbleType.BLOCKER, typeof(BubbleIce), false).bubblePrefab;

@@ -1,0 +1,61 @@
+using System.Linq;
+using ElmeNex.BubbleShooter;
+using ElmeNex.BubbleShooter.Internal;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+// Power-ups, boosters, unlocks, spending coins and the item bag, as a player meets them.
+public class ItemTests
+{
+	static PersistentDataSystem Pds { get { return SingletonGameObject<PersistentDataSystem>.Instance; } }
+
+	static HexGrid Grid { get { return BubbleShooter.Instance.level.hexGrids[0]; } }
+
+	static string ShootAt(int q, int r)
+	{
+		Vector3 p = BubbleShooter.Instance.camera.WorldToScreenPoint(Grid.nhc.GetWorldPosition(new BSHexCoord(q, r)));
+		return Commands.Run("shoot " + (int)p.x + " " + (int)p.y);
+	}
+
+	static int Id(int q, int r)
+	{
+		Bubble b = Grid.nhc.GetBubbleFromHexCoord(new BSHexCoord(q, r));
+		return b == null ? 0 : b.bubbleId;
+	}
+
+	// Shot up through level 1 (columns 4..5), the fireball burns the bubbles it passes up to the ceiling and leaves
+	// no bubble of its own; the stock it took stays taken after a restart.
+	[Fact]
+	public void FireballBurnsItsWayAndIsGone()
+	{
+		Player.NewGame();
+		Pds.SetPowerUpAmount(POWERUP_TYPES.Fireball, 1);
+		Player.StartLevel("Level_01");
+		Assert.Contains("+ shooter 22:FireBall, ", Commands.Run("click Fireball"));
+		ShootAt(4, -2);
+		Assert.Equal(0, Id(4, -2));
+		Assert.Equal(0, Id(4, -3));
+		Assert.DoesNotContain("FireBall", Commands.Look());
+		Assert.Empty(Engine.Exceptions);
+		Content.Start(1);
+		Assert.Equal(0, Pds.GetPoweUpAmount(POWERUP_TYPES.Fireball));
+	}
+
+	// Level 1 with a stone (a bubble no colour matches) in its lowest row: the colour replacement shot below it turns
+	// the stone into a colour of the level, and leaves no bubble of its own.
+	[Fact]
+	public void ColorReplacementRecoloursWhereItLands()
+	{
+		Player.NewGame();
+		Pds.SetPowerUpAmount(POWERUP_TYPES.ColorReplacement, 1);
+		Player.StartLevel("Level_01");
+		Grid.ReplaceBall(Grid.nhc.GetBubbleFromHexCoord(new BSHexCoord(6, -4)), BubbleShooter.Instance.GetDataByName("Stone"));
+		Assert.Contains("+ shooter 21:ColorReplacement, ", Commands.Run("click ColorReplacement"));
+		ShootAt(6, -5);
+		Assert.InRange(Id(6, -4), 1, 3);
+		Assert.DoesNotContain("ColorReplacement", Commands.Look().Split("\ngrid ")[1]);
+		Assert.Equal(0, Pds.GetPoweUpAmount(POWERUP_TYPES.ColorReplacement));
+		Assert.Empty(Engine.Exceptions);
+	}
+}
