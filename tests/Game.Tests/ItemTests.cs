@@ -18,6 +18,12 @@ public class ItemTests
 		return Commands.Run("shoot " + (int)p.x + " " + (int)p.y);
 	}
 
+	// The stock shown on a power-up button.
+	static PowerUpCountDisplay Display(string button)
+	{
+		return GameObject.Find("GamePlayScene/UIGamePlay(Clone)/Canvas/" + button).GetComponent<PowerUpCountDisplay>();
+	}
+
 	static int Id(int q, int r)
 	{
 		Bubble b = Grid.nhc.GetBubbleFromHexCoord(new BSHexCoord(q, r));
@@ -56,6 +62,37 @@ public class ItemTests
 		Assert.InRange(Id(6, -4), 1, 3);
 		Assert.DoesNotContain("ColorReplacement", Commands.Look().Split("\ngrid ")[1]);
 		Assert.Equal(0, Pds.GetPoweUpAmount(POWERUP_TYPES.ColorReplacement));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// None in stock: the button opens the buy pop-up; pack 1 (vcp_pwup_pack1: 6 coins, 1 item) takes the coins and
+	// the button shows the one bought.
+	[Fact]
+	public void BuyPopUpSellsAPackForCoins()
+	{
+		Player.NewGame();
+		Pds.SetCurrencyAmount(10);
+		Player.StartLevel("Level_01");
+		Assert.Contains("Popup_buy_PowerUp(Clone)", Commands.Run("click Fireball"));
+		Assert.Contains("+ pop-ups FireballManager: Popup_Successful(Clone)", Commands.Run("click Pack1"));
+		Assert.Equal("1", Display("Fireball").itemCountText.text);
+		Assert.Equal(4, Pds.GetCoins());
+		Assert.Equal(1, Pds.GetPoweUpAmount(POWERUP_TYPES.Fireball));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// Too few coins: nothing is taken and the coin store opens.
+	[Fact]
+	public void BuyPopUpRefusesWhenCoinsAreShort()
+	{
+		Player.NewGame();
+		Pds.SetCurrencyAmount(5);
+		Player.StartLevel("Level_01");
+		Assert.True(Display("Rainbow").plusSignGameObject.activeSelf);
+		Commands.Run("click Rainbow");
+		Assert.Contains("+ pop-ups RainbowManager: Popup_buy_sunsets(Clone)", Commands.Run("click Pack1"));
+		Assert.Equal(5, Pds.GetCoins());
+		Assert.Equal(0, Pds.GetPoweUpAmount(POWERUP_TYPES.Rainbow));
 		Assert.Empty(Engine.Exceptions);
 	}
 }
