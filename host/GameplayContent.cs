@@ -61,6 +61,7 @@ public static class GameplayContent
 		main.level.gcManager = main.gameConditionsManager;
 		main.turnsProvider = Content.Child<Turns>(go.transform, "Turns");
 		main.powerUpMgr = Content.Child<PowerUpMgr>(go.transform, "PowerUps");
+		ItemsContent.Boosters(main);
 		main.conditions.Add(MatchRules(go));
 
 		// The area the grids move in; the level file sets its corners. Its first child shows it in the editor.

@@ -95,4 +95,53 @@ public class ItemTests
 		Assert.Equal(0, Pds.GetPoweUpAmount(POWERUP_TYPES.Rainbow));
 		Assert.Empty(Engine.Exceptions);
 	}
+
+	// One booster unlocked and in stock, switched on in the level's confirm pop-up; then Play (and the target closed).
+	static void PlayWithBooster(string level, BOOSTER_TYPES booster, UnlockableTypes unlock, string button)
+	{
+		Player.NewGame();
+		Pds.SetUnlockableItemUnlocked(unlock, true);
+		Pds.SetBoosterAmount(booster == BOOSTER_TYPES.EXTRA_TIME ? BOOSTER_TYPES.EXTRA_BUBBLES : booster, 1);
+		if (level != "Level_01") Pds.metodoChorraParaUnlockButton(level);
+		Commands.Run("click Play");
+		Player.TapLevel(level);
+		Assert.Contains("/" + button + "Slot/Selected \"selected\"", Commands.Run("click " + button));
+		Commands.Run("click Play");
+		Commands.Run("click Close");
+		Assert.Equal(0, Pds.GetBoosterAmount(booster == BOOSTER_TYPES.EXTRA_TIME ? BOOSTER_TYPES.EXTRA_BUBBLES : booster));
+	}
+
+	// Level 1 deals two bullets and 25 shots; level 2 (timed) gives 90 seconds.
+	[Fact]
+	public void AddBubbleSlotBoosterLoadsAThirdBullet()
+	{
+		PlayWithBooster("Level_01", BOOSTER_TYPES.ADD_BUBBLE_SLOT, UnlockableTypes.UNLOCK_BOOSTER_ADD_BUBBLE_SLOT, "AddBubbleSlot");
+		Assert.Equal(3, Commands.Look().Split("\nshooter ")[1].Split('\n')[0].Split(", ").Length);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void ExtraBubblesBoosterAddsShots()
+	{
+		PlayWithBooster("Level_01", BOOSTER_TYPES.EXTRA_BUBBLES, UnlockableTypes.UNLOCK_BOOSTER_EXTRA_BUBBLES, "ExtraBubbles");
+		Assert.Contains("shots left 28 ", Commands.Look());
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void ExtraTimeBoosterAddsSeconds()
+	{
+		PlayWithBooster("Level_02", BOOSTER_TYPES.EXTRA_TIME, UnlockableTypes.UNLOCK_BOOSTER_EXTRA_BUBBLES, "ExtraTime");
+		Assert.Contains(" of 100\n", Commands.Look());
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// The shooter comes in with the long laser sight (BubbleShooter.forceGuillermoRataSinPro): 40 bounces.
+	[Fact]
+	public void AccuracyBoosterLengthensTheLaserSight()
+	{
+		PlayWithBooster("Level_01", BOOSTER_TYPES.ACCURACY, UnlockableTypes.UNLOCK_BOOSTER_ACCURACY, "Accuracy");
+		Assert.Equal(40, BubbleShooter.Instance.newShootersManager.currentShooter.laserSightConfigData.maxBounces);
+		Assert.Empty(Engine.Exceptions);
+	}
 }
