@@ -20,6 +20,7 @@ public static class Content
 		Engine.RegisterScene("Main", MainContent.Build);
 		MapContent.Register();
 		GameplayContent.Register();
+		BundleContent.Register();
 	}
 
 	/// <summary>A fresh engine with the game's content, started at the boot scene and run until it settles (the title).</summary>
@@ -55,12 +56,13 @@ public static class Content
 			Child<ManagerPurchases>(root);
 			Child<ManagerAppConfig>(root);
 			Child<LocalizationManager>(root);
+			BundleContent.AddLoader(root);
 			Child<EventSystem>(root);
 			social = Child<SocialManager>(root);
 		});
 		GameObject flow = PopUpsContent.CreateCommonFlow();
 		PopUpsContent.Set(social, "socialPopupsManager", flow.GetComponent<CommonFlow>().popUpsMgr);
-		new GameObject("Loading").AddComponent<InitiateAssetBundleDownload>();
+		BundleContent.BuildLoading();
 	}
 
 	/// <summary>A plain (non-UI) object under parent; the UI ones are PopUpsContent.Ui.</summary>

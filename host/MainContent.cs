@@ -1,6 +1,8 @@
 // The "Main" scene (the title) as the editor holds it: MainScene with its buttons animator, and a canvas with the
-// Play, Unlock and Clear buttons wired to MainScene.
+// Play, Unlock and Clear buttons wired to MainScene; the title artwork in the app's language (LocalizationImage, a blank
+// placeholder sprite at Resources "TLP_Title_ENG", the stand-in's system language being English).
 using UnityEngine;
+using UnityEngine.StandIn;
 using P = PopUpsContent;
 
 public static class MainContent
@@ -13,5 +15,8 @@ public static class MainContent
 		P.Button("Play", scene.buttonsAnimator.transform, "Play", scene, "ClickedPlay");
 		P.Button("Unlock", scene.buttonsAnimator.transform, "Unlock", scene, "ClickedUnlock");
 		P.Button("Clear", scene.buttonsAnimator.transform, "Clear", scene, "ClickedClear");
+		Engine.RegisterResource("TLP_Title_ENG", Sprite.Create(new Texture2D(64, 32) { name = "TLP_Title_ENG" }, new Rect(0, 0, 64, 32), Vector2.zero));
+		GameObject title = new GameObject("Title", typeof(SpriteRenderer));
+		title.AddComponent<LocalizationImage>().typeOfRenderer = LocalizationImage.TYPE_OF_RENDERER.SPRITE_RENDERER;
 	}
 }

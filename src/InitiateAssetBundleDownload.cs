@@ -142,6 +142,7 @@ public class InitiateAssetBundleDownload : MonoBehaviour
 	IEnumerator CheckSpaceRemaining ()
 	{
 		DebugColor.Log("[SPACE] Starting free space check", "red");
+		CheckSpaceCallback ((new System.IO.DriveInfo (Application.persistentDataPath).AvailableFreeSpace / 1048576.0).ToString ());
 		DebugColor.Log ("[SPACE] CheckSpaceRemainingEnd", "red");
 		yield return null;
 	}
@@ -160,7 +161,7 @@ public class InitiateAssetBundleDownload : MonoBehaviour
 
 	IEnumerator checkInternetConnection (System.Action<bool> action)
 	{
-		WWW www = new WWW ("url dummy file");
+		WWW www = new WWW (BundleConfig.BaseUrl + BundleConfig.AllBundles () [0]);
 		yield return www;
 		if (www.error != null) {
 			action (false);		

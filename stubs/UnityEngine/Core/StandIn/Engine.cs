@@ -8,6 +8,7 @@
 //     when the build is complete, and null serialized fields get Unity's defaults ("" / empty array / new object).
 //     Scene builds run this way by themselves.
 //   Engine.RegisterResource("Prefabs/X", asset)  // Resources.Load looks here first, then in ResourcesFolder (text files)
+//   Engine.RegisterBundle(url, index, assets...)  // an asset bundle that WWW downloads from url
 //   Engine.LoadScene("Main")  // now; Application.LoadLevel from scripts loads at the start of the next frame
 //   each step: Engine.SetTouch/KeyDown/KeyUp, then Engine.Frame() / RunSeconds(s)
 //   Engine.QuitRequested turns true on Application.Quit; Engine.Exceptions holds what scripts threw (also logged).
@@ -51,6 +52,14 @@ namespace UnityEngine.StandIn
 		{
 			if (!Resources.registered.TryGetValue(path, out List<Object> list)) Resources.registered[path] = list = new List<Object>();
 			list.Add(asset);
+		}
+
+		/// <summary>A bundle served at url: its main asset (the index) and its assets by name.</summary>
+		public static void RegisterBundle(string url, Object mainAsset, params Object[] assets)
+		{
+			var bundle = new AssetBundle { name = Path.GetFileName(url), main = mainAsset };
+			foreach (Object a in assets) bundle.assets[a.name] = a;
+			AssetBundle.built[url] = bundle;
 		}
 
 		public static GameObject Prefab(string name)
@@ -122,6 +131,7 @@ namespace UnityEngine.StandIn
 			Scheduler.Clear();
 			Scenes.Clear();
 			Resources.Clear();
+			AssetBundle.built.Clear();
 			Time.Reset();
 			Input.Reset();
 			PlayerPrefs.Forget();

@@ -1,5 +1,5 @@
-// Part of the stand-in for the Unity engine: WWW. file:// URLs and local paths are read for real; http(s) goes to a stand-in server
-// registered for that address (UnityEngine.StandIn.Web), otherwise it fails as an unreachable server would. Done at once.
+// Part of the stand-in for the Unity engine: WWW. file:// URLs and local paths are read for real; http(s) gives the bundle the host built for that address (AssetBundle) or goes to a stand-in server
+// registered for it (UnityEngine.StandIn.Web), otherwise it fails as an unreachable server would. Done at once.
 using System;
 using System.IO;
 using System.Text;
@@ -20,6 +20,8 @@ namespace UnityEngine
 			this.url = url;
 			if (url.StartsWith("http://", StringComparison.OrdinalIgnoreCase) || url.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
 			{
+				data = AssetBundle.Served(url);
+				if (data != null) return;
 				var answer = StandIn.Web.Answer(url);
 				if (answer == null) error = "Cannot resolve destination host";
 				else if (answer.error != null) error = answer.error;
@@ -49,8 +51,8 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>The downloaded bundle (it holds no assets here), null after an error.</summary>
-		public AssetBundle assetBundle { get { return error == null ? bundle ?? (bundle = new AssetBundle { name = Path.GetFileName(url) }) : null; } }
+		/// <summary>The downloaded bundle (the one the host built for it, or an empty one), null after an error.</summary>
+		public AssetBundle assetBundle { get { return error == null ? bundle ?? (bundle = AssetBundle.Open(url, data)) : null; } }
 		public static WWW LoadFromCacheOrDownload(string url, int version) { return new WWW(url); }
 		public void Dispose() { }
 

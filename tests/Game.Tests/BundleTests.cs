@@ -1,0 +1,80 @@
+using System.IO;
+using System.IO.Compression;
+using ElmeNex.BubbleShooter.Internal;
+using UnityEngine;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+using Xunit;
+
+public class BundleTests
+{
+	// Key A: TestAssetLoader gets the clip that the boot's AssetLoader catalogued in the bundle, TestingAssetBundles reads
+	// the bundle's index, PruebaLoader loads a prefab through CylinderSectionLoader; LoadAssetOnStart takes a prefab
+	// that no bundle lists from Resources.
+	[Fact]
+	public void AssetsLoadFromTheBundleOrFromResources()
+	{
+		Player.NewGame();
+		var go = new GameObject("Scratch");
+		TestAssetLoader fromBundle = go.AddComponent<TestAssetLoader>();
+		fromBundle.myAudiosource = go.AddComponent<AudioSource>();
+		go.AddComponent<TestingAssetBundles>();
+		go.AddComponent<CylinderSectionLoader>();
+		go.AddComponent<PruebaLoader>().path = "PointsPrefab";
+		new GameObject("OnStart").AddComponent<LoadAssetOnStart>().asset = "PointsPrefab";
+		var log = new StringWriter();
+		Engine.LogWriter = log;
+		try { Commands.Run("key A"); }
+		finally { Engine.LogWriter = System.Console.Out; }
+		Assert.Equal("MNB_FX2", fromBundle.myAudiosource.clip.name);
+		Assert.Contains("ELEMENT: Audio/MNB_FX2.wav\nPointsPrefab\n", log.ToString().Replace("\r", ""));
+		Assert.NotNull(GameObject.Find("PointsPrefab(Clone)"));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// The loading screen's retry: the network and space checks pass, the bundle is downloaded to the data folder with
+	// the bar going to 100%, recorded as downloaded for this build version, opened, and the title loaded again.
+	[Fact]
+	public void RetryDownloadsAndOpensTheBundles()
+	{
+		Player.NewGame();
+		BundleContent.BuildLoading();
+		InitiateAssetBundleDownload loading = Object.FindObjectOfType<InitiateAssetBundleDownload>();
+		// Kept over the title's load (its Start goes on to "Main"), so that its retry button can be pressed there.
+		Object.DontDestroyOnLoad(loading.gameObject);
+		Commands.Settle();
+		Commands.Run("click Retry");
+		string file = Path.Combine(Application.persistentDataPath, "Bundle4.unity3d");
+		Assert.True(File.Exists(file));
+		Assert.Equal("100%", loading.GetComponentInChildren<LoadingBar>().myText.text);
+		Assert.Equal(1, PlayerPrefs.GetInt("Bundle4.unity3d_v1"));
+		Assert.NotNull(AssetBundleManager.getAssetBundle("file://" + file, 1).LoadAsset<AudioClip>("MNB_FX2"));
+		Assert.Equal("Main", Application.loadedLevelName);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void ZipExtractsToItsFiles()
+	{
+		string dir = Path.Combine(Path.GetTempPath(), "bs-zip-" + System.Guid.NewGuid());
+		Directory.CreateDirectory(dir);
+		string zip = Path.Combine(dir, "pack.zip");
+		using (ZipArchive archive = ZipFile.Open(zip, ZipArchiveMode.Create))
+			using (var w = new StreamWriter(archive.CreateEntry("level.json").Open())) w.Write("{}");
+		string output = Path.Combine(dir, "out");
+		Directory.CreateDirectory(output);
+		Assert.True(BundleTools.ExtractZipFile(zip, output));
+		Assert.Equal("{}", File.ReadAllText(Path.Combine(output, "level.json")));
+	}
+
+	// The confirm pop-up's goal and the title artwork come in the app's language.
+	[Fact]
+	public void GoalTextAndTitleAreLocalized()
+	{
+		Player.NewGame();
+		Assert.Equal("TLP_Title_ENG", GameObject.Find("Title").GetComponent<SpriteRenderer>().sprite.name);
+		Commands.Run("click Play");
+		Player.TapLevel("Level_01");
+		Assert.Contains("\"Clear the top of the board\"", Commands.Look());
+	}
+}
