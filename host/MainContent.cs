@@ -1,5 +1,5 @@
 // The "Main" scene (the title) as the editor holds it: MainScene with its buttons animator, and a canvas with the
-// Play, Unlock and Clear buttons wired to MainScene.
+// Play, Unlock and Clear buttons wired to MainScene, and the persistence debug panel.
 using UnityEngine;
 using P = PopUpsContent;
 
@@ -13,5 +13,6 @@ public static class MainContent
 		P.Button("Play", scene.buttonsAnimator.transform, "Play", scene, "ClickedPlay");
 		P.Button("Unlock", scene.buttonsAnimator.transform, "Unlock", scene, "ClickedUnlock");
 		P.Button("Clear", scene.buttonsAnimator.transform, "Clear", scene, "ClickedClear");
+		DataTestPanel.Build(canvas);
 	}
 }

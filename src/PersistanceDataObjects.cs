@@ -94,7 +94,7 @@ public class PersistentDataBestLevelWon : PersistentDataBase<string> {
 				DataProviderBase provider = providers[i];
 				existingDataName = gLevelsData.getLevelDataByName(provider.getStringValue(key));
 				if(existingDataName == null || !existingDataName.IsLevelEqualOrBetterThan(bestData)){
-					provider.setStringValue(key, newVal);
+					provider.setStringValue(key, bestData.levelName);
 				}
 			}
 			//SocialManager
