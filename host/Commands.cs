@@ -13,7 +13,7 @@ using UnityEngine.UI;
 
 public static class Commands
 {
-	public const string Help = "commands: look | click <name or path> | tap <x> <y> | drag <x1> <y1> <x2> <y2> | shoot <x> <y> | key <KeyCode> | type <name> <text> | wait <seconds> | quit";
+	public const string Help = "commands: look | click <name or path> | click gui <text> | tap <x> <y> | drag <x1> <y1> <x2> <y2> | shoot <x> <y> | key <KeyCode> | type <name> <text> | wait <seconds> | quit";
 
 	/// <summary>Runs one command line. Returns the text to show; null for quit.</summary>
 	public static string Run(string line)
@@ -43,6 +43,13 @@ public static class Commands
 		{
 			case "click":
 				Arg(a, 1);
+				if (a[1] == "gui" && Engine.Gui.Contains("button " + rest.Substring(3).Trim()))
+				{
+					// A button that OnGUI drew ("gui button <text>" in look): pressed in the next frame's pass.
+					Engine.PressGui(rest.Substring(3).Trim());
+					Engine.Frame();
+					return "clicked " + rest + "\n";
+				}
 				GameObject go = Find(rest, g => ExecuteEvents.GetEventHandler<IPointerClickHandler>(g) != null);
 				if (go == null) return "no active " + rest + " to click\n";
 				Selectable selectable = go.GetComponent<Selectable>();
@@ -194,7 +201,7 @@ public static class Commands
 		return Camera.main.WorldToScreenPoint(go.transform.position);
 	}
 
-	/// <summary>The scene, the open pop-up groups, the active UI texts and buttons, what else takes clicks, and the game.</summary>
+	/// <summary>The scene, the open pop-up groups, the active UI texts and buttons, what else takes clicks, what OnGUI drew, and the game.</summary>
 	public static string Look()
 	{
 		var lines = new List<string> { "scene " + Application.loadedLevelName };
@@ -218,6 +225,7 @@ public static class Commands
 				if (s.z > 0 && s.x >= 0 && s.y >= 0 && s.x <= Screen.width && s.y <= Screen.height && WorldHit(s, out distance) == go) lines.Add("tap " + Path(go) + " at " + (int)s.x + " " + (int)s.y + MapButton(go));
 			}
 		}
+		foreach (string drawn in Engine.Gui) lines.Add("gui " + drawn.Replace("\n", " / "));
 		LookGame(lines);
 		return string.Join("\n", lines) + "\n";
 	}

@@ -57,6 +57,9 @@ public static class Content
 			Child<ManagerAppConfig>(root);
 			Child<LocalizationManager>(root);
 			BundleContent.AddLoader(root);
+			// The debug tools: the log console (F1 cycles it) and the frame-rate setup.
+			Child<Console>(root);
+			Child<FPSSetup>(root);
 			Child<EventSystem>(root);
 			social = Child<SocialManager>(root);
 		});

@@ -46,6 +46,7 @@ namespace UnityEngine
 			setKeys.Clear();
 			keysNow.Clear();
 			keysBefore.Clear();
+			gyroscope.attitudeSet = Quaternion.identity;
 		}
 
 		public static Vector3 mousePosition { get { return mouse; } }
@@ -78,11 +79,12 @@ namespace UnityEngine
 		public TouchPhase phase { get; set; }
 	}
 
-	// A device lying still: the attitude stays identity.
+	// The device's attitude, as the host sets it (Engine.SetAttitude); identity for a device lying still.
 	public class Gyroscope
 	{
 		internal Gyroscope() { }
+		internal Quaternion attitudeSet = Quaternion.identity;
 		public bool enabled { get; set; }
-		public Quaternion attitude { get { return Quaternion.identity; } }
+		public Quaternion attitude { get { return attitudeSet; } }
 	}
 }

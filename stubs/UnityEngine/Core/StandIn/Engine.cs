@@ -16,7 +16,7 @@
 //     in-memory PlayerPrefs (they are read again from the file under Application.persistentDataPath).
 // A frame: pending level load, input snapshot, time step, Start, FixedUpdate steps (0.02 s of game
 // time each) with the 2D physics step and WaitForFixedUpdate, Start, Update, coroutines (yield null, WaitForSeconds, async) and Invokes, LateUpdate,
-// WaitForEndOfFrame, due Destroys.
+// OnGUI, WaitForEndOfFrame, due Destroys.
 // Instantiate: see Cloner.cs for what is copied. Wire UI events to methods of components (not lambdas) so clones
 // call their own copies.
 using System;
@@ -76,6 +76,11 @@ namespace UnityEngine.StandIn
 			finally { World.EndBuild(); }
 		}
 
+		/// <summary>What the scripts' OnGUI drew in the last frame ("window|label|button text").</summary>
+		public static IReadOnlyList<string> Gui { get { return GUI.drawn; } }
+		/// <summary>The OnGUI button with that text answers true in the next pass.</summary>
+		public static void PressGui(string text) { GUI.pressed = text; }
+
 		public static void Seed(int seed) { Random.InitState(seed); }
 		public static void SetScreen(int width, int height) { Screen.width = width; Screen.height = height; }
 
@@ -83,6 +88,18 @@ namespace UnityEngine.StandIn
 		public static void SetTouch(Vector2 position, bool down) { Input.setTouch = position; Input.setTouchDown = down; }
 		public static void KeyDown(KeyCode key) { Input.setKeys.Add(key); }
 		public static void KeyUp(KeyCode key) { Input.setKeys.Remove(key); }
+		public static void SetAttitude(Quaternion attitude) { Input.gyro.attitudeSet = attitude; }
+
+		/// <summary>A UI graphic's quad (its rect's corners, bottom left first, in its colour) after the mesh effects on its object.</summary>
+		public static UI.UIVertex[] Mesh(UI.Graphic graphic)
+		{
+			Rect r = ((RectTransform)graphic.transform).rect;
+			var vh = new UI.VertexHelper();
+			foreach (Vector2 corner in new[] { r.min, new Vector2(r.xMin, r.yMax), r.max, new Vector2(r.xMax, r.yMin) })
+				vh.verts.Add(new UI.UIVertex { position = corner, color = graphic.color });
+			foreach (UI.BaseMeshEffect effect in graphic.GetComponents<UI.BaseMeshEffect>()) effect.ModifyMesh(vh);
+			return vh.verts.ToArray();
+		}
 
 		public static void Frame()
 		{
@@ -111,6 +128,8 @@ namespace UnityEngine.StandIn
 			Scheduler.Resume(Coroutine.Wait.Async);
 			Scheduler.RunInvokes();
 			foreach (Component mb in World.components.ToArray()) if (mb.live && mb.started) Messages.Send(mb, "LateUpdate");
+			GUI.drawn.Clear();
+			foreach (Component mb in World.components.ToArray()) if (mb.live && mb.started) Messages.Send(mb, "OnGUI");
 			Scheduler.Resume(Coroutine.Wait.EndOfFrame);
 			World.DestroyDue();
 			World.Sweep();
@@ -138,6 +157,8 @@ namespace UnityEngine.StandIn
 			Random.InitState(0);
 			Application.logCallback = null;
 			Exceptions.Clear();
+			GUI.drawn.Clear();
+			GUI.pressed = null;
 			QuitRequested = false;
 			Screen.width = 720;
 			Screen.height = 1280;

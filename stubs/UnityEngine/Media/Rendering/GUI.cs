@@ -1,4 +1,7 @@
-// Part of the stand-in for the Unity engine: immediate-mode GUI (nothing is drawn; no button is ever pressed this way).
+// Part of the stand-in for the Unity engine: immediate-mode GUI. Nothing is drawn: each OnGUI pass (once a frame) records the
+// windows, labels and buttons the scripts draw (Engine.Gui), and a button the host pressed (Engine.PressGui) answers true once.
+using System.Collections.Generic;
+
 namespace UnityEngine
 {
 	public class GUIContent
@@ -25,19 +28,35 @@ namespace UnityEngine
 
 	public static class GUI
 	{
+		internal static readonly List<string> drawn = new List<string>();
+		internal static string pressed;
+
+		internal static bool Pressed(string text)
+		{
+			drawn.Add("button " + text);
+			if (pressed != text) return false;
+			pressed = null;
+			return true;
+		}
+
 		public delegate void WindowFunction(int id);
 		public static Color contentColor = Color.white;
-		public static bool Button(Rect position, string text) { return false; }
-		public static void Label(Rect position, GUIContent content, GUIStyle style) { }
+		public static bool Button(Rect position, string text) { return Pressed(text); }
+		public static void Label(Rect position, GUIContent content, GUIStyle style) { drawn.Add("label " + content.text); }
 		public static void DragWindow() { }
 	}
 
 	public static class GUILayout
 	{
-		public static Rect Window(int id, Rect screenRect, GUI.WindowFunction func, string text, params GUILayoutOption[] options) { return screenRect; }
-		public static bool Button(string text, params GUILayoutOption[] options) { return false; }
-		public static bool Button(GUIContent content, params GUILayoutOption[] options) { return false; }
-		public static void Label(string text, params GUILayoutOption[] options) { }
+		public static Rect Window(int id, Rect screenRect, GUI.WindowFunction func, string text, params GUILayoutOption[] options)
+		{
+			GUI.drawn.Add("window " + text);
+			func(id);
+			return screenRect;
+		}
+		public static bool Button(string text, params GUILayoutOption[] options) { return GUI.Pressed(text); }
+		public static bool Button(GUIContent content, params GUILayoutOption[] options) { return GUI.Pressed(content.text); }
+		public static void Label(string text, params GUILayoutOption[] options) { GUI.drawn.Add("label " + text); }
 		public static GUILayoutOption Width(float width) { return new GUILayoutOption(); }
 		public static GUILayoutOption Height(float height) { return new GUILayoutOption(); }
 		public static Vector2 BeginScrollView(Vector2 scrollPosition, params GUILayoutOption[] options) { return scrollPosition; }

@@ -2,7 +2,7 @@
 namespace UnityEngine
 {
 	public enum FogMode { Linear = 1, Exponential = 2, ExponentialSquared = 3 }
-	public enum TransparencySortMode { Default = 0 }
+	public enum TransparencySortMode { Default = 0, Perspective = 1, Orthographic = 2 }
 
 	public sealed class RenderSettings : Object
 	{

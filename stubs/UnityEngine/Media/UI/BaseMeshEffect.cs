@@ -1,4 +1,5 @@
-// Part of the stand-in for the Unity engine: the UI mesh-effect base and the vertex data it edits (nothing is drawn, so no mesh is built).
+// Part of the stand-in for the Unity engine: the UI mesh-effect base and the vertex data it edits (nothing is drawn; Engine.Mesh
+// builds a graphic's quad and runs its effects on it).
 using System.Collections.Generic;
 using UnityEngine.EventSystems;
 
@@ -12,7 +13,7 @@ namespace UnityEngine.UI
 
 	public class VertexHelper
 	{
-		readonly List<UIVertex> verts = new List<UIVertex>();
+		internal readonly List<UIVertex> verts = new List<UIVertex>();
 		public int currentVertCount { get { return verts.Count; } }
 		public void PopulateUIVertex(ref UIVertex vertex, int i) { vertex = verts[i]; }
 		public void SetUIVertex(UIVertex vertex, int i) { verts[i] = vertex; }
