@@ -244,7 +244,7 @@ public static class Commands
 			HexGrid grid = bs.level.hexGrids[i];
 			if (grid == null) continue;
 			foreach (var row in grid.bubbles.Where(b => b != null).GroupBy(b => b.hexCoordR).OrderBy(r => r.Key))
-				lines.Add("grid " + i + " row " + row.Key + ": " + string.Join(" ", row.OrderBy(b => b.hexCoordQ).Select(b => b.hexCoordQ + "," + b.hexCoordR + "=" + Name(b.bData))));
+				lines.Add("grid " + i + " row " + row.Key + ": " + string.Join(" ", row.OrderBy(b => b.hexCoordQ).Select(b => b.hexCoordQ + "," + b.hexCoordR + "=" + Name(b.bData) + Rule(b))));
 		}
 		NewShooter shooter = bs.newShootersManager != null ? bs.newShootersManager.currentShooter : null;
 		if (shooter != null)
@@ -260,6 +260,14 @@ public static class Commands
 	}
 
 	static string Name(BubbleData d) { return d == null ? "-" : d.id + ":" + d.descriptiveName; }
+
+	// What a special bubble's rule keeps: the lives a hit takes, the colour a page pops to.
+	static string Rule(Bubble b)
+	{
+		BubblePaged page = b as BubblePaged;
+		if (page != null && page.parentBubble == null && page.MySelectedData != null) return "(pops to " + Name(page.MySelectedData) + ")";
+		return b.getHitEvent != 0 && page == null ? "(lives " + b.life + ")" : "";
+	}
 
 	// Lines now shown that were not before (+) and lines gone (-).
 	static string Changes(string before, string after)

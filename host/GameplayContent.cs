@@ -14,7 +14,8 @@ public static class GameplayContent
 	{
 		if (levels != null) return levels;
 		GameConditionType[] goals = { GameConditionType.CLEAR_TOP, GameConditionType.TIME, GameConditionType.SCORE,
-			GameConditionType.CLEAR_TOP, GameConditionType.FREE_STAR, GameConditionType.OTHER, GameConditionType.PAGES, GameConditionType.FREE_STAR };
+			GameConditionType.CLEAR_TOP, GameConditionType.FREE_STAR, GameConditionType.OTHER, GameConditionType.PAGES, GameConditionType.FREE_STAR,
+			GameConditionType.SCORE };
 		levels = ScriptableObject.CreateInstance<GameLevelsData>();
 		levels.name = "GameLevelsData";
 		levels.datas = new List<GameLevelData>();

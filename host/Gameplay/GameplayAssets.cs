@@ -22,9 +22,15 @@ public static class GameplayAssets
 		string[] colours = { "Red", "Blue", "Green", "Yellow", "Purple" };
 		for (int i = 0; i < colours.Length; i++) Add(i + 1, colours[i], BubbleType.BASE, typeof(Bubble), true);
 		Add(6, "Ice", BubbleType.BLOCKER, typeof(BubbleBreakable), false).bubblePrefab.life = 2;
-		Add(7, "Star", BubbleType.TARGET, typeof(BubbleStar), false);
-		((BubbleFog)Add(9, "Fog", BubbleType.SPECIAL, typeof(BubbleFog), false).bubblePrefab).HiddenBubbleId = 1;
-		Add(10, "Mimetic", BubbleType.SPECIAL, typeof(BubbleMimetic), false);
+		// A match beside the star frees it (BubbleStar); a fog shows its hidden bubble once hit or matched beside; a mimetic
+		// takes the colour of the match that reaches it.
+		Add(7, "Star", BubbleType.TARGET, typeof(BubbleStar), false).bubblePrefab.triggeredEvent = BubbleAdvancedTriggered.ON_SURROUNDING_MATCHED;
+		var fog = (BubbleFog)Add(9, "Fog", BubbleType.SPECIAL, typeof(BubbleFog), false).bubblePrefab;
+		fog.HiddenBubbleId = 1;
+		fog.triggeredEvent = BubbleAdvancedTriggered.ON_DIRECT_HIT | BubbleAdvancedTriggered.ON_INDIRECT_HIT | BubbleAdvancedTriggered.ON_SURROUNDING_MATCHED;
+		// The editor's cue of what hides under the fog, shown only while editing.
+		PopUpsContent.Set(Content.Child<FogEditorEnable>(fog.transform, "EditorCue"), "visualCue", Content.Child(fog.transform, "HiddenCue"));
+		Add(10, "Mimetic", BubbleType.SPECIAL, typeof(BubbleMimetic), false).bubblePrefab.triggeredEvent = BubbleAdvancedTriggered.ON_SURROUNDING_MATCHED;
 		// The power-ups' bullets (BubbleShooter.GetDataByName); only a level's own colours are dealt, so these come from the buttons.
 		Add(20, "Rainbow", BubbleType.POWER_UP, typeof(Bubble), true);
 		Add(21, "ColorReplacement", BubbleType.JOKER, typeof(BubbleColorReplacement), true);
@@ -62,6 +68,11 @@ public static class GameplayAssets
 		for (int i = 0; i < tints.Length; i++) pages.MetamorphosisSetup.Add(new PageData { BubbleId = i + 1, color = tints[i] });
 		pages.getHitEvent = BubbleAdvancedTriggered.ON_DIRECT_HIT;
 		LinkCell(pages);
+		// A hit on it spins its rotating grid its own way (HexGridRotator reads the override).
+		var spinner = Add(19, "Spinner", BubbleType.SPECIAL, typeof(BubbleRotateHexGridEffect), false).bubblePrefab;
+		spinner.overridesHexGridRotation = true;
+		spinner.hexGridRotationValue = 2f;
+		spinner.hexGridRotationDirection = HexGridRotator.DIRECTION.LEFT;
 		foreach (BubbleData bd in data.data)
 			if (bd.bubbleType == BubbleType.BLOCKER) bd.bubblePrefab.getHitEvent = BubbleAdvancedTriggered.ON_DIRECT_HIT | BubbleAdvancedTriggered.ON_INDIRECT_HIT;
 		data.hexGridPrefabs.Add(Grid("HexGrid", typeof(HexGrid)));
@@ -133,6 +144,12 @@ public static class GameplayAssets
 		hg.nhc = go.AddComponent<NewHexCoords>();
 		hg.data = go.AddComponent<HexGridDataComponent>();
 		hg.hexGridDisplacementControl = go.AddComponent<HexGridDisplacementControl>();
+		// A bubble of this grid that overlaps another grid's bubble is destroyed; the level's objective cells get a
+		// marker while free and an effect when they are freed.
+		go.AddComponent<HexGridCollisionHandler>().hexGrid = hg;
+		SpecialPivotsHandler pivots = go.AddComponent<SpecialPivotsHandler>();
+		pivots.objectivePivotPrefab = Engine.Prefab(name + "ObjectivePivot");
+		pivots.OnPivotFreePrefab = Engine.Prefab(name + "PivotFreed");
 		return hg;
 	}
 

@@ -1,0 +1,154 @@
+using System.Linq;
+using ElmeNex.BubbleShooter;
+using ElmeNex.BubbleShooter.Internal;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+// The special bubbles, grids and walls of the shipped levels, each met as a player meets it: a shot, then what `look` shows.
+public class SpecialBubblesTests
+{
+	static BubbleShooter Main { get { return BubbleShooter.Instance; } }
+	static HexGrid Grid(int i) { return Main.level.hexGrids[i]; }
+	static Bubble At(int q, int r, int grid = 0) { return Grid(grid).nhc.GetBubbleFromHexCoord(new BSHexCoord(q, r)); }
+	static Vector3 Cell(int q, int r, int grid = 0) { return Grid(grid).nhc.GetWorldPosition(new BSHexCoord(q, r)); }
+	static NewShooter Shooter { get { return Main.newShootersManager.currentShooter; } }
+
+	// Level n as the map's confirm pop-up starts it (the target pop-up closed).
+	static void Start(int n)
+	{
+		GameLevelData level = GameplayContent.LevelsData().datas[n - 1];
+		Player.NewGame();
+		Commands.Run("click Play");
+		Main.levelFileName = level.levelName;
+		SingletonGameObject<CommonFlow>.Instance.popUpsMgr.NewLevel(level, level.nextLevelName);
+		Commands.Settle();
+		Commands.Run("click Close");
+	}
+
+	static string Shoot(Vector3 world)
+	{
+		Vector2 p = Main.camera.WorldToScreenPoint(world);
+		return Commands.Run("shoot " + (int)p.x + " " + (int)p.y);
+	}
+
+	static void Swap()
+	{
+		Vector2 p = Main.camera.WorldToScreenPoint(Shooter.body.position);
+		Commands.Run("tap " + (int)p.x + " " + (int)p.y);
+	}
+
+	[Fact]
+	public void FogShowsItsHiddenBubbleWhenHit()
+	{
+		Start(4);
+		Assert.Contains(" 2,-4=9:Fog ", Commands.Look());
+		string said = Shoot(Cell(2, -4));
+		Assert.Contains(" 2,-4=1:Red ", said);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void ClearingTheObjectivePivotsWinsTheLevel()
+	{
+		Start(4);
+		Assert.Equal(0, Main.gameConditionsManager.getEmptyObjectivePivots());
+		Assert.StartsWith("2:", Commands.Look().Split('\n').Single(l => l.StartsWith("shooter ")).Substring(8));
+		string said = Shoot(Cell(6, -4));
+		Assert.Equal(2, Main.gameConditionsManager.getEmptyObjectivePivots());
+		Assert.Contains("Popup_you_won", said);
+	}
+
+	[Fact]
+	public void MimeticTakesTheColourOfTheMatchBesideIt()
+	{
+		Start(6);
+		Swap();
+		Assert.Equal(1, Shooter.selectedBubble.bubbleId);
+		string said = Shoot(Cell(2, -4));
+		Assert.Null(At(2, -4));
+		Assert.Contains(" 4,-4=1:Red", said);
+	}
+
+	// A direct hit cracks the frost (its clip for one life left); the next shot beside it breaks it.
+	[Fact]
+	public void FrostNeedsItsTwoHits()
+	{
+		Start(7);
+		string said = Shoot(Cell(6, -3));
+		Assert.Contains(" 6,-3=8:Frost(lives 1) ", said);
+		Assert.True(((BubbleIce)At(6, -3)).animator.GetCurrentAnimatorStateInfo(0).IsName("Frost_Cracked"));
+		Shoot(Cell(7, -3));
+		Assert.Null(At(6, -3));
+		Assert.DoesNotContain("Frost", Commands.Look());
+	}
+
+	// The page (two linked cells) takes a colour of the level: a shot of another colour makes it take a new one and
+	// leaves it; a shot of its colour pops both its cells.
+	[Fact]
+	public void PageGroupPopsWholeOnlyToItsColour()
+	{
+		Start(7);
+		var page = (BubblePaged)At(4, -3);
+		Assert.Same(page, At(5, -3).GetComponent<BubbleLinked>().parentBubble);
+		Assert.Contains(" 4,-3=36:Pages(pops to 2:Blue) ", Commands.Look());
+		Shoot(Cell(6, -3));
+		Swap();
+		Assert.Equal(4, Shooter.selectedBubble.bubbleId);
+		string said = Shoot(Cell(4, -3));
+		Assert.Contains("+ grid 0 row -3: 2,-3=16:Linked 3,-3=16:Linked 4,-3=36:Pages(pops to ", said);
+		Assert.NotEqual(2, page.MySelectedData.id);
+
+		Start(7);
+		Assert.Equal(2, Shooter.selectedBubble.bubbleId);
+		said = Shoot(Cell(4, -3));
+		Assert.Null(At(4, -3));
+		Assert.Null(At(5, -3));
+		Assert.DoesNotContain("Pages", said.Split('\n').Where(l => l.StartsWith("+ ")));
+	}
+
+	// Portal 13 (main grid, right) sends the shot out of portal 14 (the child grid, left); the sight jumps the same way.
+	[Fact]
+	public void PortalSendsTheShotOutOfItsExit()
+	{
+		Start(7);
+		Vector3 landed = Vector3.zero;
+		Main.OnBubbleCreated.AddListener(b => landed = b.transform.position);
+		Shoot(Cell(8, -3));
+		Assert.Equal(Cell(1, 0, 1).x, Shooter.bounceDatas[2].worldPoint.x, 1);
+		Assert.True(landed.x < -1.5f && landed.y > Cell(1, 0, 1).y, "landed at " + landed);
+		Assert.Equal(Grid(0).transform.position + new Vector3(0f, -5f), Grid(1).transform.position);
+	}
+
+	// The left wall of level 3 is sticky: the shot stops on it and stays there; the sight ends on it too.
+	[Fact]
+	public void StickyWallKeepsTheShot()
+	{
+		Start(3);
+		string said = Shoot(new Vector3(-4f, 0f));
+		Assert.Equal(2, Shooter.bounceDatas.Count);
+		Assert.Contains("+ grid 0 row -9: 4,-9=3:Green", said);
+	}
+
+	// Level 9's grid spins when hit; its spinner bubble sets the spin's way itself.
+	[Fact]
+	public void SpinnerTurnsTheRotatingGridItsWay()
+	{
+		Start(9);
+		var grid = (HexGridRotator)Grid(0);
+		float before = grid.transform.eulerAngles.z;
+		Shoot(Cell(0, -2));
+		Assert.Equal(HexGridRotator.DIRECTION.LEFT, grid.MovementDirection);
+		Assert.NotEqual(before, grid.transform.eulerAngles.z);
+	}
+
+	// A star is freed once no bubble beside it is falling (BubbleStar.DoMagic after each shot): both stars of level 5 at once.
+	[Fact]
+	public void StarsFreeThemselvesAfterTheShot()
+	{
+		Start(5);
+		string said = Shoot(Cell(4, -4));
+		Assert.Contains("Popup_you_won", said);
+		Assert.DoesNotContain("=7:Star", Commands.Look());
+	}
+}
