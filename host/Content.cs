@@ -57,6 +57,7 @@ public static class Content
 			Child<LocalizationManager>(root);
 			Child<EventSystem>(root);
 			social = Child<SocialManager>(root);
+			ServicesContent.Boot(root);
 		});
 		GameObject flow = PopUpsContent.CreateCommonFlow();
 		PopUpsContent.Set(social, "socialPopupsManager", flow.GetComponent<CommonFlow>().popUpsMgr);

@@ -120,6 +120,7 @@ public static class GameplayContent
 			loader.charLittlePrincePlanet = GameplayUi.Entries(mascot, "Character");
 			loader.charLittlePrincePlanetDay = GameplayUi.Entries(mascot, "Character");
 			PauseManager pause = Content.Child<PauseManager>(scene.transform, "PauseManager");
+			Content.Child<UserGameplayStats>(scene.transform, "UserGameplayStats");
 			// The loading pop-up too: it opens as the scene goes, and nothing would restore the time after it.
 			foreach (string id in new[] { CommonFlowPopUpsManager.POPUP_YOU_WON, CommonFlowPopUpsManager.POPUP_LOSE_CONFIRM, CommonFlowPopUpsManager.POPUP_LOSE_TIMED, CommonFlowPopUpsManager.POPUP_LOADING })
 				pause.NotPausablePopUps.Add(Resources.Load<PopUpGroupAsset>(PopUpsContent.Path + id));

@@ -1,5 +1,6 @@
 // The "Main" scene (the title) as the editor holds it: MainScene with its buttons animator, and a canvas with the
-// Play, Unlock and Clear buttons wired to MainScene, and the persistence debug panel.
+// Play, Unlock and Clear buttons wired to MainScene, the persistence debug panel, and the UC exit
+// call on Escape (ExitGameMessage).
 using UnityEngine;
 using P = PopUpsContent;
 
@@ -14,5 +15,6 @@ public static class MainContent
 		P.Button("Unlock", scene.buttonsAnimator.transform, "Unlock", scene, "ClickedUnlock");
 		P.Button("Clear", scene.buttonsAnimator.transform, "Clear", scene, "ClickedClear");
 		DataTestPanel.Build(canvas);
+		new GameObject("ExitGameMessage").AddComponent<ExitGameMessage>();
 	}
 }

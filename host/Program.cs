@@ -19,6 +19,8 @@ public static class Program
 			if (answer == null) break;
 			System.Console.Write(answer);
 		}
+		// The end of the input is the player leaving the app (on Android it pauses, then it is closed).
+		Engine.Pause(true);
 		PlayerPrefs.Save();
 		return 0;
 	}

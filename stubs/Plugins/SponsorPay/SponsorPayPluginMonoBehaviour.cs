@@ -1,4 +1,5 @@
-// Stands in for the SponsorPay plugin's scene component, which creates the one plugin object on Awake.
+// Stands in for the SponsorPay plugin's scene component, which creates the one plugin object on Awake; the plugin object
+// goes with it.
 using SponsorPay;
 using UnityEngine;
 
@@ -10,5 +11,10 @@ public class SponsorPayPluginMonoBehaviour : MonoBehaviour
 	{
 		if (PluginInstance == null)
 			PluginInstance = new SponsorPayPlugin();
+	}
+
+	void OnDestroy()
+	{
+		PluginInstance = null;
 	}
 }

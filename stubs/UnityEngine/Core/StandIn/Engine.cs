@@ -113,6 +113,9 @@ namespace UnityEngine.StandIn
 				if (mb.live && !mb.started) { mb.started = true; Messages.Send(mb, "Start"); }
 		}
 
+		// The player leaves the app (true) or comes back to it (false): OnApplicationPause to every live script.
+		public static void Pause(bool paused) { foreach (Component mb in World.components.ToArray()) if (mb.live) Messages.Send(mb, "OnApplicationPause", paused); }
+
 		// Frames for that many seconds of real (unscaled) time.
 		public static void RunSeconds(float seconds) { for (int i = (int)Math.Ceiling(seconds / Time.FrameStep - 0.001); i > 0; i--) Frame(); }
 
