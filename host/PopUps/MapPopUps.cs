@@ -45,7 +45,7 @@ public static class MapPopUps
 
 		// Not enough coins: the coin store (its Escape check knows the prefab as "Popup_buy_sunsets").
 		PopUpBuySunsets coins = P.Layer<PopUpBuySunsets>("Popup_buy_sunsets", "Not enough coins");
-		for (int i = 1; i <= 5; i++) P.Button("Coins" + i, coins.transform, "Coins pack " + i, coins, "Buy", "coins_pack_" + i);
+		for (int i = 1; i <= 5; i++) CoinsPack(coins, "coins_pack_" + i, "Coins" + i);
 		P.Button("Close", coins.transform, "Close", coins, "OnClickClose");
 		coins.loadingGO = P.Text("Buying", coins.transform, "Buying...").gameObject;
 		coins.loadingGO.SetActive(false);
@@ -61,6 +61,15 @@ public static class MapPopUps
 		Message<PopUpLayerOKCancel>(CommonFlowPopUpsManager.POPUP_VIDEO, "Watch a video");
 		PopUpAskLives lives = Message<PopUpAskLives>(CommonFlowPopUpsManager.POPUP_BUY_LIVES, "Ask friends for lives");
 		P.Button("Ask", lives.transform, "Ask", lives, "AskForLivesFB");
+	}
+
+	// A coins pack's button: labelled with its coins (from the config), and its price (once the store lists the products).
+	static void CoinsPack(PopUpBuySunsets coins, string localID, string name)
+	{
+		ButtonPurchase b = P.Button<ButtonPurchase>(name, coins.transform, "", coins, "Buy", localID);
+		b.localID = localID;
+		b.amountCoins = b.GetComponentInChildren<Text>();
+		b.price = P.Text("Price", b.transform, "");
 	}
 
 	/// <summary>A message pop-up with a Close button.</summary>

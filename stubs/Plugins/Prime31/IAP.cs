@@ -1,5 +1,5 @@
 // Stands in for Prime31's cross-platform IAP wrapper (IAP). No store is reachable: it knows no products,
-// every purchase fails and nothing is owned.
+// every purchase fails (unless a test's own call sets purchasesPaid) and nothing is owned.
 using System;
 using System.Collections.Generic;
 
@@ -9,6 +9,9 @@ namespace Prime31
 	{
 		/// <summary>Purchases the store reports as owned and not yet consumed.</summary>
 		public static List<GooglePurchase> androidPurchasedItems = new List<GooglePurchase>();
+
+		/// <summary>The store's answer to a purchase: unpaid; only a test sets it to paid.</summary>
+		public static bool purchasesPaid;
 
 		public static void init(string androidPublicKey)
 		{
@@ -22,7 +25,8 @@ namespace Prime31
 
 		public static void purchaseConsumableProduct(string productId, Action<bool, string> completionHandler)
 		{
-			completionHandler(false, "Purchase failed: billing is not available");
+			if (purchasesPaid) completionHandler(true, string.Empty);
+			else completionHandler(false, "Purchase failed: billing is not available");
 		}
 	}
 }
