@@ -77,8 +77,8 @@ public class PersistenceTests
 		Assert.Equal("Level_04", Data.GetLastLevelUnblocked());
 		Assert.False(Data.IsLevelBlocked("Level_04"));
 		Assert.True(Data.IsLevelBlocked("Level_05"));
-		Data.SetBetterLevelWon("Level_08");
-		Assert.Equal("Level_08", Data.GetLastLevelUnblocked());
+		Data.SetBetterLevelWon("Level_09");
+		Assert.Equal("Level_09", Data.GetLastLevelUnblocked());
 
 		Data.SetLevelScore("Level_01", 3000);
 		Data.SetLevelScore("Level_01", 1200);
