@@ -112,6 +112,28 @@ public class PersistenceTests
 		Assert.Empty(Engine.Exceptions);
 	}
 
+	// The iCloud backend, when chosen, keeps the level scores as one JSON under TLP_LevelScoresDatas in the jCloud
+	// store and other values under their own keys; a new one reads the scores back on refresh and merges them.
+	[Fact]
+	public void ICloudStorageKeepsScoresAsOneBundleAndMergesThemOnRefresh()
+	{
+		Player.NewGame();
+		var icloud = new ICloudRemoteStorage();
+		icloud.setIntValue("TLD_Score_Level_01", 900);
+		icloud.setBoolValue("TLD_UnlockableItemUNLOCK_POWERUP_FIREBALL", true);
+		Assert.Equal("{\"TLD_Score_Level_01\":900}", JCloudData.GetString("TLP_LevelScoresDatas"));
+
+		var again = new ICloudRemoteStorage();
+		bool refreshed = false;
+		again.refreshCachedData(done => refreshed = done);
+		Commands.Run("wait 0.1");
+		Assert.True(refreshed);
+		Assert.Equal(900, again.getIntValue("TLD_Score_Level_01"));
+		Assert.True(again.getBoolValue("TLD_UnlockableItemUNLOCK_POWERUP_FIREBALL"));
+		Assert.Equal(RemoteStorageState.Ready, Data.remoteStorageState);
+		again.clearAll();
+	}
+
 	// With the cloud copy ahead of this device, a lower win writes the best level to the copies behind it, so the
 	// device keeps the furthest level after a restart (the mirror is empty again).
 	[Fact]
