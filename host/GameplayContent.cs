@@ -14,7 +14,8 @@ public static class GameplayContent
 	{
 		if (levels != null) return levels;
 		GameConditionType[] goals = { GameConditionType.CLEAR_TOP, GameConditionType.TIME, GameConditionType.SCORE,
-			GameConditionType.CLEAR_TOP, GameConditionType.FREE_STAR, GameConditionType.OTHER, GameConditionType.PAGES, GameConditionType.FREE_STAR };
+			GameConditionType.CLEAR_TOP, GameConditionType.FREE_STAR, GameConditionType.OTHER, GameConditionType.PAGES, GameConditionType.FREE_STAR,
+			GameConditionType.SCORE };
 		levels = ScriptableObject.CreateInstance<GameLevelsData>();
 		levels.name = "GameLevelsData";
 		levels.datas = new List<GameLevelData>();
@@ -120,6 +121,7 @@ public static class GameplayContent
 			loader.charLittlePrincePlanet = GameplayUi.Entries(mascot, "Character");
 			loader.charLittlePrincePlanetDay = GameplayUi.Entries(mascot, "Character");
 			PauseManager pause = Content.Child<PauseManager>(scene.transform, "PauseManager");
+			Content.Child<UserGameplayStats>(scene.transform, "UserGameplayStats");
 			// The loading pop-up too: it opens as the scene goes, and nothing would restore the time after it.
 			foreach (string id in new[] { CommonFlowPopUpsManager.POPUP_YOU_WON, CommonFlowPopUpsManager.POPUP_LOSE_CONFIRM, CommonFlowPopUpsManager.POPUP_LOSE_TIMED, CommonFlowPopUpsManager.POPUP_LOADING })
 				pause.NotPausablePopUps.Add(Resources.Load<PopUpGroupAsset>(PopUpsContent.Path + id));

@@ -77,8 +77,8 @@ public class PersistenceTests
 		Assert.Equal("Level_04", Data.GetLastLevelUnblocked());
 		Assert.False(Data.IsLevelBlocked("Level_04"));
 		Assert.True(Data.IsLevelBlocked("Level_05"));
-		Data.SetBetterLevelWon("Level_08");
-		Assert.Equal("Level_08", Data.GetLastLevelUnblocked());
+		Data.SetBetterLevelWon("Level_09");
+		Assert.Equal("Level_09", Data.GetLastLevelUnblocked());
 
 		Data.SetLevelScore("Level_01", 3000);
 		Data.SetLevelScore("Level_01", 1200);
@@ -110,6 +110,28 @@ public class PersistenceTests
 		Assert.Equal("Level_04", Data.GetLastLevelUnblocked());
 		Assert.Equal(3000, PlayerPrefs.GetInt("TLD_Score_Level_01"));
 		Assert.Empty(Engine.Exceptions);
+	}
+
+	// The iCloud backend, when chosen, keeps the level scores as one JSON under TLP_LevelScoresDatas in the jCloud
+	// store and other values under their own keys; a new one reads the scores back on refresh and merges them.
+	[Fact]
+	public void ICloudStorageKeepsScoresAsOneBundleAndMergesThemOnRefresh()
+	{
+		Player.NewGame();
+		var icloud = new ICloudRemoteStorage();
+		icloud.setIntValue("TLD_Score_Level_01", 900);
+		icloud.setBoolValue("TLD_UnlockableItemUNLOCK_POWERUP_FIREBALL", true);
+		Assert.Equal("{\"TLD_Score_Level_01\":900}", JCloudData.GetString("TLP_LevelScoresDatas"));
+
+		var again = new ICloudRemoteStorage();
+		bool refreshed = false;
+		again.refreshCachedData(done => refreshed = done);
+		Commands.Run("wait 0.1");
+		Assert.True(refreshed);
+		Assert.Equal(900, again.getIntValue("TLD_Score_Level_01"));
+		Assert.True(again.getBoolValue("TLD_UnlockableItemUNLOCK_POWERUP_FIREBALL"));
+		Assert.Equal(RemoteStorageState.Ready, Data.remoteStorageState);
+		again.clearAll();
 	}
 
 	// With the cloud copy ahead of this device, a lower win writes the best level to the copies behind it, so the
