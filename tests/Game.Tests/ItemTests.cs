@@ -1,0 +1,147 @@
+using System.Linq;
+using ElmeNex.BubbleShooter;
+using ElmeNex.BubbleShooter.Internal;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+// Power-ups, boosters, unlocks, spending coins and the item bag, as a player meets them.
+public class ItemTests
+{
+	static PersistentDataSystem Pds { get { return SingletonGameObject<PersistentDataSystem>.Instance; } }
+
+	static HexGrid Grid { get { return BubbleShooter.Instance.level.hexGrids[0]; } }
+
+	static string ShootAt(int q, int r)
+	{
+		Vector3 p = BubbleShooter.Instance.camera.WorldToScreenPoint(Grid.nhc.GetWorldPosition(new BSHexCoord(q, r)));
+		return Commands.Run("shoot " + (int)p.x + " " + (int)p.y);
+	}
+
+	// The stock shown on a power-up button.
+	static PowerUpCountDisplay Display(string button)
+	{
+		return GameObject.Find("GamePlayScene/UIGamePlay(Clone)/Canvas/" + button).GetComponent<PowerUpCountDisplay>();
+	}
+
+	static int Id(int q, int r)
+	{
+		Bubble b = Grid.nhc.GetBubbleFromHexCoord(new BSHexCoord(q, r));
+		return b == null ? 0 : b.bubbleId;
+	}
+
+	// Shot up through level 1 (columns 4..5), the fireball burns the bubbles it passes up to the ceiling and leaves
+	// no bubble of its own; the stock it took stays taken after a restart.
+	[Fact]
+	public void FireballBurnsItsWayAndIsGone()
+	{
+		Player.NewGame();
+		Pds.SetPowerUpAmount(POWERUP_TYPES.Fireball, 1);
+		Player.StartLevel("Level_01");
+		Assert.Contains("+ shooter 22:FireBall, ", Commands.Run("click Fireball"));
+		ShootAt(4, -2);
+		Assert.Equal(0, Id(4, -2));
+		Assert.Equal(0, Id(4, -3));
+		Assert.DoesNotContain("FireBall", Commands.Look());
+		Assert.Empty(Engine.Exceptions);
+		Content.Start(1);
+		Assert.Equal(0, Pds.GetPoweUpAmount(POWERUP_TYPES.Fireball));
+	}
+
+	// Level 1 with a stone (a bubble no colour matches) in its lowest row: the colour replacement shot below it turns
+	// the stone into a colour of the level, and leaves no bubble of its own.
+	[Fact]
+	public void ColorReplacementRecoloursWhereItLands()
+	{
+		Player.NewGame();
+		Pds.SetPowerUpAmount(POWERUP_TYPES.ColorReplacement, 1);
+		Player.StartLevel("Level_01");
+		Grid.ReplaceBall(Grid.nhc.GetBubbleFromHexCoord(new BSHexCoord(6, -4)), BubbleShooter.Instance.GetDataByName("Stone"));
+		Assert.Contains("+ shooter 21:ColorReplacement, ", Commands.Run("click ColorReplacement"));
+		ShootAt(6, -5);
+		Assert.InRange(Id(6, -4), 1, 3);
+		Assert.DoesNotContain("ColorReplacement", Commands.Look().Split("\ngrid ")[1]);
+		Assert.Equal(0, Pds.GetPoweUpAmount(POWERUP_TYPES.ColorReplacement));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// None in stock: the button opens the buy pop-up; pack 1 (vcp_pwup_pack1: 6 coins, 1 item) takes the coins and
+	// the button shows the one bought.
+	[Fact]
+	public void BuyPopUpSellsAPackForCoins()
+	{
+		Player.NewGame();
+		Pds.SetCurrencyAmount(10);
+		Player.StartLevel("Level_01");
+		Assert.Contains("Popup_buy_PowerUp(Clone)", Commands.Run("click Fireball"));
+		Assert.Contains("+ pop-ups FireballManager: Popup_Successful(Clone)", Commands.Run("click Pack1"));
+		Assert.Equal("1", Display("Fireball").itemCountText.text);
+		Assert.Equal(4, Pds.GetCoins());
+		Assert.Equal(1, Pds.GetPoweUpAmount(POWERUP_TYPES.Fireball));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// Too few coins: nothing is taken and the coin store opens.
+	[Fact]
+	public void BuyPopUpRefusesWhenCoinsAreShort()
+	{
+		Player.NewGame();
+		Pds.SetCurrencyAmount(5);
+		Player.StartLevel("Level_01");
+		Assert.True(Display("Rainbow").plusSignGameObject.activeSelf);
+		Commands.Run("click Rainbow");
+		Assert.Contains("+ pop-ups RainbowManager: Popup_buy_sunsets(Clone)", Commands.Run("click Pack1"));
+		Assert.Equal(5, Pds.GetCoins());
+		Assert.Equal(0, Pds.GetPoweUpAmount(POWERUP_TYPES.Rainbow));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// One booster unlocked and in stock, switched on in the level's confirm pop-up; then Play (and the target closed).
+	static void PlayWithBooster(string level, BOOSTER_TYPES booster, UnlockableTypes unlock, string button)
+	{
+		Player.NewGame();
+		Pds.SetUnlockableItemUnlocked(unlock, true);
+		Pds.SetBoosterAmount(booster == BOOSTER_TYPES.EXTRA_TIME ? BOOSTER_TYPES.EXTRA_BUBBLES : booster, 1);
+		if (level != "Level_01") Pds.metodoChorraParaUnlockButton(level);
+		Commands.Run("click Play");
+		Player.TapLevel(level);
+		Assert.Contains("/" + button + "Slot/Selected \"selected\"", Commands.Run("click " + button));
+		Commands.Run("click Play");
+		Commands.Run("click Close");
+		Assert.Equal(0, Pds.GetBoosterAmount(booster == BOOSTER_TYPES.EXTRA_TIME ? BOOSTER_TYPES.EXTRA_BUBBLES : booster));
+	}
+
+	// Level 1 deals two bullets and 25 shots; level 2 (timed) gives 90 seconds.
+	[Fact]
+	public void AddBubbleSlotBoosterLoadsAThirdBullet()
+	{
+		PlayWithBooster("Level_01", BOOSTER_TYPES.ADD_BUBBLE_SLOT, UnlockableTypes.UNLOCK_BOOSTER_ADD_BUBBLE_SLOT, "AddBubbleSlot");
+		Assert.Equal(3, Commands.Look().Split("\nshooter ")[1].Split('\n')[0].Split(", ").Length);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void ExtraBubblesBoosterAddsShots()
+	{
+		PlayWithBooster("Level_01", BOOSTER_TYPES.EXTRA_BUBBLES, UnlockableTypes.UNLOCK_BOOSTER_EXTRA_BUBBLES, "ExtraBubbles");
+		Assert.Contains("shots left 28 ", Commands.Look());
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void ExtraTimeBoosterAddsSeconds()
+	{
+		PlayWithBooster("Level_02", BOOSTER_TYPES.EXTRA_TIME, UnlockableTypes.UNLOCK_BOOSTER_EXTRA_BUBBLES, "ExtraTime");
+		Assert.Contains(" of 100\n", Commands.Look());
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// The shooter comes in with the long laser sight (BubbleShooter.forceGuillermoRataSinPro): 40 bounces.
+	[Fact]
+	public void AccuracyBoosterLengthensTheLaserSight()
+	{
+		PlayWithBooster("Level_01", BOOSTER_TYPES.ACCURACY, UnlockableTypes.UNLOCK_BOOSTER_ACCURACY, "Accuracy");
+		Assert.Equal(40, BubbleShooter.Instance.newShootersManager.currentShooter.laserSightConfigData.maxBounces);
+		Assert.Empty(Engine.Exceptions);
+	}
+}
