@@ -23,7 +23,7 @@ public static class GameplayContent
 			levels.datas.Add(new GameLevelData
 			{
 				progressValue = i,
-				CylinderPiece = MapContent.PiecePath(i),
+				CylinderPiece = MapContent.PiecePath(i, goals.Length),
 				levelName = LevelName(i),
 				nextLevelName = i + 1 < goals.Length ? LevelName(i + 1) : "",
 				scene = "Gameplay_dyn",

@@ -8,17 +8,27 @@ using UnityEngine.StandIn;
 
 public static class MapContent
 {
-	// A piece spans PieceSize·360° = 90°, so Slots places, Spacing apart, run on evenly from one piece to the next.
-	// Level 1 sits in the first piece's third place: its stop (the piece's backward limit, 45° from the piece's centre)
-	// is then 56.25° beyond it, below the horizon as the map opens, as LimitController needs. The 8 levels end as far
-	// before the last piece's forward limit, the far stop.
-	const int Slots = 5, FirstSlot = 2;
-	const float PieceSize = 0.3125f, Radius = 10f, Spacing = PieceSize * 360f / Slots;
+	// The levels run on evenly, Spacing apart, across pieces of one size (as many as give about 5 places each). Level 1
+	// lies 2.5 places after the first piece's backward limit, its stop (56.25°: below the horizon as the map opens, as
+	// LimitController needs); the final level lies half a place before the last piece's forward limit, the far stop, so
+	// that each stop holds a level in view.
+	const float Radius = 10f, Spacing = 22.5f, FirstPlace = 2.5f;
+	// The degrees one piece spans, for the levels registered.
+	static float pieceAngle;
 
-	/// <summary>The Resources path of the cylinder piece that holds the level with that progressValue.</summary>
-	public static string PiecePath(int progressValue)
+	static float PieceAngle(int count)
 	{
-		return PieceName((progressValue + FirstSlot) / Slots);
+		int places = count + 2;
+		return places * Spacing / Mathf.Max(1, Mathf.RoundToInt(places / 5f));
+	}
+
+	// The degrees from the map's start (the first piece's backward limit) to the level's place.
+	static float Place(int progressValue) { return (progressValue + FirstPlace) * Spacing; }
+
+	/// <summary>The Resources path of the cylinder piece that holds the level with that progressValue, of count levels.</summary>
+	public static string PiecePath(int progressValue, int count)
+	{
+		return PieceName((int)(Place(progressValue) / PieceAngle(count)));
 	}
 
 	static string PieceName(int piece) { return "worldpiece_" + (piece + 1); }
@@ -26,9 +36,8 @@ public static class MapContent
 	public static void Register()
 	{
 		List<GameLevelData> levels = GameplayContent.LevelsData().datas;
-		int last = 0;
-		foreach (GameLevelData level in levels) last = Mathf.Max(last, level.progressValue);
-		int lastPiece = (last + FirstSlot) / Slots;
+		pieceAngle = PieceAngle(levels.Count);
+		int lastPiece = (int)(Place(levels.Count - 1) / pieceAngle);
 		for (int p = 0; p <= lastPiece; p++) Engine.RegisterResource(PieceName(p), Piece(p, lastPiece, levels));
 		GameObject selection = Engine.Prefab(AppData.NewLevelPrefab);
 		Content.Child(selection.transform, "Unlock");
@@ -69,9 +78,10 @@ public static class MapContent
 		initializer.m_Camera = camera;
 		initializer.limitController = limits;
 		initializer.audioPlayer = Sound(cylinder, "map_rotate");
-		initializer.PieceSize = PieceSize;
-		initializer.InitialPiece = PiecePath(0);
-		initializer.InitialAngle = 2.25f;
+		initializer.PieceSize = pieceAngle / 360f;
+		initializer.InitialPiece = PieceName(0);
+		// Turns the piece so that the player's level, 9° (InitialButtonOffset) off, faces the camera.
+		initializer.InitialAngle = pieceAngle / 2f - 54f;
 		initializer.InterpolationTime = 2f;
 		initializer.InterpolationFB = 1f;
 
@@ -104,7 +114,7 @@ public static class MapContent
 		piece.referenceVectors.backwardVector = piece.referenceVectors.SkyBackwardVector = Vector3.back;
 		var buttons = new List<WorldButton>();
 		foreach (GameLevelData level in levels)
-			if (PiecePath(level.progressValue) == PieceName(p)) buttons.Add(Button(root.transform, level));
+			if (level.CylinderPiece == PieceName(p)) buttons.Add(Button(root.transform, level));
 		PopUpsContent.Set(piece, "buttons", buttons);
 		// Clouds over the piece's middle, shown while it faces the camera (squared distances: within 10, out past 14).
 		Transform clouds = Marker(root.transform, "Clouds", 0f);
@@ -116,7 +126,7 @@ public static class MapContent
 		// Past the last level, at the piece's forward end: the "coming soon" sign.
 		if (p == lastPiece)
 		{
-			Transform soon = Marker(root.transform, "ComingSoon", PieceSize * 180f);
+			Transform soon = Marker(root.transform, "ComingSoon", pieceAngle / 2f);
 			var sign = soon.gameObject.AddComponent<ActivateCommingSoon>();
 			sign.distanceObject = soon;
 			sign.minDist = 100f;
@@ -130,7 +140,7 @@ public static class MapContent
 	static WorldButton Button(Transform piece, GameLevelData level)
 	{
 		Transform slot = Content.Child(piece, "Slot_" + level.levelName).transform;
-		slot.localRotation = Quaternion.AngleAxis(Spacing * ((level.progressValue + FirstSlot) % Slots - (Slots - 1) / 2f), Vector3.right);
+		slot.localRotation = Quaternion.AngleAxis(Place(level.progressValue) % pieceAngle - pieceAngle / 2f, Vector3.right);
 		slot.localPosition = slot.localRotation * new Vector3(0f, Radius, 0f);
 		GameObject go = Content.Child(slot, level.levelName);
 		go.transform.localPosition = new Vector3(0f, 0.5f, 0f);

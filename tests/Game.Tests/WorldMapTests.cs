@@ -10,6 +10,9 @@ public class WorldMapTests
 
 	static Material Sky() { return Object.FindObjectOfType<SkyMixer>().GetComponent<Renderer>().material; }
 
+	// The screen height of a level's button in its `look` line.
+	static int Y(string tap) { return int.Parse(tap.Substring(tap.IndexOf(" at ") + 4).Split(' ')[1]); }
+
 	static float Clouds(string piece) { return GameObject.Find(piece + "/Clouds/Cloud").GetComponent<Renderer>().material.GetFloat("Factor"); }
 
 	// Dragging up the map streams the next piece in and the first one out, the sky turns to the new piece's and its
@@ -24,8 +27,9 @@ public class WorldMapTests
 		Assert.Equal("sky_0", Sky().mainTexture.name);
 		Assert.True(Clouds("worldpiece_1") > 0.5f);
 
+		GameLevelData final = GameplayContent.LevelsData().GetFinalLevel();
 		bool both = false, clouds = false;
-		for (int i = 0; i < 5; i++)
+		for (int i = 0; i < 6; i++)
 		{
 			Commands.Run("drag 360 700 360 600");
 			both |= Look().Contains("map pieces worldpiece_1, worldpiece_2");
@@ -33,16 +37,16 @@ public class WorldMapTests
 		}
 		Assert.True(both);
 		Assert.True(clouds);
-		Assert.Contains("map pieces worldpiece_2", Look());
+		Assert.Contains("map pieces " + final.CylinderPiece, Look());
 		Assert.Equal("sky_1", Sky().mainTexture.name);
-		string last = Player.MapButton("Level_08");
+		string last = Player.MapButton(final.levelName);
 		Assert.True(GameObject.Find("ComingSoon").transform.GetChild(0).gameObject.activeSelf);
 
 		Commands.Run("drag 360 700 360 600");
-		Assert.Equal(last.Substring(0, last.IndexOf(" at ")), Player.MapButton("Level_08").Substring(0, last.IndexOf(" at ")));
-		Assert.Contains("map pieces worldpiece_2", Look());
+		Assert.InRange(Y(Player.MapButton(final.levelName)), Y(last) - 20, Y(last) + 20);
+		Assert.Contains("map pieces " + final.CylinderPiece, Look());
 
-		for (int i = 0; i < 6; i++) Commands.Run("drag 360 600 360 700");
+		for (int i = 0; i < 7; i++) Commands.Run("drag 360 600 360 700");
 		Assert.Contains("map pieces worldpiece_1", Look());
 		Assert.EndsWith(" open stars 0", Player.MapButton("Level_01"));
 		Assert.Empty(Engine.Exceptions);
