@@ -243,6 +243,7 @@ public static class Commands
 		{
 			HexGrid grid = bs.level.hexGrids[i];
 			if (grid == null) continue;
+			if (grid is HexGridRotator) lines.Add("grid " + i + " turned " + Mathf.RoundToInt(grid.transform.eulerAngles.z) + " degrees");
 			foreach (var row in grid.bubbles.Where(b => b != null).GroupBy(b => b.hexCoordR).OrderBy(r => r.Key))
 				lines.Add("grid " + i + " row " + row.Key + ": " + string.Join(" ", row.OrderBy(b => b.hexCoordQ).Select(b => b.hexCoordQ + "," + b.hexCoordR + "=" + Name(b.bData) + Rule(b))));
 		}

@@ -83,6 +83,8 @@ public static class GameplayAssets
 		data.hexGridPrefabs.Add(rotator);
 		data.NewShooterPrefab = Shooter();
 		data.wallPrefab = Wall("Wall");
+		// The ceiling takes no bubble into the cells it covers: a shot that reaches it stays on the top row.
+		data.wallPrefab.runtimeBlockedHexHoldersScan = true;
 		data.wallSidePrefab = Wall("WallSide");
 		Engine.RegisterResource("PointsPrefab", Points("PointsPrefab"));
 		// Each target kind has its own "+points" pop-up.

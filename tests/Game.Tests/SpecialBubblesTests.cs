@@ -120,11 +120,14 @@ public class SpecialBubblesTests
 		Assert.Equal(Grid(0).transform.position + new Vector3(0f, -5f), Grid(1).transform.position);
 	}
 
-	// The left wall of level 3 is sticky: the shot stops on it and stays there; the sight ends on it too.
+	// The left wall of level 3 is sticky: the shot stops on it and stays there; the sight ends on it too. The ceiling
+	// blocks the cells it covers (the row above the top one).
 	[Fact]
 	public void StickyWallKeepsTheShot()
 	{
 		Start(3);
+		Assert.True(Grid(0).nhc.IsType(3, 1, BSHexCoordType.BLOCKED));
+		Assert.False(Grid(0).nhc.IsType(3, 0, BSHexCoordType.BLOCKED));
 		string said = Shoot(new Vector3(-4f, 0f));
 		Assert.Equal(2, Shooter.bounceDatas.Count);
 		Assert.Contains("+ grid 0 row -9: 4,-9=3:Green", said);
@@ -136,10 +139,11 @@ public class SpecialBubblesTests
 	{
 		Start(9);
 		var grid = (HexGridRotator)Grid(0);
-		float before = grid.transform.eulerAngles.z;
-		Shoot(Cell(0, -2));
+		Assert.Contains("\ngrid 0 turned 0 degrees\n", Commands.Look());
+		string said = Shoot(Cell(0, -2));
 		Assert.Equal(HexGridRotator.DIRECTION.LEFT, grid.MovementDirection);
-		Assert.NotEqual(before, grid.transform.eulerAngles.z);
+		Assert.Contains("+ grid 0 turned ", said);
+		Assert.NotEqual(0, Mathf.RoundToInt(grid.transform.eulerAngles.z));
 	}
 
 	// A star is freed once no bubble beside it is falling (BubbleStar.DoMagic after each shot): both stars of level 5 at once.
