@@ -17,6 +17,7 @@ public static class MainContent
 		P.Button("Unlock", scene.buttonsAnimator.transform, "Unlock", scene, "ClickedUnlock");
 		P.Button("Clear", scene.buttonsAnimator.transform, "Clear", scene, "ClickedClear");
 		DataTestPanel.Build(canvas);
+		RewardsContent.Title(canvas);
 		Engine.RegisterResource("TLP_Title_ENG", Sprite.Create(new Texture2D(64, 32) { name = "TLP_Title_ENG" }, new Rect(0, 0, 64, 32), Vector2.zero));
 		GameObject title = new GameObject("Title", typeof(SpriteRenderer));
 		title.AddComponent<LocalizationImage>().typeOfRenderer = LocalizationImage.TYPE_OF_RENDERER.SPRITE_RENDERER;

@@ -1,6 +1,7 @@
 using UnityEngine;
 using ElmeNex.BubbleShooter.Internal;
 using System;
+using System.Collections;
 
 /// <summary>
 /// Shows the sign-in reward popup when the network time falls on a later calendar day than the last
@@ -14,11 +15,11 @@ public class SignReward : MonoBehaviour
 	private DateTime lastTime;
 	
 	public GameObject signRewardUI;
-	void Start()
+	IEnumerator Start()
 	{
-		// Needs a "UICamera" object carrying DdTimeController, and the network time must have
-		// arrived before this Start runs or no reward is shown.
+		// Needs a "UICamera" object carrying DdTimeController; online, it waits for the network time.
 		timeController = GameObject.Find ("UICamera").GetComponent<DdTimeController> ();
+		while (DdTimeController.IsNetwork() && !timeController.isGetTime) yield return null;
 		pds =	SingletonGameObject< PersistentDataSystem>.Instance;
 		// Non-short-circuit '&', so isGetTime is read even when offline.
 		if (DdTimeController.IsNetwork() &timeController.isGetTime ) {

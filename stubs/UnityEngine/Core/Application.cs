@@ -15,7 +15,8 @@ namespace UnityEngine
 		public static bool isPlaying { get { return true; } }
 		public static int targetFrameRate { get; set; } = -1;
 		public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
-		public static NetworkReachability internetReachability { get { return NetworkReachability.NotReachable; } }
+		// Reachable over the LAN: the stand-in servers (StandIn.Web) and the Android side answer as the network would.
+		public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
 
 		// From the GAME_DATA_PATH environment variable, else ~/.bubbleshooter.
 		public static string persistentDataPath
