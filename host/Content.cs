@@ -59,6 +59,7 @@ public static class Content
 			BundleContent.AddLoader(root);
 			Child<EventSystem>(root);
 			social = Child<SocialManager>(root);
+			ServicesContent.Boot(root);
 		});
 		GameObject flow = PopUpsContent.CreateCommonFlow();
 		PopUpsContent.Set(social, "socialPopupsManager", flow.GetComponent<CommonFlow>().popUpsMgr);
