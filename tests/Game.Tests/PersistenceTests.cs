@@ -17,6 +17,9 @@ public class PersistenceTests
 		Content.Start(1);
 	}
 
+	// Half a second into today: the sign-in reward (shown on a new day only) leaves the stored time and id alone at the restart.
+	static readonly double Today = DdTimeController.ConvertDateTimeInt(DateTime.Now.Date) + 0.5;
+
 	// Each stored kind, by the data object that keeps it: written, then read back after a restart.
 	static readonly Dictionary<string, Tuple<Action, Func<bool>>> kinds = new Dictionary<string, Tuple<Action, Func<bool>>>
 	{
@@ -35,8 +38,8 @@ public class PersistenceTests
 			() => { Data.SetLastLevelPlayed("Level_03"); Data.SetPlayerDimension("Spender"); },
 			() => Data.GetLastLevelPlayed() == "Level_03" && Data.GetPlayerDimension() == "Spender") },
 		{ "sign-reward time and id", Tuple.Create<Action, Func<bool>>(
-			() => { Data.SetLastSignRewardTime(1765670400.5); Data.SetCurrSignRewardID(3); },
-			() => Data.GetLastSignRewardTime() == 1765670400.5 && Data.GetCurrSignRewardID() == 3) },
+			() => { Data.SetLastSignRewardTime(Today); Data.SetCurrSignRewardID(3); },
+			() => Data.GetLastSignRewardTime() == Today && Data.GetCurrSignRewardID() == 3) },
 		{ "unlocked items", Tuple.Create<Action, Func<bool>>(
 			() => Data.SetUnlockableItemUnlocked(UnlockableTypes.UNLOCK_BOOSTER_ACCURACY, true),
 			() => Data.IsUnlockableItemUnlocked(UnlockableTypes.UNLOCK_BOOSTER_ACCURACY) && !Data.IsUnlockableItemUnlocked(UnlockableTypes.UNLOCK_POWERUP_FIREBALL)) },
