@@ -14,7 +14,8 @@ public static class GameplayContent
 	{
 		if (levels != null) return levels;
 		GameConditionType[] goals = { GameConditionType.CLEAR_TOP, GameConditionType.TIME, GameConditionType.SCORE,
-			GameConditionType.CLEAR_TOP, GameConditionType.FREE_STAR, GameConditionType.OTHER, GameConditionType.PAGES, GameConditionType.FREE_STAR };
+			GameConditionType.CLEAR_TOP, GameConditionType.FREE_STAR, GameConditionType.OTHER, GameConditionType.PAGES, GameConditionType.FREE_STAR,
+			GameConditionType.SCORE };
 		levels = ScriptableObject.CreateInstance<GameLevelsData>();
 		levels.name = "GameLevelsData";
 		levels.datas = new List<GameLevelData>();
@@ -61,6 +62,7 @@ public static class GameplayContent
 		main.level.gcManager = main.gameConditionsManager;
 		main.turnsProvider = Content.Child<Turns>(go.transform, "Turns");
 		main.powerUpMgr = Content.Child<PowerUpMgr>(go.transform, "PowerUps");
+		ItemsContent.Boosters(main);
 		main.conditions.Add(MatchRules(go));
 
 		// The area the grids move in; the level file sets its corners. Its first child shows it in the editor.
