@@ -194,7 +194,7 @@ public static class Commands
 		return Camera.main.WorldToScreenPoint(go.transform.position);
 	}
 
-	/// <summary>The scene, the open pop-up groups, the active UI texts and buttons, what else takes clicks, and the game.</summary>
+	/// <summary>The scene, the open pop-up groups, the active UI texts and buttons, what else takes clicks, what plays, and the game.</summary>
 	public static string Look()
 	{
 		var lines = new List<string> { "scene " + Application.loadedLevelName };
@@ -218,6 +218,9 @@ public static class Commands
 				if (s.z > 0 && s.x >= 0 && s.y >= 0 && s.x <= Screen.width && s.y <= Screen.height && WorldHit(s, out distance) == go) lines.Add("tap " + Path(go) + " at " + (int)s.x + " " + (int)s.y + MapButton(go));
 			}
 		}
+		// What plays now (the stand-in's sources play nothing; short effects show in the log).
+		foreach (AudioSource a in UnityEngine.Object.FindObjectsOfType<AudioSource>())
+			if (a.isPlaying) lines.Add("audio " + Path(a.gameObject) + " " + a.clip.name + (a.mute ? " (muted)" : ""));
 		LookGame(lines);
 		return string.Join("\n", lines) + "\n";
 	}

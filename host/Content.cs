@@ -48,9 +48,9 @@ public static class Content
 			Child<BSInputManager>(root);
 			Child<PersistentDataSystem>(root).gameLevelsData = GameplayContent.LevelsData();
 			AudioManager audio = new GameObject("AudioManager").AddComponent<AudioManager>();
-			audio.backgroundAudioSourceA = Child<AudioSource>(audio.transform);
-			audio.backgroundAudioSourceB = Child<AudioSource>(audio.transform);
-			audio.voicesAudioSource = Child<AudioSource>(audio.transform);
+			audio.backgroundAudioSourceA = Child<AudioSource>(audio.transform, "MusicA");
+			audio.backgroundAudioSourceB = Child<AudioSource>(audio.transform, "MusicB");
+			audio.voicesAudioSource = Child<AudioSource>(audio.transform, "Voices");
 			audio.audioGroupConfigs.Add(new AudioGroupConfig("SFX"));
 			Child<ManagerPurchases>(root);
 			Child<ManagerAppConfig>(root);

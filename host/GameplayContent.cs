@@ -113,6 +113,7 @@ public static class GameplayContent
 			var scene = new GameObject("GamePlayScene");
 			GamePlayScene gps = scene.AddComponent<GamePlayScene>();
 			gps.uiStarsTarget = Content.Child<FreeStarsTarget>(scene.transform, "StarsTarget");
+			AudioContent.Scene(gps, "gameplay_music", "btn_click", "powerup_select", "vo_youwon");
 			Transform mascot = new GameObject("Mascot").transform;
 			DynamicLevelLoader loader = Content.Child<DynamicLevelLoader>(scene.transform, "LevelLoader");
 			loader.littlePrincePlanet = GameplayUi.Entries(null, "Backdrop");

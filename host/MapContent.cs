@@ -117,6 +117,7 @@ public static class MapContent
 		go.transform.localPosition = new Vector3(0f, 0.5f, 0f);
 		var button = go.AddComponent<WorldButton>();
 		button.ButtonIndex = level.progressValue;
+		Tutorials.Guide(button, level);
 		button.myRenderer = go.AddComponent<MeshRenderer>();
 		go.AddComponent<SphereCollider>().radius = 0.6f;
 		go.AddComponent<Animation>().clip = new AnimationClip { name = button.SelectAnimation };

@@ -50,6 +50,8 @@ public static class GameplayUi
 			PowerUp(t, creator, canvas);
 		PopUpManagerPauseGame pause = Manager<PopUpManagerPauseGame>("PauseManager", canvas, GamePopUps.Pause);
 		pause.PauseParent = P.Ui("PauseParent", canvas);
+		// Back (Escape) asks the UC SDK for its exit dialog (the Android stand-in logs the call).
+		pause.gameObject.AddComponent<ExitGameMessage>().pop = pause;
 		P.Button("Pause", canvas, "Pause", pause, "ShowPopUpGroup", GamePopUps.Pause);
 		go.AddComponent<ClosablePopsUpMgr>();
 		return go;

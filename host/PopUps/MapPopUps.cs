@@ -22,6 +22,7 @@ public static class MapPopUps
 		BoosterTutorial(CommonFlowPopUpsManager.MASK_TUTORIAL_BOOSTER_02, confirm, UnlockableTypes.UNLOCK_BOOSTER_ADD_BUBBLE_SLOT);
 		BoosterTutorial(CommonFlowPopUpsManager.MASK_TUTORIAL_BOOSTER_03, confirm, UnlockableTypes.UNLOCK_BOOSTER_ACCURACY);
 		MaskTutorialBoosterNext next = P.Layer<MaskTutorialBoosterNext>("Popup_GuidedTutorial_Booster_Continue", "Now start the level");
+		Tutorials.Position(next);
 		P.Button("Tap", next.transform, "Play", next, "DoTutorialTapAction");
 		P.Group(CommonFlowPopUpsManager.MASK_TUTORIAL_BOOSTER_NEXT, confirm, next);
 
@@ -114,6 +115,7 @@ public static class MapPopUps
 	{
 		MaskTutorialBooster mask = P.Layer<MaskTutorialBooster>(id, "Tap the booster");
 		mask.boosterType = type;
+		Tutorials.Position(mask);
 		P.Button("Tap", mask.transform, "Booster", mask, "DoTutorialTapAction");
 		P.Group(id, confirm, mask);
 	}

@@ -1,4 +1,5 @@
-// Part of the stand-in for the Unity engine: AudioSource, plays nothing but keeps the play position, so isPlaying ends when the clip would.
+// Part of the stand-in for the Unity engine: AudioSource, plays nothing but keeps the play position, so isPlaying ends when the clip would;
+// each Play is logged ("[audio] <object> plays <clip>"), and a mute of a playing source, as the only trace of a sound.
 namespace UnityEngine
 {
 	public enum AudioRolloffMode { Logarithmic = 0 }
@@ -9,7 +10,8 @@ namespace UnityEngine
 		public float volume { get; set; } = 1f;
 		public float pitch { get; set; } = 1f;
 		public bool loop { get; set; }
-		public bool mute { get; set; }
+		bool m_Mute;
+		public bool mute { get { return m_Mute; } set { m_Mute = value; if (value && isPlaying) Debug.Log("[audio] " + name + " muted " + m_Clip.name); } }
 		public bool playOnAwake { get; set; } = true;
 		public AudioRolloffMode rolloffMode { get; set; }
 		public float minDistance { get; set; } = 1f;
@@ -35,7 +37,8 @@ namespace UnityEngine
 			stamp = now;
 		}
 
-		public AudioClip clip { get { return m_Clip; } set { Advance(); m_Clip = value; } }
+		/// <summary>A new clip stops the source, as in Unity.</summary>
+		public AudioClip clip { get { return m_Clip; } set { Advance(); if (value != m_Clip) { playing = paused = false; position = 0f; } m_Clip = value; } }
 		public bool isPlaying { get { Advance(); return playing && !paused; } }
 		public float time { get { Advance(); return position; } set { Advance(); position = value; } }
 		public int timeSamples
@@ -45,7 +48,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>Resumes a paused source, otherwise starts the clip from the beginning.</summary>
-		public void Play() { Advance(); if (!m_Clip) return; if (!paused) position = 0f; playing = true; paused = false; }
+		public void Play() { Advance(); if (!m_Clip) return; if (!paused) position = 0f; playing = true; paused = false; Debug.Log("[audio] " + name + " plays " + m_Clip.name); }
 		public void Stop() { Advance(); playing = false; paused = false; position = 0f; }
 		public void Pause() { Advance(); if (playing) paused = true; }
 

@@ -1,0 +1,80 @@
+// The guided tutorials as the editor holds them. On the map: the level that unlocks a booster shows that booster's
+// guided tutorial once (WorldButton.showGuidedTutorial; the masks are MapPopUps.BoosterTutorial). In play: the target
+// pop-up of a kind of level carries a tutorial layer (TutorialPopUpLayer) whose Close opens its guided tutorial the
+// first time: the stars levels teach swapping the bullets, the pages levels the rainbow, aimed off the left wall.
+// Each mask layer places its mask by the screen's aspect ratio (CameraAspectRatioSetter, with CommonFlow).
+using System.Collections.Generic;
+using ElmeNex.BubbleShooter;
+using UnityEngine;
+using P = PopUpsContent;
+
+public static class Tutorials
+{
+	// Where the rainbow tutorial aims: up and left, off the left wall.
+	static readonly Vector3 LookPoint = new Vector3(-4f, 0f, 0f);
+
+	static readonly Dictionary<string, MenuTutorialMaskType> mapTutorials = new Dictionary<string, MenuTutorialMaskType>
+		{ { "Level_04", MenuTutorialMaskType.BOOSTER_01 }, { "Level_06", MenuTutorialMaskType.BOOSTER_02 }, { "Level_08", MenuTutorialMaskType.BOOSTER_03 } };
+	static readonly UnlockableTypes[] boosters = { UnlockableTypes.UNLOCK_BOOSTER_EXTRA_BUBBLES, UnlockableTypes.UNLOCK_BOOSTER_ADD_BUBBLE_SLOT, UnlockableTypes.UNLOCK_BOOSTER_ACCURACY };
+
+	/// <summary>A map button: at a tutorial level it shows the guided tutorial of the booster the level unlocks.</summary>
+	public static void Guide(WorldButton button, GameLevelData level)
+	{
+		MenuTutorialMaskType type;
+		if (!mapTutorials.TryGetValue(level.levelName, out type)) return;
+		button.showGuidedTutorial = true;
+		button.guidedTutorial = type;
+		UnlockableTypes unlock = boosters[type == MenuTutorialMaskType.BOOSTER_02 ? 1 : type == MenuTutorialMaskType.BOOSTER_03 ? 2 : 0];
+		if (!level.unlocksAtThisLevel.Contains(unlock)) level.unlocksAtThisLevel.Add(unlock);
+	}
+
+	/// <summary>The gameplay tutorials: the guided groups, and the tutorial layers on the targets (after GamePopUps).</summary>
+	public static void Register()
+	{
+		MaskTutorialNextBullet next = Mask<MaskTutorialNextBullet>(CommonFlowPopUpsManager.MASK_TUTORIAL_BALL_CHANGE, "Tap to swap the bubbles");
+		P.Group(CommonFlowPopUpsManager.MASK_TUTORIAL_BALL_CHANGE, next);
+		MaskTutorialGameplayPow rainbow = Mask<MaskTutorialGameplayPow>(CommonFlowPopUpsManager.MASK_TUTORIAL_RAINBOW, "Tap to load the rainbow");
+		rainbow.powerup = POWERUP_TYPES.Rainbow;
+		P.Group(CommonFlowPopUpsManager.MASK_TUTORIAL_RAINBOW, rainbow);
+		MaskTutorialBounceWall shoot = Mask<MaskTutorialBounceWall>(CommonFlowPopUpsManager.MASK_TUTORIAL_RAINBOW_SHOOT, "Tap to shoot off the wall");
+		shoot.lookPoint = LookPoint;
+		P.Group(CommonFlowPopUpsManager.MASK_TUTORIAL_RAINBOW_SHOOT, shoot);
+
+		Teach("Popup_Target_Stars", TutorialMaskType.BALL_CHANGE);
+		Teach("Popup_Target_Pages", TutorialMaskType.RAINBOW);
+	}
+
+	// A target group gets a tutorial layer on top: its Close opens the guided tutorial once, or closes the target.
+	static void Teach(string target, TutorialMaskType type)
+	{
+		TutorialPopUpLayer t = P.Layer<TutorialPopUpLayer>(target + "_Tutorial", "Something new in this level");
+		t.hasForcedTutorial = t.forceTutorialOneShot = true;
+		t.maskTutorialType = type;
+		P.Button("Close", t.transform, "Close", t, "ClickClose");
+		Resources.Load<PopUpGroupAsset>(P.Path + target).prefab.Add(new PopUpGroupData { popupPrefab = t });
+	}
+
+	/// <summary>A guided tutorial's mask layer: the mask, placed for portrait phones, and the tap that does its action.</summary>
+	public static T Mask<T>(string id, string title) where T : MaskTutorialPopUpLayer
+	{
+		T mask = P.Layer<T>(id, title);
+		Position(mask);
+		P.Button("Tap", mask.transform, "Tap", mask, "DoTutorialTapAction");
+		return mask;
+	}
+
+	/// <summary>The mask (the hole over what the tutorial points at), placed for portrait phones.</summary>
+	public static void Position(MaskTutorialPopUpLayer mask)
+	{
+		var band = new AspectRatioData { deviceName = "portrait phones", minAspectRatio = 1.5f, maxAspectRatio = 2.2f };
+		band.positionByTransform.Add(new PosByTransform { transform = P.Ui("Mask", mask.transform), pos = new Vector3(0f, -400f, 0f) });
+		mask.aspectRatioData.Add(band);
+	}
+
+	/// <summary>The aspect ratio setter (the masks read its ratio), built with the persistent CommonFlow; it leaves the cameras as they are.</summary>
+	public static void AspectRatio(Transform parent)
+	{
+		Content.Child<CameraAspectRatioSetter>(parent).aspectRatios = new List<AspectRatioData>
+			{ new AspectRatioData { deviceName = "all", minAspectRatio = 0f, maxAspectRatio = 10f, camerasSettings = new List<CameraSettings>() } };
+	}
+}

@@ -1,0 +1,146 @@
+using ElmeNex.BubbleShooter;
+using ElmeNex.BubbleShooter.Internal;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+// Pop-ups, pause, settings, exit and the guided tutorials, through the host's commands as a player goes.
+public class PopUpTests
+{
+	static PersistentDataSystem Data { get { return SingletonGameObject<PersistentDataSystem>.Instance; } }
+
+	static PopUpsManager Pause { get { return Object.FindObjectOfType<PopUpManagerPauseGame>(); } }
+
+	static string Group()
+	{
+		PopUpGroupAsset g = SingletonGameObject<CommonFlow>.Instance.popUpsMgr.currentGroup;
+		return g == null ? null : g.name;
+	}
+
+	// The pause pop-up opens and closes with its animations in real time while the game's time stands (near) still.
+	[Fact]
+	public void PopUpsAnimateWhileTheGameIsPaused()
+	{
+		Player.NewGame();
+		Player.StartLevel("Level_01");
+		Commands.Run("click Pause");
+		Assert.Equal(PopUpsManagerState.IDLE, Pause.state);
+		Assert.Equal("PopUp_pause_game(Clone)", Pause.currentGroupPopUps[0].name);
+		Assert.Equal(0.0001f, Time.timeScale);
+		Commands.Run("click Close");
+		Assert.Empty(Pause.currentGroupPopUps);
+		Assert.Equal(1f, Time.timeScale);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// Under the open pause pop-up a shot does nothing; once it closes the same shot goes.
+	[Fact]
+	public void GameplayIgnoresTapsUnderAPopUp()
+	{
+		Player.NewGame();
+		Player.StartLevel("Level_01");
+		int shots = BubbleShooter.Instance.gameConditionsManager.shotsRemaining;
+		Commands.Run("click Pause");
+		Commands.Run("shoot 360 900");
+		Assert.Equal(shots, BubbleShooter.Instance.gameConditionsManager.shotsRemaining);
+		Commands.Run("click Close");
+		Commands.Run("shoot 360 900");
+		Assert.Equal(shots - 1, BubbleShooter.Instance.gameConditionsManager.shotsRemaining);
+	}
+
+	// Exit in the pause (settings) pop-up goes back to the title through the loading pop-up.
+	[Fact]
+	public void ExitFromSettingsReturnsToTheTitle()
+	{
+		Player.NewGame();
+		Player.StartLevel("Level_01");
+		Commands.Run("click Pause");
+		Commands.Run("click Exit");
+		Assert.Equal("Main", Application.loadedLevelName);
+		Assert.Null(Group());
+		Assert.Equal(1f, Time.timeScale);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// Escape on the title asks whether to leave; Close keeps the game, Exit ends the program (its own process: the
+	// game's singletons stay quitting for good).
+	[Fact]
+	public void EscapeOnTheTitleAsksAndExitEndsTheProgram()
+	{
+		Player.NewGame();
+		Commands.Run("key Escape");
+		Assert.Equal(CommonFlowPopUpsManager.MASK_TUTORIAL_EXIT_GAME, Group());
+		Commands.Run("click Close");
+		Assert.Null(Group());
+
+		var start = new System.Diagnostics.ProcessStartInfo("dotnet", "\"" + typeof(Program).Assembly.Location + "\"")
+			{ RedirectStandardInput = true, RedirectStandardOutput = true, UseShellExecute = false };
+		start.Environment["GAME_DATA_PATH"] = System.Environment.GetEnvironmentVariable("GAME_DATA_PATH");
+		using (var host = System.Diagnostics.Process.Start(start))
+		{
+			host.StandardInput.Write("key Escape\nclick Exit\nlook\n");
+			string output = host.StandardOutput.ReadToEnd();
+			Assert.True(host.WaitForExit(60000));
+			Assert.Contains("clicked CommonFlow/Canvas/PopUps/Popup_ExitGame(Clone)/Exit", output);
+			Assert.DoesNotContain("clicked CommonFlow/Canvas/PopUps/Popup_ExitGame(Clone)/Exit\nscene Main", output);
+		}
+	}
+
+	// The level that unlocks a booster shows its guided tutorial once: the tap selects the booster, the next one starts the level.
+	[Fact]
+	public void ABoosterTutorialShowsOnceAtItsLevel()
+	{
+		Player.NewGame();
+		Data.SetBetterLevelWon("Level_03");
+		Commands.Run("click Play");
+		Player.TapLevel("Level_04");
+		Assert.Equal(CommonFlowPopUpsManager.MASK_TUTORIAL_BOOSTER_01, Group());
+		Commands.Run("click Tap");
+		Assert.True(Data.IsBoosterActive(BOOSTER_TYPES.EXTRA_BUBBLES));
+		Assert.Equal(CommonFlowPopUpsManager.MASK_TUTORIAL_BOOSTER_NEXT, Group());
+		Commands.Run("click Tap");
+		Assert.Equal("Gameplay_dyn", Application.loadedLevelName);
+
+		PlayerPrefs.Save();
+		Content.Start(1);
+		Commands.Run("click Play");
+		Player.TapLevel("Level_04");
+		Assert.Equal(CommonFlowPopUpsManager.POPUP_PLAYLEVELFROMMAP_CONFIRM, Group());
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// The first stars level: the target's Close opens the guided tutorial, whose tap swaps the loaded bubbles.
+	[Fact]
+	public void AGameplayTutorialSwapsTheBubbles()
+	{
+		Player.NewGame();
+		Data.SetBetterLevelWon("Level_04");
+		Player.StartLevel("Level_05");
+		Assert.Equal(CommonFlowPopUpsManager.MASK_TUTORIAL_BALL_CHANGE, Group());
+		NewShooter shooter = BubbleShooter.Instance.newShootersManager.currentShooter;
+		int loaded = shooter.selectedBubble.bubbleId;
+		Commands.Run("click Tap");
+		Assert.Null(Group());
+		Assert.NotEqual(loaded, shooter.selectedBubble.bubbleId);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// The first pages level: the rainbow tutorial loads a rainbow from stock, then aims it off the wall and shoots it.
+	[Fact]
+	public void ARainbowTutorialUsesThePowerUpAndShootsIt()
+	{
+		Player.NewGame();
+		Data.SetBetterLevelWon("Level_06");
+		Data.SetPowerUpAmount(POWERUP_TYPES.Rainbow, 1);
+		Player.StartLevel("Level_07");
+		Assert.Equal(CommonFlowPopUpsManager.MASK_TUTORIAL_RAINBOW, Group());
+		Commands.Run("click Tap");
+		Assert.Equal(0, Data.GetPoweUpAmount(POWERUP_TYPES.Rainbow));
+		Assert.Equal(CommonFlowPopUpsManager.MASK_TUTORIAL_RAINBOW_SHOOT, Group());
+		int shots = BubbleShooter.Instance.gameConditionsManager.shotsRemaining;
+		Commands.Run("click Tap");
+		Assert.Null(Group());
+		Assert.Equal(shots - 1, BubbleShooter.Instance.gameConditionsManager.shotsRemaining);
+		Assert.Empty(Engine.Exceptions);
+	}
+}
