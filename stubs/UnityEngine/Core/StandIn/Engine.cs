@@ -8,6 +8,7 @@
 //     when the build is complete, and null serialized fields get Unity's defaults ("" / empty array / new object).
 //     Scene builds run this way by themselves.
 //   Engine.RegisterResource("Prefabs/X", asset)  // Resources.Load looks here first, then in ResourcesFolder (text files)
+//   Engine.RegisterBundle(url, index, assets...)  // an asset bundle that WWW downloads from url
 //   Engine.LoadScene("Main")  // now; Application.LoadLevel from scripts loads at the start of the next frame
 //   each step: Engine.SetTouch/KeyDown/KeyUp, then Engine.Frame() / RunSeconds(s)
 //   Engine.QuitRequested turns true on Application.Quit; Engine.Exceptions holds what scripts threw (also logged).
@@ -15,7 +16,7 @@
 //     in-memory PlayerPrefs (they are read again from the file under Application.persistentDataPath).
 // A frame: pending level load, input snapshot, time step, Start, FixedUpdate steps (0.02 s of game
 // time each) with the 2D physics step and WaitForFixedUpdate, Start, Update, coroutines (yield null, WaitForSeconds, async) and Invokes, LateUpdate,
-// WaitForEndOfFrame, due Destroys.
+// OnGUI, WaitForEndOfFrame, due Destroys.
 // Instantiate: see Cloner.cs for what is copied. Wire UI events to methods of components (not lambdas) so clones
 // call their own copies.
 using System;
@@ -53,6 +54,14 @@ namespace UnityEngine.StandIn
 			list.Add(asset);
 		}
 
+		/// <summary>A bundle served at url: its main asset (the index) and its assets by name.</summary>
+		public static void RegisterBundle(string url, Object mainAsset, params Object[] assets)
+		{
+			var bundle = new AssetBundle { name = Path.GetFileName(url), main = mainAsset };
+			foreach (Object a in assets) bundle.assets[a.name] = a;
+			AssetBundle.built[url] = bundle;
+		}
+
 		public static GameObject Prefab(string name)
 		{
 			var go = new GameObject(name);
@@ -67,6 +76,11 @@ namespace UnityEngine.StandIn
 			finally { World.EndBuild(); }
 		}
 
+		/// <summary>What the scripts' OnGUI drew in the last frame ("window|label|button text").</summary>
+		public static IReadOnlyList<string> Gui { get { return GUI.drawn; } }
+		/// <summary>The OnGUI button with that text answers true in the next pass.</summary>
+		public static void PressGui(string text) { GUI.pressed = text; }
+
 		public static void Seed(int seed) { Random.InitState(seed); }
 		public static void SetScreen(int width, int height) { Screen.width = width; Screen.height = height; }
 
@@ -74,6 +88,18 @@ namespace UnityEngine.StandIn
 		public static void SetTouch(Vector2 position, bool down) { Input.setTouch = position; Input.setTouchDown = down; }
 		public static void KeyDown(KeyCode key) { Input.setKeys.Add(key); }
 		public static void KeyUp(KeyCode key) { Input.setKeys.Remove(key); }
+		public static void SetAttitude(Quaternion attitude) { Input.gyro.attitudeSet = attitude; }
+
+		/// <summary>A UI graphic's quad (its rect's corners, bottom left first, in its colour) after the mesh effects on its object.</summary>
+		public static UI.UIVertex[] Mesh(UI.Graphic graphic)
+		{
+			Rect r = ((RectTransform)graphic.transform).rect;
+			var vh = new UI.VertexHelper();
+			foreach (Vector2 corner in new[] { r.min, new Vector2(r.xMin, r.yMax), r.max, new Vector2(r.xMax, r.yMin) })
+				vh.verts.Add(new UI.UIVertex { position = corner, color = graphic.color });
+			foreach (UI.BaseMeshEffect effect in graphic.GetComponents<UI.BaseMeshEffect>()) effect.ModifyMesh(vh);
+			return vh.verts.ToArray();
+		}
 
 		public static void Frame()
 		{
@@ -102,6 +128,8 @@ namespace UnityEngine.StandIn
 			Scheduler.Resume(Coroutine.Wait.Async);
 			Scheduler.RunInvokes();
 			foreach (Component mb in World.components.ToArray()) if (mb.live && mb.started) Messages.Send(mb, "LateUpdate");
+			GUI.drawn.Clear();
+			foreach (Component mb in World.components.ToArray()) if (mb.live && mb.started) Messages.Send(mb, "OnGUI");
 			Scheduler.Resume(Coroutine.Wait.EndOfFrame);
 			World.DestroyDue();
 			World.Sweep();
@@ -113,6 +141,9 @@ namespace UnityEngine.StandIn
 				if (mb.live && !mb.started) { mb.started = true; Messages.Send(mb, "Start"); }
 		}
 
+		// The player leaves the app (true) or comes back to it (false): OnApplicationPause to every live script.
+		public static void Pause(bool paused) { foreach (Component mb in World.components.ToArray()) if (mb.live) Messages.Send(mb, "OnApplicationPause", paused); }
+
 		// Frames for that many seconds of real (unscaled) time.
 		public static void RunSeconds(float seconds) { for (int i = (int)Math.Ceiling(seconds / Time.FrameStep - 0.001); i > 0; i--) Frame(); }
 
@@ -122,12 +153,15 @@ namespace UnityEngine.StandIn
 			Scheduler.Clear();
 			Scenes.Clear();
 			Resources.Clear();
+			AssetBundle.built.Clear();
 			Time.Reset();
 			Input.Reset();
 			PlayerPrefs.Forget();
 			Random.InitState(0);
 			Application.logCallback = null;
 			Exceptions.Clear();
+			GUI.drawn.Clear();
+			GUI.pressed = null;
 			QuitRequested = false;
 			Screen.width = 720;
 			Screen.height = 1280;
