@@ -1,8 +1,8 @@
 // The guided tutorials as the editor holds them. On the map: the level that unlocks a booster shows that booster's
-// guided tutorial once (WorldButton.showGuidedTutorial; the masks are MapPopUps.BoosterTutorial). In play: the target
-// pop-up of a kind of level carries a tutorial layer (TutorialPopUpLayer) whose Close opens its guided tutorial the
-// first time: the stars levels teach swapping the bullets, the pages levels the rainbow, aimed off the left wall.
-// Each mask layer places its mask by the screen's aspect ratio (CameraAspectRatioSetter, with CommonFlow).
+// guided tutorial once (WorldButton.showGuidedTutorial; the masks are MapPopUps.BoosterTutorial). In play: a tutorial
+// pop-up (TutorialPopUpLayer, opened by its id as a button wired in the editor opens it) whose Close opens its guided
+// tutorial the first time: swapping the bullets, and the rainbow aimed off the left wall. Each mask layer places its
+// mask by the screen's aspect ratio (CameraAspectRatioSetter, with CommonFlow).
 using System.Collections.Generic;
 using ElmeNex.BubbleShooter;
 using UnityEngine;
@@ -28,7 +28,9 @@ public static class Tutorials
 		if (!level.unlocksAtThisLevel.Contains(unlock)) level.unlocksAtThisLevel.Add(unlock);
 	}
 
-	/// <summary>The gameplay tutorials: the guided groups, and the tutorial layers on the targets (after GamePopUps).</summary>
+	public const string BallChange = "Popup_Tutorial_BallChange", Rainbow = "Popup_Tutorial_Rainbow";
+
+	/// <summary>The gameplay tutorials: the tutorial pop-ups and their guided groups.</summary>
 	public static void Register()
 	{
 		MaskTutorialNextBullet next = Mask<MaskTutorialNextBullet>(CommonFlowPopUpsManager.MASK_TUTORIAL_BALL_CHANGE, "Tap to swap the bubbles");
@@ -40,18 +42,18 @@ public static class Tutorials
 		shoot.lookPoint = LookPoint;
 		P.Group(CommonFlowPopUpsManager.MASK_TUTORIAL_RAINBOW_SHOOT, shoot);
 
-		Teach("Popup_Target_Stars", TutorialMaskType.BALL_CHANGE);
-		Teach("Popup_Target_Pages", TutorialMaskType.RAINBOW);
+		Teach(BallChange, "Swap the bubbles", TutorialMaskType.BALL_CHANGE);
+		Teach(Rainbow, "The rainbow matches any colour", TutorialMaskType.RAINBOW);
 	}
 
-	// A target group gets a tutorial layer on top: its Close opens the guided tutorial once, or closes the target.
-	static void Teach(string target, TutorialMaskType type)
+	// A tutorial pop-up: its Close opens the guided tutorial once, later it just closes.
+	static void Teach(string id, string title, TutorialMaskType type)
 	{
-		TutorialPopUpLayer t = P.Layer<TutorialPopUpLayer>(target + "_Tutorial", "Something new in this level");
+		TutorialPopUpLayer t = P.Layer<TutorialPopUpLayer>(id, title);
 		t.hasForcedTutorial = t.forceTutorialOneShot = true;
 		t.maskTutorialType = type;
 		P.Button("Close", t.transform, "Close", t, "ClickClose");
-		Resources.Load<PopUpGroupAsset>(P.Path + target).prefab.Add(new PopUpGroupData { popupPrefab = t });
+		P.Group(id, t);
 	}
 
 	/// <summary>A guided tutorial's mask layer: the mask, placed for portrait phones, and the tap that does its action.</summary>

@@ -17,6 +17,13 @@ public class PopUpTests
 		return g == null ? null : g.name;
 	}
 
+	// Opens the group as a button wired to it in the editor would, and lets it settle.
+	static void Open(string group)
+	{
+		SingletonGameObject<CommonFlow>.Instance.ShowPopUpGroup(group);
+		Commands.Settle();
+	}
+
 	// The pause pop-up opens and closes with its animations in real time while the game's time stands (near) still.
 	[Fact]
 	public void PopUpsAnimateWhileTheGameIsPaused()
@@ -109,31 +116,36 @@ public class PopUpTests
 		Assert.Empty(Engine.Exceptions);
 	}
 
-	// The first stars level: the target's Close opens the guided tutorial, whose tap swaps the loaded bubbles.
+	// A tutorial pop-up's Close opens its guided tutorial, whose tap swaps the loaded bubbles; the next time it just closes.
 	[Fact]
-	public void AGameplayTutorialSwapsTheBubbles()
+	public void ATutorialPopUpGuidesOnceAndItsTapSwapsTheBubbles()
 	{
 		Player.NewGame();
-		Data.SetBetterLevelWon("Level_04");
-		Player.StartLevel("Level_05");
+		Player.StartLevel("Level_01");
+		Open(Tutorials.BallChange);
+		Commands.Run("click Close");
 		Assert.Equal(CommonFlowPopUpsManager.MASK_TUTORIAL_BALL_CHANGE, Group());
 		NewShooter shooter = BubbleShooter.Instance.newShootersManager.currentShooter;
 		int loaded = shooter.selectedBubble.bubbleId;
 		Commands.Run("click Tap");
 		Assert.Null(Group());
 		Assert.NotEqual(loaded, shooter.selectedBubble.bubbleId);
+
+		Open(Tutorials.BallChange);
+		Commands.Run("click Close");
+		Assert.Null(Group());
 		Assert.Empty(Engine.Exceptions);
 	}
 
-	// The first pages level: the rainbow tutorial loads a rainbow from stock, then aims it off the wall and shoots it.
+	// The rainbow's guided tutorial loads a rainbow from stock, then aims it off the wall and shoots it.
 	[Fact]
-	public void ARainbowTutorialUsesThePowerUpAndShootsIt()
+	public void TheRainbowTutorialUsesThePowerUpAndShootsIt()
 	{
 		Player.NewGame();
-		Data.SetBetterLevelWon("Level_06");
 		Data.SetPowerUpAmount(POWERUP_TYPES.Rainbow, 1);
-		Player.StartLevel("Level_07");
-		Assert.Equal(CommonFlowPopUpsManager.MASK_TUTORIAL_RAINBOW, Group());
+		Player.StartLevel("Level_01");
+		Open(Tutorials.Rainbow);
+		Commands.Run("click Close");
 		Commands.Run("click Tap");
 		Assert.Equal(0, Data.GetPoweUpAmount(POWERUP_TYPES.Rainbow));
 		Assert.Equal(CommonFlowPopUpsManager.MASK_TUTORIAL_RAINBOW_SHOOT, Group());
