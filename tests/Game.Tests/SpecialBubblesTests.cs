@@ -133,9 +133,9 @@ public class SpecialBubblesTests
 		Assert.Contains("+ grid 0 row -9: 4,-9=3:Green", said);
 	}
 
-	// Level 9's grid spins when hit; its spinner bubble sets the spin's way itself.
+	// Level 9's grid spins when hit; its spinner bubble sets the spin's way itself (HexGridRotator.CollidedNew).
 	[Fact]
-	public void SpinnerTurnsTheRotatingGridItsWay()
+	public void SpinnerTurnsTheGridItsWayAndOverlappedBubblesGo()
 	{
 		Start(9);
 		var grid = (HexGridRotator)Grid(0);
@@ -144,6 +144,10 @@ public class SpecialBubblesTests
 		Assert.Equal(HexGridRotator.DIRECTION.LEFT, grid.MovementDirection);
 		Assert.Contains("+ grid 0 turned ", said);
 		Assert.NotEqual(0, Mathf.RoundToInt(grid.transform.eulerAngles.z));
+		// The still grid 1 holds a bubble on the spinning grid's ring: what the spin brings over it is destroyed with it.
+		Assert.Contains("- grid 1 row 2: -2,2=1:Red", said);
+		Assert.Empty(Grid(1).bubbles);
+		Assert.Empty(Engine.Exceptions);
 	}
 
 	// A star is freed once no bubble beside it is falling (BubbleStar.DoMagic after each shot): both stars of level 5 at once.
