@@ -204,6 +204,8 @@ public static class Commands
 		{
 			Text text = go.GetComponent<Text>();
 			if (text != null && text.isActiveAndEnabled && text.GetComponentInParent<Button>() == null) lines.Add("text " + Path(go) + " \"" + text.text + "\"");
+			InputField field = go.GetComponent<InputField>();
+			if (field != null && field.isActiveAndEnabled) lines.Add("field " + Path(go) + " \"" + field.text + "\"");
 			Button button = go.GetComponent<Button>();
 			if (button != null && button.isActiveAndEnabled)
 			{
@@ -245,6 +247,11 @@ public static class Commands
 			if (grid == null) continue;
 			foreach (var row in grid.bubbles.Where(b => b != null).GroupBy(b => b.hexCoordR).OrderBy(r => r.Key))
 				lines.Add("grid " + i + " row " + row.Key + ": " + string.Join(" ", row.OrderBy(b => b.hexCoordQ).Select(b => b.hexCoordQ + "," + b.hexCoordR + "=" + Name(b.bData))));
+			// While the level editor edits: where the grid's cell 0,0 is on the screen, and the step to the next q and r.
+			if (!bs.isEditing) continue;
+			Func<int, int, Vector3> at = (q, r) => bs.camera.WorldToScreenPoint(grid.nhc.GetWorldPosition(new BSHexCoord(q, r)));
+			Vector3 o = at(0, 0), dq = at(1, 0) - o, dr = at(0, 1) - o;
+			lines.Add("grid " + i + " cell 0,0 at " + Mathf.RoundToInt(o.x) + " " + Mathf.RoundToInt(o.y) + ", q+1 moves " + Mathf.RoundToInt(dq.x) + " " + Mathf.RoundToInt(dq.y) + ", r+1 moves " + Mathf.RoundToInt(dr.x) + " " + Mathf.RoundToInt(dr.y));
 		}
 		NewShooter shooter = bs.newShootersManager != null ? bs.newShootersManager.currentShooter : null;
 		if (shooter != null)

@@ -62,6 +62,7 @@ public static class GameplayContent
 		main.turnsProvider = Content.Child<Turns>(go.transform, "Turns");
 		main.powerUpMgr = Content.Child<PowerUpMgr>(go.transform, "PowerUps");
 		main.conditions.Add(MatchRules(go));
+		LevelEditorContent.Create(main);
 
 		// The area the grids move in; the level file sets its corners. Its first child shows it in the editor.
 		var limits = new GameObject("DisplacementLimits", typeof(RectTransform));
@@ -119,6 +120,7 @@ public static class GameplayContent
 			loader.littlePrincePlanet.AddRange(GameplayUi.Entries(scene.transform, "UIGamePlay"));
 			loader.charLittlePrincePlanet = GameplayUi.Entries(mascot, "Character");
 			loader.charLittlePrincePlanetDay = GameplayUi.Entries(mascot, "Character");
+			LevelEditorContent.Panel(scene.transform);
 			PauseManager pause = Content.Child<PauseManager>(scene.transform, "PauseManager");
 			// The loading pop-up too: it opens as the scene goes, and nothing would restore the time after it.
 			foreach (string id in new[] { CommonFlowPopUpsManager.POPUP_YOU_WON, CommonFlowPopUpsManager.POPUP_LOSE_CONFIRM, CommonFlowPopUpsManager.POPUP_LOSE_TIMED, CommonFlowPopUpsManager.POPUP_LOADING })

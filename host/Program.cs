@@ -10,6 +10,9 @@ public static class Program
 		int seed = 0;
 		int i = System.Array.IndexOf(args, "--seed");
 		if (i >= 0 && i + 1 < args.Length) seed = int.Parse(args[i + 1]);
+		// --editor N: the level editor's preference (1 on, 0 off), kept in the data folder as the device keeps it.
+		int e = System.Array.IndexOf(args, "--editor");
+		if (e >= 0 && e + 1 < args.Length) LevelEditorContent.SetPreference(int.Parse(args[e + 1]));
 		Content.Start(seed);
 		System.Console.Write(Commands.Look());
 		string line;

@@ -53,8 +53,8 @@ namespace ElmeNex.BubbleShooter {
         public int selectedBubbleId = 1;
         public BShooterLevelEditorMode mode = BShooterLevelEditorMode.BUBBLES;
         /// <summary>
-        /// Filled only by SetSelectedBubbleId, and only when the id differs from the current one.
-        /// Until another id is picked, it stays unset for the default id 1.
+        /// The data of selectedBubbleId: loaded by InitEditor, then by SetSelectedBubbleId when the id
+        /// changes.
         /// </summary>
         protected BubbleData bData;
         public BShooterLevelEditorHoldersMode holderMode = BShooterLevelEditorHoldersMode.HOLDERS;
@@ -177,6 +177,7 @@ namespace ElmeNex.BubbleShooter {
 
             // start level ay the very very beginning
             SelectGrid(level.hexGrids[0]);
+            bData = main.GetBubbleDataById(selectedBubbleId);
 
         }
 

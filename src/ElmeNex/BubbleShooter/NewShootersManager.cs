@@ -8,7 +8,7 @@ namespace ElmeNex.BubbleShooter
     /// current shooter, release fires it. A shot lasts from the bullet leaving the shooter until the
     /// shot ends or its bullet dies, whichever comes first; then the shooter is reloaded.
     /// Input is listened to only while this component is enabled (BShooterLevel enables it once
-    /// every grid has arrived).
+    /// every grid has arrived), and not while the level editor is editing: touches edit the level then.
     /// </summary>
     public class NewShootersManager : BubbleShooterMonoBehaviour
     {
@@ -80,7 +80,7 @@ namespace ElmeNex.BubbleShooter
 
         protected void handleMouseAim(InputData data, Vector2 position)
         {
-            if (!shootersActivated)
+            if (!shootersActivated || main.isEditing)
             {
                 return;
             }
@@ -92,7 +92,7 @@ namespace ElmeNex.BubbleShooter
 
         protected void handleMouseUp(InputData data, Vector2 position)
         {
-            if (!shootersActivated)
+            if (!shootersActivated || main.isEditing)
             {
                 return;
             }
@@ -105,7 +105,7 @@ namespace ElmeNex.BubbleShooter
         /// </summary>
         protected void handleMouseClick(InputData data, Vector2 position)
         {
-            if (shootersActivated && !shootInProgress && currentShooter.hemisfere == BSShooterTouchHemisfere.NOT_SET)
+            if (shootersActivated && !main.isEditing && !shootInProgress && currentShooter.hemisfere == BSShooterTouchHemisfere.NOT_SET)
             {
                 currentShooter.RotateBulletsRight();
             }
