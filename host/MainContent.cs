@@ -1,7 +1,7 @@
 // The "Main" scene (the title) as the editor holds it: MainScene with its buttons animator, and a canvas with the
-// Play, Unlock and Clear buttons wired to MainScene, the persistence debug panel, and the title artwork in the app's
+// Play, Unlock and Clear buttons wired to MainScene, the persistence debug panel, the title artwork in the app's
 // language (LocalizationImage, a blank placeholder sprite at Resources "TLP_Title_ENG", the stand-in's system language
-// being English).
+// being English), and the UC exit call on Escape (ExitGameMessage).
 using UnityEngine;
 using UnityEngine.StandIn;
 using P = PopUpsContent;
@@ -20,5 +20,6 @@ public static class MainContent
 		Engine.RegisterResource("TLP_Title_ENG", Sprite.Create(new Texture2D(64, 32) { name = "TLP_Title_ENG" }, new Rect(0, 0, 64, 32), Vector2.zero));
 		GameObject title = new GameObject("Title", typeof(SpriteRenderer));
 		title.AddComponent<LocalizationImage>().typeOfRenderer = LocalizationImage.TYPE_OF_RENDERER.SPRITE_RENDERER;
+		new GameObject("ExitGameMessage").AddComponent<ExitGameMessage>();
 	}
 }
