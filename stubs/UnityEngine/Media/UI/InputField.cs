@@ -1,4 +1,4 @@
-// Part of the stand-in for the Unity engine: UI InputField, holds its text; focused while selected, the edit ends when deselected.
+// Part of the stand-in for the Unity engine: UI InputField, holds its text; focused while selected, the edit ends (onEndEdit) when deselected.
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
