@@ -23,7 +23,7 @@ public static class GameplayContent
 			levels.datas.Add(new GameLevelData
 			{
 				progressValue = i,
-				CylinderPiece = MapContent.PiecePath(i),
+				CylinderPiece = MapContent.PiecePath(i, goals.Length),
 				levelName = LevelName(i),
 				nextLevelName = i + 1 < goals.Length ? LevelName(i + 1) : "",
 				scene = "Gameplay_dyn",
@@ -64,6 +64,7 @@ public static class GameplayContent
 		main.powerUpMgr = Content.Child<PowerUpMgr>(go.transform, "PowerUps");
 		ItemsContent.Boosters(main);
 		main.conditions.Add(MatchRules(go));
+		LevelEditorContent.Create(main);
 
 		// The area the grids move in; the level file sets its corners. Its first child shows it in the editor.
 		var limits = new GameObject("DisplacementLimits", typeof(RectTransform));
@@ -121,6 +122,7 @@ public static class GameplayContent
 			loader.littlePrincePlanet.AddRange(GameplayUi.Entries(scene.transform, "UIGamePlay"));
 			loader.charLittlePrincePlanet = GameplayUi.Entries(mascot, "Character");
 			loader.charLittlePrincePlanetDay = GameplayUi.Entries(mascot, "Character");
+			LevelEditorContent.Panel(scene.transform);
 			PauseManager pause = Content.Child<PauseManager>(scene.transform, "PauseManager");
 			Content.Child<UserGameplayStats>(scene.transform, "UserGameplayStats");
 			// The loading pop-up too: it opens as the scene goes, and nothing would restore the time after it.
