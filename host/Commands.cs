@@ -156,7 +156,8 @@ public static class Commands
 	static GameObject WorldHit(Vector2 p, out float distance)
 	{
 		distance = 0f;
-		foreach (Camera cam in Camera.allCameras)
+		// The scene's main camera first: the gameplay camera kept over scene loads sees the map's far side.
+		foreach (Camera cam in Camera.allCameras.OrderBy(c => c != Camera.main))
 		{
 			RaycastHit hit;
 			if (Physics.Raycast(cam.ScreenPointToRay(p), out hit, 1000f, ~(1 << 2)) && Handles(hit.collider.gameObject))
@@ -207,10 +208,15 @@ public static class Commands
 		var lines = new List<string> { "scene " + Application.loadedLevelName };
 		foreach (PopUpsManager m in UnityEngine.Object.FindObjectsOfType<PopUpsManager>())
 			lines.Add("pop-ups " + m.name + ": " + (m.currentGroupPopUps.Count == 0 ? "none" : string.Join(", ", m.currentGroupPopUps.Where(l => l != null).Select(l => l.name))) + " (" + m.state + ")");
+		// The world map's pieces loaded now.
+		string[] pieces = UnityEngine.Object.FindObjectsOfType<CylinderMapPiece>().Select(p => p.name).OrderBy(n => n).ToArray();
+		if (pieces.Length > 0) lines.Add("map pieces " + string.Join(", ", pieces));
 		foreach (GameObject go in Objects())
 		{
 			Text text = go.GetComponent<Text>();
 			if (text != null && text.isActiveAndEnabled && text.GetComponentInParent<Button>() == null) lines.Add("text " + Path(go) + " \"" + text.text + "\"");
+			InputField field = go.GetComponent<InputField>();
+			if (field != null && field.isActiveAndEnabled) lines.Add("field " + Path(go) + " \"" + field.text + "\"");
 			Button button = go.GetComponent<Button>();
 			if (button != null && button.isActiveAndEnabled)
 			{
@@ -257,6 +263,11 @@ public static class Commands
 			if (grid is HexGridRotator) lines.Add("grid " + i + " turned " + Mathf.RoundToInt(grid.transform.eulerAngles.z) + " degrees");
 			foreach (var row in grid.bubbles.Where(b => b != null).GroupBy(b => b.hexCoordR).OrderBy(r => r.Key))
 				lines.Add("grid " + i + " row " + row.Key + ": " + string.Join(" ", row.OrderBy(b => b.hexCoordQ).Select(b => b.hexCoordQ + "," + b.hexCoordR + "=" + Name(b.bData) + Rule(b))));
+			// While the level editor edits: where the grid's cell 0,0 is on the screen, and the step to the next q and r.
+			if (!bs.isEditing) continue;
+			Func<int, int, Vector3> at = (q, r) => bs.camera.WorldToScreenPoint(grid.nhc.GetWorldPosition(new BSHexCoord(q, r)));
+			Vector3 o = at(0, 0), dq = at(1, 0) - o, dr = at(0, 1) - o;
+			lines.Add("grid " + i + " cell 0,0 at " + Mathf.RoundToInt(o.x) + " " + Mathf.RoundToInt(o.y) + ", q+1 moves " + Mathf.RoundToInt(dq.x) + " " + Mathf.RoundToInt(dq.y) + ", r+1 moves " + Mathf.RoundToInt(dr.x) + " " + Mathf.RoundToInt(dr.y));
 		}
 		NewShooter shooter = bs.newShootersManager != null ? bs.newShootersManager.currentShooter : null;
 		if (shooter != null)
