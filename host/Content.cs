@@ -64,8 +64,8 @@ public static class Content
 			social = Child<SocialManager>(root);
 			ServicesContent.Boot(root);
 		});
-		GameObject flow = PopUpsContent.CreateCommonFlow();
-		PopUpsContent.Set(social, "socialPopupsManager", flow.GetComponent<CommonFlow>().popUpsMgr);
+		PopUpsContent.CreateCommonFlow();
+		SocialContent.Create(social);
 		BundleContent.BuildLoading();
 	}
 

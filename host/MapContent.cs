@@ -99,6 +99,7 @@ public static class MapContent
 		hud.gameObject.AddComponent<Canvas>();
 		hud.gameObject.AddComponent<LifeTextUpdater>().text = PopUpsContent.Text("Lives", hud, "");
 		hud.gameObject.AddComponent<CoinsTextUpdater>().text = PopUpsContent.Text("Coins", hud, "");
+		SocialContent.LoginButton(hud);
 	}
 
 	static GameObject Piece(int p, int lastPiece, List<GameLevelData> levels)

@@ -55,8 +55,10 @@ public static class FacebookUtils
 		return friends;
 	}
 
+	/// <summary>The picture's address under data.url; an answer without one gives null.</summary>
 	public static string DeserializePictureURLString(string response)
 	{
-		return (string)JsonMapper.ToObject(response)["data"]["url"];
+		JsonData data = JsonMapper.ToObject(response);
+		return data.ContainsKey("data") ? (string)data["data"]["url"] : null;
 	}
 }

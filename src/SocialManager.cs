@@ -678,7 +678,7 @@ public class SocialManager : com.CYNORIX.GameManagerFramework.SingletonGameObjec
 	private void APIFriendsRequestCallback(FBResult result)
 	{
 		// Retries on any error immediately and without limit.
-		if (result.Error != null) 
+		if (!string.IsNullOrEmpty(result.Error)) 
 		{
 			requestAPIFBFriends ();
 			return;
@@ -753,7 +753,7 @@ public class SocialManager : com.CYNORIX.GameManagerFramework.SingletonGameObjec
 		FB.API(url, HttpMethod.GET, result => 
 		       {
 			// On an API error the callback is never called, so callers get no answer.
-			if(result.Error != null)
+			if(!string.IsNullOrEmpty(result.Error))
 			{
 				return;
 			}

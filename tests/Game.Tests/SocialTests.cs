@@ -1,0 +1,75 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using ElmeNex.BubbleShooter.Internal;
+using Facebook;
+using LitJson;
+using Parse;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+// Facebook and the Parse cloud copy through SocialManager: the login stays refused (the stand-in never logs in);
+// a test's own call may set the stand-in logged in.
+public class SocialTests
+{
+	// FB's login flag is protected: only a test sets it.
+	class TestFacebook : FB
+	{
+		public static void SetLoggedIn(bool loggedIn) { _logged = loggedIn; }
+	}
+
+	static ParseObject PlayerRow()
+	{
+		return ParseObject.GetQuery("GameScores").WhereEqualTo("FBid", FB.UserId + "_Android").FindAsync().Result.FirstOrDefault();
+	}
+
+	// The map's Facebook button shows the loading pop-up, which closes with the player still logged out; a new best
+	// score then goes to the device only.
+	[Fact]
+	public void LoginRefusedClosesTheLoadingPopUpAndSavesNothingRemotely()
+	{
+		Player.NewGame();
+		Commands.Run("click Play");
+		var opened = new List<string>();
+		com.CYNORIX.GameManagerFramework.SingletonGameObject<SocialManager>.Instance.GetComponentInChildren<PopUpManagerSocial>().OnOpenedOk += opened.Add;
+		ParseObject before = PlayerRow();
+
+		Commands.Run("click Facebook");
+		Assert.Equal(new[] { "Popup_Facebook_Loading" }, opened);
+		Assert.Contains("pop-ups SocialPopUps: none (IDLE)", Commands.Look());
+		Assert.Contains("button Canvas/Facebook \"Connect\"", Commands.Look());
+		Assert.False(FB.IsLoggedIn);
+
+		SingletonGameObject<PersistentDataSystem>.Instance.SetLevelScore("Level_01", 3000);
+		Commands.Run("wait 1");
+		Assert.Equal(before == null, PlayerRow() == null);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// Logged in (by the test), the login creates the player's GameScores row (the stand-in's Graph answers are empty:
+	// no profile, friends or picture); a new best score goes through DataRegisterParse into the row's scores file.
+	[Fact]
+	public void LoggedInBestScoreIsSavedToTheCloudRow()
+	{
+		Player.NewGame();
+		Commands.Run("click Play");
+		try
+		{
+			TestFacebook.SetLoggedIn(true);
+			Commands.Run("click Facebook");
+			Assert.NotNull(PlayerRow());
+
+			SingletonGameObject<PersistentDataSystem>.Instance.SetLevelScore("Level_01", 3000);
+			Commands.Run("wait 1");
+			ParseObject row = PlayerRow();
+			ParseFile file;
+			Assert.True(row.TryGetValue("Strings_file", out file));
+			Dictionary<string, string> scores = JsonMapper.ToObject<Dictionary<string, string>>(File.ReadAllText(file.Url.LocalPath));
+			Assert.Equal("3000", scores["Level_01"]);
+			// The stand-in's Graph answers hold no picture address: the picture's download fails, as WWW(null) does.
+			Assert.All(Engine.Exceptions, e => Assert.Contains("LoadPictureEnumerator", e.StackTrace));
+		}
+		finally { TestFacebook.SetLoggedIn(false); }
+	}
+}
