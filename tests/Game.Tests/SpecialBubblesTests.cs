@@ -38,6 +38,7 @@ public class SpecialBubblesTests
 		Commands.Run("tap " + (int)p.x + " " + (int)p.y);
 	}
 
+	// Level 4's fogs hide a red bubble: a hit shows it.
 	[Fact]
 	public void FogShowsItsHiddenBubbleWhenHit()
 	{
@@ -48,17 +49,20 @@ public class SpecialBubblesTests
 		Assert.Empty(Engine.Exceptions);
 	}
 
+	// Level 4's blue pair sits on its two objective cells (EMPTY_WIN_PIVOTS equals 2): popping it wins.
 	[Fact]
 	public void ClearingTheObjectivePivotsWinsTheLevel()
 	{
 		Start(4);
 		Assert.Equal(0, Main.gameConditionsManager.getEmptyObjectivePivots());
-		Assert.StartsWith("2:", Commands.Look().Split('\n').Single(l => l.StartsWith("shooter ")).Substring(8));
+		Assert.Equal(2, Shooter.selectedBubble.bubbleId);
 		string said = Shoot(Cell(6, -4));
 		Assert.Equal(2, Main.gameConditionsManager.getEmptyObjectivePivots());
 		Assert.Contains("Popup_you_won", said);
+		Assert.Empty(Engine.Exceptions);
 	}
 
+	// Level 6's mimetic sits beside a red pair: the red match that reaches it turns it red.
 	[Fact]
 	public void MimeticTakesTheColourOfTheMatchBesideIt()
 	{
