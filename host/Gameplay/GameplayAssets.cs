@@ -84,6 +84,8 @@ public static class GameplayAssets
 		rotator.RotationPerAngle = AnimationCurve.Linear(0f, 1f, 1f, 1f);
 		rotator.SpeedPerDistance = AnimationCurve.Linear(0f, 1f, 1f, 1f);
 		data.hexGridPrefabs.Add(rotator);
+		// The aiming line: a portal's jump takes two of its points, so it gets one more cast than its two bounces.
+		data.laserSightConfigData.maxBounces = 3;
 		data.NewShooterPrefab = Shooter();
 		data.wallPrefab = Wall("Wall");
 		// The ceiling takes no bubble into the cells it covers: a shot that reaches it stays on the top row.
