@@ -63,7 +63,7 @@ public static class GameplayUi
 		bar.anim = P.Ui("Bar", holder).gameObject.AddComponent<Animator>();
 		for (int i = 1; i <= 3; i++) bar.Stars.Add(P.Ui("Star" + i, holder).gameObject.AddComponent<Animation>());
 		bar.audioPlayer = bar.gameObject.AddComponent<PlayAudioFromAnimMultiple>();
-		bar.audioPlayer.audioClips = new[] { new AudioClip(), new AudioClip(), new AudioClip() };
+		bar.audioPlayer.audioClips = new[] { new AudioClip { name = "score_star_1" }, new AudioClip { name = "score_star_2" }, new AudioClip { name = "score_star_3" } };
 	}
 
 	// One widget prefab per kind of condition; GameConditionsUI places the level's widgets under the top bar.

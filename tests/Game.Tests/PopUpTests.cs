@@ -40,6 +40,23 @@ public class PopUpTests
 		Assert.Empty(Engine.Exceptions);
 	}
 
+	// While a CommonFlow group is open the level clock stands, even one that leaves the game's time running (loading).
+	[Fact]
+	public void TheLevelClockStandsWhileACommonFlowGroupIsOpen()
+	{
+		Player.NewGame();
+		Player.StartLevel("Level_01");
+		Commands.Run("shoot 360 900");
+		Open(CommonFlowPopUpsManager.POPUP_LOADING);
+		Assert.Equal(1f, Time.timeScale);
+		int time = BubbleShooter.Instance.levelTime;
+		Commands.Run("wait 3");
+		Assert.Equal(time, BubbleShooter.Instance.levelTime);
+		SingletonGameObject<CommonFlow>.Instance.popUpsMgr.CloseCurrentPopUp();
+		Commands.Run("wait 3");
+		Assert.InRange(BubbleShooter.Instance.levelTime, time + 2, time + 4);
+	}
+
 	// Under the open pause pop-up a shot does nothing; once it closes the same shot goes.
 	[Fact]
 	public void GameplayIgnoresTapsUnderAPopUp()
