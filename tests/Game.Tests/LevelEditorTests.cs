@@ -97,7 +97,8 @@ public class LevelEditorTests
 		Assert.Empty(Engine.Exceptions);
 	}
 
-	// Type flips win/lose; Add rule adds a BULLETS rule; a rule's delete pressed twice removes it; mode and operator cycle.
+	// Type flips win/lose; Add rule adds a BULLETS rule; a rule's delete pressed twice removes it; mode and operator cycle;
+	// the bubble picker adds the bubble to the rule.
 	[Fact]
 	public void ConditionRowsEditTheLevelsConditions()
 	{
@@ -114,6 +115,8 @@ public class LevelEditorTests
 		Commands.Run("click " + Rule(0) + "Operator");
 		Assert.Equal(BubbleGameConditionMode.MATCHED_BUBBLES, Main.gameConditionsManager.conditions[0].inclusiveConditions[0].cMode);
 		Assert.Contains(Rule(0) + "Operator \"<\"", Commands.Look());
+		Commands.Run("click " + Rule(0) + "Bubbles/Content/Toggle_Red(Clone)");
+		Assert.Equal(new[] { 1 }, Main.gameConditionsManager.conditions[0].inclusiveConditions[0].bubbleIds);
 	}
 
 	// Two bubbles painted, one erased, a wall added, the win rule changed, saved; the next start plays the level from that file.
