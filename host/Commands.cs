@@ -202,7 +202,7 @@ public static class Commands
 		return Camera.main.WorldToScreenPoint(go.transform.position);
 	}
 
-	/// <summary>The scene, the open pop-up groups, the active UI texts and buttons, what else takes clicks, what OnGUI drew, and the game.</summary>
+	/// <summary>The scene, the open pop-up groups, the active UI texts and buttons, what else takes clicks, what OnGUI drew, what plays, and the game.</summary>
 	public static string Look()
 	{
 		var lines = new List<string> { "scene " + Application.loadedLevelName };
@@ -232,6 +232,9 @@ public static class Commands
 			}
 		}
 		foreach (string drawn in Engine.Gui) lines.Add("gui " + drawn.Replace("\n", " / "));
+		// What plays now (the stand-in's sources play nothing; short effects show in the log).
+		foreach (AudioSource a in UnityEngine.Object.FindObjectsOfType<AudioSource>())
+			if (a.isPlaying) lines.Add("audio " + Path(a.gameObject) + " " + a.clip.name + (a.mute ? " (muted)" : ""));
 		LookGame(lines);
 		return string.Join("\n", lines) + "\n";
 	}
