@@ -1,7 +1,7 @@
-// The "Main" scene (the title) as the editor holds it: MainScene with its buttons animator, and a canvas with the
-// Play, Unlock and Clear buttons wired to MainScene, the persistence debug panel, the title artwork in the app's
-// language (LocalizationImage, a blank placeholder sprite at Resources "TLP_Title_ENG", the stand-in's system language
-// being English), and the UC exit call on Escape (ExitGameMessage).
+// The "Main" scene (the title) as the editor holds it: MainScene with its buttons animator and its music, and a canvas
+// with the Play, Unlock and Clear buttons (each plays its click) wired to MainScene, the persistence debug panel, the
+// title artwork in the app's language (LocalizationImage, a blank placeholder sprite at Resources "TLP_Title_ENG", the
+// stand-in's system language being English), and the UC exit call on Escape (ExitGameMessage).
 using UnityEngine;
 using UnityEngine.StandIn;
 using P = PopUpsContent;
@@ -12,10 +12,11 @@ public static class MainContent
 	{
 		MainScene scene = new GameObject("MainScene").AddComponent<MainScene>();
 		Transform canvas = P.Canvas("Canvas", scene.transform);
+		AudioContent.Scene(scene, "title_music");
 		scene.buttonsAnimator = P.Ui("Buttons", canvas).gameObject.AddComponent<Animator>();
-		P.Button("Play", scene.buttonsAnimator.transform, "Play", scene, "ClickedPlay");
-		P.Button("Unlock", scene.buttonsAnimator.transform, "Unlock", scene, "ClickedUnlock");
-		P.Button("Clear", scene.buttonsAnimator.transform, "Clear", scene, "ClickedClear");
+		Click(P.Button<ButtonSound>("Play", scene.buttonsAnimator.transform, "Play", scene, "ClickedPlay"));
+		Click(P.Button<ButtonSound>("Unlock", scene.buttonsAnimator.transform, "Unlock", scene, "ClickedUnlock"));
+		Click(P.Button<ButtonSound>("Clear", scene.buttonsAnimator.transform, "Clear", scene, "ClickedClear"));
 		DataTestPanel.Build(canvas);
 		RewardsContent.Title(canvas);
 		Engine.RegisterResource("TLP_Title_ENG", Sprite.Create(new Texture2D(64, 32) { name = "TLP_Title_ENG" }, new Rect(0, 0, 64, 32), Vector2.zero));
@@ -23,4 +24,6 @@ public static class MainContent
 		title.AddComponent<LocalizationImage>().typeOfRenderer = LocalizationImage.TYPE_OF_RENDERER.SPRITE_RENDERER;
 		new GameObject("ExitGameMessage").AddComponent<ExitGameMessage>();
 	}
+
+	static void Click(ButtonSound b) { b.GetComponent<PlayAudioFromAnim>().audioClip = new AudioClip { name = "btn_click" }; }
 }
