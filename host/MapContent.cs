@@ -42,6 +42,7 @@ public static class MapContent
 		GameObject selection = Engine.Prefab(AppData.NewLevelPrefab);
 		Content.Child(selection.transform, "Unlock");
 		Engine.RegisterResource(AppData.NewLevelPrefab, selection);
+		SocialContent.Register();
 		Engine.RegisterScene("worldscroll 1", Scene);
 	}
 

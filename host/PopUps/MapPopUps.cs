@@ -98,6 +98,7 @@ public static class MapPopUps
 		Booster(c, boosters, "Accuracy", BOOSTER_TYPES.ACCURACY, UnlockableTypes.UNLOCK_BOOSTER_ACCURACY);
 		P.Button("Play", c.transform, "Play", c, "OnClickPlay");
 		P.Button("Close", c.transform, "Close", c, "BtnClose");
+		SocialContent.Leaderboard(c.transform);
 		return c;
 	}
 

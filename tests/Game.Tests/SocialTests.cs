@@ -19,13 +19,15 @@ public class SocialTests
 		public static void SetLoggedIn(bool loggedIn) { _logged = loggedIn; }
 	}
 
+	static GameObject Portrait() { return GameObject.Find("FacebookPortraitMgr").transform.Find("PlayerPortrait").gameObject; }
+
 	static ParseObject PlayerRow()
 	{
 		return ParseObject.GetQuery("GameScores").WhereEqualTo("FBid", FB.UserId + "_Android").FindAsync().Result.FirstOrDefault();
 	}
 
-	// The map's Facebook button shows the loading pop-up, which closes with the player still logged out; a new best
-	// score then goes to the device only.
+	// The map's Facebook button shows the loading pop-up, which closes with the player still logged out (no portrait
+	// of the player on the map); a new best score then goes to the device only.
 	[Fact]
 	public void LoginRefusedClosesTheLoadingPopUpAndSavesNothingRemotely()
 	{
@@ -40,6 +42,13 @@ public class SocialTests
 		Assert.Contains("pop-ups SocialPopUps: none (IDLE)", Commands.Look());
 		Assert.Contains("button Canvas/Facebook \"Connect\"", Commands.Look());
 		Assert.False(FB.IsLoggedIn);
+		Assert.False(Portrait().activeSelf);
+
+		// The level's confirm pop-up offers the login again beside the friends' scores; refused, its button stays.
+		Player.TapLevel("Level_01");
+		Commands.Run("click Friends/Connect");
+		Assert.Equal(2, opened.Count);
+		Assert.Contains(Commands.Look().Split('\n'), l => l.EndsWith("/Friends/Connect \"Connect\" (not interactable)"));
 
 		SingletonGameObject<PersistentDataSystem>.Instance.SetLevelScore("Level_01", 3000);
 		Commands.Run("wait 1");
@@ -47,7 +56,7 @@ public class SocialTests
 		Assert.Empty(Engine.Exceptions);
 	}
 
-	// Logged in (by the test), the login creates the player's GameScores row (the stand-in's Graph answers are empty:
+	// Logged in (by the test), the player's portrait shows on the map, the login creates the player's GameScores row (the stand-in's Graph answers are empty:
 	// no profile, friends or picture); a new best score goes through DataRegisterParse into the row's scores file.
 	[Fact]
 	public void LoggedInBestScoreIsSavedToTheCloudRow()
@@ -59,6 +68,7 @@ public class SocialTests
 			TestFacebook.SetLoggedIn(true);
 			Commands.Run("click Facebook");
 			Assert.NotNull(PlayerRow());
+			Assert.True(Portrait().activeSelf);
 
 			SingletonGameObject<PersistentDataSystem>.Instance.SetLevelScore("Level_01", 3000);
 			Commands.Run("wait 1");
