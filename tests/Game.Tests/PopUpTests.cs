@@ -24,18 +24,24 @@ public class PopUpTests
 		Commands.Settle();
 	}
 
-	// The pause pop-up opens and closes with its animations in real time while the game's time stands (near) still.
+	// The pause pop-up plays its in and out animations in real time while the game's time stands (near) still.
 	[Fact]
 	public void PopUpsAnimateWhileTheGameIsPaused()
 	{
 		Player.NewGame();
 		Player.StartLevel("Level_01");
-		Commands.Run("click Pause");
-		Assert.Equal(PopUpsManagerState.IDLE, Pause.state);
-		Assert.Equal("PopUp_pause_game(Clone)", Pause.currentGroupPopUps[0].name);
+		PopUpsManager pause = Pause;
+		pause.ShowPopUpGroup(GamePopUps.Pause, null);
 		Assert.Equal(0.0001f, Time.timeScale);
+		Engine.RunSeconds(0.15f);
+		Animation anim = pause.currentGroupPopUps[0].anim;
+		Assert.True(anim.IsPlaying("PopUpIn"));
+		Assert.Equal(PopUpsManagerState.OPENING, pause.state);
+		Engine.RunSeconds(0.2f);
+		Assert.Equal(PopUpsManagerState.IDLE, pause.state);
+
 		Commands.Run("click Close");
-		Assert.Empty(Pause.currentGroupPopUps);
+		Assert.Empty(pause.currentGroupPopUps);
 		Assert.Equal(1f, Time.timeScale);
 		Assert.Empty(Engine.Exceptions);
 	}
@@ -55,6 +61,22 @@ public class PopUpTests
 		SingletonGameObject<CommonFlow>.Instance.popUpsMgr.CloseCurrentPopUp();
 		Commands.Run("wait 3");
 		Assert.InRange(BubbleShooter.Instance.levelTime, time + 2, time + 4);
+	}
+
+	// The level's target pop-up hides the top bars of the game's conditions until it closes.
+	[Fact]
+	public void TheTargetPopUpHidesTheTopBarsWhileOpen()
+	{
+		Player.NewGame();
+		Commands.Run("click Play");
+		Player.TapLevel("Level_01");
+		Commands.Run("click Play");
+		GameConditionsUI ui = Object.FindObjectOfType<GameConditionsUI>();
+		Assert.Equal("Popup_Target_ClearTop", Group());
+		Assert.False(ui.menuUpLeft.activeSelf || ui.menuUpRight.activeSelf);
+		Commands.Run("click Close");
+		Assert.True(ui.menuUpLeft.activeSelf && ui.menuUpRight.activeSelf);
+		Assert.Empty(Engine.Exceptions);
 	}
 
 	// Under the open pause pop-up a shot does nothing; once it closes the same shot goes.
@@ -110,7 +132,26 @@ public class PopUpTests
 		}
 	}
 
-	// The level that unlocks a booster shows its guided tutorial once: the tap selects the booster, the next one starts the level.
+	// Closing the error pop-up in play offers to continue (more moves); elsewhere it just closes.
+	[Fact]
+	public void TheErrorPopUpLeadsBackToContinuingInPlay()
+	{
+		Player.NewGame();
+		Commands.Run("click Play");
+		Open(CommonFlowPopUpsManager.POPUP_ERROR);
+		Commands.Run("click Close");
+		Assert.Null(Group());
+		Commands.Run("tap 360 640");
+		Commands.Run("click Play");
+		Commands.Run("click Close");
+		Open(CommonFlowPopUpsManager.POPUP_ERROR);
+		Commands.Run("click Close");
+		Assert.Equal(CommonFlowPopUpsManager.POPUP_ADD_MOVEMENTS, Group());
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// The level that unlocks a booster shows its guided tutorial once, its mask placed for the screen: the tap selects the
+	// booster, the next one starts the level.
 	[Fact]
 	public void ABoosterTutorialShowsOnceAtItsLevel()
 	{
@@ -119,6 +160,7 @@ public class PopUpTests
 		Commands.Run("click Play");
 		Player.TapLevel("Level_04");
 		Assert.Equal(CommonFlowPopUpsManager.MASK_TUTORIAL_BOOSTER_01, Group());
+		Assert.Equal(new Vector3(0f, -400f, 0f), ((RectTransform)Object.FindObjectOfType<MaskTutorialBooster>().transform.Find("Mask")).anchoredPosition3D);
 		Commands.Run("click Tap");
 		Assert.True(Data.IsBoosterActive(BOOSTER_TYPES.EXTRA_BUBBLES));
 		Assert.Equal(CommonFlowPopUpsManager.MASK_TUTORIAL_BOOSTER_NEXT, Group());
