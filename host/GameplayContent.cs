@@ -33,6 +33,7 @@ public static class GameplayContent
 				StarPoints = new List<int> { 1000, 2500, 4000 }
 			});
 		levels.FinalLevelIndex = goals.Length - 1;
+		ItemsContent.Unlocks(levels);
 		return levels;
 	}
 

@@ -100,6 +100,7 @@ public static class GameplayUi
 		m.display.plusSignGameObject = P.Ui("Plus", b.transform).gameObject;
 		m.display.itemCountGameObject = P.Ui("Count", b.transform).gameObject;
 		m.display.itemCountText = m.display.itemCountGameObject.AddComponent<Text>();
+		ItemsContent.PowerUpSlot(type, b, m.display, canvas);
 	}
 
 	// A pop-up manager with its groups, main layer and placeholder.

@@ -37,6 +37,7 @@ public class ItemTests
 	{
 		Player.NewGame();
 		Pds.SetPowerUpAmount(POWERUP_TYPES.Fireball, 1);
+		Pds.SetUnlockableItemUnlocked(UnlockableTypes.UNLOCK_POWERUP_FIREBALL, true);
 		Player.StartLevel("Level_01");
 		Assert.Contains("+ shooter 22:FireBall, ", Commands.Run("click Fireball"));
 		ShootAt(4, -2);
@@ -55,6 +56,7 @@ public class ItemTests
 	{
 		Player.NewGame();
 		Pds.SetPowerUpAmount(POWERUP_TYPES.ColorReplacement, 1);
+		Pds.SetUnlockableItemUnlocked(UnlockableTypes.UNLOCK_POWERUP_COLOR_REPLACEMENT, true);
 		Player.StartLevel("Level_01");
 		Grid.ReplaceBall(Grid.nhc.GetBubbleFromHexCoord(new BSHexCoord(6, -4)), BubbleShooter.Instance.GetDataByName("Stone"));
 		Assert.Contains("+ shooter 21:ColorReplacement, ", Commands.Run("click ColorReplacement"));
@@ -72,6 +74,7 @@ public class ItemTests
 	{
 		Player.NewGame();
 		Pds.SetCurrencyAmount(10);
+		Pds.SetUnlockableItemUnlocked(UnlockableTypes.UNLOCK_POWERUP_FIREBALL, true);
 		Player.StartLevel("Level_01");
 		Assert.Contains("Popup_buy_PowerUp(Clone)", Commands.Run("click Fireball"));
 		Assert.Contains("+ pop-ups FireballManager: Popup_Successful(Clone)", Commands.Run("click Pack1"));
@@ -87,6 +90,7 @@ public class ItemTests
 	{
 		Player.NewGame();
 		Pds.SetCurrencyAmount(5);
+		Pds.SetUnlockableItemUnlocked(UnlockableTypes.UNLOCK_POWERUP_RAINBOW, true);
 		Player.StartLevel("Level_01");
 		Assert.True(Display("Rainbow").plusSignGameObject.activeSelf);
 		Commands.Run("click Rainbow");
@@ -142,6 +146,40 @@ public class ItemTests
 	{
 		PlayWithBooster("Level_01", BOOSTER_TYPES.ACCURACY, UnlockableTypes.UNLOCK_BOOSTER_ACCURACY, "Accuracy");
 		Assert.Equal(40, BubbleShooter.Instance.newShootersManager.currentShooter.laserSightConfigData.maxBounces);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// Level 1 unlocks the rainbow: a new player finds three on its button, once (not again after a restart), while
+	// the fireball's button is locked until level 2.
+	[Fact]
+	public void FirstLevelUnlocksTheRainbowWithThreeOnce()
+	{
+		Player.NewGame();
+		Player.StartLevel("Level_01");
+		Assert.Equal(3, Pds.GetPoweUpAmount(POWERUP_TYPES.Rainbow));
+		Assert.Equal("3", Display("Rainbow").itemCountText.text);
+		string look = Commands.Look();
+		Assert.Contains("Canvas/FireballLocked \"Fireball locked\"\n", look);
+		Assert.DoesNotContain("Canvas/Fireball \"", look);
+		Assert.Empty(Engine.Exceptions);
+		Content.Start(1);
+		Player.StartLevel("Level_01");
+		Assert.Equal(3, Pds.GetPoweUpAmount(POWERUP_TYPES.Rainbow));
+	}
+
+	// Level 4 unlocks extra bubbles: its confirm pop-up shows the booster open with three, given once.
+	[Fact]
+	public void LevelFourUnlocksExtraBubblesWithThreeOnce()
+	{
+		Player.NewGame();
+		Pds.metodoChorraParaUnlockButton("Level_03");
+		Commands.Run("click Play");
+		Player.TapLevel("Level_04");
+		Assert.Contains("ExtraBubblesSlot/Count \"3\"", Commands.Look());
+		Assert.Equal(3, Pds.GetBoosterAmount(BOOSTER_TYPES.EXTRA_BUBBLES));
+		Commands.Run("click Close");
+		Player.TapLevel("Level_04");
+		Assert.Equal(3, Pds.GetBoosterAmount(BOOSTER_TYPES.EXTRA_BUBBLES));
 		Assert.Empty(Engine.Exceptions);
 	}
 }

@@ -13,6 +13,7 @@ public class PowerUpTests
 	{
 		Player.NewGame();
 		SingletonGameObject<PersistentDataSystem>.Instance.SetPowerUpAmount(POWERUP_TYPES.Rainbow, 1);
+		SingletonGameObject<PersistentDataSystem>.Instance.SetUnlockableItemUnlocked(UnlockableTypes.UNLOCK_POWERUP_RAINBOW, true);
 		Player.StartLevel("Level_01");
 		Assert.Contains("+ shooter 20:Rainbow, ", Commands.Run("click Rainbow"));
 		Assert.Equal(0, SingletonGameObject<PersistentDataSystem>.Instance.GetPoweUpAmount(POWERUP_TYPES.Rainbow));
