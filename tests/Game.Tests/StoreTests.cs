@@ -36,6 +36,8 @@ public class StoreTests
 	public void CoinsPopUpBuyEndsInTheErrorPopUpWithNoCoins()
 	{
 		Player.NewGame();
+		// Unlocked before: level 1 gives no rainbows, so the button offers to buy them.
+		Data.SetUnlockableItemUnlocked(UnlockableTypes.UNLOCK_POWERUP_RAINBOW, true);
 		Player.StartLevel("Level_01");
 		Commands.Run("click Rainbow");
 		Commands.Run("click Pack1");
