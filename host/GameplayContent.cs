@@ -65,6 +65,7 @@ public static class GameplayContent
 		main.powerUpMgr = Content.Child<PowerUpMgr>(go.transform, "PowerUps");
 		ItemsContent.Boosters(main);
 		main.conditions.Add(MatchRules(go));
+		LevelEditorContent.Create(main);
 
 		// The area the grids move in; the level file sets its corners. Its first child shows it in the editor.
 		var limits = new GameObject("DisplacementLimits", typeof(RectTransform));
@@ -116,12 +117,14 @@ public static class GameplayContent
 			var scene = new GameObject("GamePlayScene");
 			GamePlayScene gps = scene.AddComponent<GamePlayScene>();
 			gps.uiStarsTarget = Content.Child<FreeStarsTarget>(scene.transform, "StarsTarget");
+			AudioContent.Scene(gps, "gameplay_music", "btn_click", "powerup_select", "vo_youwon");
 			Transform mascot = new GameObject("Mascot").transform;
 			DynamicLevelLoader loader = Content.Child<DynamicLevelLoader>(scene.transform, "LevelLoader");
 			loader.littlePrincePlanet = GameplayUi.Entries(null, "Backdrop");
 			loader.littlePrincePlanet.AddRange(GameplayUi.Entries(scene.transform, "UIGamePlay"));
 			loader.charLittlePrincePlanet = GameplayUi.Entries(mascot, "Character");
 			loader.charLittlePrincePlanetDay = GameplayUi.Entries(mascot, "Character");
+			LevelEditorContent.Panel(scene.transform);
 			PauseManager pause = Content.Child<PauseManager>(scene.transform, "PauseManager");
 			Content.Child<UserGameplayStats>(scene.transform, "UserGameplayStats");
 			// The loading pop-up too: it opens as the scene goes, and nothing would restore the time after it.
