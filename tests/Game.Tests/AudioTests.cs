@@ -53,6 +53,7 @@ public class AudioTests
 	{
 		Player.NewGame();
 		SingletonGameObject<PersistentDataSystem>.Instance.SetPowerUpAmount(POWERUP_TYPES.Rainbow, 1);
+		Unlock();
 		Player.StartLevel("Level_01");
 		Assert.Equal("[audio] SFX plays btn_click", Heard("click Fireball"));
 		Commands.Run("click Close");
@@ -88,6 +89,7 @@ public class AudioTests
 	public void SettingsMutesStayAfterARestart()
 	{
 		Player.NewGame();
+		Unlock();
 		Player.StartLevel("Level_01");
 		Commands.Run("click Pause");
 		Commands.Run("click Music");
@@ -102,5 +104,12 @@ public class AudioTests
 		Assert.StartsWith("[audio] SFX plays btn_click\n[audio] SFX muted btn_click", Heard("click Play"));
 		Assert.False(Playing("map_music"));
 		Assert.Empty(Engine.Exceptions);
+	}
+
+	// The power-ups unlocked before level 1 (it would give three rainbows, the fireball waits for level 2).
+	static void Unlock()
+	{
+		SingletonGameObject<PersistentDataSystem>.Instance.SetUnlockableItemUnlocked(UnlockableTypes.UNLOCK_POWERUP_RAINBOW, true);
+		SingletonGameObject<PersistentDataSystem>.Instance.SetUnlockableItemUnlocked(UnlockableTypes.UNLOCK_POWERUP_FIREBALL, true);
 	}
 }

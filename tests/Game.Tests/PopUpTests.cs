@@ -143,6 +143,7 @@ public class PopUpTests
 	{
 		Player.NewGame();
 		Data.SetPowerUpAmount(POWERUP_TYPES.Rainbow, 1);
+		Data.SetUnlockableItemUnlocked(UnlockableTypes.UNLOCK_POWERUP_RAINBOW, true);
 		Player.StartLevel("Level_01");
 		Open(Tutorials.Rainbow);
 		Commands.Run("click Close");
