@@ -13,11 +13,27 @@ public class WorldMapTests
 	// The screen height of a level's button in its `look` line.
 	static int Y(string tap) { return int.Parse(tap.Substring(tap.IndexOf(" at ") + 4).Split(' ')[1]); }
 
+	// Drags (at most 16 times) until the level is in view and a further drag leaves it where it was: a stop.
+	static bool DragToStop(string drag, string level, System.Action each)
+	{
+		int? last = null;
+		for (int i = 0; i < 16; i++)
+		{
+			Commands.Run(drag);
+			each();
+			string tap = Look().FirstOrDefault(l => l.StartsWith("tap ") && l.Contains("/" + level + " at "));
+			int? now = tap == null ? (int?)null : Y(tap);
+			if (now != null && last != null && System.Math.Abs(now.Value - last.Value) <= 20) return true;
+			last = now;
+		}
+		return false;
+	}
+
 	static float Clouds(string piece) { return GameObject.Find(piece + "/Clouds/Cloud").GetComponent<Renderer>().material.GetFloat("Factor"); }
 
 	// Dragging up the map streams the next piece in and the first one out, the sky turns to the new piece's and its
-	// clouds show as it faces the camera, the last level comes into view and the far stop holds the map there with "coming soon" shown; dragging back brings
-	// the first piece back and stops at level 1.
+	// clouds show as it faces the camera, the last level comes into view and the far stop holds the map there with
+	// "coming soon" shown; dragging back brings the first piece back and stops at level 1.
 	[Fact]
 	public void DraggingStreamsThePiecesBetweenTheStops()
 	{
@@ -29,24 +45,18 @@ public class WorldMapTests
 
 		GameLevelData final = GameplayContent.LevelsData().GetFinalLevel();
 		bool both = false, clouds = false;
-		for (int i = 0; i < 6; i++)
+		Assert.True(DragToStop("drag 360 700 360 600", final.levelName, () =>
 		{
-			Commands.Run("drag 360 700 360 600");
 			both |= Look().Contains("map pieces worldpiece_1, worldpiece_2");
 			clouds |= GameObject.Find("worldpiece_2") != null && Clouds("worldpiece_2") > 0.5f;
-		}
+		}));
 		Assert.True(both);
 		Assert.True(clouds);
 		Assert.Contains("map pieces " + final.CylinderPiece, Look());
-		Assert.Equal("sky_1", Sky().mainTexture.name);
-		string last = Player.MapButton(final.levelName);
+		Assert.Equal("sky_" + (int.Parse(final.CylinderPiece.Substring("worldpiece_".Length)) - 1), Sky().mainTexture.name);
 		Assert.True(GameObject.Find("ComingSoon").transform.GetChild(0).gameObject.activeSelf);
 
-		Commands.Run("drag 360 700 360 600");
-		Assert.InRange(Y(Player.MapButton(final.levelName)), Y(last) - 20, Y(last) + 20);
-		Assert.Contains("map pieces " + final.CylinderPiece, Look());
-
-		for (int i = 0; i < 7; i++) Commands.Run("drag 360 600 360 700");
+		Assert.True(DragToStop("drag 360 600 360 700", "Level_01", () => { }));
 		Assert.Contains("map pieces worldpiece_1", Look());
 		Assert.EndsWith(" open stars 0", Player.MapButton("Level_01"));
 		Assert.Empty(Engine.Exceptions);
