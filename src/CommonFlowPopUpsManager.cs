@@ -98,6 +98,8 @@ public class CommonFlowPopUpsManager : PopUpsManager
     {
         var scene = sceneToLoad;
         sceneToLoad = null;
+        // A load that never starts a game (the map) leaves its listener: drop it, so one start shows one pop-up.
+        SingletonGameObject<BubbleShooter>.Instance.OnBubbleGameStartReady.RemoveListener(HandleOnBubbleGameStartReady);
         SingletonGameObject<BubbleShooter>.Instance.OnBubbleGameStartReady.AddListener(HandleOnBubbleGameStartReady);
         // Reloading the current scene goes through the "Reload" scene. After init, the loading
         // popup is closed and the game is soft-reset instead of waiting for start-ready.

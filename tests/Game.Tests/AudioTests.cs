@@ -71,12 +71,7 @@ public class AudioTests
 	{
 		Player.NewGame();
 		Player.StartLevel("Level_01");
-		BShooterGameConditionsManager c = BubbleShooter.Instance.gameConditionsManager;
-		var rule = new GameConditionData { cMode = BubbleGameConditionMode.BULLETS, cOperator = BubbleGameConditionOperator.LESSTHAN, number = 100 };
-		// The level is won at its next shot.
-		BSGameConditionBase win = c.conditions.First(w => w.conditionType == BubbleGameConditionType.WIN);
-		win.inclusiveConditions.Clear();
-		win.inclusiveConditions.Add(rule);
+		PopUpTests.EndAtTheNextShot(BubbleGameConditionType.WIN);
 		Commands.Run("shoot 360 900");
 		Commands.Run("wait 2");
 		Assert.Equal(CommonFlowPopUpsManager.POPUP_YOU_WON, SingletonGameObject<CommonFlow>.Instance.popUpsMgr.currentGroup.name);

@@ -1,3 +1,4 @@
+using System.Linq;
 using ElmeNex.BubbleShooter;
 using ElmeNex.BubbleShooter.Internal;
 using UnityEngine;
@@ -15,6 +16,15 @@ public class PopUpTests
 	{
 		PopUpGroupAsset g = SingletonGameObject<CommonFlow>.Instance.popUpsMgr.currentGroup;
 		return g == null ? null : g.name;
+	}
+
+	// In play: the level's win (or lose) rule becomes "fewer than 100 shots left", so the next shot ends the level so.
+	internal static void EndAtTheNextShot(BubbleGameConditionType end)
+	{
+		var rule = new GameConditionData { cMode = BubbleGameConditionMode.BULLETS, cOperator = BubbleGameConditionOperator.LESSTHAN, number = 100 };
+		BSGameConditionBase c = BubbleShooter.Instance.gameConditionsManager.conditions.First(w => w.conditionType == end);
+		c.inclusiveConditions.Clear();
+		c.inclusiveConditions.Add(rule);
 	}
 
 	// Opens the group as a button wired to it in the editor would, and lets it settle.
@@ -76,6 +86,23 @@ public class PopUpTests
 		Assert.False(ui.menuUpLeft.activeSelf || ui.menuUpRight.activeSelf);
 		Commands.Run("click Close");
 		Assert.True(ui.menuUpLeft.activeSelf && ui.menuUpRight.activeSelf);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// After a lost level, back on the map (a load that starts no game), the next level's target pop-up stays until closed.
+	[Fact]
+	public void TheNextTargetStaysAfterTheMap()
+	{
+		Player.NewGame();
+		Player.StartLevel("Level_01");
+		EndAtTheNextShot(BubbleGameConditionType.LOSE);
+		Commands.Run("shoot 360 900");
+		Commands.Run("click Close");
+		Commands.Run("wait 3");
+		Commands.Run("click Map");
+		Player.TapLevel("Level_01");
+		Commands.Run("click Play");
+		Assert.Equal("Popup_Target_ClearTop", Group());
 		Assert.Empty(Engine.Exceptions);
 	}
 
