@@ -99,6 +99,7 @@ public static class MapContent
 		hud.gameObject.AddComponent<Canvas>();
 		hud.gameObject.AddComponent<LifeTextUpdater>().text = PopUpsContent.Text("Lives", hud, "");
 		hud.gameObject.AddComponent<CoinsTextUpdater>().text = PopUpsContent.Text("Coins", hud, "");
+		ItemsContent.Bag(hud);
 		SocialContent.LoginButton(hud);
 	}
 

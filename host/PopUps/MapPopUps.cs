@@ -43,6 +43,7 @@ public static class MapPopUps
 		for (int i = 1; i <= 3; i++) P.Button("Pack" + i, power.transform, "Buy pack " + i, power, "BuyPack" + i);
 		P.Button("Close", power.transform, "Close", power, "BtnClose");
 		P.Group(CommonFlowPopUpsManager.POPUP_BUY_POWERUP, power);
+		ItemsContent.BagPopUp();
 
 		// Not enough coins: the coin store (its Escape check knows the prefab as "Popup_buy_sunsets").
 		PopUpBuySunsets coins = P.Layer<PopUpBuySunsets>("Popup_buy_sunsets", "Not enough coins");

@@ -182,4 +182,22 @@ public class ItemTests
 		Assert.Equal(3, Pds.GetBoosterAmount(BOOSTER_TYPES.EXTRA_BUBBLES));
 		Assert.Empty(Engine.Exceptions);
 	}
+
+	// On the map the bag lists what is owned (icon and amount), nothing else; a slot opens the item's info, Exit closes it.
+	[Fact]
+	public void BagShowsWhatIsOwned()
+	{
+		Player.NewGame();
+		Pds.SetPowerUpAmount(POWERUP_TYPES.Fireball, 2);
+		Pds.SetBoosterAmount(BOOSTER_TYPES.ACCURACY, 1);
+		Commands.Run("click Play");
+		string bag = Commands.Run("click Bag");
+		Assert.Contains("/Bag/Items/Fireball \"2\"\n", bag);
+		Assert.Contains("/Bag/Items/ACCURACY \"1\"\n", bag);
+		Assert.DoesNotContain("Rainbow", bag);
+		Assert.Contains("/PopUpItemInfo(Clone)/Info \"Accuracy: a longer laser sight.\"", Commands.Run("click ACCURACY"));
+		Commands.Run("click Exit");
+		Assert.DoesNotContain("PopUpItemInfo", Commands.Look());
+		Assert.Empty(Engine.Exceptions);
+	}
 }
