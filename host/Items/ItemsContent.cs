@@ -38,6 +38,12 @@ public static class ItemsContent
 		P.Set(u, "AddPUpsButton", display.plusSignGameObject);
 	}
 
+	// The coins the player has, on a buy pop-up (refreshed when they change).
+	public static void Coins(Transform parent)
+	{
+		parent.gameObject.AddComponent<CoinsTextUpdater>().text = P.Text("Coins", parent, "");
+	}
+
 	public const string BagGroup = "Popup_item_bag";
 
 	// The bag: a slot per item kind (hidden until BagController fills it with an owned item's icon and amount; a tap

@@ -33,6 +33,7 @@ public static class MapPopUps
 		booster.LongerLaserSightGameObject = P.Text("Accuracy", booster.transform, "Longer laser sight").gameObject;
 		booster.priceText = P.Text("Price", booster.transform, "");
 		P.Button("Buy", booster.transform, "Buy", booster, "CheckCoins");
+		ItemsContent.Coins(booster.transform);
 		P.Button("Close", booster.transform, "Close", booster, "CheckCloseButton");
 		P.Group(CommonFlowPopUpsManager.POPUP_BUY_BOOSTER, booster);
 
@@ -41,6 +42,7 @@ public static class MapPopUps
 		power.RainbowPowerupGameObject = P.Text("Rainbow", power.transform, "Rainbow").gameObject;
 		power.ColorReplacementPowerupGameObject = P.Text("ColorReplacement", power.transform, "Color replacement").gameObject;
 		for (int i = 1; i <= 3; i++) P.Button("Pack" + i, power.transform, "Buy pack " + i, power, "BuyPack" + i);
+		ItemsContent.Coins(power.transform);
 		P.Button("Close", power.transform, "Close", power, "BtnClose");
 		P.Group(CommonFlowPopUpsManager.POPUP_BUY_POWERUP, power);
 		ItemsContent.BagPopUp();

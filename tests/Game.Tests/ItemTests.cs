@@ -183,6 +183,24 @@ public class ItemTests
 		Assert.Empty(Engine.Exceptions);
 	}
 
+	// An open booster with none in stock offers to buy some: vcp_boosters, 6 coins for 5; the coins shown drop.
+	[Fact]
+	public void BoosterBuyPopUpSellsForCoins()
+	{
+		Player.NewGame();
+		Pds.SetUnlockableItemUnlocked(UnlockableTypes.UNLOCK_BOOSTER_ADD_BUBBLE_SLOT, true);
+		Pds.SetCurrencyAmount(10);
+		Commands.Run("click Play");
+		Player.TapLevel("Level_01");
+		Assert.Contains("/Popup_buy_Booster(Clone)/AddBubbleSlot \"Add bubble slot\"", Commands.Run("click AddBubbleSlot"));
+		string bought = Commands.Run("click Buy");
+		Assert.Contains("+ pop-ups CommonFlow: Popup_Successful(Clone)", bought);
+		Assert.Contains("+ text Canvas/Coins \"4\"", bought);
+		Assert.Equal(4, Pds.GetCoins());
+		Assert.Equal(5, Pds.GetBoosterAmount(BOOSTER_TYPES.ADD_BUBBLE_SLOT));
+		Assert.Empty(Engine.Exceptions);
+	}
+
 	// On the map the bag lists what is owned (icon and amount), nothing else; a slot opens the item's info, Exit closes it.
 	[Fact]
 	public void BagShowsWhatIsOwned()
