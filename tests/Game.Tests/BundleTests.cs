@@ -1,6 +1,7 @@
 using System.IO;
 using System.IO.Compression;
 using ElmeNex.BubbleShooter.Internal;
+using ElmeNex.BubbleShooter.PurchasesSystem;
 using UnityEngine;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
@@ -67,14 +68,25 @@ public class BundleTests
 		Assert.Equal("{}", File.ReadAllText(Path.Combine(output, "level.json")));
 	}
 
-	// The confirm pop-up's goal and the title artwork come in the app's language.
+	// The confirm pop-up's goal and the title artwork come in the app's language, and so do the coins pop-up's buy
+	// buttons once the store's products are ready, where the config shows no prices (the store's own call here: no
+	// billing service lists products).
 	[Fact]
-	public void GoalTextAndTitleAreLocalized()
+	public void GoalTextTitleAndBuyButtonsAreLocalized()
 	{
 		Player.NewGame();
 		Assert.Equal("TLP_Title_ENG", GameObject.Find("Title").GetComponent<SpriteRenderer>().sprite.name);
 		Commands.Run("click Play");
 		Player.TapLevel("Level_01");
 		Assert.Contains("\"Clear the top of the board\"", Commands.Look());
+		Commands.Run("click Play");
+		Commands.Run("click Close");
+		Commands.Run("click Rainbow");
+		Commands.Run("click Pack1");
+		SingletonGameObject<ManagerAppConfig>.Instance.configData.showPriceAndroid = false;
+		SingletonGameObject<ManagerPurchases>.Instance.OnSuccessInitProducts();
+		ButtonPurchase[] buttons = Object.FindObjectsOfType<ButtonPurchase>();
+		Assert.NotEmpty(buttons);
+		Assert.All(buttons, b => Assert.Equal("Buy", b.price.text));
 	}
 }
