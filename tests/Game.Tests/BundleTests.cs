@@ -75,6 +75,7 @@ public class BundleTests
 	public void GoalTextTitleAndBuyButtonsAreLocalized()
 	{
 		Player.NewGame();
+		SingletonGameObject<PersistentDataSystem>.Instance.SetUnlockableItemUnlocked(UnlockableTypes.UNLOCK_POWERUP_RAINBOW, true);
 		Assert.Equal("TLP_Title_ENG", GameObject.Find("Title").GetComponent<SpriteRenderer>().sprite.name);
 		Commands.Run("click Play");
 		Player.TapLevel("Level_01");
