@@ -42,6 +42,7 @@ public static class MapContent
 		GameObject selection = Engine.Prefab(AppData.NewLevelPrefab);
 		Content.Child(selection.transform, "Unlock");
 		Engine.RegisterResource(AppData.NewLevelPrefab, selection);
+		SocialContent.Register();
 		Engine.RegisterScene("worldscroll 1", Scene);
 	}
 
@@ -99,6 +100,7 @@ public static class MapContent
 		hud.gameObject.AddComponent<Canvas>();
 		hud.gameObject.AddComponent<LifeTextUpdater>().text = PopUpsContent.Text("Lives", hud, "");
 		hud.gameObject.AddComponent<CoinsTextUpdater>().text = PopUpsContent.Text("Coins", hud, "");
+		ItemsContent.Bag(hud);
 		SocialContent.LoginButton(hud);
 	}
 
