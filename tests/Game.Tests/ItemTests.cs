@@ -182,4 +182,40 @@ public class ItemTests
 		Assert.Equal(3, Pds.GetBoosterAmount(BOOSTER_TYPES.EXTRA_BUBBLES));
 		Assert.Empty(Engine.Exceptions);
 	}
+
+	// An open booster with none in stock offers to buy some: vcp_boosters, 6 coins for 5; the coins shown drop.
+	[Fact]
+	public void BoosterBuyPopUpSellsForCoins()
+	{
+		Player.NewGame();
+		Pds.SetUnlockableItemUnlocked(UnlockableTypes.UNLOCK_BOOSTER_ADD_BUBBLE_SLOT, true);
+		Pds.SetCurrencyAmount(10);
+		Commands.Run("click Play");
+		Player.TapLevel("Level_01");
+		Assert.Contains("/Popup_buy_Booster(Clone)/AddBubbleSlot \"Add bubble slot\"", Commands.Run("click AddBubbleSlot"));
+		string bought = Commands.Run("click Buy");
+		Assert.Contains("+ pop-ups CommonFlow: Popup_Successful(Clone)", bought);
+		Assert.Contains("+ text Canvas/Coins \"4\"", bought);
+		Assert.Equal(4, Pds.GetCoins());
+		Assert.Equal(5, Pds.GetBoosterAmount(BOOSTER_TYPES.ADD_BUBBLE_SLOT));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// On the map the bag lists what is owned (icon and amount), nothing else; a slot opens the item's info, Exit closes it.
+	[Fact]
+	public void BagShowsWhatIsOwned()
+	{
+		Player.NewGame();
+		Pds.SetPowerUpAmount(POWERUP_TYPES.Fireball, 2);
+		Pds.SetBoosterAmount(BOOSTER_TYPES.ACCURACY, 1);
+		Commands.Run("click Play");
+		string bag = Commands.Run("click Bag");
+		Assert.Contains("/Bag/Items/Fireball \"2\"\n", bag);
+		Assert.Contains("/Bag/Items/ACCURACY \"1\"\n", bag);
+		Assert.DoesNotContain("Rainbow", bag);
+		Assert.Contains("/PopUpItemInfo(Clone)/Info \"Accuracy: a longer laser sight.\"", Commands.Run("click ACCURACY"));
+		Commands.Run("click Exit");
+		Assert.DoesNotContain("PopUpItemInfo", Commands.Look());
+		Assert.Empty(Engine.Exceptions);
+	}
 }
