@@ -23,6 +23,11 @@ public static class Commands
 		if (a[0] == "quit") return null;
 		if (a[0] == "look") return Look();
 		string before = Look(), said;
+		// The pop-up groups opened meanwhile, also those closed again before the command ends.
+		var opened = new StringBuilder();
+		Action<string> open = g => opened.Append("opened ").Append(g).Append('\n');
+		PopUpsManager[] managers = UnityEngine.Object.FindObjectsOfType<PopUpsManager>();
+		foreach (PopUpsManager m in managers) m.OnOpenedOk += open;
 		try { said = Act(a, line.Trim().Substring(a[0].Length).Trim()); }
 		catch (UsageException) { return "? " + Help + "\n"; }
 		catch (Exception e)
@@ -33,7 +38,8 @@ public static class Commands
 			said = "";
 		}
 		if (a[0] != "wait") Settle();
-		return said + Changes(before, Look());
+		foreach (PopUpsManager m in managers) if (m != null) m.OnOpenedOk -= open;
+		return said + opened + Changes(before, Look());
 	}
 
 	// rest: the line after the command word.

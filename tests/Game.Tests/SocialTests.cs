@@ -33,12 +33,9 @@ public class SocialTests
 	{
 		Player.NewGame();
 		Commands.Run("click Play");
-		var opened = new List<string>();
-		com.CYNORIX.GameManagerFramework.SingletonGameObject<SocialManager>.Instance.GetComponentInChildren<PopUpManagerSocial>().OnOpenedOk += opened.Add;
 		ParseObject before = PlayerRow();
 
-		Commands.Run("click Facebook");
-		Assert.Equal(new[] { "Popup_Facebook_Loading" }, opened);
+		Assert.Contains("opened Popup_Facebook_Loading\n", Commands.Run("click Facebook"));
 		Assert.Contains("pop-ups SocialPopUps: none (IDLE)", Commands.Look());
 		Assert.Contains("button Canvas/Facebook \"Connect\"", Commands.Look());
 		Assert.False(FB.IsLoggedIn);
@@ -46,8 +43,7 @@ public class SocialTests
 
 		// The level's confirm pop-up offers the login again beside the friends' scores; refused, its button stays.
 		Player.TapLevel("Level_01");
-		Commands.Run("click Friends/Connect");
-		Assert.Equal(2, opened.Count);
+		Assert.Contains("opened Popup_Facebook_Loading\n", Commands.Run("click Friends/Connect"));
 		Assert.Contains(Commands.Look().Split('\n'), l => l.EndsWith("/Friends/Connect \"Connect\" (not interactable)"));
 
 		SingletonGameObject<PersistentDataSystem>.Instance.SetLevelScore("Level_01", 3000);
