@@ -96,9 +96,9 @@ public static class GameplayUi
 		m.buyPowerupPopUpGroup = CommonFlowPopUpsManager.POPUP_BUY_POWERUP;
 		m.powerUpCreator = creator;
 		Button b = P.Button(type.ToString(), canvas, type.ToString(), m, "CheckPowerupAmount");
-		m.display = b.gameObject.AddComponent<PowerUpCountDisplay>();
-		m.display.plusSignGameObject = P.Ui("Plus", b.transform).gameObject;
-		m.display.itemCountGameObject = P.Ui("Count", b.transform).gameObject;
+		m.display = P.Ui(type + "Count", canvas).gameObject.AddComponent<PowerUpCountDisplay>();
+		m.display.plusSignGameObject = P.Text("Plus", m.display.transform, "+").gameObject;
+		m.display.itemCountGameObject = P.Ui("Count", m.display.transform).gameObject;
 		m.display.itemCountText = m.display.itemCountGameObject.AddComponent<Text>();
 		ItemsContent.PowerUpSlot(type, b, m.display, canvas);
 	}

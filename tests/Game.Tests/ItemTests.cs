@@ -18,12 +18,6 @@ public class ItemTests
 		return Commands.Run("shoot " + (int)p.x + " " + (int)p.y);
 	}
 
-	// The stock shown on a power-up button.
-	static PowerUpCountDisplay Display(string button)
-	{
-		return GameObject.Find("GamePlayScene/UIGamePlay(Clone)/Canvas/" + button).GetComponent<PowerUpCountDisplay>();
-	}
-
 	static int Id(int q, int r)
 	{
 		Bubble b = Grid.nhc.GetBubbleFromHexCoord(new BSHexCoord(q, r));
@@ -78,7 +72,7 @@ public class ItemTests
 		Player.StartLevel("Level_01");
 		Assert.Contains("Popup_buy_PowerUp(Clone)", Commands.Run("click Fireball"));
 		Assert.Contains("+ pop-ups FireballManager: Popup_Successful(Clone)", Commands.Run("click Pack1"));
-		Assert.Equal("1", Display("Fireball").itemCountText.text);
+		Assert.Contains("Canvas/FireballCount/Count \"1\"\n", Commands.Look());
 		Assert.Equal(4, Pds.GetCoins());
 		Assert.Equal(1, Pds.GetPoweUpAmount(POWERUP_TYPES.Fireball));
 		Assert.Empty(Engine.Exceptions);
@@ -92,7 +86,7 @@ public class ItemTests
 		Pds.SetCurrencyAmount(5);
 		Pds.SetUnlockableItemUnlocked(UnlockableTypes.UNLOCK_POWERUP_RAINBOW, true);
 		Player.StartLevel("Level_01");
-		Assert.True(Display("Rainbow").plusSignGameObject.activeSelf);
+		Assert.Contains("Canvas/RainbowCount/Plus \"+\"\n", Commands.Look());
 		Commands.Run("click Rainbow");
 		Assert.Contains("+ pop-ups RainbowManager: Popup_buy_sunsets(Clone)", Commands.Run("click Pack1"));
 		Assert.Equal(5, Pds.GetCoins());
@@ -157,7 +151,7 @@ public class ItemTests
 		Player.NewGame();
 		Player.StartLevel("Level_01");
 		Assert.Equal(3, Pds.GetPoweUpAmount(POWERUP_TYPES.Rainbow));
-		Assert.Equal("3", Display("Rainbow").itemCountText.text);
+		Assert.Contains("Canvas/RainbowCount/Count \"3\"\n", Commands.Look());
 		string look = Commands.Look();
 		Assert.Contains("Canvas/FireballLocked \"Fireball locked\"\n", look);
 		Assert.DoesNotContain("Canvas/Fireball \"", look);
