@@ -257,6 +257,7 @@ public static class Commands
 		}
 		BShooterGameConditionsManager c = bs.gameConditionsManager;
 		if (c != null) lines.Add("score " + c.score + " shots left " + c.shotsRemaining + " time " + bs.levelTime + (c.GetMaxTime() > 0 ? " of " + c.GetMaxTime() : ""));
+		GameplayHud.Look(lines, bs.camera);
 	}
 
 	static string Name(BubbleData d) { return d == null ? "-" : d.id + ":" + d.descriptiveName; }

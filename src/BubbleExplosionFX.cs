@@ -81,8 +81,8 @@ public class BubbleExplosionFX : BubbleShooterMonoBehaviour, IDie
 
     private void RaiseDie()
     {
-        // OnDie is cleared even when CallEvent is false, so a stale callback never fires when the
-        // pooled instance is reused.
+        // OnDie is cleared after it fires, so a stale callback never fires when the pooled instance
+        // is reused.
         if (CallEvent && OnDie != null)
         {
             OnDie(this);
@@ -177,11 +177,11 @@ public class BubbleExplosionFX : BubbleShooterMonoBehaviour, IDie
     }
 
     /// <summary>
-    /// False by default, so the base effect never invokes OnDie. Subclasses opt in.
+    /// True by default, so the effect reports the death it stands for (the "+points" show then).
     /// </summary>
     protected virtual bool CallEvent
     {
-        get { return false; }
+        get { return true; }
     }
 
     protected virtual void RemoveCustomEvents()

@@ -74,6 +74,8 @@ public class GamePlayScene : TLPScene
 
             BubbleShooter.Instance.OnShooterIn.RemoveListener(HandleOnShooterIn);
             BubbleShooter.Instance.OnGameplayFinishEvent.RemoveListener(HandleOnBubbleGamePlayFinished);
+            IntroBubblesEffects introBubbles = BubbleShooter.Instance.GetComponentInChildren<IntroBubblesEffects>();
+            if (introBubbles != null) introBubbles.OnEndWinParty -= WinDelayed;
 
         }
 
@@ -102,16 +104,17 @@ public class GamePlayScene : TLPScene
     {
         ActivateUI(false);
         IntroBubblesEffects introBubbles = SingletonGameObject<BubbleShooter>.Instance.gameObject.GetComponentInChildren<IntroBubblesEffects>();
-        // The win pop-up is shown only when IntroBubblesEffects is found under BubbleShooter;
-        // otherwise the buttons stay disabled.
+        // The win pop-up is shown when the win party of IntroBubblesEffects (found under
+        // BubbleShooter) ends: the shots left are scored and the score saved by then.
         if (introBubbles != null)
         {
-            WinDelayed();
+            introBubbles.OnEndWinParty += WinDelayed;
         }
     }
 
     private void WinDelayed()
     {
+        SingletonGameObject<BubbleShooter>.Instance.GetComponentInChildren<IntroBubblesEffects>().OnEndWinParty -= WinDelayed;
         SingletonGameObject<CommonFlow>.Instance.ShowPopUpGroup(CommonFlowPopUpsManager.POPUP_YOU_WON);
         // Voice line starts 1.5 seconds after the pop-up appears; Invoke uses the method name, so
         // renaming playYouWonAudio breaks it silently.

@@ -26,7 +26,6 @@ public class VisualBulletsCounter : BubbleShooterMonoBehaviour
     {
         base.OnEnable();
 
-        // The start listener removes itself after the first call, so OnDisable does not remove it.
         main.OnBubbleGameStartReady.AddListener(HandleOnGameStarted);
         main.OnBulletShot.AddListener(HandleOnShootStarted);
         main.OnBubbleGameContinued.AddListener(HandleOnGameContinued);
@@ -43,14 +42,15 @@ public class VisualBulletsCounter : BubbleShooterMonoBehaviour
         // stopped by name.
         base.StopCoroutine("checkVisualColor");
 
+        main.OnBubbleGameStartReady.RemoveListener(HandleOnGameStarted);
         main.OnBulletShot.RemoveListener(HandleOnShootStarted);
         main.OnBubbleGameContinued.RemoveListener(HandleOnGameContinued);
     }
 
     void HandleOnGameStarted()
     {
-        main.OnBubbleGameStartReady.RemoveListener(HandleOnGameStarted);
-
+        // The counter stays over levels: each start sets it up anew, with one colour loop.
+        base.StopCoroutine("checkVisualColor");
         this.reachedLimit = false;
         if (SingletonGameObject<BubbleShooter>.Instance.gameConditionsManager.hasBulletsLimitCondition)
         {

@@ -77,6 +77,7 @@ public static class GameplayAssets
 		// Each target kind has its own "+points" pop-up.
 		foreach (BubbleData bd in data.data)
 			if (bd.bubbleType == BubbleType.TARGET) Engine.RegisterResource("PointsPrefab_" + bd.id, Points("PointsPrefab_" + bd.id));
+		GameplayHud.Effects(data);
 		return data;
 	}
 
@@ -183,7 +184,7 @@ public static class GameplayAssets
 		GameObject go = Engine.Prefab(name);
 		Content.Child<TypogenicText>(go.transform, "text");
 		var anim = go.AddComponent<Animation>();
-		anim.clip = Clip("Points");
+		anim.clip = new AnimationClip { name = "Points", length = 2f };
 		go.AddComponent<PointsMgr>().anim = anim;
 		return go;
 	}

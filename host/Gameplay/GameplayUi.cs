@@ -28,12 +28,28 @@ public static class GameplayUi
 		Engine.RegisterResource(Path + "Backdrop", backdrop);
 	}
 
-	// The mascot: its Animator and state machine (CharacterAnimationHandler; the lose pop-up shows a copy).
+	// The mascot: its Animator and state machine (CharacterAnimationHandler; the lose pop-up shows a copy). The controller's
+	// states carry the tags the handler reads; the mascot comes in (4 s), then idles; each trigger leads to its state, the
+	// short ones go back to idle by themselves, IDLE brings it back from the others.
 	static GameObject Character()
 	{
 		GameObject go = Engine.Prefab("Character");
 		go.AddComponent<StateMachine>();
-		go.AddComponent<CharacterAnimationHandler>().anim = go.AddComponent<Animator>();
+		Animator anim = go.AddComponent<Animator>();
+		go.AddComponent<CharacterAnimationHandler>().anim = anim;
+		var c = new RuntimeAnimatorController { name = "Character" };
+		c.AddState("In", null, 4f, "Idle");
+		c.AddState("Idle", "IDLE", 2f);
+		c.AddState("Attention", "GET_ATTEMPTION", 2f, "Idle");
+		c.AddState("PowerUp", "POWER_UP", 1f, "Idle");
+		c.AddState("Nervous", "NERVUS", 2f, "Idle");
+		c.AddState("Win", "WIN", 2f);
+		c.AddState("Lose", "LOSE", 2f);
+		c.AddTrigger("IDLE", "Idle", "Attention", "PowerUp", "Nervous", "Win", "Lose");
+		foreach (string[] t in new[] { new[] { "ATTENTION", "Attention" }, new[] { "POW", "PowerUp" }, new[] { "Nervous", "Nervous" },
+			new[] { "WIN", "Win" }, new[] { "LOSE", "Lose" } })
+			c.AddTrigger(t[0], t[1]);
+		anim.runtimeAnimatorController = c;
 		return go;
 	}
 
@@ -45,6 +61,7 @@ public static class GameplayUi
 		Transform canvas = P.Canvas("Canvas", go.transform);
 		ScoreBar(go, canvas);
 		Conditions(canvas);
+		GameplayHud.Add(canvas);
 		CreatePowerUp creator = P.Ui("PowerUps", canvas).gameObject.AddComponent<CreatePowerUp>();
 		foreach (POWERUP_TYPES t in new[] { POWERUP_TYPES.Rainbow, POWERUP_TYPES.Fireball, POWERUP_TYPES.ColorReplacement })
 			PowerUp(t, creator, canvas);
@@ -61,7 +78,18 @@ public static class GameplayUi
 		ScoreBarMgr bar = root.AddComponent<ScoreBarMgr>();
 		Transform holder = P.Ui("ScoreBar", canvas);
 		bar.anim = P.Ui("Bar", holder).gameObject.AddComponent<Animator>();
-		for (int i = 1; i <= 3; i++) bar.Stars.Add(P.Ui("Star" + i, holder).gameObject.AddComponent<Animation>());
+		// The bar's state is scrubbed by the script (Play at a normalized time); it does not play by itself.
+		bar.anim.speed = 0f;
+		// A star lights up (and stays lit) as the bar passes it; it goes out on a retry.
+		var lit = new AnimationClip { name = "Stars_Progress", length = 0.5f, wrapMode = WrapMode.ClampForever };
+		var back = new AnimationClip { name = "Stars_Retrun", length = 0.3f };
+		for (int i = 1; i <= 3; i++)
+		{
+			Animation star = P.Ui("Star" + i, holder).gameObject.AddComponent<Animation>();
+			star.AddClip(lit, lit.name);
+			star.AddClip(back, back.name);
+			bar.Stars.Add(star);
+		}
 		bar.audioPlayer = bar.gameObject.AddComponent<PlayAudioFromAnimMultiple>();
 		bar.audioPlayer.audioClips = new[] { new AudioClip(), new AudioClip(), new AudioClip() };
 	}

@@ -24,7 +24,8 @@ namespace UnityEngine
 			float now = Time.time;
 			baseTime += (now - stamp) * m_Speed;
 			stamp = now;
-			if (m_Speed >= 0 ? baseTime >= length : baseTime <= 0)
+			if (m_Speed >= 0 && baseTime >= length && clip && clip.wrapMode == WrapMode.ClampForever) baseTime = length;
+			else if (m_Speed >= 0 ? baseTime >= length : baseTime <= 0)
 			{
 				running = false;
 				baseTime = 0f;

@@ -5,5 +5,11 @@ namespace UnityEngine
 	{
 		/// <summary>Seconds; the host sets it for its placeholder clips.</summary>
 		public float length = 1f;
+		/// <summary>ClampForever keeps a state playing on its last frame once it ends.</summary>
+		public WrapMode wrapMode;
 	}
+
+	public enum WrapMode
+	{
+		Once = 1, Loop = 2, Default = 0, PingPong = 4, ClampForever = 8	}
 }

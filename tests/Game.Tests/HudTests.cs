@@ -1,0 +1,138 @@
+using System.Linq;
+using ElmeNex.BubbleShooter;
+using ElmeNex.BubbleShooter.Internal;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+// The gameplay screen's HUD and effects as `look` shows them, played through the host's commands.
+public class HudTests
+{
+	static BubbleShooter Main { get { return BubbleShooter.Instance; } }
+	static HexGrid Grid { get { return Main.level.hexGrids[0]; } }
+	static Bubble At(int q, int r) { return Grid.nhc.GetBubbleFromHexCoord(new BSHexCoord(q, r)); }
+
+	static string Group()
+	{
+		PopUpGroupAsset g = SingletonGameObject<CommonFlow>.Instance.popUpsMgr.currentGroup;
+		return g == null ? null : g.name;
+	}
+
+	// Level 1's bottom row holds pairs; shot from the side, the bullet lands below the pair of its colour and the three pop.
+	static string ShootAtPair()
+	{
+		int id = Main.newShootersManager.currentShooter.selectedBubble.bubbleId, q = 2;
+		while (At(q, -4).bubbleId != id || At(q + 1, -4).bubbleId != id) q += 2;
+		Vector2 p = Main.camera.WorldToScreenPoint(Grid.nhc.GetWorldPosition(new BSHexCoord(q < 5 ? q : q + 1, -4)));
+		return Commands.Run("shoot " + (int)p.x + " " + (int)p.y);
+	}
+
+	[Fact]
+	public void BubblesPopInWhenTheTargetPopUpCloses()
+	{
+		Player.NewGame();
+		Commands.Run("click Play");
+		Player.TapLevel("Level_01");
+		Commands.Run("click Play");
+		Assert.Contains("\nbubbles popping in 40\n", Commands.Look());
+		Assert.All(Grid.bubbles, b => Assert.True(b.transform.localScale.x < 1f));
+		Assert.Contains("- bubbles popping in 40", Commands.Run("click Close"));
+		Assert.All(Grid.bubbles, b => Assert.Equal(Vector3.one, b.transform.localScale));
+	}
+
+	[Fact]
+	public void AMatchShowsPointsAtThePoppedBubblesAComboWordAndOneShotLessOnTheCounter()
+	{
+		Player.NewGame();
+		Player.StartLevel("Level_01");
+		Assert.Contains("\nshots counter 25\n", Commands.Look());
+		string said = ShootAtPair();
+		Assert.Contains("+ shots counter 24\n", said);
+		Assert.Contains("+ combo word Good\n", said);
+		Assert.True(said.Split('\n').Count(l => l.StartsWith("+ +points 10 at ")) >= 2);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void ScoreBarFillsAndLightsTheStarsThatTheScorePasses()
+	{
+		Player.NewGame();
+		Player.StartLevel("Level_01");
+		Main.gameConditionsManager.score = 2700;
+		Commands.Run("wait 2.5");
+		Assert.Contains("\nscore bar 45% stars lit Star1,Star2\n", Commands.Look());
+	}
+
+	// The hint shows once the level is ready, a shot hides it; 25 s without a shot the mascot asks for attention and it comes back.
+	[Fact]
+	public void HintComesBackWhenTheMascotAsksForAttentionAfterIdle()
+	{
+		Player.NewGame();
+		Player.StartLevel("Level_01");
+		Assert.Contains("\nhint shown\n", Commands.Look());
+		Assert.Contains("- hint shown\n", ShootAtPair());
+		Commands.Run("wait 21");
+		Assert.DoesNotContain("\nhint shown\n", Commands.Look());
+		Assert.Contains("+ hint shown\n", Commands.Run("wait 3"));
+	}
+
+	[Fact]
+	public void TimeGoalCountsDownAndTurnsRedUnderTenSeconds()
+	{
+		Player.NewGame();
+		SingletonGameObject<PersistentDataSystem>.Instance.SetBetterLevelWon("Level_01");
+		Player.StartLevel("Level_02");
+		Assert.Contains("\ngoal TIME 90\n", Commands.Look());
+		// The clock runs from the first shot.
+		Commands.Run("shoot 360 900");
+		Commands.Run("wait 80");
+		Assert.DoesNotContain(" red\n", Commands.Look());
+		Commands.Run("wait 1.5");
+		Assert.Matches("\ngoal TIME [0-9] red\n", Commands.Look());
+	}
+
+	// A freed star flies to the screen's star target; when its star has played there the goal counts it.
+	[Fact]
+	public void FreedStarFliesToTheTargetAndTheGoalCountsIt()
+	{
+		Player.NewGame();
+		SingletonGameObject<PersistentDataSystem>.Instance.SetBetterLevelWon("Level_04");
+		Player.StartLevel("Level_05");
+		Assert.Contains("\ngoal FREE_STAR 0/2\n", Commands.Look());
+		Main.turnsProvider.BubbleOrphanDestroy(Grid.bubbles.First(b => b.bubbleId == 7));
+		Commands.Run("wait 3");
+		Assert.Contains("\ngoal FREE_STAR 1/2\n", Commands.Look());
+	}
+
+	// Won with shots left: the party fires them for points, and the result pop-up opens after it with the saved score.
+	// The next level (timed) shows no shot count.
+	[Fact]
+	public void WinPartyScoresTheShotsLeftBeforeTheResultPopUpShowsTheSavedScore()
+	{
+		Player.NewGame();
+		Player.StartLevel("Level_01");
+		GameConditionData win = Main.gameConditionsManager.conditions.First(c => c.conditionType == BubbleGameConditionType.WIN).inclusiveConditions[0];
+		win.cMode = BubbleGameConditionMode.SCORE;
+		win.cOperator = BubbleGameConditionOperator.EQUAL_OR_MORETHAN;
+		win.number = 30;
+		ShootAtPair();
+		int atWin = Main.gameConditionsManager.score;
+		for (int i = 0; i < 30 && Group() == null; i++)
+		{
+			Assert.DoesNotContain("Popup_you_won", Commands.Look());
+			Commands.Run("wait 0.5");
+		}
+		Assert.Equal("Popup_you_won", Group());
+		Assert.Equal(0, Main.gameConditionsManager.shotsRemaining);
+		int score = Main.gameConditionsManager.score;
+		Assert.True(score >= atWin + 24 * 20);
+		Assert.Equal(score, SingletonGameObject<PersistentDataSystem>.Instance.GetLevelScore("Level_01"));
+		Commands.Run("wait 3");
+		Assert.Contains("/Popup_you_won(Clone)/Score \"" + score + "\"", Commands.Look());
+
+		Commands.Run("click Next");
+		Commands.Run("click Close");
+		Assert.Contains("\nshots counter infinite\n", Commands.Look());
+		Assert.Empty(Engine.Exceptions);
+	}
+}
