@@ -13,7 +13,7 @@ using UnityEngine.UI;
 
 public static class Commands
 {
-	public const string Help = "commands: look | click <name or path> | tap <x> <y> | drag <x1> <y1> <x2> <y2> | shoot <x> <y> | key <KeyCode> | type <name> <text> | wait <seconds> | quit";
+	public const string Help = "commands: look | click <name or path> | click gui <text> | tap <x> <y> | drag <x1> <y1> <x2> <y2> | shoot <x> <y> | key <KeyCode> | type <name> <text> | wait <seconds> | quit";
 
 	/// <summary>Runs one command line. Returns the text to show; null for quit.</summary>
 	public static string Run(string line)
@@ -43,6 +43,13 @@ public static class Commands
 		{
 			case "click":
 				Arg(a, 1);
+				if (a[1] == "gui" && Engine.Gui.Contains("button " + rest.Substring(3).Trim()))
+				{
+					// A button that OnGUI drew ("gui button <text>" in look): pressed in the next frame's pass.
+					Engine.PressGui(rest.Substring(3).Trim());
+					Engine.Frame();
+					return "clicked " + rest + "\n";
+				}
 				GameObject go = Find(rest, g => ExecuteEvents.GetEventHandler<IPointerClickHandler>(g) != null);
 				if (go == null) return "no active " + rest + " to click\n";
 				Selectable selectable = go.GetComponent<Selectable>();
@@ -115,6 +122,8 @@ public static class Commands
 	{
 		var sb = new StringBuilder(Application.loadedLevelName);
 		if (SingletonGameManager.exists && SingletonGameManager.Instance.isLoading) sb.Append(" busy");
+		// A won level's party (the shots left scored) goes on until it opens the result pop-up.
+		if (BubbleShooter.exists && BubbleShooter.Instance.bubbleFinished && BubbleShooter.Instance.playing && PlayerPrefs.GetInt("WIN", 0) == 1) sb.Append(" busy");
 		foreach (PopUpsManager m in UnityEngine.Object.FindObjectsOfType<PopUpsManager>())
 			sb.Append(m.state == PopUpsManagerState.IDLE && m.intentions.Count == 0 ? " " : " busy").Append(m.currentGroupPopUps.Count);
 		return sb.ToString();
@@ -149,7 +158,8 @@ public static class Commands
 	static GameObject WorldHit(Vector2 p, out float distance)
 	{
 		distance = 0f;
-		foreach (Camera cam in Camera.allCameras)
+		// The scene's main camera first: the gameplay camera kept over scene loads sees the map's far side.
+		foreach (Camera cam in Camera.allCameras.OrderBy(c => c != Camera.main))
 		{
 			RaycastHit hit;
 			if (Physics.Raycast(cam.ScreenPointToRay(p), out hit, 1000f, ~(1 << 2)) && Handles(hit.collider.gameObject))
@@ -194,16 +204,21 @@ public static class Commands
 		return Camera.main.WorldToScreenPoint(go.transform.position);
 	}
 
-	/// <summary>The scene, the open pop-up groups, the active UI texts and buttons, what else takes clicks, and the game.</summary>
+	/// <summary>The scene, the open pop-up groups, the active UI texts and buttons, what else takes clicks, what OnGUI drew, what plays, and the game.</summary>
 	public static string Look()
 	{
 		var lines = new List<string> { "scene " + Application.loadedLevelName };
 		foreach (PopUpsManager m in UnityEngine.Object.FindObjectsOfType<PopUpsManager>())
 			lines.Add("pop-ups " + m.name + ": " + (m.currentGroupPopUps.Count == 0 ? "none" : string.Join(", ", m.currentGroupPopUps.Where(l => l != null).Select(l => l.name))) + " (" + m.state + ")");
+		// The world map's pieces loaded now.
+		string[] pieces = UnityEngine.Object.FindObjectsOfType<CylinderMapPiece>().Select(p => p.name).OrderBy(n => n).ToArray();
+		if (pieces.Length > 0) lines.Add("map pieces " + string.Join(", ", pieces));
 		foreach (GameObject go in Objects())
 		{
 			Text text = go.GetComponent<Text>();
 			if (text != null && text.isActiveAndEnabled && text.GetComponentInParent<Button>() == null) lines.Add("text " + Path(go) + " \"" + text.text + "\"");
+			InputField field = go.GetComponent<InputField>();
+			if (field != null && field.isActiveAndEnabled) lines.Add("field " + Path(go) + " \"" + field.text + "\"");
 			Button button = go.GetComponent<Button>();
 			if (button != null && button.isActiveAndEnabled)
 			{
@@ -218,6 +233,10 @@ public static class Commands
 				if (s.z > 0 && s.x >= 0 && s.y >= 0 && s.x <= Screen.width && s.y <= Screen.height && WorldHit(s, out distance) == go) lines.Add("tap " + Path(go) + " at " + (int)s.x + " " + (int)s.y + MapButton(go));
 			}
 		}
+		foreach (string drawn in Engine.Gui) lines.Add("gui " + drawn.Replace("\n", " / "));
+		// What plays now (the stand-in's sources play nothing; short effects show in the log).
+		foreach (AudioSource a in UnityEngine.Object.FindObjectsOfType<AudioSource>())
+			if (a.isPlaying) lines.Add("audio " + Path(a.gameObject) + " " + a.clip.name + (a.mute ? " (muted)" : ""));
 		LookGame(lines);
 		return string.Join("\n", lines) + "\n";
 	}
@@ -243,8 +262,14 @@ public static class Commands
 		{
 			HexGrid grid = bs.level.hexGrids[i];
 			if (grid == null) continue;
+			if (grid is HexGridRotator) lines.Add("grid " + i + " turned " + Mathf.RoundToInt(grid.transform.eulerAngles.z) + " degrees");
 			foreach (var row in grid.bubbles.Where(b => b != null).GroupBy(b => b.hexCoordR).OrderBy(r => r.Key))
-				lines.Add("grid " + i + " row " + row.Key + ": " + string.Join(" ", row.OrderBy(b => b.hexCoordQ).Select(b => b.hexCoordQ + "," + b.hexCoordR + "=" + Name(b.bData))));
+				lines.Add("grid " + i + " row " + row.Key + ": " + string.Join(" ", row.OrderBy(b => b.hexCoordQ).Select(b => b.hexCoordQ + "," + b.hexCoordR + "=" + Name(b.bData) + Rule(b))));
+			// While the level editor edits: where the grid's cell 0,0 is on the screen, and the step to the next q and r.
+			if (!bs.isEditing) continue;
+			Func<int, int, Vector3> at = (q, r) => bs.camera.WorldToScreenPoint(grid.nhc.GetWorldPosition(new BSHexCoord(q, r)));
+			Vector3 o = at(0, 0), dq = at(1, 0) - o, dr = at(0, 1) - o;
+			lines.Add("grid " + i + " cell 0,0 at " + Mathf.RoundToInt(o.x) + " " + Mathf.RoundToInt(o.y) + ", q+1 moves " + Mathf.RoundToInt(dq.x) + " " + Mathf.RoundToInt(dq.y) + ", r+1 moves " + Mathf.RoundToInt(dr.x) + " " + Mathf.RoundToInt(dr.y));
 		}
 		NewShooter shooter = bs.newShootersManager != null ? bs.newShootersManager.currentShooter : null;
 		if (shooter != null)
@@ -261,6 +286,14 @@ public static class Commands
 	}
 
 	static string Name(BubbleData d) { return d == null ? "-" : d.id + ":" + d.descriptiveName; }
+
+	// What a special bubble's rule keeps: the lives a hit takes, the colour a page pops to.
+	static string Rule(Bubble b)
+	{
+		BubblePaged page = b as BubblePaged;
+		if (page != null && page.parentBubble == null && page.MySelectedData != null) return "(pops to " + Name(page.MySelectedData) + ")";
+		return b.getHitEvent != 0 && page == null ? "(lives " + b.life + ")" : "";
+	}
 
 	// Lines now shown that were not before (+) and lines gone (-).
 	static string Changes(string before, string after)

@@ -20,6 +20,7 @@ public static class Content
 		Engine.RegisterScene("Main", MainContent.Build);
 		MapContent.Register();
 		GameplayContent.Register();
+		BundleContent.Register();
 	}
 
 	/// <summary>A fresh engine with the game's content, started at the boot scene and run until it settles (the title).</summary>
@@ -48,19 +49,24 @@ public static class Content
 			Child<BSInputManager>(root);
 			Child<PersistentDataSystem>(root).gameLevelsData = GameplayContent.LevelsData();
 			AudioManager audio = new GameObject("AudioManager").AddComponent<AudioManager>();
-			audio.backgroundAudioSourceA = Child<AudioSource>(audio.transform);
-			audio.backgroundAudioSourceB = Child<AudioSource>(audio.transform);
-			audio.voicesAudioSource = Child<AudioSource>(audio.transform);
+			audio.backgroundAudioSourceA = Child<AudioSource>(audio.transform, "MusicA");
+			audio.backgroundAudioSourceB = Child<AudioSource>(audio.transform, "MusicB");
+			audio.voicesAudioSource = Child<AudioSource>(audio.transform, "Voices");
 			audio.audioGroupConfigs.Add(new AudioGroupConfig("SFX"));
 			Child<ManagerPurchases>(root);
 			Child<ManagerAppConfig>(root);
 			Child<LocalizationManager>(root);
+			BundleContent.AddLoader(root);
+			// The debug tools: the log console (F1 cycles it) and the frame-rate setup.
+			Child<Console>(root);
+			Child<FPSSetup>(root);
 			Child<EventSystem>(root);
 			social = Child<SocialManager>(root);
+			ServicesContent.Boot(root);
 		});
-		GameObject flow = PopUpsContent.CreateCommonFlow();
-		PopUpsContent.Set(social, "socialPopupsManager", flow.GetComponent<CommonFlow>().popUpsMgr);
-		new GameObject("Loading").AddComponent<InitiateAssetBundleDownload>();
+		PopUpsContent.CreateCommonFlow();
+		SocialContent.Create(social);
+		BundleContent.BuildLoading();
 	}
 
 	/// <summary>A plain (non-UI) object under parent; the UI ones are PopUpsContent.Ui.</summary>

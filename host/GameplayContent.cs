@@ -14,7 +14,8 @@ public static class GameplayContent
 	{
 		if (levels != null) return levels;
 		GameConditionType[] goals = { GameConditionType.CLEAR_TOP, GameConditionType.TIME, GameConditionType.SCORE,
-			GameConditionType.CLEAR_TOP, GameConditionType.FREE_STAR, GameConditionType.OTHER, GameConditionType.PAGES, GameConditionType.FREE_STAR };
+			GameConditionType.CLEAR_TOP, GameConditionType.FREE_STAR, GameConditionType.OTHER, GameConditionType.PAGES, GameConditionType.FREE_STAR,
+			GameConditionType.SCORE };
 		levels = ScriptableObject.CreateInstance<GameLevelsData>();
 		levels.name = "GameLevelsData";
 		levels.datas = new List<GameLevelData>();
@@ -22,7 +23,7 @@ public static class GameplayContent
 			levels.datas.Add(new GameLevelData
 			{
 				progressValue = i,
-				CylinderPiece = MapContent.PiecePath(i),
+				CylinderPiece = MapContent.PiecePath(i, goals.Length),
 				levelName = LevelName(i),
 				nextLevelName = i + 1 < goals.Length ? LevelName(i + 1) : "",
 				scene = "Gameplay_dyn",
@@ -32,6 +33,7 @@ public static class GameplayContent
 				StarPoints = new List<int> { 1000, 2500, 4000 }
 			});
 		levels.FinalLevelIndex = goals.Length - 1;
+		ItemsContent.Unlocks(levels);
 		return levels;
 	}
 
@@ -61,7 +63,9 @@ public static class GameplayContent
 		main.level.gcManager = main.gameConditionsManager;
 		main.turnsProvider = Content.Child<Turns>(go.transform, "Turns");
 		main.powerUpMgr = Content.Child<PowerUpMgr>(go.transform, "PowerUps");
+		ItemsContent.Boosters(main);
 		main.conditions.Add(MatchRules(go));
+		LevelEditorContent.Create(main);
 
 		// The area the grids move in; the level file sets its corners. Its first child shows it in the editor.
 		var limits = new GameObject("DisplacementLimits", typeof(RectTransform));
@@ -113,13 +117,16 @@ public static class GameplayContent
 			var scene = new GameObject("GamePlayScene");
 			GamePlayScene gps = scene.AddComponent<GamePlayScene>();
 			gps.uiStarsTarget = Content.Child<FreeStarsTarget>(scene.transform, "StarsTarget");
+			AudioContent.Scene(gps, "gameplay_music", "btn_click", "powerup_select", "vo_youwon");
 			Transform mascot = new GameObject("Mascot").transform;
 			DynamicLevelLoader loader = Content.Child<DynamicLevelLoader>(scene.transform, "LevelLoader");
 			loader.littlePrincePlanet = GameplayUi.Entries(null, "Backdrop");
 			loader.littlePrincePlanet.AddRange(GameplayUi.Entries(scene.transform, "UIGamePlay"));
 			loader.charLittlePrincePlanet = GameplayUi.Entries(mascot, "Character");
 			loader.charLittlePrincePlanetDay = GameplayUi.Entries(mascot, "Character");
+			LevelEditorContent.Panel(scene.transform);
 			PauseManager pause = Content.Child<PauseManager>(scene.transform, "PauseManager");
+			Content.Child<UserGameplayStats>(scene.transform, "UserGameplayStats");
 			// The loading pop-up too: it opens as the scene goes, and nothing would restore the time after it.
 			foreach (string id in new[] { CommonFlowPopUpsManager.POPUP_YOU_WON, CommonFlowPopUpsManager.POPUP_LOSE_CONFIRM, CommonFlowPopUpsManager.POPUP_LOSE_TIMED, CommonFlowPopUpsManager.POPUP_LOADING })
 				pause.NotPausablePopUps.Add(Resources.Load<PopUpGroupAsset>(PopUpsContent.Path + id));

@@ -91,7 +91,7 @@ public static class GameplayUi
 			bar.Stars.Add(star);
 		}
 		bar.audioPlayer = bar.gameObject.AddComponent<PlayAudioFromAnimMultiple>();
-		bar.audioPlayer.audioClips = new[] { new AudioClip(), new AudioClip(), new AudioClip() };
+		bar.audioPlayer.audioClips = new[] { new AudioClip { name = "score_star_1" }, new AudioClip { name = "score_star_2" }, new AudioClip { name = "score_star_3" } };
 	}
 
 	// One widget prefab per kind of condition; GameConditionsUI places the level's widgets under the top bar.
@@ -128,6 +128,7 @@ public static class GameplayUi
 		m.display.plusSignGameObject = P.Ui("Plus", b.transform).gameObject;
 		m.display.itemCountGameObject = P.Ui("Count", b.transform).gameObject;
 		m.display.itemCountText = m.display.itemCountGameObject.AddComponent<Text>();
+		ItemsContent.PowerUpSlot(type, b, m.display, canvas);
 	}
 
 	// A pop-up manager with its groups, main layer and placeholder.

@@ -115,15 +115,13 @@ public class HudTests
 		win.cMode = BubbleGameConditionMode.SCORE;
 		win.cOperator = BubbleGameConditionOperator.EQUAL_OR_MORETHAN;
 		win.number = 30;
-		ShootAtPair();
-		int atWin = Main.gameConditionsManager.score;
-		for (int i = 0; i < 30 && Group() == null; i++)
-		{
-			Assert.DoesNotContain("Popup_you_won", Commands.Look());
-			Commands.Run("wait 0.5");
-		}
-		Assert.Equal("Popup_you_won", Group());
-		Assert.Equal(0, Main.gameConditionsManager.shotsRemaining);
+		int atWin = -1, shotsAtEnd = -1;
+		string groupAtEnd = "";
+		Main.OnBubbleGameWin.AddListener(() => atWin = Main.gameConditionsManager.score);
+		Main.OnGameplayFinishEvent.AddListener((won, s) => { shotsAtEnd = Main.gameConditionsManager.shotsRemaining; groupAtEnd = Group(); });
+		Assert.Contains("Popup_you_won", ShootAtPair());
+		Assert.Equal(0, shotsAtEnd);
+		Assert.Null(groupAtEnd);
 		int score = Main.gameConditionsManager.score;
 		Assert.True(score >= atWin + 24 * 20);
 		Assert.Equal(score, SingletonGameObject<PersistentDataSystem>.Instance.GetLevelScore("Level_01"));
