@@ -13,19 +13,23 @@ public static class Tutorials
 	// Where the rainbow tutorial aims: up and left, off the left wall.
 	static readonly Vector3 LookPoint = new Vector3(-4f, 0f, 0f);
 
-	static readonly Dictionary<string, MenuTutorialMaskType> mapTutorials = new Dictionary<string, MenuTutorialMaskType>
-		{ { "Level_04", MenuTutorialMaskType.BOOSTER_01 }, { "Level_06", MenuTutorialMaskType.BOOSTER_02 }, { "Level_08", MenuTutorialMaskType.BOOSTER_03 } };
-	static readonly UnlockableTypes[] boosters = { UnlockableTypes.UNLOCK_BOOSTER_EXTRA_BUBBLES, UnlockableTypes.UNLOCK_BOOSTER_ADD_BUBBLE_SLOT, UnlockableTypes.UNLOCK_BOOSTER_ACCURACY };
+	// The guided tutorial of each booster, by the unlock that brings it.
+	static readonly Dictionary<UnlockableTypes, MenuTutorialMaskType> boosterTutorials = new Dictionary<UnlockableTypes, MenuTutorialMaskType>
+	{
+		{ UnlockableTypes.UNLOCK_BOOSTER_EXTRA_BUBBLES, MenuTutorialMaskType.BOOSTER_01 },
+		{ UnlockableTypes.UNLOCK_BOOSTER_ADD_BUBBLE_SLOT, MenuTutorialMaskType.BOOSTER_02 },
+		{ UnlockableTypes.UNLOCK_BOOSTER_ACCURACY, MenuTutorialMaskType.BOOSTER_03 }
+	};
 
-	/// <summary>A map button: at a tutorial level it shows the guided tutorial of the booster the level unlocks.</summary>
+	/// <summary>A map button: the level that unlocks a booster shows that booster's guided tutorial.</summary>
 	public static void Guide(WorldButton button, GameLevelData level)
 	{
-		MenuTutorialMaskType type;
-		if (!mapTutorials.TryGetValue(level.levelName, out type)) return;
-		button.showGuidedTutorial = true;
-		button.guidedTutorial = type;
-		UnlockableTypes unlock = boosters[type == MenuTutorialMaskType.BOOSTER_02 ? 1 : type == MenuTutorialMaskType.BOOSTER_03 ? 2 : 0];
-		if (!level.unlocksAtThisLevel.Contains(unlock)) level.unlocksAtThisLevel.Add(unlock);
+		foreach (UnlockableTypes unlock in level.unlocksAtThisLevel)
+			if (boosterTutorials.ContainsKey(unlock))
+			{
+				button.showGuidedTutorial = true;
+				button.guidedTutorial = boosterTutorials[unlock];
+			}
 	}
 
 	public const string BallChange = "Popup_Tutorial_BallChange", Rainbow = "Popup_Tutorial_Rainbow";
@@ -57,7 +61,7 @@ public static class Tutorials
 	}
 
 	/// <summary>A guided tutorial's mask layer: the mask, placed for portrait phones, and the tap that does its action.</summary>
-	public static T Mask<T>(string id, string title) where T : MaskTutorialPopUpLayer
+	static T Mask<T>(string id, string title) where T : MaskTutorialPopUpLayer
 	{
 		T mask = P.Layer<T>(id, title);
 		Position(mask);

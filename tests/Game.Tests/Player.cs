@@ -27,12 +27,15 @@ static class Player
 		Commands.Run("tap " + at[0] + " " + at[1]);
 	}
 
-	// From the title to the level's confirm pop-up, Play (and the target pop-up closed when the level starts).
+	// From the title to the level's confirm pop-up, Play (and the target pop-up closed when the level starts). The first
+	// time at a level that unlocks a booster its guided tutorial leads instead: tap the booster, tap Play.
 	public static void StartLevel(string level)
 	{
 		Commands.Run("click Play");
 		TapLevel(level);
-		Commands.Run("click Play");
+		if (Commands.Look().Contains("\npop-ups CommonFlow: PopupPlayLevelFromMapConfirmPopUp(Clone), Popup_GuidedTutorial_Booster_"))
+			Commands.Run("click Tap");
+		Commands.Run(Commands.Look().Contains("Popup_GuidedTutorial_Booster_Continue(Clone)") ? "click Tap" : "click Play");
 		if (Application.loadedLevelName == "Gameplay_dyn") Commands.Run("click Close");
 	}
 }
