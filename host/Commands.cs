@@ -122,6 +122,8 @@ public static class Commands
 	{
 		var sb = new StringBuilder(Application.loadedLevelName);
 		if (SingletonGameManager.exists && SingletonGameManager.Instance.isLoading) sb.Append(" busy");
+		// A won level's party (the shots left scored) goes on until it opens the result pop-up.
+		if (BubbleShooter.exists && BubbleShooter.Instance.bubbleFinished && BubbleShooter.Instance.playing && PlayerPrefs.GetInt("WIN", 0) == 1) sb.Append(" busy");
 		foreach (PopUpsManager m in UnityEngine.Object.FindObjectsOfType<PopUpsManager>())
 			sb.Append(m.state == PopUpsManagerState.IDLE && m.intentions.Count == 0 ? " " : " busy").Append(m.currentGroupPopUps.Count);
 		return sb.ToString();
@@ -280,6 +282,7 @@ public static class Commands
 		}
 		BShooterGameConditionsManager c = bs.gameConditionsManager;
 		if (c != null) lines.Add("score " + c.score + " shots left " + c.shotsRemaining + " time " + bs.levelTime + (c.GetMaxTime() > 0 ? " of " + c.GetMaxTime() : ""));
+		GameplayHud.Look(lines, bs.camera);
 	}
 
 	static string Name(BubbleData d) { return d == null ? "-" : d.id + ":" + d.descriptiveName; }
