@@ -1,3 +1,4 @@
+using ElmeNex.BubbleShooter;
 using ElmeNex.BubbleShooter.Internal;
 using UnityEngine;
 
@@ -14,6 +15,9 @@ public class PopUpManagerSettings : ElmeNex.BubbleShooter.PopUpsManager
 
     protected void OnFinishedOpeningLoading()
     {
+        // A game the player leaves (the pause pop-up's exit) ends as destroyed by the player, so the next level starts anew.
+        if (SingletonGameObject<BubbleShooter>.Instance.bubbleShooterGameStarted)
+            SingletonGameObject<BubbleShooter>.Instance.DestroyCurrentGame(true);
         com.CYNORIX.GameManagerFramework.SingletonGameManager.Instance.LoadLevel("Main");
         // After starting the Main load, this queues closing of the loading pop-up.
         SingletonGameObject<CommonFlow>.Instance.popUpsMgr.CloseCurrentPopUp();

@@ -121,7 +121,8 @@ public class PopUpTests
 		Assert.Equal(shots - 1, BubbleShooter.Instance.gameConditionsManager.shotsRemaining);
 	}
 
-	// Exit in the pause (settings) pop-up goes back to the title through the loading pop-up.
+	// Exit in the pause (settings) pop-up ends the game the player left and goes back to the title through the loading
+	// pop-up; the level then starts again from the map.
 	[Fact]
 	public void ExitFromSettingsReturnsToTheTitle()
 	{
@@ -132,6 +133,10 @@ public class PopUpTests
 		Assert.Equal("Main", Application.loadedLevelName);
 		Assert.Null(Group());
 		Assert.Equal(1f, Time.timeScale);
+		Assert.False(BubbleShooter.Instance.bubbleShooterGameStarted);
+		Player.StartLevel("Level_01");
+		Assert.Null(Group());
+		Assert.True(BubbleShooter.Instance.bubbleShooterGameStarted);
 		Assert.Empty(Engine.Exceptions);
 	}
 
