@@ -57,6 +57,14 @@ public class TurnsDataHandler : BubbleShooterMonoBehaviour
         this.main.turnsProvider.OnFocusDataDepleted.AddListener(OnFocusDataDepleted);
         this.main.turnsProvider.OnFocusDataEnded.AddListener(OnFocusDataEnded);
         this.gameConditionsManager.OnMulti.AddListener(multiplierGet);
+        // Turns drops the OnMulti listeners at every game end, so each game start hooks it again.
+        this.main.OnBubbleGameStartReady.AddListener(HookMultiplier);
+    }
+
+    protected void HookMultiplier()
+    {
+        this.gameConditionsManager.OnMulti.RemoveListener(multiplierGet);
+        this.gameConditionsManager.OnMulti.AddListener(multiplierGet);
     }
 
     protected override void OnDisable()
@@ -65,6 +73,7 @@ public class TurnsDataHandler : BubbleShooterMonoBehaviour
         this.main.turnsProvider.OnFocusDataDepleted.RemoveListener(OnFocusDataDepleted);
         this.main.turnsProvider.OnFocusDataEnded.RemoveListener(OnFocusDataEnded);
         this.gameConditionsManager.OnMulti.RemoveListener(multiplierGet);
+        this.main.OnBubbleGameStartReady.RemoveListener(HookMultiplier);
 
         base.OnDisable();
     }

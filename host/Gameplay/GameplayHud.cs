@@ -48,9 +48,13 @@ public static class GameplayHud
 		return h;
 	}
 
-	// The effects each bubble and bullet prefab spawns from the effects pool.
+	// The effects each bubble and bullet prefab spawns from the effects pool; the shooter's trail, which turns with its body.
 	public static void Effects(BubbleShooterData data)
 	{
+		LPShooterTrail trail = data.NewShooterPrefab.gameObject.AddComponent<LPShooterTrail>();
+		trail.shooter = data.NewShooterPrefab;
+		trail.trail = Content.Child<AnimationInOut>(data.NewShooterPrefab.transform, "Trail");
+		trail.trail.animation = trail.trail.gameObject.AddComponent<Animation>();
 		foreach (BubbleData bd in data.data)
 		{
 			LPBubbleDiscard fx = bd.bubblePrefab.gameObject.AddComponent<LPBubbleDiscard>();
@@ -140,7 +144,7 @@ public static class GameplayHud
 		VisualHelpHandler help = Object.FindObjectOfType<VisualHelpHandler>();
 		if (help != null && help.clue.activeInHierarchy) lines.Add("hint shown");
 		CharacterAnimationHandler mascot = Object.FindObjectOfType<CharacterAnimationHandler>();
-		if (mascot != null) lines.Add("mascot " + mascot.StateMachine?.currentState?.id);
+		if (mascot != null) lines.Add("mascot " + (mascot.StateMachine?.currentState?.id.ToString() ?? "coming in"));
 		int popping = Object.FindObjectsOfType<BubbleIntroEffect>().Length, falling = Object.FindObjectsOfType<OnOrphanDeadBehaviour>().Length;
 		if (popping > 0) lines.Add("bubbles popping in " + popping);
 		if (falling > 0) lines.Add("bubbles falling " + falling);

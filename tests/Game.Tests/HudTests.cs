@@ -53,6 +53,19 @@ public class HudTests
 		Assert.Empty(Engine.Exceptions);
 	}
 
+	// Each matching shot in a row raises the multiplier (Turns calls AddNewMatch); from x3 on its word shows the number,
+	// also in a level played again in the same scene (the retry).
+	[Fact]
+	public void ThirdMatchInARowShowsTheMultiplierWordAlsoAfterARetry()
+	{
+		Player.NewGame();
+		Player.StartLevel("Level_01");
+		Main.Retry();
+		Commands.Run("wait 1");
+		for (int i = 0; i < 3; i++) Main.gameConditionsManager.AddNewMatch();
+		Assert.Contains("\ncombo word Multiplier 3\n", Commands.Look());
+	}
+
 	[Fact]
 	public void ScoreBarFillsAndLightsTheStarsThatTheScorePasses()
 	{
