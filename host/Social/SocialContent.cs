@@ -1,4 +1,5 @@
-// What the editor would hold for the social side: the social pop-ups manager (PopUpManagerSocial, under the
+// What the editor would hold for the social side: the social pop-ups manager (SocialPopUpManager, the fuller of the
+// two social managers: it keeps the input of the common flow's open pop-ups when it closes; under the
 // SocialManager, which shows the Facebook loading pop-up), the Facebook login button of the map's top bar, the
 // friends' portraits on the map and their scores on a level's confirm pop-up.
 using ElmeNex.BubbleShooter;
@@ -16,7 +17,7 @@ public static class SocialContent
 		Engine.Build(() =>
 		{
 			GameObject go = Content.Child(social.transform, "SocialPopUps");
-			PopUpManagerSocial mgr = go.AddComponent<PopUpManagerSocial>();
+			SocialPopUpManager mgr = go.AddComponent<SocialPopUpManager>();
 			mgr.popUpsAssetObjects = P.AssetObjects(CommonFlowPopUpsManager.POPUP_FACEBOOK_LOADING);
 			P.Layers(mgr, P.Canvas("Canvas", go.transform));
 			P.Set(social, "socialPopupsManager", mgr);

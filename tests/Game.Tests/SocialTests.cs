@@ -44,6 +44,8 @@ public class SocialTests
 		// The level's confirm pop-up offers the login again beside the friends' scores; refused, its button stays.
 		Player.TapLevel("Level_01");
 		Assert.Contains("opened Popup_Facebook_Loading\n", Commands.Run("click Friends/Connect"));
+		// The social pop-ups manager closes leaving the input to the confirm pop-up still open.
+		Assert.Equal(SingletonGameObject<CommonFlow>.Instance.popUpsMgr.PriorityWhenIsAlive, SingletonGameObject<ElmeNex.BubbleShooter.BSInputManager>.Instance.minPriorityLevel);
 		Assert.Contains(Commands.Look().Split('\n'), l => l.EndsWith("/Friends/Connect \"Connect\" (not interactable)"));
 
 		SingletonGameObject<PersistentDataSystem>.Instance.SetLevelScore("Level_01", 3000);
