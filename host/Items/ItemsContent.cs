@@ -17,11 +17,13 @@ public static class ItemsContent
 		main.OnBubbleGameInitializationStart.AddListener(activator.ActivateUsedBoosters);
 	}
 
-	// Level i (in map order) unlocks the i-th item: the three power-ups, then the boosters.
+	// Levels 1-3 (in map order) unlock the power-ups, levels 4, 6 and 8 the boosters (where the map shows their guided
+	// tutorials), in UnlockableTypes order.
 	public static void Unlocks(GameLevelsData levels)
 	{
+		int[] at = { 0, 1, 2, 3, 5, 7 };
 		var items = (UnlockableTypes[])Enum.GetValues(typeof(UnlockableTypes));
-		for (int i = 0; i < items.Length && i < levels.datas.Count; i++) levels.datas[i].unlocksAtThisLevel.Add(items[i]);
+		for (int i = 0; i < items.Length && at[i] < levels.datas.Count; i++) levels.datas[at[i]].unlocksAtThisLevel.Add(items[i]);
 	}
 
 	// A power-up button locked until its level (then three are given once): its lock beside it, the stock display.
