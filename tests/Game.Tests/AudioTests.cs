@@ -17,12 +17,7 @@ public class AudioTests
 	// What the command's log shows of the sounds ("[audio] <source> plays|muted <clip>").
 	static string Heard(string command)
 	{
-		var log = new System.IO.StringWriter();
-		System.IO.TextWriter was = Engine.LogWriter;
-		Engine.LogWriter = log;
-		try { Commands.Run(command); }
-		finally { Engine.LogWriter = was; }
-		return string.Join("\n", log.ToString().Split('\n').Where(l => l.StartsWith("[audio]")));
+		return string.Join("\n", Player.Logged(() => Commands.Run(command)).Split('\n').Where(l => l.StartsWith("[audio]")));
 	}
 
 	static bool Playing(string clip)

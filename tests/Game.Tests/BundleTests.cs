@@ -23,12 +23,9 @@ public class BundleTests
 		go.AddComponent<CylinderSectionLoader>();
 		go.AddComponent<PruebaLoader>().path = "PointsPrefab";
 		new GameObject("OnStart").AddComponent<LoadAssetOnStart>().asset = "PointsPrefab";
-		var log = new StringWriter();
-		Engine.LogWriter = log;
-		try { Commands.Run("key A"); }
-		finally { Engine.LogWriter = System.Console.Out; }
+		string log = Player.Logged(() => Commands.Run("key A"));
 		Assert.Equal("MNB_FX2", fromBundle.myAudiosource.clip.name);
-		Assert.Contains("ELEMENT: Audio/MNB_FX2.wav\nPointsPrefab\n", log.ToString().Replace("\r", ""));
+		Assert.Contains("ELEMENT: Audio/MNB_FX2.wav\nPointsPrefab\n", log);
 		Assert.NotNull(GameObject.Find("PointsPrefab(Clone)"));
 		Assert.Empty(Engine.Exceptions);
 	}

@@ -14,16 +14,6 @@ public class DebugToolsTests
 {
 	static PersistentDataSystem Data { get { return SingletonGameObject<PersistentDataSystem>.Instance; } }
 
-	// What Debug.Log wrote while the command ran.
-	static string Logged(string command)
-	{
-		var log = new StringWriter();
-		Engine.LogWriter = log;
-		try { Commands.Run(command); }
-		finally { Engine.LogWriter = System.Console.Out; }
-		return log.ToString().Replace("\r", "");
-	}
-
 	// The boot's console keeps the last 25 log lines; F1 shows it, then full screen, then hides it; its Clear empties it.
 	// FPS draws the frame rate, DisplayFPS writes it and the lowest of the last frames.
 	[Fact]
@@ -66,13 +56,13 @@ public class DebugToolsTests
 		Commands.Run("wait 0.1");
 		Assert.Equal(5, Data.GetLives());
 		Assert.Equal(10000, Data.GetCoins());
-		Assert.Contains("Cheat:SUNSETS", Logged("key Keypad2"));
+		Assert.Contains("Cheat:SUNSETS", Player.Logged(() => Commands.Run("key Keypad2")));
 		Commands.Run("key Keypad6");
 		Assert.Equal(10001, Data.GetCoins());
 		Data.SetCurrencyAmount(0);
 		Commands.Run("key Keypad3");
 		Assert.Equal(0, Data.GetCoins());
-		Assert.Contains("Cheat:NONE", Logged("key Keypad1"));
+		Assert.Contains("Cheat:NONE", Player.Logged(() => Commands.Run("key Keypad1")));
 		Commands.Run("key Keypad6");
 		Assert.Equal(0, Data.GetCoins());
 
@@ -116,9 +106,9 @@ public class DebugToolsTests
 		go.AddComponent<Example>();
 		go.AddComponent<Test>().PushInFiveSeconds();
 		Data.SetPlayerDimension("Tester");
-		Assert.Contains("4.99\n", Logged("key A"));
-		Assert.Contains("4.99\n", Logged("key I"));
-		Assert.Contains("Connected: False", Logged("key Z"));
+		Assert.Contains("4.99\n", Player.Logged(() => Commands.Run("key A")));
+		Assert.Contains("4.99\n", Player.Logged(() => Commands.Run("key I")));
+		Assert.Contains("Connected: False", Player.Logged(() => Commands.Run("key Z")));
 		Assert.Equal("Tester", dimension.Dimension);
 		Vector2 turned = Quaternion.Euler(0, 0, -90 * (Time.time - since)) * new Vector3(1, 0, 0);
 		Assert.True((turned - mesh.uv[0]).magnitude < 0.01f, "the UVs turned -90 degrees a second");

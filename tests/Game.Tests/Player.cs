@@ -27,6 +27,17 @@ static class Player
 		Commands.Run("tap " + at[0] + " " + at[1]);
 	}
 
+	// What the game logs (Debug.Log) while run runs.
+	public static string Logged(Action run)
+	{
+		TextWriter was = UnityEngine.StandIn.Engine.LogWriter;
+		var log = new StringWriter();
+		UnityEngine.StandIn.Engine.LogWriter = log;
+		try { run(); }
+		finally { UnityEngine.StandIn.Engine.LogWriter = was; }
+		return log.ToString().Replace("\r", "");
+	}
+
 	// From the title to the level's confirm pop-up, Play (and the target pop-up closed when the level starts). The first
 	// time at a level that unlocks a booster its guided tutorial leads instead: tap the booster, tap Play.
 	public static void StartLevel(string level)

@@ -10,31 +10,20 @@ using Xunit;
 // Analytics, UC and Umeng, native messages and video offers, through their stand-ins as the game calls them.
 public class ServicesTests
 {
-	// What the game logs while run runs (also across a new start).
-	static string Logged(Action run)
-	{
-		TextWriter was = Engine.LogWriter;
-		var log = new StringWriter();
-		Engine.LogWriter = log;
-		try { run(); }
-		finally { Engine.LogWriter = was; }
-		return log.ToString();
-	}
-
 	// Level start, first move and a lost level's end: the analytics events, UC's activity calls and Umeng's level events
 	// with the values the code computes, the end sent once; no video offers, so the video button stays off.
 	[Fact]
 	public void LevelStartFirstMoveAndEndReachAnalyticsUcAndUmeng()
 	{
 		Player.NewGame();
-		string start = Logged(() => Player.StartLevel("Level_01"));
+		string start = Player.Logged(() => Player.StartLevel("Level_01"));
 		Assert.Contains("--- Analytics: MovesAtStartOfGame ---", start);
 		Assert.Contains("[Umeng] StartLevel Level_01\n", start);
 		Assert.Contains("UnityPlayerActivity ucSendStartActivity(, 01, 1, Level_01)\n", start);
 
 		int shots = 0;
 		// After the first shot, the player is down to the last one.
-		string play = Logged(() => { Commands.Run("shoot 200 1000"); shots++; BubbleShooter.Instance.gameConditionsManager.bulletsShot += BubbleShooter.Instance.gameConditionsManager.shotsRemaining - 1;
+		string play = Player.Logged(() => { Commands.Run("shoot 200 1000"); shots++; BubbleShooter.Instance.gameConditionsManager.bulletsShot += BubbleShooter.Instance.gameConditionsManager.shotsRemaining - 1;
 			while (shots < 40 && !Commands.Look().Contains("Popup_AddMovements(Clone) (IDLE)")) { Commands.Run("shoot 200 1000"); shots++; } });
 		UserGameplayStats stats = UnityEngine.Object.FindObjectOfType<UserGameplayStats>();
 		Assert.Equal(shots, stats.movesUsed);
@@ -43,7 +32,7 @@ public class ServicesTests
 		Assert.False(UnityEngine.Object.FindObjectOfType<PopUpAddMovements>().WatchVideoButton.interactable);
 
 		int score = BubbleShooter.Instance.gameConditionsManager.score;
-		string end = Logged(() => { Commands.Run("click Close"); Commands.Run("click Map"); });
+		string end = Player.Logged(() => { Commands.Run("click Close"); Commands.Run("click Map"); });
 		Assert.Contains("[Umeng] FailLevel Level_01\n", end);
 		Assert.Contains("ucSendFinishActivity(, 01, 1, Level_01, False, " + BubbleShooter.Instance.levelTime + ")\n", end);
 		Assert.Single(end.Split('\n'), l => l.Contains("End_puzzle:lose:Continue_False:PowerUp_False:Points," + score + " "));
@@ -70,7 +59,7 @@ public class ServicesTests
 
 		Engine.Pause(true);
 		PlayerPrefs.Save();
-		string restart = Logged(() => Content.Start(1));
+		string restart = Player.Logged(() => Content.Start(1));
 		Assert.False(NativeMessagesSystem.Scheduled.ContainsKey(day) || NativeMessagesSystem.Scheduled.ContainsKey(week));
 		Assert.DoesNotContain("RegisterForNotifications", restart);
 	}
@@ -82,14 +71,14 @@ public class ServicesTests
 	{
 		Player.NewGame();
 		SingletonGameObject<PersistentDataSystem>.Instance.SetBetterLevelWon("Level_04");
-		string first = Logged(() => Player.StartLevel("Level_05"));
+		string first = Player.Logged(() => Player.StartLevel("Level_05"));
 		Assert.Single(first.Split('\n'), l => l == "[NativeMessages] ShowMessage Rate this app: Enjoying the game? Please take a moment to rate it. [Not now] [Rate now] []");
 		NativeMessagesSystem.Press(0);
 		Assert.Equal(SingletonGameObject<ManagerAppConfig>.Instance.configData.levelSecondRateApp, PlayerPrefs.GetString("TLP_Level_Rate_Us"));
 
 		PlayerPrefs.Save();
 		Content.Start(1);
-		Assert.DoesNotContain("ShowMessage", Logged(() => Player.StartLevel("Level_05")));
+		Assert.DoesNotContain("ShowMessage", Player.Logged(() => Player.StartLevel("Level_05")));
 		Assert.Empty(Engine.Exceptions);
 	}
 
@@ -98,6 +87,6 @@ public class ServicesTests
 	public void EscapeOnTheTitleCallsUcExit()
 	{
 		Player.NewGame();
-		Assert.Contains("UnityPlayerActivity ucGameExitGame()\n", Logged(() => Commands.Run("key Escape")));
+		Assert.Contains("UnityPlayerActivity ucGameExitGame()\n", Player.Logged(() => Commands.Run("key Escape")));
 	}
 }
