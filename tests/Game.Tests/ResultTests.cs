@@ -67,13 +67,14 @@ public class ResultTests
 		Assert.Contains("/Popup_you_won(Clone)/Score \"" + Conditions.score + "\"", Commands.Look());
 		Assert.Equal(stars, UnityEngine.Object.FindObjectOfType<GameResultConfirm>().Stars.Count(a => a.GetCurrentAnimatorStateInfo(0).IsName("Stars_win")));
 
-		// Back on the map, it turns to the new level and opens it by itself.
+		// Back on the map, level 1's stars come in one by one with their sounds; it turns to the new level and opens it by itself.
 		Commands.Run("click Map");
 		Commands.Run("wait 6");
 		string[] map = Commands.Look().Split('\n');
 		Assert.Contains(map, l => l.Contains("/Level_01 at ") && l.EndsWith(" open stars " + stars));
 		Assert.Contains(map, l => l.Contains("/Level_02 at ") && l.EndsWith(" open stars 0"));
 		Assert.Contains("pop-ups CommonFlow: PopupPlayLevelFromMapConfirmPopUp(Clone) (IDLE)", map);
+		Assert.Contains(UnityEngine.Object.FindObjectsOfType<AudioSource>(), a => a.clip != null && a.clip.name == "map_star_" + stars);
 		Assert.Empty(Engine.Exceptions);
 
 		// A new start keeps both.
