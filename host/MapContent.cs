@@ -89,8 +89,9 @@ public static class MapContent
 		var portraits = new GameObject("FacebookPortraitMgr");
 		var portraitMgr = portraits.AddComponent<FacebookPlayerPortraitManager>();
 		GameObject portrait = Content.Child(portraits.transform, "PlayerPortrait");
-		portrait.AddComponent<SpriteRenderer>();
-		PopUpsContent.Set(portraitMgr, "_playerPortrait", portrait.AddComponent<FacebookCameraFacingBillboard>());
+		var playerPortrait = portrait.AddComponent<FacebookCameraFacingBillboard>();
+		PopUpsContent.Set(playerPortrait, "spriteRenderer", SocialContent.Frame(portrait));
+		PopUpsContent.Set(portraitMgr, "_playerPortrait", playerPortrait);
 		PopUpsContent.Set(portraitMgr, "_initializer", initializer);
 		initializer.FacebookPortrait = portrait.transform;
 		initializer.FacebooPortraitMgr = portraitMgr;

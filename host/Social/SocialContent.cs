@@ -35,7 +35,7 @@ public static class SocialContent
 	}
 
 	// A sprite renderer showing a blank picture.
-	static SpriteRenderer Frame(GameObject go)
+	public static SpriteRenderer Frame(GameObject go)
 	{
 		SpriteRenderer r = go.AddComponent<SpriteRenderer>();
 		r.sprite = Sprite.Create(new Texture2D(128, 128), new Rect(0, 0, 128, 128), new Vector2(0.5f, 0.5f), 100f);
