@@ -55,11 +55,16 @@ public static class GameplayHud
 		trail.shooter = data.NewShooterPrefab;
 		trail.trail = Content.Child<AnimationInOut>(data.NewShooterPrefab.transform, "Trail");
 		trail.trail.animation = trail.trail.gameObject.AddComponent<Animation>();
+		// A freed objective cell sends a star to the screen's star target too: the clear-top goal counts it there.
+		foreach (HexGrid grid in data.hexGridPrefabs) grid.GetComponent<SpecialPivotsHandler>().OnPivotFreePrefab = FreeStar("Pivot").gameObject;
 		foreach (BubbleData bd in data.data)
 		{
-			LPBubbleDiscard fx = bd.bubblePrefab.gameObject.AddComponent<LPBubbleDiscard>();
+			// A popped page sends a page to the star target (the pages goal counts it there) and bursts in its colour.
+			bool page = bd.bubblePrefab is BubblePaged;
+			LPBubbleDiscard fx = page ? bd.bubblePrefab.gameObject.AddComponent<LPBubbleDiscardPage>() : bd.bubblePrefab.gameObject.AddComponent<LPBubbleDiscard>();
 			fx.bubble = bd.bubblePrefab;
-			BubbleExplosionFX pop = Explosion("Pop_" + bd.descriptiveName);
+			BubbleExplosionFX pop = page ? PagePop() : Explosion("Pop_" + bd.descriptiveName);
+			if (page) fx.fxData.Add(new LPEffectData { onEvent = LPEffectEvent.MATCHED, position = LPEffectPosition.TOPARENT, prefab = FreeStar(bd.descriptiveName) });
 			fx.fxData.Add(new LPEffectData { onEvent = LPEffectEvent.MATCHED, position = LPEffectPosition.TOPARENT, prefab = pop });
 			fx.fxData.Add(new LPEffectData { onEvent = LPEffectEvent.ORPHAN, position = LPEffectPosition.TOPARENT,
 				prefab = bd.bubbleType == BubbleType.TARGET ? FreeStar(bd.descriptiveName) : Falling(bd, pop) });
@@ -77,6 +82,16 @@ public static class GameplayHud
 		go.AddComponent<Animator>();
 		BubbleExplosionFX e = go.AddComponent<BubbleExplosionFX>();
 		e.state = "Explosion";
+		return e;
+	}
+
+	static BubbleExplosionFX PagePop()
+	{
+		GameObject go = Engine.Prefab("Pop_Pages");
+		go.AddComponent<Animator>();
+		BubbleExplosionFXPageBubble e = go.AddComponent<BubbleExplosionFXPageBubble>();
+		e.state = "Explosion";
+		e.sprite = go.AddComponent<SpriteRenderer>();
 		return e;
 	}
 

@@ -117,6 +117,31 @@ public class HudTests
 		Assert.Contains("\ngoal FREE_STAR 1/2\n", Commands.Look());
 	}
 
+	// Level 4's blue pair sits on its two objective cells: popping it frees them, each sends a star to the target, the goal counts.
+	[Fact]
+	public void ClearTopGoalCountsTheFreedObjectiveCells()
+	{
+		Player.NewGame();
+		SingletonGameObject<PersistentDataSystem>.Instance.SetBetterLevelWon("Level_03");
+		Player.StartLevel("Level_04");
+		Assert.Contains("\ngoal CLEAR_TOP 0/2\n", Commands.Look());
+		Vector2 p = Main.camera.WorldToScreenPoint(Grid.nhc.GetWorldPosition(new BSHexCoord(6, -4)));
+		Assert.Contains("+ goal CLEAR_TOP 2/2\n", Commands.Run("shoot " + (int)p.x + " " + (int)p.y));
+	}
+
+	// Level 7's page pops to the loaded blue: a page flies to the target and the pages goal counts it.
+	[Fact]
+	public void PagesGoalCountsThePoppedPage()
+	{
+		Player.NewGame();
+		SingletonGameObject<PersistentDataSystem>.Instance.SetBetterLevelWon("Level_06");
+		Player.StartLevel("Level_07");
+		Assert.Contains("\ngoal PAGES 0/1\n", Commands.Look());
+		Assert.Equal(2, Main.newShootersManager.currentShooter.selectedBubble.bubbleId);
+		Vector2 p = Main.camera.WorldToScreenPoint(Grid.nhc.GetWorldPosition(new BSHexCoord(4, -3)));
+		Assert.Contains("+ goal PAGES 1/1\n", Commands.Run("shoot " + (int)p.x + " " + (int)p.y));
+	}
+
 	// Won with shots left: the party fires them for points, and the result pop-up opens after it with the saved score.
 	// The next level (timed) shows no shot count.
 	[Fact]
