@@ -13,7 +13,6 @@ public static class LevelEditorContent
 {
 	public const string Preference = "BubbleShooter_Editor";
 
-	static Transform conditions;
 
 	/// <summary>Sets the editor preference in the data folder (1 on, 0 off); BubbleShooter reads it at the start.</summary>
 	public static void SetPreference(int value)
@@ -36,9 +35,6 @@ public static class LevelEditorContent
 		P.Set(editor, "wallSelectionCross", Content.Child<SpriteRenderer>(go.transform, "WallCross").transform);
 		P.Set(editor, "editingLimits", P.Ui("EditingLimits", go.transform));
 		main.bShooterLevelEditorGameObject = go;
-		// The conditions panel shows the level's conditions once they are loaded.
-		conditions = null;
-		main.OnBubbleGameStartReady.AddListener(ShowConditions);
 	}
 
 	static SpriteRenderer Marker(string name)
@@ -98,8 +94,9 @@ public static class LevelEditorContent
 
 		ScrollRect scroll = P.Ui("Conditions", canvas).gameObject.AddComponent<ScrollRect>();
 		scroll.content = (RectTransform)P.Ui("Content", scroll.transform);
-		conditions = scroll.content;
-		conditionRow = ConditionRow();
+		ConditionsEditorView conditions = scroll.gameObject.AddComponent<ConditionsEditorView>();
+		P.Set(conditions, "conditionViewPrefab", ConditionRow());
+		P.Set(conditions, "content", scroll.content);
 	}
 
 	// The walls pop-up: the list of the grid's walls (a row selects its wall), the wall's type, position, size and
@@ -131,24 +128,6 @@ public static class LevelEditorContent
 		P.Button("Close", layer.transform, "Close", layer, "BtnClose");
 		return layer;
 	}
-
-	// One row per condition of the level, as the panel lists them when the level is ready.
-	static void ShowConditions()
-	{
-		if (conditions == null) return;
-		for (int i = conditions.childCount - 1; i >= 0; i--) UnityEngine.Object.Destroy(conditions.GetChild(i).gameObject);
-		ExclusiveConditionEditorView prefab = conditionRow;
-		int n = 0;
-		foreach (BSGameConditionBase c in BubbleShooter.Instance.gameConditionsManager.conditions)
-		{
-			ExclusiveConditionEditorView row = UnityEngine.Object.Instantiate(prefab);
-			row.name = "Condition" + n++;
-			row.transform.SetParent(conditions, false);
-			row.SetGameCondition(c);
-		}
-	}
-
-	static ExclusiveConditionEditorView conditionRow;
 
 	// A condition: its type (win/lose), name, its rules (rows of InclusiveConditionEditorView), add a rule, delete
 	// (pressed twice), up and down.
