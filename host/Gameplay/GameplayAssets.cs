@@ -153,11 +153,9 @@ public static class GameplayAssets
 		hg.data = go.AddComponent<HexGridDataComponent>();
 		hg.hexGridDisplacementControl = go.AddComponent<HexGridDisplacementControl>();
 		// A bubble of this grid that overlaps another grid's bubble is destroyed; the level's objective cells get a
-		// marker while free and an effect when they are freed.
+		// marker while free (the effect when they are freed is the HUD's, GameplayHud).
 		go.AddComponent<HexGridCollisionHandler>().hexGrid = hg;
-		SpecialPivotsHandler pivots = go.AddComponent<SpecialPivotsHandler>();
-		pivots.objectivePivotPrefab = Engine.Prefab(name + "ObjectivePivot");
-		pivots.OnPivotFreePrefab = Engine.Prefab(name + "PivotFreed");
+		go.AddComponent<SpecialPivotsHandler>().objectivePivotPrefab = Engine.Prefab(name + "ObjectivePivot");
 		return hg;
 	}
 

@@ -4,6 +4,7 @@ using ElmeNex.BubbleShooter;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
+using static Player;
 
 // Level 1 as a player gets there; its bottom row R=-4 holds pairs (Q 2,3 / 4,5 / 6,7 / 8,9), the shooter stands below.
 public class GameplayTests
@@ -11,20 +12,12 @@ public class GameplayTests
 	static BubbleShooter Main { get { return BubbleShooter.Instance; } }
 	static HexGrid Grid { get { return Main.level.hexGrids[0]; } }
 	static NewShooter Shooter { get { return Main.newShootersManager.currentShooter; } }
-	static Bubble At(int q, int r) { return Grid.nhc.GetBubbleFromHexCoord(new BSHexCoord(q, r)); }
-	static Vector3 Cell(int q, int r) { return Grid.nhc.GetWorldPosition(new BSHexCoord(q, r)); }
 	static Vector2 OnScreen(Vector3 world) { return Main.camera.WorldToScreenPoint(world); }
 
 	static void StartLevel1()
 	{
 		Player.NewGame();
 		Player.StartLevel("Level_01");
-	}
-
-	static string Shoot(Vector3 world)
-	{
-		Vector2 p = OnScreen(world);
-		return Commands.Run("shoot " + (int)p.x + " " + (int)p.y);
 	}
 
 	// The pair is shot from the side towards the shooter, so the bullet lands below the pair: three pop, 10 points each.

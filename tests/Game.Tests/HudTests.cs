@@ -4,19 +4,13 @@ using ElmeNex.BubbleShooter.Internal;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
+using static Player;
 
 // The gameplay screen's HUD and effects as `look` shows them, played through the host's commands.
 public class HudTests
 {
 	static BubbleShooter Main { get { return BubbleShooter.Instance; } }
 	static HexGrid Grid { get { return Main.level.hexGrids[0]; } }
-	static Bubble At(int q, int r) { return Grid.nhc.GetBubbleFromHexCoord(new BSHexCoord(q, r)); }
-
-	static string Group()
-	{
-		PopUpGroupAsset g = SingletonGameObject<CommonFlow>.Instance.popUpsMgr.currentGroup;
-		return g == null ? null : g.name;
-	}
 
 	// Level 1's bottom row holds pairs; shot from the side, the bullet lands below the pair of its colour and the three pop.
 	static string ShootAtPair()

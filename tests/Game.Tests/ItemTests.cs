@@ -4,6 +4,7 @@ using ElmeNex.BubbleShooter.Internal;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
+using static Player;
 
 // Power-ups, boosters, unlocks, spending coins and the item bag, as a player meets them.
 public class ItemTests
@@ -11,12 +12,6 @@ public class ItemTests
 	static PersistentDataSystem Pds { get { return SingletonGameObject<PersistentDataSystem>.Instance; } }
 
 	static HexGrid Grid { get { return BubbleShooter.Instance.level.hexGrids[0]; } }
-
-	static string ShootAt(int q, int r)
-	{
-		Vector3 p = BubbleShooter.Instance.camera.WorldToScreenPoint(Grid.nhc.GetWorldPosition(new BSHexCoord(q, r)));
-		return Commands.Run("shoot " + (int)p.x + " " + (int)p.y);
-	}
 
 	static int Id(int q, int r)
 	{
@@ -34,7 +29,7 @@ public class ItemTests
 		Pds.SetUnlockableItemUnlocked(UnlockableTypes.UNLOCK_POWERUP_FIREBALL, true);
 		Player.StartLevel("Level_01");
 		Assert.Contains("+ shooter 22:FireBall, ", Commands.Run("click Fireball"));
-		ShootAt(4, -2);
+		Shoot(Cell(4, -2));
 		Assert.Equal(0, Id(4, -2));
 		Assert.Equal(0, Id(4, -3));
 		Assert.DoesNotContain("FireBall", Commands.Look());
@@ -54,7 +49,7 @@ public class ItemTests
 		Player.StartLevel("Level_01");
 		Grid.ReplaceBall(Grid.nhc.GetBubbleFromHexCoord(new BSHexCoord(6, -4)), BubbleShooter.Instance.GetDataByName("Stone"));
 		Assert.Contains("+ shooter 21:ColorReplacement, ", Commands.Run("click ColorReplacement"));
-		ShootAt(6, -5);
+		Shoot(Cell(6, -5));
 		Assert.InRange(Id(6, -4), 1, 3);
 		Assert.DoesNotContain("ColorReplacement", Commands.Look().Split("\ngrid ")[1]);
 		Assert.Equal(0, Pds.GetPoweUpAmount(POWERUP_TYPES.ColorReplacement));

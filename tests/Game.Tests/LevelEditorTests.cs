@@ -5,6 +5,7 @@ using ElmeNex.BubbleShooter;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
+using static Player;
 
 // The level editor, switched on by its preference, on level 1: the editor's panel in gameplay, its modes, its
 // pop-up and condition rows, and a saved level played again.
@@ -12,7 +13,6 @@ public class LevelEditorTests
 {
 	static BubbleShooter Main { get { return BubbleShooter.Instance; } }
 	static HexGrid Grid { get { return Main.level.hexGrids[0]; } }
-	static Bubble At(int q, int r) { return Grid.nhc.GetBubbleFromHexCoord(new BSHexCoord(q, r)); }
 	static string Rule(int condition) { return "Condition" + condition + "/Rules/Content/Rule(Clone)/"; }
 
 	// A new game with the editor's preference set, level 1 started from the map, then Edit.

@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Linq;
+using ElmeNex.BubbleShooter;
+using ElmeNex.BubbleShooter.Internal;
 using UnityEngine;
 
 // The steps the tests share: a new game, and the way a player goes from the title into a level.
@@ -25,6 +27,22 @@ static class Player
 		string tap = MapButton(level);
 		string[] at = tap.Substring(tap.IndexOf(" at ") + 4).Split(' ');
 		Commands.Run("tap " + at[0] + " " + at[1]);
+	}
+
+	// The common flow's open pop-up group, null when none.
+	public static string Group()
+	{
+		PopUpGroupAsset g = SingletonGameObject<CommonFlow>.Instance.popUpsMgr.currentGroup;
+		return g == null ? null : g.name;
+	}
+
+	// In play: the bubble in a grid's cell, the cell's world position, and a shot at a world point.
+	public static Bubble At(int q, int r, int grid = 0) { return BubbleShooter.Instance.level.hexGrids[grid].nhc.GetBubbleFromHexCoord(new BSHexCoord(q, r)); }
+	public static Vector3 Cell(int q, int r, int grid = 0) { return BubbleShooter.Instance.level.hexGrids[grid].nhc.GetWorldPosition(new BSHexCoord(q, r)); }
+	public static string Shoot(Vector3 world)
+	{
+		Vector2 p = BubbleShooter.Instance.camera.WorldToScreenPoint(world);
+		return Commands.Run("shoot " + (int)p.x + " " + (int)p.y);
 	}
 
 	// What the game logs (Debug.Log) while run runs.

@@ -4,6 +4,7 @@ using ElmeNex.BubbleShooter.Internal;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
+using static Player;
 
 // Pop-ups, pause, settings, exit and the guided tutorials, through the host's commands as a player goes.
 public class PopUpTests
@@ -11,12 +12,6 @@ public class PopUpTests
 	static PersistentDataSystem Data { get { return SingletonGameObject<PersistentDataSystem>.Instance; } }
 
 	static PopUpsManager Pause { get { return Object.FindObjectOfType<PopUpManagerPauseGame>(); } }
-
-	static string Group()
-	{
-		PopUpGroupAsset g = SingletonGameObject<CommonFlow>.Instance.popUpsMgr.currentGroup;
-		return g == null ? null : g.name;
-	}
 
 	// In play: the level's win (or lose) rule becomes "fewer than 100 shots left", so the next shot ends the level so.
 	internal static void EndAtTheNextShot(BubbleGameConditionType end)

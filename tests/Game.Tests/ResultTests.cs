@@ -5,18 +5,13 @@ using ElmeNex.BubbleShooter.Internal;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
+using static Player;
 
 // Win, lose, continue, lives and time, played through the host's commands as a player would.
 public class ResultTests
 {
 	static PersistentDataSystem Data { get { return SingletonGameObject<PersistentDataSystem>.Instance; } }
 	static BShooterGameConditionsManager Conditions { get { return BubbleShooter.Instance.gameConditionsManager; } }
-
-	static string Group()
-	{
-		PopUpGroupAsset g = SingletonGameObject<CommonFlow>.Instance.popUpsMgr.currentGroup;
-		return g == null ? null : g.name;
-	}
 
 	// To match: at the empty cell, reachable in a straight line, beside a bubble of the loaded colour, one with a
 	// neighbour of its colour first. To lose: straight at the lowest bubble of another colour.

@@ -4,14 +4,13 @@ using ElmeNex.BubbleShooter.Internal;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
+using static Player;
 
 // The special bubbles, grids and walls of the shipped levels, each met as a player meets it: a shot, then what `look` shows.
 public class SpecialBubblesTests
 {
 	static BubbleShooter Main { get { return BubbleShooter.Instance; } }
 	static HexGrid Grid(int i) { return Main.level.hexGrids[i]; }
-	static Bubble At(int q, int r, int grid = 0) { return Grid(grid).nhc.GetBubbleFromHexCoord(new BSHexCoord(q, r)); }
-	static Vector3 Cell(int q, int r, int grid = 0) { return Grid(grid).nhc.GetWorldPosition(new BSHexCoord(q, r)); }
 	static NewShooter Shooter { get { return Main.newShootersManager.currentShooter; } }
 
 	// Level n as the map's confirm pop-up starts it (the target pop-up closed).
@@ -24,12 +23,6 @@ public class SpecialBubblesTests
 		SingletonGameObject<CommonFlow>.Instance.popUpsMgr.NewLevel(level, level.nextLevelName);
 		Commands.Settle();
 		Commands.Run("click Close");
-	}
-
-	static string Shoot(Vector3 world)
-	{
-		Vector2 p = Main.camera.WorldToScreenPoint(world);
-		return Commands.Run("shoot " + (int)p.x + " " + (int)p.y);
 	}
 
 	static void Swap()
