@@ -1,6 +1,5 @@
 // The "Main" scene (the title) as the editor holds it: MainScene with its buttons animator and its music, and a canvas
-// with the Play, Unlock and Clear buttons (each plays its click) wired to MainScene, the persistence debug panel, the
-// title artwork in the app's language (LocalizationImage, a blank placeholder sprite at Resources "TLP_Title_ENG", the
+// with the Play, Unlock and Clear buttons (each plays its click) wired to MainScene, the title artwork in the app's language (LocalizationImage, a blank placeholder sprite at Resources "TLP_Title_ENG", the
 // stand-in's system language being English), and the UC exit call on Escape (ExitGameMessage).
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -17,7 +16,6 @@ public static class MainContent
 		Click(P.Button<ButtonSound>("Play", scene.buttonsAnimator.transform, "Play", scene, "ClickedPlay"));
 		Click(P.Button<ButtonSound>("Unlock", scene.buttonsAnimator.transform, "Unlock", scene, "ClickedUnlock"));
 		Click(P.Button<ButtonSound>("Clear", scene.buttonsAnimator.transform, "Clear", scene, "ClickedClear"));
-		DataTestPanel.Build(canvas);
 		RewardsContent.Title(canvas);
 		Engine.RegisterResource("TLP_Title_ENG", Sprite.Create(new Texture2D(64, 32) { name = "TLP_Title_ENG" }, new Rect(0, 0, 64, 32), Vector2.zero));
 		GameObject title = new GameObject("Title", typeof(SpriteRenderer));

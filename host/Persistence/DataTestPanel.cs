@@ -1,5 +1,5 @@
-// The persistence debug panel of the title (PersistentDataSystemTest) as the editor holds it: its texts and a button
-// for each of its actions.
+// The persistence debug panel (PersistentDataSystemTest) as the editor holds it: its texts and a button for each of its
+// actions. It hands out lives, scores and levels, so no start of the program places it; a test puts it on the title.
 using UnityEngine;
 using P = PopUpsContent;
 

@@ -169,12 +169,14 @@ public class PersistenceTests
 		Assert.Equal(0, Data.GetLevelScore("Level_01"));
 	}
 
-	// The title's persistence panel: its buttons change lives, the test score and the best level as coded (its
-	// lives text counts on past the clamp until Refresh).
+	// The persistence debug panel, placed on the title: its buttons change lives, the test score and the best level as
+	// coded (its lives text counts on past the clamp until Refresh).
 	[Fact]
 	public void DebugPanelButtonsWriteThroughPersistentDataSystem()
 	{
 		Player.NewGame();
+		DataTestPanel.Build(UnityEngine.Object.FindObjectOfType<MainScene>().transform.Find("Canvas"));
+		Engine.Frame();
 		Commands.Run("click AddLive");
 		Assert.Contains("text MainScene/Canvas/PersistentDataSystemTest/Lives \"Lives: 6\"", Commands.Look());
 		Assert.Equal(AppData.maxLives, Data.GetLives());

@@ -135,13 +135,13 @@ public class PopUpTests
 		Assert.Empty(Engine.Exceptions);
 	}
 
-	// Escape on the title asks whether to leave; Close keeps the game, Exit ends the program (its own process: the
-	// game's singletons stay quitting for good).
+	// Escape on the title calls UC's exit on the Android activity and asks whether to leave; Close keeps the game, Exit
+	// ends the program (its own process: the game's singletons stay quitting for good).
 	[Fact]
 	public void EscapeOnTheTitleAsksAndExitEndsTheProgram()
 	{
 		Player.NewGame();
-		Commands.Run("key Escape");
+		Assert.Contains("UnityPlayerActivity ucGameExitGame()\n", Player.Logged(() => Commands.Run("key Escape")));
 		Assert.Equal(CommonFlowPopUpsManager.MASK_TUTORIAL_EXIT_GAME, Group());
 		Commands.Run("click Close");
 		Assert.Null(Group());

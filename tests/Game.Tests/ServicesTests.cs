@@ -81,12 +81,4 @@ public class ServicesTests
 		Assert.DoesNotContain("ShowMessage", Player.Logged(() => Player.StartLevel("Level_05")));
 		Assert.Empty(Engine.Exceptions);
 	}
-
-	// Escape on the title calls UC's exit on the Android activity.
-	[Fact]
-	public void EscapeOnTheTitleCallsUcExit()
-	{
-		Player.NewGame();
-		Assert.Contains("UnityPlayerActivity ucGameExitGame()\n", Player.Logged(() => Commands.Run("key Escape")));
-	}
 }
