@@ -49,8 +49,8 @@ public static class GameplayAssets
 		frost.animator = frost.gameObject.AddComponent<Animator>();
 		frost.rewind = Clip("Frost_Whole");
 		frost.animClips.Add(new HitAnim { lives = 1, clip = Clip("Frost_Cracked") });
-		// A plain bubble no colour matches: a colour replacement turns it into its colour.
-		Add(11, "Stone", BubbleType.NORMAL, typeof(Bubble), false);
+		// A bubble no colour matches; a colour replacement leaves it as it is (not one of the special ids it acts on).
+		Add(11, "Stone", BubbleType.SPECIAL, typeof(Bubble), false);
 		// Two portals, each the other's exit: the shot goes through, it does not stop on them.
 		foreach (int id in new[] { 13, 14 })
 		{

@@ -38,21 +38,25 @@ public class ItemTests
 		Assert.Equal(0, Pds.GetPoweUpAmount(POWERUP_TYPES.Fireball));
 	}
 
-	// Level 1 with a stone (a bubble no colour matches) in its lowest row: the colour replacement shot below it turns
-	// the stone into a colour of the level, and leaves no bubble of its own.
+	// Level 3 unlocks it with three: shot under the mixed bottom rows, it turns the plain bubbles around where it lands
+	// (two steps deep) into one colour and leaves no bubble of its own; a shot of that colour then pops them.
 	[Fact]
-	public void ColorReplacementRecoloursWhereItLands()
+	public void ColorReplacementRecoloursAroundWhereItLands()
 	{
 		Player.NewGame();
-		Pds.SetPowerUpAmount(POWERUP_TYPES.ColorReplacement, 1);
-		Pds.SetUnlockableItemUnlocked(UnlockableTypes.UNLOCK_POWERUP_COLOR_REPLACEMENT, true);
-		Player.StartLevel("Level_01");
-		Grid.ReplaceBall(Grid.nhc.GetBubbleFromHexCoord(new BSHexCoord(6, -4)), BubbleShooter.Instance.GetDataByName("Stone"));
+		Pds.metodoChorraParaUnlockButton("Level_02");
+		Player.StartLevel("Level_03");
 		Assert.Contains("+ shooter 21:ColorReplacement, ", Commands.Run("click ColorReplacement"));
-		Shoot(Cell(6, -5));
-		Assert.InRange(Id(6, -4), 1, 3);
+		string said = Shoot(Cell(6, -6));
+		int colour = Id(6, -5);
+		int[] around = { Id(4, -5), Id(5, -5), Id(7, -5), Id(4, -4), Id(5, -4), Id(6, -4) };
+		Assert.All(around, id => Assert.Equal(colour, id));
+		Assert.Contains(" 6,-5=" + colour + ":", said);
 		Assert.DoesNotContain("ColorReplacement", Commands.Look().Split("\ngrid ")[1]);
-		Assert.Equal(0, Pds.GetPoweUpAmount(POWERUP_TYPES.ColorReplacement));
+		Assert.Equal(2, Pds.GetPoweUpAmount(POWERUP_TYPES.ColorReplacement));
+		if (BubbleShooter.Instance.newShootersManager.currentShooter.selectedBubble.bubbleId != colour) Swap();
+		Shoot(Cell(6, -6));
+		Assert.All(new[] { Id(6, -5), Id(4, -5), Id(7, -5), Id(4, -4), Id(6, -4) }, id => Assert.Equal(0, id));
 		Assert.Empty(Engine.Exceptions);
 	}
 

@@ -45,6 +45,13 @@ static class Player
 		return Commands.Run("shoot " + (int)p.x + " " + (int)p.y);
 	}
 
+	// A tap on the shooter swaps its loaded bullets.
+	public static void Swap()
+	{
+		Vector2 p = BubbleShooter.Instance.camera.WorldToScreenPoint(BubbleShooter.Instance.newShootersManager.currentShooter.body.position);
+		Commands.Run("tap " + (int)p.x + " " + (int)p.y);
+	}
+
 	// What the game logs (Debug.Log) while run runs.
 	public static string Logged(Action run)
 	{

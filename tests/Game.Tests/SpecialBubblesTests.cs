@@ -25,12 +25,6 @@ public class SpecialBubblesTests
 		Commands.Run("click Close");
 	}
 
-	static void Swap()
-	{
-		Vector2 p = Main.camera.WorldToScreenPoint(Shooter.body.position);
-		Commands.Run("tap " + (int)p.x + " " + (int)p.y);
-	}
-
 	// Level 4's fogs hide a red bubble: a hit shows it.
 	[Fact]
 	public void FogShowsItsHiddenBubbleWhenHit()
