@@ -66,6 +66,12 @@ public class BoosterActivator : MonoBehaviour
 			{
 				main.newShootersManager.currentShooter.bulletsProvider.Consume(-extraBubbles);
 			}
+			// The shots counter showed the count on this same start event, before these were added.
+			VisualBulletsCounter counter = FindObjectOfType<VisualBulletsCounter>();
+			if (counter != null)
+			{
+				counter.ForceContent(main.gameConditionsManager.shotsRemaining.ToString());
+			}
 			AnalyticsManager.MovesGainedByBooster(extraBubbles);
 		}
 		else

@@ -59,12 +59,13 @@ public static class GameplayHud
 		foreach (HexGrid grid in data.hexGridPrefabs) grid.GetComponent<SpecialPivotsHandler>().OnPivotFreePrefab = FreeStar("Pivot").gameObject;
 		foreach (BubbleData bd in data.data)
 		{
-			// A popped page sends a page to the star target (the pages goal counts it there) and bursts in its colour.
+			// A popped page sends a page to the star target (the pages goal counts it there) and bursts in its colour; a
+			// freed star (it dies matched, BubbleStar) sends its star there too.
 			bool page = bd.bubblePrefab is BubblePaged;
 			LPBubbleDiscard fx = page ? bd.bubblePrefab.gameObject.AddComponent<LPBubbleDiscardPage>() : bd.bubblePrefab.gameObject.AddComponent<LPBubbleDiscard>();
 			fx.bubble = bd.bubblePrefab;
 			BubbleExplosionFX pop = page ? PagePop() : Explosion("Pop_" + bd.descriptiveName);
-			if (page) fx.fxData.Add(new LPEffectData { onEvent = LPEffectEvent.MATCHED, position = LPEffectPosition.TOPARENT, prefab = FreeStar(bd.descriptiveName) });
+			if (page || bd.bubbleType == BubbleType.TARGET) fx.fxData.Add(new LPEffectData { onEvent = LPEffectEvent.MATCHED, position = LPEffectPosition.TOPARENT, prefab = FreeStar(bd.descriptiveName) });
 			fx.fxData.Add(new LPEffectData { onEvent = LPEffectEvent.MATCHED, position = LPEffectPosition.TOPARENT, prefab = pop });
 			fx.fxData.Add(new LPEffectData { onEvent = LPEffectEvent.ORPHAN, position = LPEffectPosition.TOPARENT,
 				prefab = bd.bubbleType == BubbleType.TARGET ? FreeStar(bd.descriptiveName) : Falling(bd, pop) });

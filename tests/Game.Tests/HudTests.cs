@@ -98,20 +98,21 @@ public class HudTests
 		Assert.Matches("\ngoal TIME [0-9] red\n", Commands.Look());
 	}
 
-	// A freed star flies to the screen's star target; when its star has played there the goal counts it.
+	// Level 5's stars free themselves after the first shot and the level is won: each flies to the screen's star
+	// target and, when its star has played there, the goal counts it.
 	[Fact]
-	public void FreedStarFliesToTheTargetAndTheGoalCountsIt()
+	public void FreedStarsFlyToTheTargetAndTheGoalCountsThem()
 	{
 		Player.NewGame();
 		SingletonGameObject<PersistentDataSystem>.Instance.SetBetterLevelWon("Level_04");
 		Player.StartLevel("Level_05");
 		Assert.Contains("\ngoal FREE_STAR 0/2\n", Commands.Look());
-		Main.turnsProvider.BubbleOrphanDestroy(Grid.bubbles.First(b => b.bubbleId == 7));
-		Commands.Run("wait 3");
-		Assert.Contains("\ngoal FREE_STAR 1/2\n", Commands.Look());
+		Assert.Contains("Popup_you_won", Shoot(Cell(4, -4)));
+		Assert.Contains("\ngoal FREE_STAR 2/2\n", Commands.Look());
 	}
 
-	// Level 4's blue pair sits on its two objective cells: popping it frees them, each sends a star to the target, the goal counts.
+	// Level 4 starts with the extra bubbles its booster tutorial switches on: the counter shows them from the start.
+	// Its blue pair sits on its two objective cells: popping it frees them, each sends a star to the target, the goal counts.
 	[Fact]
 	public void ClearTopGoalCountsTheFreedObjectiveCells()
 	{
@@ -119,6 +120,7 @@ public class HudTests
 		SingletonGameObject<PersistentDataSystem>.Instance.SetBetterLevelWon("Level_03");
 		Player.StartLevel("Level_04");
 		Assert.Contains("\ngoal CLEAR_TOP 0/2\n", Commands.Look());
+		Assert.Matches("shots left 33 (.|\n)*\nshots counter 33\n", Commands.Look());
 		Vector2 p = Main.camera.WorldToScreenPoint(Grid.nhc.GetWorldPosition(new BSHexCoord(6, -4)));
 		Assert.Contains("+ goal CLEAR_TOP 2/2\n", Commands.Run("shoot " + (int)p.x + " " + (int)p.y));
 	}
