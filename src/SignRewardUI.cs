@@ -74,8 +74,9 @@ public class SignRewardUI : SignReward {
 			UcSend.GainItems(string.Empty,string.Empty,0,"EXTRA_BUBBLES","SignReward",rewardItems[rewardid].Amount);
 					break;
 				case "EXTRA_TIME":
-					temp = SingletonGameObject<PersistentDataSystem>.Instance.GetBoosterAmount (BOOSTER_TYPES.EXTRA_TIME);
-					SingletonGameObject<PersistentDataSystem>.Instance.SetBoosterAmount (BOOSTER_TYPES.EXTRA_TIME, temp + rewardItems [rewardid].Amount);
+					// Extra time shares the EXTRA_BUBBLES stock, the one the boosters read.
+					temp = SingletonGameObject<PersistentDataSystem>.Instance.GetBoosterAmount (BOOSTER_TYPES.EXTRA_BUBBLES);
+					SingletonGameObject<PersistentDataSystem>.Instance.SetBoosterAmount (BOOSTER_TYPES.EXTRA_BUBBLES, temp + rewardItems [rewardid].Amount);
 			UcSend.GainItems(string.Empty,string.Empty,0,"EXTRA_TIME","SignReward",rewardItems[rewardid].Amount);
 					break;
 				case "SLOT":

@@ -160,7 +160,8 @@ public class ItemTests
 		Assert.Equal(3, Pds.GetPoweUpAmount(POWERUP_TYPES.Rainbow));
 	}
 
-	// Level 4 unlocks extra bubbles: its confirm pop-up shows the booster open with three, given once.
+	// Level 4 unlocks extra bubbles: its confirm pop-up shows the booster open with three more than the first day's
+	// reward (one extra time, kept in the same stock), given once.
 	[Fact]
 	public void LevelFourUnlocksExtraBubblesWithThreeOnce()
 	{
@@ -168,11 +169,11 @@ public class ItemTests
 		Pds.metodoChorraParaUnlockButton("Level_03");
 		Commands.Run("click Play");
 		Player.TapLevel("Level_04");
-		Assert.Contains("ExtraBubblesSlot/Count \"3\"", Commands.Look());
-		Assert.Equal(3, Pds.GetBoosterAmount(BOOSTER_TYPES.EXTRA_BUBBLES));
+		Assert.Contains("ExtraBubblesSlot/Count \"4\"", Commands.Look());
+		Assert.Equal(4, Pds.GetBoosterAmount(BOOSTER_TYPES.EXTRA_BUBBLES));
 		Commands.Run("click Close");
 		Player.TapLevel("Level_04");
-		Assert.Equal(3, Pds.GetBoosterAmount(BOOSTER_TYPES.EXTRA_BUBBLES));
+		Assert.Equal(4, Pds.GetBoosterAmount(BOOSTER_TYPES.EXTRA_BUBBLES));
 		Assert.Empty(Engine.Exceptions);
 	}
 

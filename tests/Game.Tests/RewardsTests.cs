@@ -9,17 +9,20 @@ public class RewardsTests
 {
 	static PersistentDataSystem Data { get { return SingletonGameObject<PersistentDataSystem>.Instance; } }
 
-	// The first start of a day shows the panel and grants day 1's reward; a second start that day shows none; on the
-	// next day the panel grants day 2's (20 coins).
+	// The first start of a day shows the panel and grants day 1's reward (extra time, in the stock the level's extra
+	// bubbles booster shows once unlocked); a second start that day shows none; on the next day the panel grants day 2's (20 coins).
 	[Fact]
 	public void SignRewardShowsOncePerDayAndGrantsTheNextDaysReward()
 	{
 		Player.NewGame();
 		Assert.Contains("text MainScene/Canvas/SignReward/SignRewardUI(Clone)/Days/Day1/Claimed \"claimed\"", Commands.Look());
-		Assert.Equal(1, Data.GetBoosterAmount(BOOSTER_TYPES.EXTRA_TIME));
 		Assert.Equal(1, Data.GetCurrSignRewardID());
 		Commands.Run("click OK");
 		Assert.DoesNotContain("SignRewardUI", Commands.Look());
+		Data.SetUnlockableItemUnlocked(UnlockableTypes.UNLOCK_BOOSTER_EXTRA_BUBBLES, true);
+		Commands.Run("click Play");
+		Player.TapLevel("Level_01");
+		Assert.Contains("/ExtraBubblesSlot/Count \"1\"\n", Commands.Look());
 
 		PlayerPrefs.Save();
 		Content.Start(1);

@@ -75,11 +75,11 @@ namespace UnityEngine.StandIn
 			return Release();
 		}
 
-		/// <summary>Types into an input field: it is selected (focused), gets the text, and the edit ends.</summary>
+		/// <summary>Types into an input field: it is selected (focused; again if it still is selected), gets the text, and the edit ends.</summary>
 		public static void Type(InputField field, string text)
 		{
 			EventSystem es = EventSystem.current;
-			if (es != null) es.SetSelectedGameObject(field.gameObject);
+			if (es != null && es.currentSelectedGameObject != field.gameObject) es.SetSelectedGameObject(field.gameObject);
 			else field.ActivateInputField();
 			if (!field.isFocused) return;
 			field.text = text;
