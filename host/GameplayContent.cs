@@ -34,6 +34,10 @@ public static class GameplayContent
 			});
 		levels.FinalLevelIndex = goals.Length - 1;
 		ItemsContent.Unlocks(levels);
+		// The in-level tutorials where each taught thing is first met: the swap on level 1, the rainbow (unlocked on
+		// level 1, three in stock) on level 2.
+		levels.datas[0].tutorialPopupId = Tutorials.BallChange;
+		levels.datas[1].tutorialPopupId = Tutorials.Rainbow;
 		return levels;
 	}
 

@@ -8,6 +8,8 @@ public class CommonFlowPopUpsManager : PopUpsManager
     public BOOSTER_TYPES booster;
     private string sceneToLoad;
     public string nextPopUp = string.Empty;
+    /// <summary>The started level's tutorial pop-up, shown once its target pop-up closes.</summary>
+    public string nextTutorialPopUp = string.Empty;
 
     public static readonly string MENU_SCENE = "worldscroll 1";
     public static readonly string POPUP_PLAYLEVELFROMMAP_CONFIRM = "PopupPlayLevelFromMapConfirmPopUp";
@@ -58,6 +60,7 @@ public class CommonFlowPopUpsManager : PopUpsManager
     protected override void OnEnable()
     {
         base.OnEnable();
+        OnCloseCurrentPopUp += OnClosedCurrentPopUp;
     }
 
     protected void OnOpenedOkPopup(string popUpName)
@@ -66,6 +69,11 @@ public class CommonFlowPopUpsManager : PopUpsManager
 
     protected void OnClosedCurrentPopUp()
     {
+        if (!string.IsNullOrEmpty(nextTutorialPopUp))
+        {
+            ShowPopUpGroup(nextTutorialPopUp);
+            nextTutorialPopUp = string.Empty;
+        }
     }
 
     protected override void OnDisable()
@@ -149,6 +157,8 @@ public class CommonFlowPopUpsManager : PopUpsManager
         {
             ShowPopUpGroup(nextPopUp);
             nextPopUp = string.Empty;
+            GameLevelData level = SingletonGameObject<PersistentDataSystem>.Instance.gameLevelsData.getLevelDataByName(SingletonGameObject<BubbleShooter>.Instance.levelFileName);
+            nextTutorialPopUp = level != null ? level.tutorialPopupId : string.Empty;
         }
         else if (SingletonGameObject<BubbleShooter>.Instance.bubbleShooterGameStarted)
         {

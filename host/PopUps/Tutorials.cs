@@ -1,6 +1,6 @@
 // The guided tutorials as the editor holds them. On the map: the level that unlocks a booster shows that booster's
 // guided tutorial once (WorldButton.showGuidedTutorial; the masks are MapPopUps.BoosterTutorial). In play: a tutorial
-// pop-up (TutorialPopUpLayer, opened by its id as a button wired in the editor opens it) whose Close opens its guided
+// pop-up (TutorialPopUpLayer, the level's tutorialPopupId, opened after its target pop-up) whose Close opens its guided
 // tutorial the first time: swapping the bullets, and the rainbow aimed off the left wall. Each mask layer places its
 // mask by the screen's aspect ratio (CameraAspectRatioSetter, with CommonFlow).
 using System.Collections.Generic;

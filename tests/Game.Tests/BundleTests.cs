@@ -79,6 +79,8 @@ public class BundleTests
 		Assert.Contains("\"Clear the top of the board\"", Commands.Look());
 		Commands.Run("click Play");
 		Commands.Run("click Close");
+		Commands.Run("click Close");
+		Commands.Run("click Tap");
 		Commands.Run("click Rainbow");
 		Commands.Run("click Pack1");
 		SingletonGameObject<ManagerAppConfig>.Instance.configData.showPriceAndroid = false;

@@ -41,6 +41,8 @@ public class GameplayTests
 	public void NonMatchingShotSticksAndFallsWhenWhatHoldsItPops()
 	{
 		StartLevel1();
+		// The swap tutorial's tap loaded the blue first: swapped back.
+		Swap();
 		Assert.Contains("\nshooter 1:Red, 2:Blue\n", Commands.Look());
 		Shoot(Cell(7, -4));
 		Assert.Equal(1, At(7, -5).bubbleId);

@@ -30,7 +30,10 @@ public class HudTests
 		Commands.Run("click Play");
 		Assert.Contains("\nbubbles popping in 40\n", Commands.Look());
 		Assert.All(Grid.bubbles, b => Assert.True(b.transform.localScale.x < 1f));
-		Assert.Contains("- bubbles popping in 40", Commands.Run("click Close"));
+		// The level's swap tutorial follows the target: closed, its guided tap done.
+		Commands.Run("click Close");
+		Commands.Run("click Close");
+		Assert.Contains("- bubbles popping in 40", Commands.Run("click Tap"));
 		Assert.All(Grid.bubbles, b => Assert.Equal(Vector3.one, b.transform.localScale));
 	}
 
@@ -90,8 +93,7 @@ public class HudTests
 		SingletonGameObject<PersistentDataSystem>.Instance.SetBetterLevelWon("Level_01");
 		Player.StartLevel("Level_02");
 		Assert.Contains("\ngoal TIME 90\n", Commands.Look());
-		// The clock runs from the first shot.
-		Commands.Run("shoot 360 900");
+		// The clock runs from the first shot, the one the level's rainbow tutorial guides as it starts.
 		Commands.Run("wait 80");
 		Assert.DoesNotContain(" red\n", Commands.Look());
 		Commands.Run("wait 1.5");

@@ -64,7 +64,8 @@ static class Player
 	}
 
 	// From the title to the level's confirm pop-up, Play (and the target pop-up closed when the level starts). The first
-	// time at a level that unlocks a booster its guided tutorial leads instead: tap the booster, tap Play.
+	// time at a level that unlocks a booster its guided tutorial leads instead: tap the booster, tap Play. A level's
+	// tutorial pop-up after the target is closed, and its guided tutorial's taps done the first time.
 	public static void StartLevel(string level)
 	{
 		Commands.Run("click Play");
@@ -73,5 +74,7 @@ static class Player
 			Commands.Run("click Tap");
 		Commands.Run(Commands.Look().Contains("Popup_GuidedTutorial_Booster_Continue(Clone)") ? "click Tap" : "click Play");
 		if (Application.loadedLevelName == "Gameplay_dyn") Commands.Run("click Close");
+		if (Group() != null && Group().StartsWith("Popup_Tutorial_")) Commands.Run("click Close");
+		while (Group() != null && Group().StartsWith("Popup_GuidedTutorial_")) Commands.Run("click Tap");
 	}
 }

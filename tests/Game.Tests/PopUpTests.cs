@@ -202,44 +202,53 @@ public class PopUpTests
 		Assert.Empty(Engine.Exceptions);
 	}
 
-	// A tutorial pop-up's Close opens its guided tutorial, whose tap swaps the loaded bubbles; the next time it just closes.
+	// From the map into the level, the target pop-up closed: what opens then.
+	static string PastTheTarget(string level)
+	{
+		Commands.Run("click Play");
+		Player.TapLevel(level);
+		Commands.Run("click Play");
+		return Commands.Run("click Close");
+	}
+
+	// Level 1's swap tutorial pop-up follows its target; its Close opens the guided tutorial, whose tap swaps the loaded
+	// bubbles. Played again, the level shows the pop-up, and its Close just closes.
 	[Fact]
 	public void ATutorialPopUpGuidesOnceAndItsTapSwapsTheBubbles()
 	{
 		Player.NewGame();
-		Player.StartLevel("Level_01");
-		Open(Tutorials.BallChange);
+		Assert.Contains("opened " + Tutorials.BallChange + "\n", PastTheTarget("Level_01"));
 		Commands.Run("click Close");
 		Assert.Equal(CommonFlowPopUpsManager.MASK_TUTORIAL_BALL_CHANGE, Group());
-		NewShooter shooter = BubbleShooter.Instance.newShootersManager.currentShooter;
-		int loaded = shooter.selectedBubble.bubbleId;
-		Commands.Run("click Tap");
+		string tapped = Commands.Run("click Tap");
+		Assert.Contains("- shooter 1:Red, 2:Blue\n", tapped);
+		Assert.Contains("+ shooter 2:Blue, 1:Red\n", tapped);
 		Assert.Null(Group());
-		Assert.NotEqual(loaded, shooter.selectedBubble.bubbleId);
 
-		Open(Tutorials.BallChange);
+		Commands.Run("click Pause");
+		Commands.Run("click Exit");
+		Assert.Contains("opened " + Tutorials.BallChange + "\n", PastTheTarget("Level_01"));
 		Commands.Run("click Close");
 		Assert.Null(Group());
 		Assert.Empty(Engine.Exceptions);
 	}
 
-	// The rainbow's guided tutorial loads a rainbow from stock, then aims it off the wall and shoots it.
+	// Level 2's rainbow tutorial pop-up follows its target; its guided tutorial loads a rainbow from stock, then aims it
+	// off the wall and shoots it.
 	[Fact]
 	public void TheRainbowTutorialUsesThePowerUpAndShootsIt()
 	{
 		Player.NewGame();
 		Data.SetPowerUpAmount(POWERUP_TYPES.Rainbow, 1);
 		Data.SetUnlockableItemUnlocked(UnlockableTypes.UNLOCK_POWERUP_RAINBOW, true);
-		Player.StartLevel("Level_01");
-		Open(Tutorials.Rainbow);
+		Data.SetBetterLevelWon("Level_01");
+		Assert.Contains("opened " + Tutorials.Rainbow + "\n", PastTheTarget("Level_02"));
 		Commands.Run("click Close");
-		Commands.Run("click Tap");
+		Assert.Contains("+ shooter 20:Rainbow, ", Commands.Run("click Tap"));
 		Assert.Equal(0, Data.GetPoweUpAmount(POWERUP_TYPES.Rainbow));
 		Assert.Equal(CommonFlowPopUpsManager.MASK_TUTORIAL_RAINBOW_SHOOT, Group());
-		int shots = BubbleShooter.Instance.gameConditionsManager.shotsRemaining;
-		Commands.Run("click Tap");
+		Assert.Contains("- shooter 20:Rainbow, ", Commands.Run("click Tap"));
 		Assert.Null(Group());
-		Assert.Equal(shots - 1, BubbleShooter.Instance.gameConditionsManager.shotsRemaining);
 		Assert.Empty(Engine.Exceptions);
 	}
 }
