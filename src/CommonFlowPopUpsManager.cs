@@ -9,7 +9,7 @@ public class CommonFlowPopUpsManager : PopUpsManager
     private string sceneToLoad;
     public string nextPopUp = string.Empty;
     /// <summary>The started level's tutorial pop-up, shown once its target pop-up closes.</summary>
-    public string nextTutorialPopUp = string.Empty;
+    private string nextTutorialPopUp = string.Empty;
 
     public static readonly string MENU_SCENE = "worldscroll 1";
     public static readonly string POPUP_PLAYLEVELFROMMAP_CONFIRM = "PopupPlayLevelFromMapConfirmPopUp";
