@@ -121,7 +121,7 @@ public class IntroBubblesEffects : BubbleShooterMonoBehaviour
 		{
 			// In timed levels the time left becomes the shot count. For example, a limit of 60
 			// with 45 elapsed gives 15 shots.
-			shoots = gameConditionsManager.timeConditions[0].inclusiveConditions[0].number - main.levelTime;
+			shoots = gameConditionsManager.GetMaxTime() - main.levelTime;
 			int loadedBullets = newShootersManager.currentShooter.populatedSlots;
 			// Bullets already loaded in the shooter count toward the total, so only the rest are
 			// left in the provider.

@@ -119,4 +119,52 @@ public class GameplayTests
 		Assert.DoesNotContain(hanging, orphans);
 		Assert.All(orphans, b => Assert.True(b.newHexCoord.r <= -9));
 	}
+
+	// The shot flies at the shooter's speed: it lands once the aiming line's length at that speed has gone by.
+	[Fact]
+	public void ShotFliesAtTheShootersSpeed()
+	{
+		StartLevel1();
+		float shot = 0f, landed = 0f;
+		Main.OnBulletShot.AddListener((s, b) => shot = Time.time);
+		Main.OnBubbleCreated.AddListener(b => landed = Time.time);
+		Shoot(Cell(5, -4));
+		float flight = Shooter.bounceDatas[Shooter.bounceDatas.Count - 1].distance / Shooter.speed;
+		Assert.InRange(landed - shot, flight - 0.05f, flight + 0.05f);
+	}
+
+	// The pool is filled at the start with its amount of each plain colour: level 1 takes none of the yellow ones.
+	[Fact]
+	public void PoolHoldsItsAmountOfEachColour()
+	{
+		StartLevel1();
+		Transform pool = Main.sProvider.transform;
+		int yellow = 0;
+		for (int i = 0; i < pool.childCount; i++)
+		{
+			Bubble b = pool.GetChild(i).GetComponent<Bubble>();
+			if (b != null && !b.gameObject.activeSelf && b.bubbleId == 4) yellow++;
+		}
+		Assert.Equal(Main.bShooterData.bubblePoolAmmoutById, yellow);
+	}
+
+	// Level 1 saved with "out of time" losing only under 20 points, its score rule listed first: the clock counts to
+	// the TIME rule's 1 second, and a player who scored 30 plays on past it.
+	[Fact]
+	public void TimeRuleAfterAScoreRuleSetsTheLimitAndLosesOnlyWithBoth()
+	{
+		Player.NewGame();
+		Player.SaveLevel("Level_01", "{\"cMode\":7,\"cOperator\":2,\"number\":25,\"bubbleIds\":[]}",
+			"{\"cMode\":5,\"cOperator\":4,\"number\":20,\"bubbleIds\":[]},{\"cMode\":8,\"cOperator\":2,\"number\":1,\"bubbleIds\":[]}");
+		Player.StartLevel("Level_01");
+		Assert.Contains("\nscore 0 shots left 0 time 0 of 1\n", Commands.Look());
+		int id = Shooter.selectedBubble.bubbleId, q = 2;
+		while (At(q, -4).bubbleId != id || At(q + 1, -4).bubbleId != id) q += 2;
+		Shoot(Cell(q < 5 ? q : q + 1, -4));
+		Assert.Equal(30, Main.gameConditionsManager.score);
+		Commands.Run("wait 2");
+		Assert.False(Main.bubbleLosed);
+		Assert.Null(Group());
+		Assert.True(Main.levelTime > 1);
+	}
 }

@@ -153,4 +153,28 @@ public class LevelEditorTests
 		Assert.Equal("Level_07", Main.levelFileName);
 		Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "Level_07.map")));
 	}
+
+	// A wall saved over part of the ceiling, played again and moved away: the cells it shared stay blocked by the ceiling.
+	[Fact]
+	public void WallMovedOffTheCeilingLeavesTheCeilingsCellsBlocked()
+	{
+		EditLevel1();
+		Commands.Run("click EditWalls");
+		Commands.Run("click Add");
+		Commands.Run("click Wall(Clone)");
+		Commands.Run("type sizeX 4");
+		Commands.Run("type coordX 3.5");
+		Commands.Run("type coordY 1");
+		Commands.Run("click Save");
+
+		Content.Start(1);
+		Player.StartLevel("Level_01");
+		Commands.Run("click Edit");
+		Commands.Run("click EditWalls");
+		Commands.Run("click Wall(Clone)");
+		Assert.Contains(Grid.walls[3].affectedHexHolders, h => h.q == 3 && h.r == 1);
+		Commands.Run("type coordY -6");
+		Assert.True(Grid.nhc.IsType(3, 1, BSHexCoordType.BLOCKED));
+		Assert.Empty(Engine.Exceptions);
+	}
 }

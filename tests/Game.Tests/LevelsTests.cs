@@ -22,4 +22,19 @@ public class LevelsTests
 			Assert.Empty(Engine.Exceptions);
 		}
 	}
+
+	// Level 1 saved with its grid turned 30 degrees: the grid stays turned once the level runs.
+	[Fact]
+	public void TurnedGridKeepsItsAngle()
+	{
+		GameLevelData level = GameplayContent.LevelsData().datas[0];
+		Player.NewGame();
+		Player.SaveLevel(level.levelName, "\"rotation\":0,", "\"rotation\":30,");
+		Commands.Run("click Play");
+		BubbleShooter.Instance.levelFileName = level.levelName;
+		SingletonGameObject<CommonFlow>.Instance.popUpsMgr.NewLevel(level, level.nextLevelName);
+		Commands.Settle();
+		Assert.Equal(30f, BubbleShooter.Instance.level.hexGrids[0].transform.eulerAngles.z, 1);
+		Assert.Empty(Engine.Exceptions);
+	}
 }

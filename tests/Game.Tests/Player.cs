@@ -77,4 +77,13 @@ static class Player
 		if (Group() != null && Group().StartsWith("Popup_Tutorial_")) Commands.Run("click Close");
 		while (Group() != null && Group().StartsWith("Popup_GuidedTutorial_")) Commands.Run("click Tap");
 	}
+
+	// The shipped level's file with one piece changed, saved in the data folder as the editor's Save writes it: the
+	// level is built from it from then on.
+	public static void SaveLevel(string level, string from, string to)
+	{
+		string json = Resources.Load<TextAsset>("Levels/" + level).text;
+		if (!json.Contains(from)) throw new ArgumentException(from);
+		using (var w = new BinaryWriter(File.Create(Path.Combine(Application.persistentDataPath, level + ".map")))) w.Write(json.Replace(from, to));
+	}
 }

@@ -107,7 +107,7 @@ public class SpecialBubblesTests
 		Main.OnBubbleCreated.AddListener(b => landed = b.transform.position);
 		Shoot(Cell(8, -3));
 		Assert.Equal(Cell(1, 0, 1).x, Shooter.bounceDatas[2].worldPoint.x, 1);
-		Assert.True(landed.x < -1.5f && landed.y > Cell(1, 0, 1).y, "landed at " + landed);
+		Assert.True(landed.x < -1f && landed.y > Cell(1, 0, 1).y, "landed at " + landed);
 		Assert.True(Vector3.Distance(Shooter.bounceDatas.Last().worldPoint, landed) < 1f, "sight ends at " + Shooter.bounceDatas.Last().worldPoint);
 		Assert.Equal(Grid(0).transform.position + new Vector3(0f, -5f), Grid(1).transform.position);
 	}

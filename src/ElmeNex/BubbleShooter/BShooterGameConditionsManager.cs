@@ -38,10 +38,10 @@ namespace ElmeNex.BubbleShooter
 
         public int GetMaxTime()
         {
-            // Only the first rule of the first time condition gives the limit. The list is filled
-            // from conditions that contain a TIME rule, but that rule need not be at index 0.
+            // The TIME rule of the first time condition gives the limit; it need not be the
+            // condition's first rule.
             if(timeConditions.Count> 0)
-            return timeConditions[0].inclusiveConditions[0].number;
+            return timeConditions[0].inclusiveConditions.Find(gcd => gcd.cMode == BubbleGameConditionMode.TIME).number;
 
             return 0;
         }
@@ -1205,15 +1205,36 @@ namespace ElmeNex.BubbleShooter
 
             foreach(BSGameConditionBase gcb in timeConditions)
             {
+                // Every rule of the condition must hold, its other rules read as the win and
+                // lose checks read them.
+                conditionMatched = true;
                 foreach (GameConditionData gcd in gcb.inclusiveConditions)
                 {
                     // cachedGCD becomes the last rule seen, not necessarily a TIME rule.
-                    // conditionMatched is not reset per condition, so a match carries over to
-                    // later conditions that hold no TIME rule.
                     cachedGCD = gcd;
-                    if(gcd.cMode == BubbleGameConditionMode.TIME)
+                    switch(gcd.cMode)
                     {
-                        conditionMatched = CheckTimeCondition(gcd);
+                        case BubbleGameConditionMode.TIME:
+                            conditionMatched &= CheckTimeCondition(gcd);
+                            break;
+                        case BubbleGameConditionMode.BUBBLES_IN_SCENE:
+                            conditionMatched &= CheckBubblesInScene(gcd);
+                            break;
+                        case BubbleGameConditionMode.MATCHED_BUBBLES:
+                            conditionMatched &= CheckMatchedBubbles(gcd);
+                            break;
+                        case BubbleGameConditionMode.SCORE:
+                            conditionMatched &= CheckScore(gcd);
+                            break;
+                        case BubbleGameConditionMode.EMPTY_WIN_PIVOTS:
+                            conditionMatched &= CheckEmptyObjectivePivots(gcd);
+                            break;
+                        case BubbleGameConditionMode.BULLETS:
+                            conditionMatched &= CheckBulletsShot(gcd);
+                            break;
+                        default:
+                            conditionMatched &= CheckMatchedAndOrphanBubbles(gcd);
+                            break;
                     }
                 }
 

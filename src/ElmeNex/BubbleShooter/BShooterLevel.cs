@@ -361,6 +361,8 @@ namespace ElmeNex.BubbleShooter
                 Destroy(hgrid.gameObject);
             }
             hexGrids.Clear();
+            // Grids destroyed before they arrived no longer count for the next level.
+            displacementHexGrids = 0;
 
             main.HandleDestroyGameplay(destroyedByPlayer);
         }

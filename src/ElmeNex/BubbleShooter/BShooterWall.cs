@@ -74,8 +74,7 @@ namespace ElmeNex.BubbleShooter
                     BSHexCoord hc = hexGrid.nhc.GetHexCoordFromWorldPoint(new Vector3(i, j));
                     if (!BSHexCoord.CheckIfExistInList(affectedHexHolders, hc))
                     {
-                        // A cell that already has a special pivot is still listed as affected, so
-                        // UnblockAffected also destroys that pivot.
+                        // A cell that already has a special pivot is still listed as affected.
                         if (!BSHexCoord.CheckIfExistInList(hexGrid.nhc.specialPivots, hc))
                         {
                             hexGrid.nhc.AddDynamicSpecialPivot(hc, BSHexCoordType.BLOCKED);
@@ -121,7 +120,11 @@ namespace ElmeNex.BubbleShooter
                 for (int i = 0; i < affectedHexHolders.Count; i++)
                 {
                     BSHexCoord hc = affectedHexHolders[i];
-                    hexGrid.nhc.DestroyDynamicSpecialPivot(hc);
+                    // A cell another wall of the grid also covers stays blocked for that wall.
+                    if (!hexGrid.walls.Exists(w => w != this && BSHexCoord.CheckIfExistInList(w.affectedHexHolders, hc)))
+                    {
+                        hexGrid.nhc.DestroyDynamicSpecialPivot(hc);
+                    }
                 }
                 affectedHexHolders.Clear();
             }

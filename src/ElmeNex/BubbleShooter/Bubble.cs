@@ -186,9 +186,9 @@ namespace ElmeNex.BubbleShooter
             if (hexGrid == null || visual == null)
                 return;
 
-            // Drifts the visual back to the grid cell only while it still moves over 0.001 squared
-            // units per frame, so it stops once the per-frame change is that small.
-            var dist = Vector2.SqrMagnitude(lastPosition - (Vector2)visual.position);
+            // Drifts the visual back to the grid cell while it is over 0.001 squared units away
+            // from it.
+            var dist = Vector2.SqrMagnitude((Vector2)myTransform.position - (Vector2)visual.position);
             if (dist > 0.001f)
             {
 

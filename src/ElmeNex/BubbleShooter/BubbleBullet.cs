@@ -95,6 +95,7 @@ namespace ElmeNex.BubbleShooter
         protected override void OnEnable()
         {
             base.OnEnable();
+            dead = false;
             raycastLM = main.raysLayerMask;
             fPosition = transform.position;
             cPosition = transform.position;
@@ -214,9 +215,9 @@ namespace ElmeNex.BubbleShooter
                             else
                             {
                                 transform.position += transform.up * cadvance;
+                                cadvance = 0;
+                                reached = true;
                             }
-                            cadvance = 0;
-                            reached = true;
                         }
                     }
                     else

@@ -1204,13 +1204,13 @@ namespace ElmeNex.BubbleShooter
             playing = false;
             OnGameplayFinishEvent.Invoke(won, score);
 
-            // Drops the first six characters and parses the rest as an integer, so levelFileName
-            // must be six characters of prefix followed by digits only. For example, "abcdef12"
-            // becomes "12" and then 12. Any other shape makes int.Parse throw, and the analytics
-            // call after it is skipped.
-            var n = levelFileName.Remove(0, 6);
+            // Drops the first six characters and parses the rest as an integer. For example,
+            // "abcdef12" becomes "12" and then 12; a name of any other shape sends level 0.
+            var n = levelFileName.Remove(0, Mathf.Min(6, levelFileName.Length));
+            int levelNumber;
+            int.TryParse(n, out levelNumber);
             // Eventos para Tune. Analytics
-            UcSend.FinishActivity(string.Empty, n, int.Parse(n), levelFileName, won, levelTime);
+            UcSend.FinishActivity(string.Empty, n, levelNumber, levelFileName, won, levelTime);
         }
 
         public void HandleBubbleDestroyedOutOfTurn(HexGrid hg, int bubbleId)

@@ -76,11 +76,12 @@ namespace ElmeNex.BubbleShooter
         }
 
         /// <summary>
-        /// Reset on enable, because a pooled bullet keeps its old flag.
+        /// Reset on enable, because a pooled bullet keeps its old flags.
         /// </summary>
         protected override void OnEnable()
         {
             deadOnCollision = false;
+            died = false;
             //have to be on enable because OnSpawn() is called before a new bubble was assigned to spawn position
             base.OnEnable();
         }

@@ -138,7 +138,7 @@ namespace ElmeNex.BubbleShooter
             // grid. It is restored once everything is placed.
             Vector3 angles = transform.localEulerAngles;
 
-            rb2d.MoveRotation(0);
+            transform.localEulerAngles = Vector3.zero;
             
             GetBubblesInSceneFromData(data);
             

@@ -522,9 +522,8 @@ namespace ElmeNex.BubbleShooter{
 		protected float GetSpeed(BubbleBullet b){
 			if (b.speedOverride)
 				return Mathf.Lerp (b.minSpeed, b.maxSpeed, shootSpeedRatio);
-			// Without a speed override the default speed is the rotation softness constant, 100,
-			// not the speed field.
-			return multiplierForRotationSoftness;
+			// Without a speed override the shooter's own speed is used.
+			return speed;
 		}
 
 		public void Reload(){

@@ -63,13 +63,16 @@ namespace ElmeNex.BubbleShooter
                 // Good bubbles get pooled
                 if (bData.bubbleType == BubbleType.BASE)
                 {
+                    List<Bubble> created = new List<Bubble>();
                     for (int k = 0; k < bShooterData.bubblePoolAmmoutById; k++)
                     {
-                        // The pool is empty at this point for each id, so every call here
+                        // Nothing is put back until all are taken, so every call here
                         // instantiates a new bubble.
-                        Bubble bubble = this.GetBubbleFromPool(bData.bubblePrefab, bData);
-
-                        // and then back in, ready for action
+                        created.Add(this.GetBubbleFromPool(bData.bubblePrefab, bData));
+                    }
+                    // and then back in, ready for action
+                    foreach (Bubble bubble in created)
+                    {
                         this.PutBubbleOnPool(bubble);
                     }
                 }

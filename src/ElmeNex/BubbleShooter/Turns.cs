@@ -985,9 +985,9 @@ namespace ElmeNex.BubbleShooter
         }
         
        /// <summary>
-       /// This finds the nearest still-existing target of the focus to restart from. The first
-       /// bubble found is taken without checking alreadymatched, so an already matched entry can
-       /// seed the search. Entries without a grid are pruned afterwards.
+       /// This finds the nearest still-existing target of the focus to restart from. Already
+       /// matched entries are skipped, the first one as well. Entries without a grid are pruned
+       /// afterwards.
        /// </summary>
        protected void GetOtherAffected(FocusData fd, TurnData turnData, HashSet<BubblePosData> baffected , HashSet<BubblePosData> btoMatch,
             HashSet<BubblePosData> alreadymatched)
@@ -1006,7 +1006,7 @@ namespace ElmeNex.BubbleShooter
                     if (!first)
                     {
                         Bubble b = bpd.hexGrid.nhc.GetBubbleFromHexCoord(bpd.hexCoord);
-                        if (b != null)
+                        if (b != null && !alreadymatched.Contains(bpd))
                         {
                             nearest = bpd;
                             Vector3 bPos = bpd.hexGrid.nhc.GetWorldPosition(bpd.hexCoord);
