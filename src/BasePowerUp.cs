@@ -55,6 +55,17 @@ public abstract class BasePowerUp {
         Debug.Log("Selected PowerUp:" + this.GetType());
         bullet = SingletonGameObject<BubbleShooter>.Instance.newShootersManager.currentShooter.selectedBubble;
     }
+
+    /// <summary>
+    /// Undoes OnSelect: while the shooter still has this power-up's bullet loaded, a new bullet
+    /// takes its place.
+    /// </summary>
+    public virtual void OnDeselect() {
+        NewShooter shooter = SingletonGameObject<BubbleShooter>.Instance.newShootersManager.currentShooter;
+        if (shooter.selectedBubble == bullet) {
+            shooter.ReplaceCurrentBullet();
+        }
+    }
     public bool Consumed() {
         return numTurns == 0;
     }

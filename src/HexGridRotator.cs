@@ -34,6 +34,12 @@ public class HexGridRotator : HexGrid {
 	
 	// Update is called once per frame
 	protected override void Update () {
+		base.Update ();
+	}
+
+	// The turn is made on each physics step, as the friction is, so it does not depend on the frame rate.
+	protected override void FixedUpdate(){
+		base.FixedUpdate ();
 		if((Time.timeScale!=0)&&(Time.timeScale!=0.0001f)){
 			if(currentSpeed>0){
 				float dirMultiplier = 0;
@@ -50,12 +56,6 @@ public class HexGridRotator : HexGrid {
 				GetComponent<Rigidbody2D>().MoveRotation(val);
 			}
 		}
-
-		base.Update ();
-	}
-
-	protected override void FixedUpdate(){
-		base.FixedUpdate ();
 		currentSpeed*=Friction;
 	}
 

@@ -200,6 +200,7 @@ public class NewHexCoords : BubbleShooterMonoBehaviour
             if (specialPivots[i].r == hc.r && specialPivots[i].q == hc.q)
             {
                 specialPivots[i] = hc;
+                specialPivotsDict[hc.GetHashCode()] = hc.type;
                 return specialPivots[i];
             }
         }
@@ -215,6 +216,7 @@ public class NewHexCoords : BubbleShooterMonoBehaviour
             if (dynamicSpecialPivots[i].r == hc.r && dynamicSpecialPivots[i].q == hc.q)
             {
                 dynamicSpecialPivots[i] = hc;
+                dynamicSpecialPivotsDict[hc.GetHashCode()] = hc.type;
                 return dynamicSpecialPivots[i];
             }
         }

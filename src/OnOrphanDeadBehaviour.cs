@@ -20,6 +20,7 @@ public class OnOrphanDeadBehaviour : BubbleExplosionFX
     protected Camera camera;
     protected float spinSpeed;
     protected bool waiting = false;
+    protected bool started = false;
     public bool shouldSpin = true;
     public float spinFactor = 50f;
 
@@ -121,6 +122,7 @@ public class OnOrphanDeadBehaviour : BubbleExplosionFX
         // included.
         rigid.velocity = new Vector3(Setup.LateralForce * randomX, Setup.VerticalForce * randomY);
         spinSpeed = Setup.LateralForce * randomX;
+        started = true;
         base.Start();
     }
 
@@ -166,6 +168,11 @@ public class OnOrphanDeadBehaviour : BubbleExplosionFX
         if (!OrphanSetupOverride)
         {
             Setup = main.bShooterData.orphanSetup;
+        }
+        // Start runs only on the first use, so a pooled reuse draws its fall afresh here.
+        if (started)
+        {
+            Start();
         }
     }
 

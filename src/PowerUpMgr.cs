@@ -128,13 +128,14 @@ public class PowerUpMgr : BubbleShooterMonoBehaviour {
         return false;
     }
     /// <summary>
-    /// Calls nothing on the power-up, so the bullet its OnSelect loaded stays in the shooter.
+    /// The power-up unloads the bullet its OnSelect loaded, so that bullet is not shot for free.
     /// </summary>
     public void DeselectPowerUp(BasePowerUp powerUp) {
         Debug.Log("DeSelected powerUp");
         if (powerUp != null &&  SelectedPowerUps.IndexOf(powerUp) >= 0) {            
             SelectedPowerUps.Remove(powerUp);
             SelectedPowerUps.TrimExcess();
+            powerUp.OnDeselect();
         }
     }
 

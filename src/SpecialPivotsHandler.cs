@@ -97,6 +97,7 @@ public class SpecialPivotsHandler : BubbleShooterMonoBehaviour
         if (main != null)
         {
             main.OnFocusDatasDepleted.RemoveListener(HandleOnShootTurnSolved);
+            main.OnBubbleGameFinished.RemoveListener(HandleOnBubbleGameFinished);
         }
         base.OnDestroy();
     }
@@ -139,8 +140,7 @@ public class SpecialPivotsHandler : BubbleShooterMonoBehaviour
                     if (atStart != STATE.START)
                     {
                         GameObject OnPivotFree = Instantiate(OnPivotFreePrefab);
-                        // Needs pivotGOs, which exists only when objectivePivotPrefab is set.
-                        OnPivotFree.transform.position = pivotGOs[objectivePivot].transform.position;
+                        OnPivotFree.transform.position = hexCoords.GetWorldPosition(objectivePivot);
                     }
                 }
             }
@@ -159,6 +159,11 @@ public class SpecialPivotsHandler : BubbleShooterMonoBehaviour
 
     protected void UpdateObjectivePivots(STATE atStart)
     {
+        // Without an objective pivot prefab there are no markers to show or hide.
+        if (pivotGOs == null)
+        {
+            return;
+        }
         foreach (var objectivePivot in objectivePivots)
         {
             if (freeObjectivePivots.Contains(objectivePivot))

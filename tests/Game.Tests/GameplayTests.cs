@@ -119,4 +119,27 @@ public class GameplayTests
 		Assert.DoesNotContain(hanging, orphans);
 		Assert.All(orphans, b => Assert.True(b.newHexCoord.r <= -9));
 	}
+
+	// A green hung under the loaded colour's pair falls when the shot pops the pair, and below the screen goes back to the
+	// effects pool. The next green dropped reuses it: it starts afresh with its small random push, so it ends its fall
+	// as fast as the first did, not faster from the speed that one ended with.
+	[Fact]
+	public void ReusedFallingBubbleStartsItsFallAfresh()
+	{
+		StartLevel1();
+		Action<int> drop = q =>
+		{
+			Grid.CreateBubbleOn(new BSHexCoord(q + 1, -5), Main.GetBubbleDataById(3), false);
+			Assert.Equal(At(q, -4).bubbleId, Shooter.selectedBubble.bubbleId);
+			Shoot(Cell(q, -5) - new Vector3(0.1f, 0f));
+		};
+		drop(6);
+		var pooled = LPEffectsPool.Instance.effectById[3]["Falling_Green"];
+		OnOrphanDeadBehaviour falling = (OnOrphanDeadBehaviour)Assert.Single(pooled);
+		Assert.False(falling.gameObject.activeSelf);
+		Vector2 v1 = falling.GetComponent<Rigidbody2D>().velocity;
+		drop(4);
+		Assert.Same(falling, Assert.Single(pooled));
+		Assert.InRange(falling.GetComponent<Rigidbody2D>().velocity.y, v1.y - 5f, v1.y + 5f);
+	}
 }

@@ -16,7 +16,7 @@ public class LevelEditorTests
 	static string Rule(int condition) { return "Condition" + condition + "/Rules/Content/Rule(Clone)/"; }
 
 	// A new game with the editor's preference set, level 1 started from the map, then Edit.
-	static void EditLevel1()
+	internal static void EditLevel1()
 	{
 		Environment.SetEnvironmentVariable("GAME_DATA_PATH", Path.Combine(Path.GetTempPath(), "bs-tests-" + Guid.NewGuid()));
 		Engine.Reset();
@@ -26,7 +26,7 @@ public class LevelEditorTests
 		Assert.Contains("+ text GamePlayScene/LevelEditorPanel/EditingCue \"editing\"", Commands.Run("click Edit"));
 	}
 
-	static void Tap(int q, int r)
+	internal static void Tap(int q, int r)
 	{
 		Vector3 s = Main.camera.WorldToScreenPoint(Grid.nhc.GetWorldPosition(new BSHexCoord(q, r)));
 		Commands.Run("tap " + (int)s.x + " " + (int)s.y);

@@ -151,4 +151,36 @@ public class SpecialBubblesTests
 		Assert.Contains("Popup_you_won", said);
 		Assert.DoesNotContain("=7:Star", Commands.Look());
 	}
+
+	// The hit gives level 9's grid its spin; the grid turns as far whether the physics steps come slower or faster than
+	// the frames (a new game puts the step back).
+	[Fact]
+	public void SpinTurnsTheGridAsFarAtAnyFrameRate()
+	{
+		var turned = new float[2];
+		float[] steps = { 0.02f, 0.01f };
+		for (int i = 0; i < 2; i++)
+		{
+			Start(9);
+			Time.fixedDeltaTime = steps[i];
+			Shoot(Cell(0, -2));
+			Commands.Run("wait 1");
+			turned[i] = Grid(0).transform.eulerAngles.z;
+		}
+		Assert.InRange(turned[1], turned[0] - 2f, turned[0] + 2f);
+	}
+
+	// In the level editor an anchor cell toggled to a blocked holder is blocked: no bubble can go there.
+	[Fact]
+	public void EditorHolderOnAnAnchorCellBlocksIt()
+	{
+		LevelEditorTests.EditLevel1();
+		Commands.Run("click HEXHOLDERS");
+		Commands.Run("click PIVOTS");
+		LevelEditorTests.Tap(6, -5);
+		Commands.Run("click HOLDERS");
+		LevelEditorTests.Tap(6, -5);
+		Assert.True(Grid(0).nhc.IsType(6, -5, BSHexCoordType.BLOCKED));
+		Assert.False(Grid(0).nhc.IsEmpty(6, -5));
+	}
 }
