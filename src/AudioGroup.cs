@@ -215,7 +215,7 @@ public class AudioGroup : CustomMono
         }
         if (customAudioSources != null) {
             for (int i = 0; i < customAudioSources.Count; i++) {
-                customAudioSources[i].pitch = _pitch;
+                if (customAudioSources[i] != null) customAudioSources[i].pitch = _pitch;
             }
         }
     }
@@ -231,7 +231,7 @@ public class AudioGroup : CustomMono
         }
         if (customAudioSources != null) {
             for (int i = 0; i < customAudioSources.Count; i++) {
-                customAudioSources[i].Stop();
+                if (customAudioSources[i] != null) customAudioSources[i].Stop();
             }
         }
     }
@@ -247,7 +247,7 @@ public class AudioGroup : CustomMono
         }
         if (customAudioSources != null) {
             for (int i = 0; i < customAudioSources.Count; i++) {
-                if (customAudioSources[i].clip.name == _audioClip.name) {
+                if (customAudioSources[i] != null && customAudioSources[i].clip.name == _audioClip.name) {
                     customAudioSources[i].Stop();
                 }
             }
@@ -265,31 +265,32 @@ public class AudioGroup : CustomMono
         }
         if (customAudioSources != null) {
             for (int i = 0; i < customAudioSources.Count; i++) {
-                customAudioSources[i].Pause();
+                if (customAudioSources[i] != null) customAudioSources[i].Pause();
             }
         }
     }
 
     /// <summary>
-    /// Play restarts every pooled source, not only the paused ones.
+    /// UnPause continues only the paused sources; stopped or finished ones stay silent.
     /// </summary>
     public virtual void Resume() {
         LinkedList<AudioSource> _pool = pool.GetPool();
         foreach (AudioSource audioSource in _pool) {
             if (audioSource != null) {
-                audioSource.Play();
+                audioSource.UnPause();
             }
         }
         if (customAudioSources != null) {
             for (int i = 0; i < customAudioSources.Count; i++) {
-                customAudioSources[i].Play();
+                if (customAudioSources[i] != null) customAudioSources[i].UnPause();
             }
         }
     }
 
     /// <summary>
     /// The mute state is saved before the sources change, so it persists even if no sound is
-    /// playing. Only playing pooled sources are muted; the rest get the flag in PlaySound.
+    /// playing. Paused pooled sources are muted too, so Resume keeps them silent; PlaySound sets the
+    /// flag again on each play.
     /// </summary>
     public virtual void Mute() {
         IsMuted = true;
@@ -297,20 +298,19 @@ public class AudioGroup : CustomMono
 
         LinkedList<AudioSource> _pool = pool.GetPool();
         foreach (AudioSource audioSource in _pool) {
-            if (audioSource != null && audioSource.isPlaying) {
+            if (audioSource != null) {
                 audioSource.mute = true;
             }
         }
         if (customAudioSources != null) {
             for (int i = 0; i < customAudioSources.Count; i++) {
-                customAudioSources[i].mute = true;
+                if (customAudioSources[i] != null) customAudioSources[i].mute = true;
             }
         }
     }
 
     /// <summary>
-    /// Unmuting likewise only touches playing pooled sources; others pick up the flag on their next
-    /// PlaySound.
+    /// Unmuting likewise reaches paused pooled sources, so they are heard again on Resume.
     /// </summary>
     public virtual void UnMute() {
         IsMuted = false;
@@ -318,13 +318,13 @@ public class AudioGroup : CustomMono
 
         LinkedList<AudioSource> _pool = pool.GetPool();
         foreach (AudioSource audioSource in _pool) {
-            if (audioSource != null && audioSource.isPlaying) {
+            if (audioSource != null) {
                 audioSource.mute = false;
             }
         }
         if (customAudioSources != null) {
             for (int i = 0; i < customAudioSources.Count; i++) {
-                customAudioSources[i].mute = false;
+                if (customAudioSources[i] != null) customAudioSources[i].mute = false;
             }
         }
     }

@@ -84,7 +84,7 @@ public class AudioGroupLayered : AudioGroup
 
         if (currentLayer < audioSources.Length - 1) {
             currentLayer++;
-            SetLayerVolume(currentLayer, volume);
+            SetLayerVolume(currentLayer, config.volume);
         }
     }
 

@@ -767,7 +767,7 @@ public class AudioManager : BubbleShooterSingleton<AudioManager>
         }
         if (backgroundAudioSource != null)
         {
-            backgroundAudioSource.Play();
+            backgroundAudioSource.UnPause();
         }
     }
 
@@ -1015,7 +1015,7 @@ public class AudioManager : BubbleShooterSingleton<AudioManager>
     {
         if (voicesAudioSource != null)
         {
-            voicesAudioSource.Play();
+            voicesAudioSource.UnPause();
         }
     }
     public void StopVoices()

@@ -96,6 +96,25 @@ public class AudioTests
 		Assert.Empty(Engine.Exceptions);
 	}
 
+	// The game paused and resumed: the voice line that had ended stays silent, and an effect paused mid-play goes on,
+	// muted when its group was muted meanwhile.
+	[Fact]
+	public void ResumeContinuesOnlyPausedSoundsAndKeepsAMuteMadeWhilePaused()
+	{
+		Player.NewGame();
+		Player.StartLevel("Level_01");
+		var scene = (TLPScene)com.CYNORIX.GameManagerFramework.SingletonGameManager.Instance.currentScene;
+		scene.PlayAudio("vo_youwon");
+		Commands.Run("wait 2");
+		scene.PlayAudio("btn_click");
+		AudioManager audio = SingletonGameObject<AudioManager>.Instance;
+		string log = Player.Logged(() => { audio.Pause(); audio.MuteGroup("SFX"); audio.Resume(); });
+		Assert.DoesNotContain("plays", log);
+		Assert.True(Effect("btn_click").isPlaying);
+		Assert.True(Effect("btn_click").mute);
+		Assert.Empty(Engine.Exceptions);
+	}
+
 	// The power-ups unlocked before level 1 (it would give three rainbows, the fireball waits for level 2).
 	static void Unlock()
 	{

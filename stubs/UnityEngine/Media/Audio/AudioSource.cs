@@ -51,6 +51,8 @@ namespace UnityEngine
 		public void Play() { Advance(); if (!m_Clip) return; if (!paused) position = 0f; playing = true; paused = false; Debug.Log("[audio] " + name + " plays " + m_Clip.name); }
 		public void Stop() { Advance(); playing = false; paused = false; position = 0f; }
 		public void Pause() { Advance(); if (playing) paused = true; }
+		/// <summary>Continues a paused source only; a stopped or finished one stays silent.</summary>
+		public void UnPause() { Advance(); paused = false; }
 
 		void OnEnable() { if (playOnAwake && m_Clip) Play(); }
 		void OnDisable() { Stop(); }
