@@ -23,12 +23,12 @@ public class ClosablePopsUpMgr : MonoBehaviour
             for (int i = 0, l = ClosablePopUpsList.Count; i < l; i++)
             {
                 var ppmgr = ClosablePopUpsList[i];
-                for (int j = 0; j < ppmgr.currentGroupPopUps.Count; j++)
+                // Only the current (top) pop-up is closed, and only once: not again while its close
+                // is queued or running.
+                int j = ppmgr.currentGroupPopUps.Count - 1;
+                if (j >= 0 && ppmgr.state == ElmeNex.BubbleShooter.PopUpsManagerState.IDLE && ppmgr.intentions.Count == 0 && ClosableLayers.Contains(ppmgr.currentGroupPopUps[j].name))
                 {
-                    if (ClosableLayers.Contains(ppmgr.currentGroupPopUps[j].name))
-                    {
-                        ppmgr.CloseCurrentPopUp();
-                    }
+                    ppmgr.CloseCurrentPopUp();
                 }
             }
         }

@@ -45,8 +45,9 @@ public class GameConditionsUI : MonoBehaviour {
 	public static int idPages = 36;
 
 	/// <summary>
-	/// Only these widgets are refreshed on time and turn changes and destroyed on restart.
-	/// Clear-top, star, rose and page widgets are kept out and are refreshed by their own events.
+	/// Only these widgets are refreshed on time and turn changes. Clear-top, star, rose and page
+	/// widgets are kept out, refreshed by their own events, and destroyed on restart through their
+	/// cached fields.
 	/// </summary>
 	public List<GameConditionsVisualProgress> gameConditionsVisual = new List<GameConditionsVisualProgress>();
 
@@ -156,7 +157,7 @@ public class GameConditionsUI : MonoBehaviour {
 
 	{
 
-		// Only the last widget created is destroyed here; widgets in the list are destroyed by
+		// Only the last widget created is destroyed here; the others are destroyed by
 		// cleanGameConditions.
 		if (instantiateObject != null)
 		{
@@ -260,6 +261,12 @@ public class GameConditionsUI : MonoBehaviour {
 				Destroy(gcvp.gameObject);
 		}
 		gameConditionsVisual.Clear();
+		// The widgets kept out of the list go too, so a restart builds each goal's widget once.
+		foreach(GameConditionsVisualProgress gcvp in new[] { cachedClearTheTopVisualProgress, cachedFreeStarVisualProgress, cachedFreeRoseVisualProgress, cachedPageVisualProgress })
+		{
+			if(gcvp!=null)
+				Destroy(gcvp.gameObject);
+		}
 	}
 
 	private void HandleOnBubbleGameFinished()

@@ -49,7 +49,7 @@ public class GameConditionsVisualProgress : BubbleShooterMonoBehaviour {
 			currentProgressValue = val< target?val: target;
 		}
 
-		if(type == GameConditionType.TIME && val >= 0)
+		if(type == GameConditionType.TIME)
 		{
 
 

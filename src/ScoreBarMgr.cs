@@ -43,6 +43,8 @@ public class ScoreBarMgr : BubbleShooterMonoBehaviour
     else
     {
       SingletonGameObject<BubbleShooter>.Instance.OnBubbleGameInitializationStart.AddListener(OnGameStart);
+      // The initialization already ran, so the bar sets itself up now.
+      OnGameStart();
     }
 
 

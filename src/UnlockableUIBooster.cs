@@ -22,9 +22,11 @@ public class UnlockableUIBooster : UnlockableUIElement
 
         if (firstTime)
         {
-            // First unlock adds 3 units on top of any existing amount.
-            int boosterAmt = SingletonGameObject<PersistentDataSystem>.Instance.GetBoosterAmount(bType);
-            SingletonGameObject<PersistentDataSystem>.Instance.SetBoosterAmount(bType, boosterAmt + 3);
+            // First unlock adds 3 units on top of any existing amount; extra time's go to the
+            // extra bubbles stock that it shows and uses.
+            BOOSTER_TYPES bt = (bType == BOOSTER_TYPES.EXTRA_TIME)? BOOSTER_TYPES.EXTRA_BUBBLES: bType;
+            int boosterAmt = SingletonGameObject<PersistentDataSystem>.Instance.GetBoosterAmount(bt);
+            SingletonGameObject<PersistentDataSystem>.Instance.SetBoosterAmount(bt, boosterAmt + 3);
             SingletonGameObject<PersistentDataSystem>.Instance.SetUnlockableItemUnlocked(this.typeOfUnlockable, true);
             // Drops the first six characters of the last unlocked level name and parses the rest
             // as the level number. This throws if the rest is not an integer.

@@ -169,4 +169,19 @@ public class HudTests
 		Assert.Contains("\nshots counter infinite\n", Commands.Look());
 		Assert.Empty(Engine.Exceptions);
 	}
+
+	// Level 4 (clear the top) given a time rule too in the level editor, saved and played: a retry shows the two goals once.
+	[Fact]
+	public void ARetryShowsEachGoalOnce()
+	{
+		LevelEditorTests.EditLevel("Level_04", "Level_03");
+		Commands.Run("click Condition1/Add");
+		Commands.Run("click Condition1/Rules/Content/Rule(Clone)/Mode");
+		Commands.Run("click Save");
+		Commands.Run("click Play");
+		Main.Retry();
+		Commands.Run("wait 1");
+		Assert.Equal(new[] { "goal CLEAR_TOP", "goal TIME" }, Commands.Look().Split('\n').Where(l => l.StartsWith("goal ")).Select(l => string.Join(" ", l.Split(' ').Take(2))).OrderBy(l => l));
+		Assert.Empty(Engine.Exceptions);
+	}
 }

@@ -177,6 +177,21 @@ public class ItemTests
 		Assert.Empty(Engine.Exceptions);
 	}
 
+	// A timed level that unlocks extra bubbles shows the extra time slot instead: its three go to the stock it shows.
+	[Fact]
+	public void ATimedLevelUnlocksExtraTimeIntoTheSharedStock()
+	{
+		Player.NewGame();
+		Pds.metodoChorraParaUnlockButton("Level_02");
+		Pds.gameLevelsData.getLevelDataByName("Level_02").unlocksAtThisLevel.Add(UnlockableTypes.UNLOCK_BOOSTER_EXTRA_BUBBLES);
+		Commands.Run("click Play");
+		int had = Pds.GetBoosterAmount(BOOSTER_TYPES.EXTRA_BUBBLES);
+		Player.TapLevel("Level_02");
+		Assert.Equal(had + 3, Pds.GetBoosterAmount(BOOSTER_TYPES.EXTRA_BUBBLES));
+		Assert.Contains("ExtraTimeSlot/Count \"" + (had + 3) + "\"", Commands.Look());
+		Assert.Empty(Engine.Exceptions);
+	}
+
 	// An open booster with none in stock offers to buy some: vcp_boosters, 6 coins for 5; the coins shown drop.
 	[Fact]
 	public void BoosterBuyPopUpSellsForCoins()

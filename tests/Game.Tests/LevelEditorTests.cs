@@ -15,14 +15,15 @@ public class LevelEditorTests
 	static HexGrid Grid { get { return Main.level.hexGrids[0]; } }
 	static string Rule(int condition) { return "Condition" + condition + "/Rules/Content/Rule(Clone)/"; }
 
-	// A new game with the editor's preference set, level 1 started from the map, then Edit.
-	static void EditLevel1()
+	// A new game with the editor's preference set, the level (the one before it won) started from the map, then Edit.
+	internal static void EditLevel(string level, string before = null)
 	{
 		Environment.SetEnvironmentVariable("GAME_DATA_PATH", Path.Combine(Path.GetTempPath(), "bs-tests-" + Guid.NewGuid()));
 		Engine.Reset();
 		LevelEditorContent.SetPreference(1);
 		Content.Start(1);
-		Player.StartLevel("Level_01");
+		if (before != null) ElmeNex.BubbleShooter.Internal.SingletonGameObject<PersistentDataSystem>.Instance.SetBetterLevelWon(before);
+		Player.StartLevel(level);
 		Assert.Contains("+ text GamePlayScene/LevelEditorPanel/EditingCue \"editing\"", Commands.Run("click Edit"));
 	}
 
@@ -36,7 +37,7 @@ public class LevelEditorTests
 	[Fact]
 	public void BubblesModePaintsErasesAndReplacesWithoutShooting()
 	{
-		EditLevel1();
+		EditLevel("Level_01");
 		Tap(2, -5);
 		Tap(3, -5);
 		Tap(3, -5);
@@ -52,7 +53,7 @@ public class LevelEditorTests
 	[Fact]
 	public void HexHoldersModeTogglesBlockedCellsAndAnchors()
 	{
-		EditLevel1();
+		EditLevel("Level_01");
 		Commands.Run("click HEXHOLDERS");
 		Tap(5, -5);
 		Commands.Run("click PIVOTS");
@@ -69,7 +70,7 @@ public class LevelEditorTests
 	[Fact]
 	public void HexGridsModeMovesTheGridToTheTap()
 	{
-		EditLevel1();
+		EditLevel("Level_01");
 		Commands.Run("click HEXGRIDS");
 		Commands.Run("tap 360 800");
 		Assert.Equal(new Vector2(0f, 2f), Grid.data.pos);
@@ -80,7 +81,7 @@ public class LevelEditorTests
 	[Fact]
 	public void WallsPopUpAddsAndEditsAWallAndWallsModeMovesIt()
 	{
-		EditLevel1();
+		EditLevel("Level_01");
 		Commands.Run("click EditWalls");
 		Commands.Run("click Add");
 		Assert.Equal(4, Grid.walls.Count);
@@ -102,7 +103,7 @@ public class LevelEditorTests
 	[Fact]
 	public void ConditionRowsEditTheLevelsConditions()
 	{
-		EditLevel1();
+		EditLevel("Level_01");
 		BSGameConditionBase lose = Main.gameConditionsManager.conditions[1];
 		Commands.Run("click Condition1/Type");
 		Assert.Equal(BubbleGameConditionType.WIN, lose.conditionType);
@@ -123,7 +124,7 @@ public class LevelEditorTests
 	[Fact]
 	public void SavedLevelIsBuiltFromItsFileWhenPlayedAgain()
 	{
-		EditLevel1();
+		EditLevel("Level_01");
 		Commands.Run("click Bubble_Purple");
 		Tap(2, -5);
 		Tap(3, -5);
@@ -147,7 +148,7 @@ public class LevelEditorTests
 	[Fact]
 	public void SaveWritesTheLevelUnderTheTypedName()
 	{
-		EditLevel1();
+		EditLevel("Level_01");
 		Commands.Run("type LevelName Level_07");
 		Commands.Run("click Save");
 		Assert.Equal("Level_07", Main.levelFileName);

@@ -51,6 +51,25 @@ public class PopUpTests
 		Assert.Empty(Engine.Exceptions);
 	}
 
+	// The fireball's buy pop-up (none in stock) and the pause pop-up over it: closing the first leaves the game paused
+	// under the second, until that closes too.
+	[Fact]
+	public void TheGameStaysPausedWhileAnotherManagersPopUpIsOpen()
+	{
+		Player.NewGame();
+		Data.SetUnlockableItemUnlocked(UnlockableTypes.UNLOCK_POWERUP_FIREBALL, true);
+		Player.StartLevel("Level_01");
+		Commands.Run("click Fireball");
+		Commands.Run("click Pause");
+		Assert.Equal(0.0001f, Time.timeScale);
+		Commands.Run("click FireballManager/PopUps/Popup_buy_PowerUp(Clone)/Close");
+		Assert.Null(Object.FindObjectOfType<PopUpManagerPowerupGameplay>().currentGroup);
+		Assert.Equal(0.0001f, Time.timeScale);
+		Commands.Run("click PauseParent/PopUp_pause_game(Clone)/Close");
+		Assert.Equal(1f, Time.timeScale);
+		Assert.Empty(Engine.Exceptions);
+	}
+
 	// While a CommonFlow group is open the level clock stands, even one that leaves the game's time running (loading).
 	[Fact]
 	public void TheLevelClockStandsWhileACommonFlowGroupIsOpen()

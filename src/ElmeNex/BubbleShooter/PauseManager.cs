@@ -78,6 +78,12 @@ namespace ElmeNex.BubbleShooter
 
         void HandleOnAllClosed ()
         {
+            // Another manager still showing a pausable pop-up keeps the game paused.
+            foreach (PopUpsManager manager in ManagersList)
+            {
+                if (manager != null && manager.state != PopUpsManagerState.CLOSING && manager.currentGroup != null && NotPausablePopUpsIds.IndexOf(manager.currentGroup.name) < 0)
+                    return;
+            }
             Time.timeScale = lastTimeScale;
         }
     }
