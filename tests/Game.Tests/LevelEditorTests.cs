@@ -97,6 +97,20 @@ public class LevelEditorTests
 		Assert.Empty(Engine.Exceptions);
 	}
 
+	// Reopened, the pop-up names the first wall's type; deletes past the last wall do nothing.
+	[Fact]
+	public void WallsPopUpReopensOnTheFirstWallAndDeletesOnlyWallsItHas()
+	{
+		EditLevel1();
+		Commands.Run("click EditWalls");
+		Commands.Run("click Popup_Walls(Clone)/Type");
+		Commands.Run("click Popup_Walls(Clone)/Close");
+		Assert.Contains("+ button GamePlayScene/LevelEditorPanel/EditorPopUps/PopUps/Popup_Walls(Clone)/Type \"STICKY\"", Commands.Run("click EditWalls"));
+		for (int i = 0; i < 4; i++) Commands.Run("click Delete");
+		Assert.Empty(Grid.walls);
+		Assert.Empty(Engine.Exceptions);
+	}
+
 	// Type flips win/lose; Add rule adds a BULLETS rule; a rule's delete pressed twice removes it; mode and operator cycle;
 	// the bubble picker adds the bubble to the rule.
 	[Fact]

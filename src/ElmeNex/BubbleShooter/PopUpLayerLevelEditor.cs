@@ -37,6 +37,7 @@ namespace ElmeNex.BubbleShooter {
             base.OnClose(asset);
             if (editorBlockedByPopUpModified) {
                 BShooterLevelEditor.Instance.editorBlockedByUI--;
+                editorBlockedByPopUpModified = false;
             }
         }
 
@@ -51,7 +52,9 @@ namespace ElmeNex.BubbleShooter {
 
         protected override void PointerExitHandler(PointerEventData eventData) {
             base.PointerExitHandler(eventData);
-            BShooterLevelEditor.Instance.editorBlockedByUI--;
+            if (editorBlockedByPopUpModified) {
+                BShooterLevelEditor.Instance.editorBlockedByUI--;
+            }
 
             editorBlockedByPopUpModified = false;
         }

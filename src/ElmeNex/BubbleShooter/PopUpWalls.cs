@@ -58,10 +58,9 @@ namespace ElmeNex.BubbleShooter
                 // manual removal when entries are destroyed.
                 newEle.OnClickCallback += OnClickWall;
             }
-            // The button label is refreshed before a wall is chosen, so with no wall it reads
-            // "BOUNCER".
-            RefreshBtnType();
+            // The button label is refreshed once a wall is chosen; with no wall it reads "BOUNCER".
             InitializeWallSelection();
+            RefreshBtnType();
         }
 
         protected void InitializeWallSelection()
@@ -268,7 +267,8 @@ namespace ElmeNex.BubbleShooter
         protected void DeleteCurrentWall()
         {
             // Removes the wall from saved data and the live list before destroying its object; if
-            // no walls remain, currentWall still refers to the destroyed wall.
+            // no walls remain, currentWall still refers to the destroyed wall and a delete does nothing.
+            if (currentWall == null) return;
             BShooterWall bsw = currentWall;
             currentHexGrid.data.walls.Remove(bsw.data);
             currentHexGrid.walls.Remove(bsw);
