@@ -11,7 +11,7 @@ public class FacebookButtonLoginMgr : MonoBehaviour
     /// The button is enabled only while logged out. It is disabled during login and set again from
     /// FB.IsLoggedIn once login finishes.
     /// </summary>
-    private void Start()
+    private void OnEnable()
     {
         btnFB.interactable = !Facebook.FB.IsLoggedIn;
         SingletonGameObject<SocialManager>.Instance.OnFBLoggedInFinished.AddListener(OnLoginFBFinished);

@@ -19,6 +19,7 @@ public class FacebookCameraFacingBillboard : CameraFacingBillboard
     protected override void Start ()
     {
         base.Start();
+        if (spriteRenderer == null) spriteRenderer = GetComponent<SpriteRenderer>();
 
         // Update the texture if it was already downloaded, o/w wait.
         Texture2D facebookProfileImage = SingletonGameObject<SocialManager>.Instance.userTexture;
@@ -29,8 +30,6 @@ public class FacebookCameraFacingBillboard : CameraFacingBillboard
         {
             SingletonGameObject<SocialManager>.Instance.OnFBUserPictureRetrieved.AddListener(changeBillboardTexture);
         }
-
-        if (spriteRenderer == null) spriteRenderer = GetComponent<SpriteRenderer>();
 
     }
 

@@ -36,18 +36,18 @@ public class FacebookPopUpContent : BubbleShooterMonoBehaviour
 	public void buttonLoginFBPushed()
 	{
 		Debug.Log("button fb pushed");
+        // Disabled while the login runs; OnLoginFBFinished enables it again.
+        btnFB.interactable = false;
 		// The listener is added for one login only; OnLoginFBFinished removes it again.
 		SocialManager.Instance.OnFBLoggedInFinished.AddListener(OnLoginFBFinished);
 		SocialManager.Instance.LoginFBFlow();
-        // Stays disabled after a failed login, because only the button's visibility is changed
-        // afterwards.
-        btnFB.interactable = false;
 	}
 
 	void OnLoginFBFinished()
 	{
-		// The button stays visible when the login did not succeed.
+		// The button stays visible, to try again, when the login did not succeed.
 		btnFB.gameObject.SetActive(!FB.IsLoggedIn);
+		btnFB.interactable = true;
 		SocialManager.Instance.OnFBLoggedInFinished.RemoveListener(OnLoginFBFinished);
 		if (FB.IsLoggedIn) {
             getAndShowFriendsData ();

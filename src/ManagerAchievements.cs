@@ -24,7 +24,7 @@ public class ManagerAchievements : BubbleShooterSingleton<ManagerAchievements>
 	{
 		base.InitialVariablesAssignment ();
 
-		progressAchievementsDatas = androidLPAS;
+		progressAchievementsDatas = Application.platform == RuntimePlatform.IPhonePlayer ? iosLPAS : androidLPAS;
 
 		DontDestroyOnLoad(this.gameObject);
 	}

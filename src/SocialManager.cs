@@ -140,8 +140,8 @@ public class SocialManager : com.CYNORIX.GameManagerFramework.SingletonGameObjec
 
 	private void OnRetrieveParsePlayerDataQueryFinished(ParseObject po, AggregateException exc)
 	{
-		// Only a "No results" failure is treated as a first login; any other failure falls to the
-		// else branch with a null object.
+		// Only a "No results" failure is treated as a first login; any other failure loads
+		// nothing.
 		if (exc != null && exc.ToString().Contains("No results")) 
 		{
 			// Local scores are copied into stringDict before CreateData serialises it, so the new
@@ -149,7 +149,7 @@ public class SocialManager : com.CYNORIX.GameManagerFramework.SingletonGameObjec
 			FetchLocalDataAfterFBLogin (false);
 			StartCoroutine ("CreateData");
 		} 
-		else 
+		else if (po != null)
 		{
 			gameScorePO = po;
 			// The progress read from the server replaces the cached value before the string file
@@ -462,7 +462,9 @@ public class SocialManager : com.CYNORIX.GameManagerFramework.SingletonGameObjec
 		do
 		{
 			yield return null;
-		}while(task.IsCompleted == false || task.IsFaulted || task.IsCanceled);
+		}while(task.IsCompleted == false);
+		// A failed upload leaves the row as it is.
+		if(task.IsFaulted || task.IsCanceled) yield break;
 
 		// Before the player's row is found or created there is nothing to attach the file to, so
 		// only the upload happens.
@@ -472,7 +474,8 @@ public class SocialManager : com.CYNORIX.GameManagerFramework.SingletonGameObjec
 			gameScorePO [KEY_PARSE_PROGRESSVALUE] = cachedProgressValue;
 
 			string email = string.Empty;
-			profile.TryGetValue("email", out email);
+			// The profile is null until the Graph answers the first login.
+			if(profile != null) profile.TryGetValue("email", out email);
 			if(!string.IsNullOrEmpty(email))
 			{
 				gameScorePO [KEY_PARSE_EMAIL] = profile["email"];
@@ -498,7 +501,8 @@ public class SocialManager : com.CYNORIX.GameManagerFramework.SingletonGameObjec
 		do
 		{
 			yield return null;
-		}while(task.IsCompleted == false || task.IsFaulted || task.IsCanceled);
+		}while(task.IsCompleted == false);
+		if(task.IsFaulted || task.IsCanceled) yield break;
 		
 		if(FB.IsLoggedIn)
 		{
@@ -507,7 +511,7 @@ public class SocialManager : com.CYNORIX.GameManagerFramework.SingletonGameObjec
 			po [KEY_PARSE_FILE_STRINGS] = fileStrings;
 			po [KEY_PARSE_PROGRESSVALUE] = cachedProgressValue;
 			string email = string.Empty;
-			profile.TryGetValue("email", out email);
+			if(profile != null) profile.TryGetValue("email", out email);
 			if(!string.IsNullOrEmpty(email))
 			{
 				po [KEY_PARSE_EMAIL] = profile["email"];

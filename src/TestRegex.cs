@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 using System.Text.RegularExpressions;
 
 public class TestRegex : MonoBehaviour {
@@ -43,13 +44,16 @@ public class TestRegex : MonoBehaviour {
 		{
 			cleanPrice = cleanPrice.Remove(0,1);
 		}
+		// A comma or dot before the last one or two digits is the decimal point; any other one
+		// groups digits. "1.299,99" and "1,299.99" both give 1299.99.
+		cleanPrice = Regex.Replace(cleanPrice, @"[.,](?!\d{1,2}$)", string.Empty).Replace(',', '.');
 
 		if(!string.IsNullOrEmpty(cleanPrice))
 		{
-			double doublePrice = Double.Parse(cleanPrice);
+			double doublePrice = Double.Parse(cleanPrice, CultureInfo.InvariantCulture);
 			try
 			{
-				result = (int)(doublePrice*100);
+				result = (int)Math.Round(doublePrice*100);
 			}
 			catch (Exception e)
 			{
@@ -63,7 +67,8 @@ public class TestRegex : MonoBehaviour {
 	public static float GetNumbersFromString(string s)
 	{
 		string regex = @"\D";
-		string[] partitions = Regex.Split(s, regex);
+		// Whatever comes before the first digit (a currency symbol) is dropped first.
+		string[] partitions = Regex.Split(Regex.Replace(s, @"^\D+", string.Empty), regex);
 		string matchPartition = "MISSMATCH";
 		
 		for (int i = 0; i < partitions.Length; i++)
@@ -78,7 +83,7 @@ public class TestRegex : MonoBehaviour {
 		matchPartition = partitions[0] + (partitions.Length > 1? "."+partitions[1] : string.Empty);
 		
 		float dev = -1;
-		bool result = float.TryParse(matchPartition, out dev);
+		bool result = float.TryParse(matchPartition, NumberStyles.Float, CultureInfo.InvariantCulture, out dev);
 		return dev;
 	}
 }

@@ -88,15 +88,15 @@ public class DebugToolsTests
 		Assert.Equal(9, Data.GetPoweUpAmount(POWERUP_TYPES.Rainbow));
 	}
 
-	// The scratch scripts: TestRegex turns prices into numbers (A, I), TestWWW checks its URL (Z; no server answers
-	// it), TestDimension follows the saved dimension, testcode turns the UVs, MainSceneTest opens its pop-up (Space),
-	// Example's OnGUI buttons reach Umeng, Test schedules a notification.
+	// The scratch scripts: TestRegex turns prices into numbers (A, I; the currency before or after the number), TestWWW
+	// checks its URL (Z; no server answers it), TestDimension follows the saved dimension, testcode turns the UVs,
+	// MainSceneTest opens its pop-up (Space), Example's OnGUI buttons reach Umeng, Test schedules a notification.
 	[Fact]
 	public void ScratchScriptsDoWhatTheirCodeDoes()
 	{
 		Player.NewGame();
 		var go = new GameObject("Scratch");
-		go.AddComponent<TestRegex>().testSubjects = new[] { "4.99 USD" };
+		go.AddComponent<TestRegex>().testSubjects = new[] { "4.99 USD", "$1.25" };
 		go.AddComponent<TestWWW>();
 		TestDimension dimension = go.AddComponent<TestDimension>();
 		Mesh mesh = new Mesh { uv = new[] { new Vector2(1, 0) } };
@@ -106,7 +106,7 @@ public class DebugToolsTests
 		go.AddComponent<Example>();
 		go.AddComponent<Test>().PushInFiveSeconds();
 		Data.SetPlayerDimension("Tester");
-		Assert.Contains("4.99\n", Player.Logged(() => Commands.Run("key A")));
+		Assert.Contains("4.99\n1.25\n", Player.Logged(() => Commands.Run("key A")));
 		Assert.Contains("4.99\n", Player.Logged(() => Commands.Run("key I")));
 		Assert.Contains("Connected: False", Player.Logged(() => Commands.Run("key Z")));
 		Assert.Equal("Tester", dimension.Dimension);

@@ -29,27 +29,31 @@ public class SocialTests
 		return ParseObject.GetQuery("GameScores").WhereEqualTo("FBid", FB.UserId + "_Android").FindAsync().Result.FirstOrDefault();
 	}
 
-	// The map's Facebook button shows the loading pop-up, which closes with the player still logged out (no portrait
-	// of the player on the map); a new best score then goes to the device only.
+	// The map's Facebook button (its manager disabled and enabled again first) shows the loading pop-up, which closes
+	// with the player still logged out (no portrait of the player on the map) and the button offered again; a new best
+	// score then goes to the device only.
 	[Fact]
 	public void LoginRefusedClosesTheLoadingPopUpAndSavesNothingRemotely()
 	{
 		Player.NewGame();
 		Commands.Run("click Play");
 		ParseObject before = PlayerRow();
+		FacebookButtonLoginMgr login = UnityEngine.Object.FindObjectOfType<FacebookButtonLoginMgr>();
+		login.enabled = false;
+		login.enabled = true;
 
 		Assert.Contains("opened Popup_Facebook_Loading\n", Commands.Run("click Facebook"));
 		Assert.Contains("pop-ups SocialPopUps: none (IDLE)", Commands.Look());
-		Assert.Contains("button Canvas/Facebook \"Connect\"", Commands.Look());
+		Assert.Contains("button Canvas/Facebook \"Connect\"", Commands.Look().Split('\n'));
 		Assert.False(FB.IsLoggedIn);
 		Assert.False(Portrait().activeSelf);
 
-		// The level's confirm pop-up offers the login again beside the friends' scores; refused, its button stays.
+		// The level's confirm pop-up offers the login again beside the friends' scores; refused, it is offered again.
 		Player.TapLevel("Level_01");
 		Assert.Contains("opened Popup_Facebook_Loading\n", Commands.Run("click Friends/Connect"));
 		// The social pop-ups manager closes leaving the input to the confirm pop-up still open.
 		Assert.Equal(SingletonGameObject<CommonFlow>.Instance.popUpsMgr.PriorityWhenIsAlive, SingletonGameObject<ElmeNex.BubbleShooter.BSInputManager>.Instance.minPriorityLevel);
-		Assert.Contains(Commands.Look().Split('\n'), l => l.EndsWith("/Friends/Connect \"Connect\" (not interactable)"));
+		Assert.Contains(Commands.Look().Split('\n'), l => l.EndsWith("/Friends/Connect \"Connect\""));
 
 		SingletonGameObject<PersistentDataSystem>.Instance.SetLevelScore("Level_01", 3000);
 		Commands.Run("wait 1");
