@@ -20,6 +20,10 @@ public class AndroidRemoteStorage : OsRemoteStorage {
 
 	protected ISavedGameMetadata _savedGameData;
 
+	protected IEnumerator _loginCor;
+
+	protected IEnumerator _waitForSavedGameCor;
+
 	public AndroidRemoteStorage() {
 		_gameData = new AndroidGameData();
 		// Login runs from the constructor, so building this object starts platform activation and
@@ -37,10 +41,10 @@ public class AndroidRemoteStorage : OsRemoteStorage {
 		PlayGamesPlatform.Activate();
 		#endregion
 	
-		// StopCoroutine with a fresh enumerator matches nothing already running, so repeated Login
-		// calls can leave several sign-in coroutines running.
-		SingletonGameObject<PersistentDataSystem>.Instance.StopCoroutine(login_cor());
-		SingletonGameObject<PersistentDataSystem>.Instance.StartCoroutine(login_cor());
+		// The running sign-in coroutine is kept, so a repeated Login stops it before starting anew.
+		if(_loginCor != null) SingletonGameObject<PersistentDataSystem>.Instance.StopCoroutine(_loginCor);
+		_loginCor = login_cor();
+		SingletonGameObject<PersistentDataSystem>.Instance.StartCoroutine(_loginCor);
 	}
 
 	public IEnumerator login_cor() {
@@ -69,7 +73,7 @@ public class AndroidRemoteStorage : OsRemoteStorage {
 		ISavedGameClient savedGameClient = PlayGamesPlatform.Instance.SavedGame;
 		// Slot name must stay the same for existing players to find their saves.
 		string savedGame = "BSSavedGame";
-		savedGameClient.OpenWithManualConflictResolution(savedGame, DataSource.ReadCacheOrNetwork, false,
+		savedGameClient.OpenWithManualConflictResolution(savedGame, DataSource.ReadCacheOrNetwork, true,
 			ConflictHandler, OnSavedGameOpened);
 	}
 
@@ -78,10 +82,8 @@ public class AndroidRemoteStorage : OsRemoteStorage {
 			Debug.Log("AndroidRS OnSavedGameOpened success " + game.ToString());
 			Debug.Log("AndroidRS OnSavedGameOpened success");
 			_savedGameData = game;
-			// The read is asynchronous, so _gameData may still hold old values when
-			// OnRemoteStorageUpdating fires.
+			// The read is asynchronous; OnRemoteStorageUpdating fires once it has finished.
 			LoadGameData(game);
-			SingletonGameObject<PersistentDataSystem>.Instance.OnRemoteStorageUpdating();
 		} else {
 			Debug.Log ("AndroidRS OnSavedGameOpened 3rrrrrrr0r");
 			SingletonGameObject<PersistentDataSystem>.Instance.OnRemoteStorageNotLogged();
@@ -89,12 +91,15 @@ public class AndroidRemoteStorage : OsRemoteStorage {
 	}
 	
 	/// <summary>
-	/// Runs when the cloud and local slot versions differ; asks the persistence system to re-pick
-	/// better values for every known key, keeps the unmerged metadata, then writes current data.
+	/// Runs when the cloud and local slot versions differ; merges both versions' data (fetched with
+	/// the open) into _gameData, asks the persistence system to re-pick better values for every
+	/// known key, keeps the unmerged metadata, then writes the merged data.
 	/// </summary>
 	protected void ConflictHandler (IConflictResolver resolver, ISavedGameMetadata original,
 	                                       byte[] originalData, ISavedGameMetadata unmmerged, byte[] unmergedData) {
 		Debug.Log("AndroidRS ConflictHandler " + originalData);
+		MergeGameData(AndroidGameData.FromBytes(originalData));
+		MergeGameData(AndroidGameData.FromBytes(unmergedData));
 
 		string[] keyList = _gameData.intPlayerPrefs.Keys.ToArray();
 			Debug.Log("AndroidRS ConflictHandler keylist " + keyList);
@@ -117,7 +122,7 @@ public class AndroidRemoteStorage : OsRemoteStorage {
 			SingletonGameObject<PersistentDataSystem>.Instance.RefreshWithBetterValues(keyList);
 		}
 
-		// Resolving with the unmerged side; SaveGame then overwrites it with _gameData.
+		// Resolving with the unmerged side; SaveGame then overwrites it with the merged _gameData.
 		resolver.ChooseMetadata (unmmerged);
 		SaveGame ();
 	}
@@ -135,17 +140,47 @@ public class AndroidRemoteStorage : OsRemoteStorage {
 
 	protected void OnSavedGameDataRead(SavedGameRequestStatus status, byte[] data) {
 		if(status == SavedGameRequestStatus.Success) {
+			// The read data is merged in, so values set since the last commit are kept.
 			if(data != null && data.Length > 0) {
 				Debug.Log ("AndroidRS OnSavedGameDataRead Success 1");
-				_gameData = AndroidGameData.FromBytes(data);
+				MergeGameData(AndroidGameData.FromBytes(data));
 			} else {
 				Debug.Log ("AndroidRS OnSavedGameDataRead Success 2");
-				_gameData = new AndroidGameData();
 			}
 			Debug.Log ("AndroidRS OnSavedGameDataRead Success data" + data);
 			Debug.Log ("AndroidRS scoresByLevel" + _gameData.scoresByLevel);
+			SingletonGameObject<PersistentDataSystem>.Instance.OnRemoteStorageUpdating();
 		} else {
 			Debug.Log ("AndroidRS OnSavedGameDataRead Error");
+		}
+	}
+
+	/// <summary>
+	/// Raises _gameData to a read copy's values: a key missing here is added, an int keeps the
+	/// higher copy (scores, stars and flags only rise) and a level name the further level.
+	/// </summary>
+	protected void MergeGameData(AndroidGameData read) {
+		RaiseInts(_gameData.scoresByLevel, read.scoresByLevel);
+		RaiseInts(_gameData.starsByLevel, read.starsByLevel);
+		RaiseInts(_gameData.intPlayerPrefs, read.intPlayerPrefs);
+		GameLevelsData levels = SingletonGameObject<PersistentDataSystem>.Instance.gameLevelsData;
+		foreach(KeyValuePair<string, string> pair in read.stringPlayerPrefs) {
+			string val;
+			bool found = _gameData.stringPlayerPrefs.TryGetValue(pair.Key, out val);
+			GameLevelData level = levels.getLevelDataByName(val);
+			GameLevelData readLevel = levels.getLevelDataByName(pair.Value);
+			if(!found || (readLevel != null && (level == null || !level.IsLevelEqualOrBetterThan(readLevel)))) {
+				_gameData.stringPlayerPrefs[pair.Key] = pair.Value;
+			}
+		}
+	}
+
+	protected static void RaiseInts(Dictionary<string, int> into, Dictionary<string, int> read) {
+		foreach(KeyValuePair<string, int> pair in read) {
+			int val;
+			if(!into.TryGetValue(pair.Key, out val) || pair.Value > val) {
+				into[pair.Key] = pair.Value;
+			}
 		}
 	}
 
@@ -165,10 +200,12 @@ public class AndroidRemoteStorage : OsRemoteStorage {
 			Debug.Log("AndroidRS savedData " + savedData);
 
 			// The slot is not open yet or has been closed by a commit; saving is deferred until
-			// OpenSavedGame delivers an open handle.
+			// OpenSavedGame delivers an open handle. A wait already running is stopped first, so
+			// one wait commits.
 			if(_savedGameData == null || !_savedGameData.IsOpen) {
-				SingletonGameObject<PersistentDataSystem>.Instance.StopCoroutine(WaitForSavedGameDataReady());
-				SingletonGameObject<PersistentDataSystem>.Instance.StartCoroutine(WaitForSavedGameDataReady());
+				if(_waitForSavedGameCor != null) SingletonGameObject<PersistentDataSystem>.Instance.StopCoroutine(_waitForSavedGameCor);
+				_waitForSavedGameCor = WaitForSavedGameDataReady();
+				SingletonGameObject<PersistentDataSystem>.Instance.StartCoroutine(_waitForSavedGameCor);
 			} else {
 				Debug.Log("AndroidRS CommitUpdate");
 				savedGameClient.CommitUpdate(_savedGameData, updatedMetadata, savedData, OnSavedGameWritten);

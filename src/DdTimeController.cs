@@ -108,19 +108,19 @@ public class DdTimeController:MonoBehaviour
 	/// <param name="curr">Curr.</param>
 	public static bool IsNextDay(DateTime last, DateTime curr)
 	{
-		// Fields are compared one at a time without checking the larger ones are equal, so any
-		// later year, month or day counts.
+		// A later month or day counts only within the same year and month, so a date moved back
+		// never counts as a new day.
 		if (curr.Year > last.Year) 
 		{ 
 			return true;
 		}
 
-		if (curr.Month > last.Month) 
+		if (curr.Year == last.Year && curr.Month > last.Month) 
 		{
 			return true;
 		}
 
-		if (curr.Day > last.Day) 
+		if (curr.Year == last.Year && curr.Month == last.Month && curr.Day > last.Day) 
 		{
 			
 			return true; 

@@ -92,15 +92,20 @@ public class ICloudRemoteStorage : OsRemoteStorage {
 	}
 
 	public override void clearAll() {
-		// Leaves _scoresByLevel in memory, so scores remain readable until the next refresh.
+		// The cached scores go too, so the next score write does not put them back.
 		JCloudData.DeleteAll();
+		_scoresByLevel.Clear();
 	}
 	
 	public override void deleteKey(string key) {
-		// Score keys are not in JCloudData individually, so deleting one leaves it in the score
-		// map and bundle.
+		// Score keys are not in JCloudData individually: they are removed from the score map and
+		// the bundle is rewritten.
 		if(JCloudData.HasKey(key)) {
 			JCloudData.DeleteKey(key);
+		}
+		if(_scoresByLevel.Remove(key)) {
+			JCloudData.SetString(_levelScoreDatasKey, JsonMapper.ToJson(_scoresByLevel));
+			JCloudData.Save();
 		}
 	}
 	

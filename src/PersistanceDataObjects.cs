@@ -118,8 +118,7 @@ public class PersistentDataBestLevelWon : PersistentDataBase<string> {
 
 		public override void setBetterValue(){
 				string best = getBetterValue();
-				// Starts at 1, so the first provider is never updated here.
-				for(int i=1; i < providers.Count; i++){
+				for(int i=0; i < providers.Count; i++){
 						providers[i].setStringValue(key, best);
 				}
 		}

@@ -64,13 +64,14 @@ public class PersistentDataIntBetterHigh : PersistentDataBase<int>
     public override void setBetterValue(string levelKey)
     {
         int better = getBetterValue(levelKey);
-        for (int i = 1; i < providers.Count; i++)
+        for (int i = 0; i < providers.Count; i++)
         {
             providers[i].setIntValue(levelKey, better);
         }
         if(key == PersistentDataSystem.key_prefix_levelScore){
-            if(better > parseRegister.getIntValue(levelKey))
-                parseRegister.setIntValue(getLevelNameFromLevelRelativeKey(levelKey), better);
+            string levelName = getLevelNameFromLevelRelativeKey(levelKey);
+            if(better > parseRegister.getIntValue(levelName))
+                parseRegister.setIntValue(levelName, better);
         }
     }
 
@@ -95,7 +96,7 @@ public class PersistentDataIntBetterHigh : PersistentDataBase<int>
 
     protected string getLevelNameFromLevelRelativeKey(string levelKey)
     {
-        // This only removes the prefix. With key "score", "score_L5" becomes "_L5".
-        return levelKey.Replace(key, string.Empty);
+        // Removes the prefix and its separator. With key "score", "score_L5" becomes "L5".
+        return levelKey.Replace(key + '_', string.Empty);
     }
 }

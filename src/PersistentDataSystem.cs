@@ -232,12 +232,13 @@ public class PersistentDataSystem : SingletonGameObject<PersistentDataSystem> {
 		string levelName = SingletonGameObject<BubbleShooter>.Instance.levelFileName;
 		int highestScore = data.GetLevelScore(levelName);
 		// A stored best score of 0 is taken as no earlier win on this level.
-		if (highestScore == 0) {
+		if (won && highestScore == 0) {
 				// player got the first victory in this level
 				int tries =  data.GetTriesForLevel(levelName);
 				AnalyticsManager.TriesBeforeFirstVictory (levelName, tries);
 				}
-		AnalyticsManager.LevelCompleted (levelName, score);
+		if (won)
+			AnalyticsManager.LevelCompleted (levelName, score);
 		int movesLeftover = SingletonGameObject<BubbleShooter>.Instance.gameConditionsManager.shotsRemaining;
 		AnalyticsManager.MovesLeftover (movesLeftover);
 
@@ -665,7 +666,7 @@ public class PersistentDataSystem : SingletonGameObject<PersistentDataSystem> {
 		foreach (var data in gameLevelsData.datas) {
 			scoreLevelData.deleteValue(data.levelName);
 			List<UnlockableTypes> unlocks = data.unlocksAtThisLevel;
-			for (int u = 0; u < unlocks.Count; u++) {
+			for (int u = 0; unlocks != null && u < unlocks.Count; u++) {
 				// The remote bool store ignores false writes, so this loop changes nothing stored
 				// remotely.
 				setUnlockableItemStatus(unlocks[u], false);

@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
 using ElmeNex.BubbleShooter.Internal;
+using GooglePlayGames.BasicApi.SavedGame;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
@@ -92,7 +95,8 @@ public class PersistenceTests
 
 	// Play Games signs nobody in: the mirror says so, its saves only log, and the game runs on PlayerPrefs. Remote data
 	// (what a saved game would hold, given through the game's remote provider) is merged by RefreshWithBetterValues:
-	// the remote copies rise to the better values and reads take the best of both.
+	// both copies rise to the better values, so the device keeps them after a restart (the mirror empty again), and a
+	// merged score reaches the Parse register (Facebook logged in by the test) under the level's name.
 	[Fact]
 	public void MirrorIsNotSignedInAndRemoteDataMergesToTheBetterValues()
 	{
@@ -105,13 +109,59 @@ public class PersistenceTests
 		remote.setIntValue("TLD_Score_Level_02", 2600);
 		remote.setStringValue("TLD_CurrentLevel", "Level_03");
 
-		Data.RefreshWithBetterValues(new[] { "TLD_Score_Level_01", "TLD_Score_Level_02", "TLD_CurrentLevel" });
-		Commands.Run("wait 0.1");
+		try
+		{
+			SocialTests.TestFacebook.SetLoggedIn(true);
+			Data.RefreshWithBetterValues(new[] { "TLD_Score_Level_01", "TLD_Score_Level_02", "TLD_CurrentLevel" });
+			Commands.Run("wait 0.1");
+			Assert.Equal(2600, SocialManager.Instance.GetIntValue("Level_02"));
+		}
+		finally { SocialTests.TestFacebook.SetLoggedIn(false); }
 		Assert.Equal(RemoteStorageState.Ready, Data.remoteStorageState);
 		Assert.Equal(3000, remote.getIntValue("TLD_Score_Level_01"));
 		Assert.Equal(2600, Data.GetLevelScore("Level_02"));
 		Assert.Equal("Level_04", Data.GetLastLevelUnblocked());
 		Assert.Equal(3000, PlayerPrefs.GetInt("TLD_Score_Level_01"));
+		Restart();
+		Assert.Equal(2600, Data.GetLevelScore("Level_02"));
+		Assert.Equal("Level_04", Data.GetLastLevelUnblocked());
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	class Resolver : IConflictResolver
+	{
+		public void ChooseMetadata(ISavedGameMetadata chosenMetadata) { }
+	}
+
+	static byte[] SavedGame(string currentLevel, params object[] scores)
+	{
+		var data = new AndroidGameData();
+		data.stringPlayerPrefs["TLD_CurrentLevel"] = currentLevel;
+		for (int i = 0; i < scores.Length; i += 2)
+			data.scoresByLevel["TLD_Score_" + scores[i]] = (int)scores[i + 1];
+		return data.ToBytes();
+	}
+
+	// Progress made on two devices: the saved-game client (never signed in here) is answered by the test as it would
+	// answer a conflict, with both versions' data. The mirror keeps the best of both and of this device, and this
+	// device keeps the other device's progress after a restart.
+	[Fact]
+	public void SavedGameConflictKeepsTheProgressOfBothDevices()
+	{
+		Player.NewGame();
+		Data.SetBetterLevelWon("Level_02");
+		Data.SetLevelScore("Level_01", 3000);
+		object storage = typeof(DataProviderOSRemote).GetField("_remoteStorage", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Data.OSRemoteDataProvider);
+		storage.GetType().GetMethod("ConflictHandler", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(storage, new object[] { new Resolver(),
+			null, SavedGame("Level_03", "Level_01", 1500, "Level_02", 2600), null, SavedGame("Level_02", "Level_01", 3000, "Level_03", 900) });
+		Commands.Run("wait 0.1");
+
+		DataProviderOSRemote remote = Data.OSRemoteDataProvider;
+		Assert.Equal(new[] { 3000, 2600, 900 }, new[] { 1, 2, 3 }.Select(l => remote.getIntValue("TLD_Score_Level_0" + l)));
+		Assert.Equal("Level_03", remote.getStringValue("TLD_CurrentLevel"));
+		Restart();
+		Assert.Equal(new[] { 3000, 2600, 900 }, new[] { 1, 2, 3 }.Select(l => Data.GetLevelScore("Level_0" + l)));
+		Assert.Equal("Level_03", Data.GetBestLevelWon());
 		Assert.Empty(Engine.Exceptions);
 	}
 
@@ -134,6 +184,13 @@ public class PersistenceTests
 		Assert.Equal(900, again.getIntValue("TLD_Score_Level_01"));
 		Assert.True(again.getBoolValue("TLD_UnlockableItemUNLOCK_POWERUP_FIREBALL"));
 		Assert.Equal(RemoteStorageState.Ready, Data.remoteStorageState);
+
+		// Cleared, or a score deleted, the scores stay gone when another score is written.
+		again.clearAll();
+		again.setIntValue("TLD_Score_Level_02", 500);
+		again.deleteKey("TLD_Score_Level_02");
+		again.setIntValue("TLD_Score_Level_03", 700);
+		Assert.Equal("{\"TLD_Score_Level_03\":700}", JCloudData.GetString("TLP_LevelScoresDatas"));
 		again.clearAll();
 	}
 

@@ -10,7 +10,8 @@ public class RewardsTests
 	static PersistentDataSystem Data { get { return SingletonGameObject<PersistentDataSystem>.Instance; } }
 
 	// The first start of a day shows the panel and grants day 1's reward (extra time, in the stock the level's extra
-	// bubbles booster shows once unlocked); a second start that day shows none; on the next day the panel grants day 2's (20 coins).
+	// bubbles booster shows once unlocked); a second start that day shows none; on the next day the panel grants day 2's (20 coins);
+	// a clock set back to an earlier date shows none.
 	[Fact]
 	public void SignRewardShowsOncePerDayAndGrantsTheNextDaysReward()
 	{
@@ -33,6 +34,12 @@ public class RewardsTests
 		Content.Start(1);
 		Assert.Contains("SignRewardUI(Clone)/Days/Day2/Claimed \"claimed\"", Commands.Look());
 		Assert.Equal(20, Data.GetCoins());
+
+		// The clock moved back (the last reward a year ahead, less a day): no new day, no panel.
+		Data.SetLastSignRewardTime(DdTimeController.ConvertDateTimeInt(System.DateTime.Now.AddYears(1).AddDays(-1)));
+		PlayerPrefs.Save();
+		Content.Start(1);
+		Assert.DoesNotContain("SignRewardUI", Commands.Look());
 		Assert.Empty(Engine.Exceptions);
 	}
 

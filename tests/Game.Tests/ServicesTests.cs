@@ -10,8 +10,9 @@ using Xunit;
 // Analytics, UC and Umeng, native messages and video offers, through their stand-ins as the game calls them.
 public class ServicesTests
 {
-	// Level start, first move and a lost level's end: the analytics events, UC's activity calls and Umeng's level events
-	// with the values the code computes, the end sent once; no video offers, so the video button stays off.
+	// Level start, first move and a lost level's end: the analytics events (no completion or first victory), UC's activity
+	// calls and Umeng's level events with the values the code computes, the end sent once; no video offers, so the video
+	// button stays off.
 	[Fact]
 	public void LevelStartFirstMoveAndEndReachAnalyticsUcAndUmeng()
 	{
@@ -38,6 +39,8 @@ public class ServicesTests
 		Assert.Single(end.Split('\n'), l => l.Contains("End_puzzle:lose:Continue_False:PowerUp_False:Points," + score + " "));
 		Assert.Contains("End_puzzle:lose:Continue_False:PowerUp_False:Duration," + (int)stats.gameDuration + " ", end);
 		Assert.Contains("--- Analytics: LevelFail ---", end);
+		Assert.DoesNotContain("Analytics: LevelCompleted", end);
+		Assert.DoesNotContain("Tries Before First Victory", end);
 		Assert.DoesNotContain("End_puzzle:exit", end);
 		Assert.Empty(Engine.Exceptions);
 	}

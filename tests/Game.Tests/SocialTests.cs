@@ -16,8 +16,8 @@ using Xunit;
 // a test's own call may set the stand-in logged in.
 public class SocialTests
 {
-	// FB's login flag is protected: only a test sets it.
-	class TestFacebook : FB
+	// FB's login flag is protected: only a test sets it (PersistenceTests too).
+	internal class TestFacebook : FB
 	{
 		public static void SetLoggedIn(bool loggedIn) { _logged = loggedIn; }
 	}
