@@ -60,6 +60,10 @@ public class BundleTools : MonoBehaviour {
 							continue;
 						}
 						
+						// An entry in a subfolder needs its folders made first.
+						Directory.CreateDirectory(Path.GetDirectoryName(tmpFile));
+						Directory.CreateDirectory(Path.GetDirectoryName(fileName));
+						
 						// Writing to a .tmp file first means a failed read never overwrites an
 						// existing file.
 						using (FileStream streamWriter = File.Create(tmpFile))

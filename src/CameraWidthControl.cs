@@ -18,8 +18,8 @@ using UnityEngine;
 		protected override void OnEnable()
 		{
 			base.OnEnable();
-			float targetAspect = Screen.width / dHeight;
-			float windowAspect = Screen.height / dWidth;
+			float targetAspect = Screen.width / dWidth;
+			float windowAspect = Screen.height / dHeight;
 			myCamera.rect = new Rect(0,0,1f,targetAspect/windowAspect);
 		}
 

@@ -112,8 +112,9 @@ public class CharacterAnimationHandler : BubbleShooterMonoBehaviour {
 			anim.SetTrigger ("ATTENTION");
 			lastShootTime = Time.time;
 		}
-		if (currentVariationTime > MaxVariationTime) {
+		if (currentVariationTime > currentMaxVariationTime) {
 			RandomAnimation ();
+			currentVariationTime = 0f;
 		}
 
 		currentVariationTime += Time.deltaTime;
@@ -140,7 +141,6 @@ public class CharacterAnimationHandler : BubbleShooterMonoBehaviour {
 				StateMachine = gameObject.AddComponent<StateMachine>();
 			}
 		}
-		StateMachine = GetComponent<StateMachine>();
 		lastShootTime = Time.time;
 		main.OnBulletShot.AddListener(OnShootEnd);
 		main.OnBubbleGameWin.AddListener (OnWin);

@@ -138,12 +138,15 @@ public class CylinderInitializer : StateMachine {
 		CurrentInterpolationTime = 0.0f;
 
         // Children are moved under the rotating piece so they turn with it, and they are returned
-        // to the parent when the interpolation ends. The loop reads items[i], so it assumes items
-        // is empty at this point.
-        for (int i = 0; i < transform.childCount; i++)
+        // to the parent when the interpolation ends. The loop runs from the last child, so moving
+        // one leaves the indices still to read in place; the rotating piece itself stays.
+        items.Clear();
+        for (int i = transform.childCount - 1; i >= 0; i--)
         {
+            if (transform.GetChild(i) == lastObj.transform)
+                continue;
             items.Add(transform.GetChild(i));
-            items[i].transform.parent = lastObj.transform;
+            items[items.Count - 1].transform.parent = lastObj.transform;
         }
 
         interpolated = false;
@@ -190,7 +193,7 @@ public class CylinderInitializer : StateMachine {
 					{
 
 
-                        SelectedButton = interpolatedButtonTarget;
+                        SelectedButton = interpolatedButtonTarget == null ? SelectedButton : interpolatedButtonTarget;
                         SelectedButton.OnFinishSelected += OnSelectedFinish;
                         SelectedButton.OnSelectLevel();
 					}
@@ -228,7 +231,7 @@ public class CylinderInitializer : StateMachine {
             {
                 breakInterpolation = true;
 
-                SelectedButton = interpolatedButtonTarget;
+                SelectedButton = interpolatedButtonTarget == null ? SelectedButton : interpolatedButtonTarget;
                 SelectedButton.OnFinishSelected += OnSelectedFinish;
                 SelectedButton.OnSelectLevel();
             }

@@ -120,8 +120,8 @@ public class CylinderMapPiece : MonoBehaviour {
             			PrevGameObject = obj;
         		}
 
-        		// Guarded so the pending-load count never drops below zero. A cached load calls
-        		// back here without the count having been raised.
+        		// Guarded so the pending-load count never drops below zero. The count is raised
+        		// before the load call, so a load that calls back at once finds it raised.
         		if (initializer.currentLoadCount > 0)
         		{
             			initializer.currentLoadCount--;
@@ -229,16 +229,16 @@ public class CylinderMapPiece : MonoBehaviour {
         		if (forwardInside)
 		{
 			if ((!string.IsNullOrEmpty(NextPath)) && (!loader.IsAlreadyLoaded(NextPath))) {
-				loader.LoadGameObject (NextPath, OnGameObjectLoaded, 1.0f);
 				initializer.currentLoadCount += 1;
+				loader.LoadGameObject (NextPath, OnGameObjectLoaded, 1.0f);
 			}
 		}
         		else if (backwardInside)
 		{
 			if ((!string.IsNullOrEmpty(PrevPath)) && (!loader.IsAlreadyLoaded(PrevPath)))
 	            		{
-                  				loader.LoadGameObject (PrevPath, OnGameObjectLoaded, -1.0f);
                   				initializer.currentLoadCount += 1;
+                  				loader.LoadGameObject (PrevPath, OnGameObjectLoaded, -1.0f);
 		}
         }
 		

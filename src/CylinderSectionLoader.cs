@@ -30,8 +30,11 @@ public class CylinderSectionLoader : MonoBehaviour {
             			if (callback != null)
             			{
                 			// A cached path calls back at once. If it is still pending, go is null
-                			// here.
-                			callback(this, path, go, userData);
+                			// here, and the call waits for the instance its load makes.
+                			if (go == null)
+                    				StartCoroutine(CallbackWhenLoaded(path, callback, userData));
+                			else
+                    				callback(this, path, go, userData);
             			}
         		}
         		else
@@ -72,6 +75,18 @@ public class CylinderSectionLoader : MonoBehaviour {
             			}
             			alreadyLoaded.Remove(path);
             			Destroy(go);
+        		}
+    	}
+
+   	protected IEnumerator CallbackWhenLoaded(string path, OnLoadFinishDelegate callback, object userData)
+    	{
+        		while (alreadyLoaded.ContainsKey(path) && alreadyLoaded[path] == null)
+        		{
+           			 yield return null;
+        		}
+        		if (alreadyLoaded.ContainsKey(path))
+        		{
+            			callback(this, path, alreadyLoaded[path], userData);
         		}
     	}
 

@@ -41,14 +41,15 @@ public class Gradient : BaseMeshEffect {
 			}
 		}
 
-		// A zero height (all vertices at the same y) makes the lerp factor 0/0.
+		// A zero height (all vertices at the same y) would make the lerp factor 0/0, so it takes the
+		// bottom colour.
 		float height = topY - bottomY;
 
 		//修改List vertexList裡的颜色
 		for (int i = 0; i < vertexCount; i++) {
 			UIVertex uiVertex=vertexList[i];
 			//按顶点高度在最下方(0)到最上方(1)之间插值 bottomColor 到 topColor
-			uiVertex.color=Color32.Lerp(bottomColor, topColor, (uiVertex.position.y - bottomY) / height);;
+			uiVertex.color=Color32.Lerp(bottomColor, topColor, height > 0 ? (uiVertex.position.y - bottomY) / height : 0f);;
 			vh.SetUIVertex(uiVertex,i);
 		}
 	}

@@ -93,8 +93,9 @@ public class LPBubbleFX : BubbleExplosionFX
 
    public override void DeactivateForPool()
    {
-	   // Assumes a ParabolToPosition was found in parabolInit.
-	   parabol.ResetValues();
+	   // Only an effect whose ParabolToPosition was found in parabolInit has one to reset.
+	   if (parabol != null)
+		   parabol.ResetValues();
       base.DeactivateForPool();
    }
 }

@@ -25,7 +25,7 @@ public class LPBulletEffect : LPEffectSpawnBase
     {
         // The check fires effects only for this bullet, even though the handler is shared by all
         // bullets.
-        if (nshooter.selectedBubble == bullet)
+        if (nshooter.selectedBubble == this.bullet)
         {
             InstantiateEffects(LPEffectEvent.SHOOTED, nshooter.selectedBubble.bubbleId,  BubbleState.NORMAL, nshooter.selectedBubble.bData.bubbleType, nshooter.transform);
         }

@@ -43,6 +43,7 @@ public class LPEffectsPool : com.CYNORIX.GameManagerFramework.SingletonGameObjec
 	      if (result == null)
 	      {
 		      Debug.Log("ACA");
+		      continue;
 	      }
 	      
 	      // Any inactive instance counts as free, so an effect returns to the pool by deactivating

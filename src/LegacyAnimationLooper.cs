@@ -28,6 +28,6 @@ public class LegacyAnimationLooper : MonoBehaviour {
 	protected void goToFrame(float loopTo)
 	{
 		// Only the component's default clip is moved.
-		myAnimation [myAnimation.clip.name].normalizedTime = loopTo/myAnimation[myAnimation.clip.name].length;
+		myAnimation [myAnimation.clip.name].normalizedTime = loopTo;
 	}
 }

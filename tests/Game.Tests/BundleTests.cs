@@ -1,5 +1,6 @@
 using System.IO;
 using System.IO.Compression;
+using System.Linq;
 using ElmeNex.BubbleShooter.Internal;
 using ElmeNex.BubbleShooter.PurchasesSystem;
 using UnityEngine;
@@ -10,8 +11,8 @@ using Xunit;
 public class BundleTests
 {
 	// Key A: TestAssetLoader gets the clip that the boot's AssetLoader catalogued in the bundle, TestingAssetBundles reads
-	// the bundle's index, PruebaLoader loads a prefab through CylinderSectionLoader; LoadAssetOnStart takes a prefab
-	// that no bundle lists from Resources.
+	// the bundle's index, PruebaLoader loads a prefab through CylinderSectionLoader (a second one asking while the load
+	// is pending gets it too, when it is made); LoadAssetOnStart takes a prefab that no bundle lists from Resources.
 	[Fact]
 	public void AssetsLoadFromTheBundleOrFromResources()
 	{
@@ -22,10 +23,12 @@ public class BundleTests
 		go.AddComponent<TestingAssetBundles>();
 		go.AddComponent<CylinderSectionLoader>();
 		go.AddComponent<PruebaLoader>().path = "PointsPrefab";
+		go.AddComponent<PruebaLoader>().path = "PointsPrefab";
 		new GameObject("OnStart").AddComponent<LoadAssetOnStart>().asset = "PointsPrefab";
 		string log = Player.Logged(() => Commands.Run("key A"));
 		Assert.Equal("MNB_FX2", fromBundle.myAudiosource.clip.name);
 		Assert.Contains("ELEMENT: Audio/MNB_FX2.wav\nPointsPrefab\n", log);
+		Assert.Equal(2, log.Split('\n').Count(l => l == "PointsPrefab"));
 		Assert.NotNull(GameObject.Find("PointsPrefab(Clone)"));
 		Assert.Empty(Engine.Exceptions);
 	}
@@ -58,11 +61,13 @@ public class BundleTests
 		Directory.CreateDirectory(dir);
 		string zip = Path.Combine(dir, "pack.zip");
 		using (ZipArchive archive = ZipFile.Open(zip, ZipArchiveMode.Create))
-			using (var w = new StreamWriter(archive.CreateEntry("level.json").Open())) w.Write("{}");
+			foreach (string entry in new[] { "level.json", "levels/world2/level.json" })
+				using (var w = new StreamWriter(archive.CreateEntry(entry).Open())) w.Write("{}");
 		string output = Path.Combine(dir, "out");
 		Directory.CreateDirectory(output);
 		Assert.True(BundleTools.ExtractZipFile(zip, output));
 		Assert.Equal("{}", File.ReadAllText(Path.Combine(output, "level.json")));
+		Assert.Equal("{}", File.ReadAllText(Path.Combine(output, "levels", "world2", "level.json")));
 	}
 
 	// The confirm pop-up's goal and the title artwork come in the app's language, and so do the coins pop-up's buy

@@ -175,7 +175,8 @@ public class DebugToolsTests
 		Commands.Run("wait 0.1");
 		Assert.Same(cam, canvas.worldCamera);
 		Assert.Equal(TransparencySortMode.Orthographic, cam.transparencySortMode);
-		Assert.Equal(new Rect(0, 0, 1, (720 / 320f) / (1280 / 640f)), cam.rect);
+		// Letterboxed to the 640x320 design: the screen's aspect over the design's.
+		Assert.Equal(new Rect(0, 0, 1, (720 / 1280f) / (640 / 320f)), cam.rect);
 		Assert.Equal(-9f * 1280 / 720 / (2 * Mathf.Tan(0.5f * cam.fieldOfView * Mathf.Deg2Rad)), cam.transform.position.z, 3);
 		Assert.True(Vector3.Angle(-cam.transform.forward, helpers.transform.forward) < 0.1f, "faces the camera's view plane");
 		Assert.True(RenderSettings.fog);
@@ -269,7 +270,7 @@ public class DebugToolsTests
 		AnimationInOut inOut = go.AddComponent<AnimationInOut>();
 		inOut.animation = go.AddComponent<Animation>();
 		inOut.InAnimation = new AnimationClip { name = "In", length = 1 };
-		inOut.OutAnimation = new AnimationClip { name = "Out", length = 1 };
+		inOut.OutAnimation = new AnimationClip { name = "Out", length = 2 };
 		inOut.animation.AddClip(inOut.InAnimation, "In");
 		inOut.animation.AddClip(inOut.OutAnimation, "Out");
 		inOut.DoIn();

@@ -34,4 +34,22 @@ public class MapTests
 		Assert.Contains("pop-ups CommonFlow: PopupPlayLevelFromMapConfirmPopUp(Clone) (IDLE)", Commands.Look());
 		Assert.Empty(Engine.Exceptions);
 	}
+
+	// Level 5 won, back on the map the loaded pieces turn together (the turning piece carries the others) from level 5
+	// to level 6, which opens its pop-up.
+	[Fact]
+	public void WinningTurnsTheLoadedPiecesToTheNewLevel()
+	{
+		Player.NewGame();
+		SingletonGameObject<PersistentDataSystem>.Instance.SetBetterLevelWon("Level_04");
+		Player.StartLevel("Level_05");
+		Assert.Contains("Popup_you_won", Player.Shoot(Player.Cell(4, -4)));
+		string log = Player.Logged(() => Commands.Run("click Map"));
+		Assert.Contains("map pieces worldpiece_1, worldpiece_2", Commands.Look());
+		log += Player.Logged(() => Commands.Run("wait 4"));
+		Assert.EndsWith(" at 360 640 open stars 0", Player.MapButton("Level_06"));
+		Assert.Contains("pop-ups CommonFlow: PopupPlayLevelFromMapConfirmPopUp(Clone)", Commands.Look());
+		Assert.DoesNotContain("can't be its own parent", log);
+		Assert.Empty(Engine.Exceptions);
+	}
 }
