@@ -27,6 +27,8 @@ public class LevelEditorTests
 		Assert.Contains("+ text GamePlayScene/LevelEditorPanel/EditingCue \"editing\"", Commands.Run("click Edit"));
 	}
 
+	static void EditLevel1() { EditLevel("Level_01"); }
+
 	static void Tap(int q, int r)
 	{
 		Vector3 s = Main.camera.WorldToScreenPoint(Grid.nhc.GetWorldPosition(new BSHexCoord(q, r)));
@@ -37,7 +39,7 @@ public class LevelEditorTests
 	[Fact]
 	public void BubblesModePaintsErasesAndReplacesWithoutShooting()
 	{
-		EditLevel("Level_01");
+		EditLevel1();
 		Tap(2, -5);
 		Tap(3, -5);
 		Tap(3, -5);
@@ -53,7 +55,7 @@ public class LevelEditorTests
 	[Fact]
 	public void HexHoldersModeTogglesBlockedCellsAndAnchors()
 	{
-		EditLevel("Level_01");
+		EditLevel1();
 		Commands.Run("click HEXHOLDERS");
 		Tap(5, -5);
 		Commands.Run("click PIVOTS");
@@ -70,7 +72,7 @@ public class LevelEditorTests
 	[Fact]
 	public void HexGridsModeMovesTheGridToTheTap()
 	{
-		EditLevel("Level_01");
+		EditLevel1();
 		Commands.Run("click HEXGRIDS");
 		Commands.Run("tap 360 800");
 		Assert.Equal(new Vector2(0f, 2f), Grid.data.pos);
@@ -81,7 +83,7 @@ public class LevelEditorTests
 	[Fact]
 	public void WallsPopUpAddsAndEditsAWallAndWallsModeMovesIt()
 	{
-		EditLevel("Level_01");
+		EditLevel1();
 		Commands.Run("click EditWalls");
 		Commands.Run("click Add");
 		Assert.Equal(4, Grid.walls.Count);
@@ -117,7 +119,7 @@ public class LevelEditorTests
 	[Fact]
 	public void ConditionRowsEditTheLevelsConditions()
 	{
-		EditLevel("Level_01");
+		EditLevel1();
 		BSGameConditionBase lose = Main.gameConditionsManager.conditions[1];
 		Commands.Run("click Condition1/Type");
 		Assert.Equal(BubbleGameConditionType.WIN, lose.conditionType);
@@ -138,7 +140,7 @@ public class LevelEditorTests
 	[Fact]
 	public void SavedLevelIsBuiltFromItsFileWhenPlayedAgain()
 	{
-		EditLevel("Level_01");
+		EditLevel1();
 		Commands.Run("click Bubble_Purple");
 		Tap(2, -5);
 		Tap(3, -5);
@@ -162,7 +164,7 @@ public class LevelEditorTests
 	[Fact]
 	public void SaveWritesTheLevelUnderTheTypedName()
 	{
-		EditLevel("Level_01");
+		EditLevel1();
 		Commands.Run("type LevelName Level_07");
 		Commands.Run("click Save");
 		Assert.Equal("Level_07", Main.levelFileName);
