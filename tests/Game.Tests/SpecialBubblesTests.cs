@@ -174,7 +174,7 @@ public class SpecialBubblesTests
 	[Fact]
 	public void EditorHolderOnAnAnchorCellBlocksIt()
 	{
-		LevelEditorTests.EditLevel1();
+		LevelEditorTests.EditLevel("Level_01");
 		Commands.Run("click HEXHOLDERS");
 		Commands.Run("click PIVOTS");
 		LevelEditorTests.Tap(6, -5);
