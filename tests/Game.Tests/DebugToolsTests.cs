@@ -88,15 +88,15 @@ public class DebugToolsTests
 		Assert.Equal(9, Data.GetPoweUpAmount(POWERUP_TYPES.Rainbow));
 	}
 
-	// The scratch scripts: TestRegex turns prices into numbers (A, I), TestWWW checks its URL (Z; no server answers
-	// it), TestDimension follows the saved dimension, testcode turns the UVs, MainSceneTest opens its pop-up (Space),
-	// Example's OnGUI buttons reach Umeng, Test schedules a notification.
+	// The scratch scripts: TestRegex turns prices into numbers (A, I; the currency before or after the number), TestWWW
+	// checks its URL (Z; no server answers it), TestDimension follows the saved dimension, testcode turns the UVs,
+	// MainSceneTest opens its pop-up (Space), Example's OnGUI buttons reach Umeng, Test schedules a notification.
 	[Fact]
 	public void ScratchScriptsDoWhatTheirCodeDoes()
 	{
 		Player.NewGame();
 		var go = new GameObject("Scratch");
-		go.AddComponent<TestRegex>().testSubjects = new[] { "4.99 USD" };
+		go.AddComponent<TestRegex>().testSubjects = new[] { "4.99 USD", "$1.25" };
 		go.AddComponent<TestWWW>();
 		TestDimension dimension = go.AddComponent<TestDimension>();
 		Mesh mesh = new Mesh { uv = new[] { new Vector2(1, 0) } };
@@ -106,7 +106,7 @@ public class DebugToolsTests
 		go.AddComponent<Example>();
 		go.AddComponent<Test>().PushInFiveSeconds();
 		Data.SetPlayerDimension("Tester");
-		Assert.Contains("4.99\n", Player.Logged(() => Commands.Run("key A")));
+		Assert.Contains("4.99\n1.25\n", Player.Logged(() => Commands.Run("key A")));
 		Assert.Contains("4.99\n", Player.Logged(() => Commands.Run("key I")));
 		Assert.Contains("Connected: False", Player.Logged(() => Commands.Run("key Z")));
 		Assert.Equal("Tester", dimension.Dimension);
@@ -175,7 +175,8 @@ public class DebugToolsTests
 		Commands.Run("wait 0.1");
 		Assert.Same(cam, canvas.worldCamera);
 		Assert.Equal(TransparencySortMode.Orthographic, cam.transparencySortMode);
-		Assert.Equal(new Rect(0, 0, 1, (720 / 320f) / (1280 / 640f)), cam.rect);
+		// Letterboxed to the 640x320 design: the screen's aspect over the design's.
+		Assert.Equal(new Rect(0, 0, 1, (720 / 1280f) / (640 / 320f)), cam.rect);
 		Assert.Equal(-9f * 1280 / 720 / (2 * Mathf.Tan(0.5f * cam.fieldOfView * Mathf.Deg2Rad)), cam.transform.position.z, 3);
 		Assert.True(Vector3.Angle(-cam.transform.forward, helpers.transform.forward) < 0.1f, "faces the camera's view plane");
 		Assert.True(RenderSettings.fog);
@@ -269,7 +270,7 @@ public class DebugToolsTests
 		AnimationInOut inOut = go.AddComponent<AnimationInOut>();
 		inOut.animation = go.AddComponent<Animation>();
 		inOut.InAnimation = new AnimationClip { name = "In", length = 1 };
-		inOut.OutAnimation = new AnimationClip { name = "Out", length = 1 };
+		inOut.OutAnimation = new AnimationClip { name = "Out", length = 2 };
 		inOut.animation.AddClip(inOut.InAnimation, "In");
 		inOut.animation.AddClip(inOut.OutAnimation, "Out");
 		inOut.DoIn();

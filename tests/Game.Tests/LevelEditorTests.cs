@@ -15,18 +15,21 @@ public class LevelEditorTests
 	static HexGrid Grid { get { return Main.level.hexGrids[0]; } }
 	static string Rule(int condition) { return "Condition" + condition + "/Rules/Content/Rule(Clone)/"; }
 
-	// A new game with the editor's preference set, level 1 started from the map, then Edit.
-	static void EditLevel1()
+	// A new game with the editor's preference set, the level (the one before it won) started from the map, then Edit.
+	internal static void EditLevel(string level, string before = null)
 	{
 		Environment.SetEnvironmentVariable("GAME_DATA_PATH", Path.Combine(Path.GetTempPath(), "bs-tests-" + Guid.NewGuid()));
 		Engine.Reset();
 		LevelEditorContent.SetPreference(1);
 		Content.Start(1);
-		Player.StartLevel("Level_01");
+		if (before != null) ElmeNex.BubbleShooter.Internal.SingletonGameObject<PersistentDataSystem>.Instance.SetBetterLevelWon(before);
+		Player.StartLevel(level);
 		Assert.Contains("+ text GamePlayScene/LevelEditorPanel/EditingCue \"editing\"", Commands.Run("click Edit"));
 	}
 
-	static void Tap(int q, int r)
+	static void EditLevel1() { EditLevel("Level_01"); }
+
+	internal static void Tap(int q, int r)
 	{
 		Vector3 s = Main.camera.WorldToScreenPoint(Grid.nhc.GetWorldPosition(new BSHexCoord(q, r)));
 		Commands.Run("tap " + (int)s.x + " " + (int)s.y);
@@ -94,6 +97,20 @@ public class LevelEditorTests
 		Commands.Run("tap 360 800");
 		Assert.Equal(new Vector2(3.5f, -9f), added.pos);
 		Assert.Contains("field GamePlayScene/LevelEditorPanel/EditorPopUps/PopUps/Popup_Walls(Clone)/coordX \"3.50\"", Commands.Look());
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// Reopened, the pop-up names the first wall's type; deletes past the last wall do nothing.
+	[Fact]
+	public void WallsPopUpReopensOnTheFirstWallAndDeletesOnlyWallsItHas()
+	{
+		EditLevel1();
+		Commands.Run("click EditWalls");
+		Commands.Run("click Popup_Walls(Clone)/Type");
+		Commands.Run("click Popup_Walls(Clone)/Close");
+		Assert.Contains("+ button GamePlayScene/LevelEditorPanel/EditorPopUps/PopUps/Popup_Walls(Clone)/Type \"STICKY\"", Commands.Run("click EditWalls"));
+		for (int i = 0; i < 4; i++) Commands.Run("click Delete");
+		Assert.Empty(Grid.walls);
 		Assert.Empty(Engine.Exceptions);
 	}
 
