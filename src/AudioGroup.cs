@@ -188,14 +188,14 @@ public class AudioGroup : CustomMono
         if (pool != null) {
             LinkedList<AudioSource> _pool = pool.GetPool();
             foreach (AudioSource audioSource in _pool) {
-                if (audioSource != null && audioSource != null) {
+                if (audioSource != null) {
                     audioSource.volume = _volume;
                 }
             }
         }
         if (customAudioSources != null) {
             for (int i = 0; i < customAudioSources.Count; i++) {
-                if (customAudioSources[i] != null && customAudioSources[i] != null) {
+                if (customAudioSources[i] != null) {
                     customAudioSources[i].volume = _volume;
                 }
             }
