@@ -279,14 +279,14 @@ public class AudioManager : BubbleShooterSingleton<AudioManager>
     {
         // Returns a snapshot of the pool keys. Adding pools later does not change an array already
         // returned.
-        GameObject[] _args = new GameObject[obPools.Keys.Count];
+        GameObject[] _gameObjects = new GameObject[obPools.Keys.Count];
         int i = 0;
         foreach(GameObject _go in obPools.Keys)
         {
-            _args[i] = _go;
+            _gameObjects[i] = _go;
             i++;
         }
-        return _args;
+        return _gameObjects;
     }
     #endregion
     #region AudioPool
@@ -384,13 +384,13 @@ public class AudioManager : BubbleShooterSingleton<AudioManager>
         {
             return null;
         }
-        bool _obValue = false;
+        bool _fromObPool = false;
         if (_audioSource == null)
         {
             if (_go != null && obPools.ContainsKey(_go))
             {
                 _audioSource = obPools[_go].GetAudioSource();
-                _obValue = true;
+                _fromObPool = true;
 
                 _audioSource.playOnAwake = false;
                 _audioSource.rolloffMode = AudioRolloffMode.Logarithmic;
@@ -420,7 +420,7 @@ public class AudioManager : BubbleShooterSingleton<AudioManager>
             _audioSource.volume = _volume;
             // Pooled sources keep their distance settings, copied from the reference source when
             // one is given. Only an explicit source gets the distances and is forced active.
-            if (!_obValue)
+            if (!_fromObPool)
             {
                 _audioSource.maxDistance = _maxVolDist;
                 _audioSource.minDistance = _minVolDist;
