@@ -130,9 +130,9 @@ public class AudioGroupLayered : AudioGroup
         if (forceTimeSamples && _isPlaying) {
             // Copies the first layer's sample position to the others each frame to keep every
             // layer in step.
-            int _data = audioSources[0].timeSamples;
+            int _timeSamples = audioSources[0].timeSamples;
             for (int i = 1; i < audioSources.Length; i++) {
-                audioSources[i].timeSamples = _data;
+                audioSources[i].timeSamples = _timeSamples;
             }
         }
     }
