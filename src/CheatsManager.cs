@@ -27,8 +27,8 @@ public class CheatsManager : MonoBehaviour {
     }
     public static void CheatCoins(bool increase,int value)
     {
-        PersistentDataSystem tmp = SingletonGameObject<PersistentDataSystem>.Instance;
-        int coins = tmp.GetCoins();
+        PersistentDataSystem pd = SingletonGameObject<PersistentDataSystem>.Instance;
+        int coins = pd.GetCoins();
         if (increase)
         {
             coins += value;
@@ -39,7 +39,7 @@ public class CheatsManager : MonoBehaviour {
         }
         // Keeps the saved coin count from going below zero.
         coins = Mathf.Clamp(coins, 0, int.MaxValue);
-        tmp.SetCurrencyAmount(coins);
+        pd.SetCurrencyAmount(coins);
         Debug.Log("Current Coins:" + coins);
         
     }
