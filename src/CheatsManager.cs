@@ -61,7 +61,7 @@ public class CheatsManager : MonoBehaviour {
         // NONE wraps to LIFES.
         if (curEnum == (int)OPTION.MAX_OPTIONS)
         {
-            curEnum = 0;
+            curEnum = (int)OPTION.NONE;
         }else if(curEnum <0)
         {
             curEnum = (int)OPTION.MAX_OPTIONS -1;
