@@ -19,17 +19,17 @@ public static class ComponentUtils{
 	public static T CopyComponentValues<T>(this T original, T destination, List<string> ignoreItems = null) where T : Component {
 		Type type = original.GetType ();
 		
-		foreach (PropertyInfo fld in type.GetProperties())
+		foreach (PropertyInfo property in type.GetProperties())
 		{
 			// Only properties declared on the exact runtime type are copied; inherited ones such
 			// as Transform-level data are skipped.
-			if(fld.DeclaringType==type){ //get only the properties of the type
+			if(property.DeclaringType==type){ //get only the properties of the type
 				if(ignoreItems != null){
-					if (ignoreItems.IndexOf(fld.Name) >= 0)continue;
+					if (ignoreItems.IndexOf(property.Name) >= 0)continue;
 				}
 				// Properties with only a getter or only a setter are skipped.
-				if ( fld.CanWrite && fld.CanRead )
-					fld.SetValue(destination, fld.GetValue(original, null), null);
+				if ( property.CanWrite && property.CanRead )
+					property.SetValue(destination, property.GetValue(original, null), null);
 			}
 		}
 		return (T) (destination as T);
