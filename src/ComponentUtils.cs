@@ -32,7 +32,7 @@ public static class ComponentUtils{
 					property.SetValue(destination, property.GetValue(original, null), null);
 			}
 		}
-		return (T) (destination as T);
+		return destination;
 	}
 	
 	/// <summary>
