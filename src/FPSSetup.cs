@@ -26,12 +26,12 @@ public class DisplayFPS : MonoBehaviour
 			lower.RemoveAt (0);
 		
 		// The list already holds this frame's sample, so the minimum is always replaced.
-		float lowerFpsCount = float.MaxValue;
+		float lowestFps = float.MaxValue;
 		for (int i = 0; i < lower.Count; i++) {
-			if(lower[i] < lowerFpsCount)
-				lowerFpsCount = lower[i];
+			if(lower[i] < lowestFps)
+				lowestFps = lower[i];
 		}
-		lowerFps.text = ((int)lowerFpsCount).ToString();
+		lowerFps.text = ((int)lowestFps).ToString();
 
 	}
 }
