@@ -130,7 +130,7 @@ public static class ExtensionMethods
 	/// </summary>
 	public static float Truncate(this float value, int digits)
 	{
-		double mult = Math.Pow(10.0, (double)digits);
+		double mult = Math.Pow(10.0, digits);
 		double result = Math.Truncate(mult * value) / mult;
 		return (float)result;
 	}
