@@ -10,7 +10,7 @@ public class PruebaLoader : MonoBehaviour {
 	protected CylinderSectionLoader loaderr;
 	public string path = "PruebaParaElLoader";
 
-	static CylinderSectionLoader.OnLoadFinishDelegate sa;
+	static CylinderSectionLoader.OnLoadFinishDelegate onLoadFinish;
 	// Use this for initialization
 	void Start () {
 		loaderr = GetComponent<CylinderSectionLoader>();
@@ -20,7 +20,7 @@ public class PruebaLoader : MonoBehaviour {
 	void Update () {
 		if(Input.GetKeyDown(KeyCode.A))
 		{
-			loaderr.LoadGameObject(path, delegate( CylinderSectionLoader loader, string pathg,	GameObject asset, object userData ) 
+			loaderr.LoadGameObject(path, delegate( CylinderSectionLoader loader, string loadedPath,	GameObject asset, object userData ) 
 			{
 				Debug.Log(asset.name);
 			},
