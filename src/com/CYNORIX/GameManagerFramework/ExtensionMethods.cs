@@ -29,8 +29,7 @@ namespace com.CYNORIX.GameManagerFramework
             Type type = m.GetType();
             do
             {
-                MethodInfo[] methods = new MethodInfo[] { };
-                methods = type.GetMethods(bindingFlags);
+                MethodInfo[] methods = type.GetMethods(bindingFlags);
                 foreach (var met in methods)
                 {
                     // For example, 0 keeps only parameterless methods.
@@ -74,8 +73,7 @@ namespace com.CYNORIX.GameManagerFramework
             Type type = m.GetType();
             do
             {
-                MethodInfo[] methods = new MethodInfo[] { };
-                methods = type.GetMethods(bindingFlags);
+                MethodInfo[] methods = type.GetMethods(bindingFlags);
                 foreach (var met in methods)
                 {
                     if (parameters != -1)
