@@ -26,12 +26,12 @@ public class DisplayFPS : MonoBehaviour
 			lower.RemoveAt (0);
 		
 		// The list already holds this frame's sample, so the minimum is always replaced.
-		float lowerFpsCount = float.MaxValue;
+		float lowestFps = float.MaxValue;
 		for (int i = 0; i < lower.Count; i++) {
-			if(lower[i] < lowerFpsCount)
-				lowerFpsCount = lower[i];
+			if(lower[i] < lowestFps)
+				lowestFps = lower[i];
 		}
-		lowerFps.text = ((int)lowerFpsCount).ToString();
+		lowerFps.text = ((int)lowestFps).ToString();
 
 	}
 }
@@ -130,7 +130,7 @@ public static class ExtensionMethods
 	/// </summary>
 	public static float Truncate(this float value, int digits)
 	{
-		double mult = Math.Pow(10.0, (double)digits);
+		double mult = Math.Pow(10.0, digits);
 		double result = Math.Truncate(mult * value) / mult;
 		return (float)result;
 	}
