@@ -403,7 +403,7 @@ namespace ElmeNex.BubbleShooter {
             // The click is changed into the grid's local space. The grid is then moved to the
             // origin with no rotation, so local and world points match during the overlap test and
             // the cell lookup. Its transform is restored afterwards.
-            Vector3 posInWorld = currentHexGrid.transform.InverseTransformPoint((Vector3)position);
+            Vector3 posInWorld = currentHexGrid.transform.InverseTransformPoint(position);
             Vector3 rotation = currentHexGrid.transform.localEulerAngles;
             Vector3 pos = currentHexGrid.transform.localPosition;
 
@@ -528,7 +528,7 @@ namespace ElmeNex.BubbleShooter {
 
             // The wall position is stored relative to the current grid. Only x and y are set, so
             // any local z is dropped.
-            Vector3 posInWorld = currentHexGrid.transform.InverseTransformPoint((Vector3)position);
+            Vector3 posInWorld = currentHexGrid.transform.InverseTransformPoint(position);
             if (_currentWall != null)
             {
                 _currentWall.transform.localPosition = new Vector2(posInWorld.x, posInWorld.y);
