@@ -366,9 +366,8 @@ namespace ElmeNex.BubbleShooter {
             Vector2 position = main.camera.ScreenToWorldPoint(Input.mousePosition);
 
             Vector3 posInWorld = FromTouchToWorld(position);
-            Vector2 posInWorld2 = new Vector2(posInWorld.x, posInWorld.y);
 
-            level.SetCameraPos(posInWorld2);
+            level.SetCameraPos(new Vector2(posInWorld.x, posInWorld.y));
         }
 
         protected void CreateDebugCube(Color c,Vector3 wpos,string cname)
@@ -579,9 +578,7 @@ namespace ElmeNex.BubbleShooter {
 
         protected Vector3 FromTouchToWorld(Vector2 screenPos)
         {
-            Vector3 pos = transform.InverseTransformPoint(screenPos);
-
-            return pos;
+            return transform.InverseTransformPoint(screenPos);
         }
 
         protected void ToggleBubble(Vector3 pos)
