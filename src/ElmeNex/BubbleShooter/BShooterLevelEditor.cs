@@ -290,7 +290,7 @@ namespace ElmeNex.BubbleShooter {
 
                 if (isMouseDown)
                 {
-                    Vector3 v2 = main.camera.transform.position;
+                    Vector3 cameraPos = main.camera.transform.position;
 
 
                     // Vertical panning is always on. Horizontal panning needs draggingXY. Example:
@@ -298,16 +298,16 @@ namespace ElmeNex.BubbleShooter {
                     // dragging is on.
                     if (draggingXY)
                     {
-                        v2.x += deltaMouse.x * mouseDeltaForce;
+                        cameraPos.x += deltaMouse.x * mouseDeltaForce;
                     }
 
-                    v2.y += deltaMouse.y * mouseDeltaForce;
+                    cameraPos.y += deltaMouse.y * mouseDeltaForce;
 
-                    main.camera.transform.position = v2;
+                    main.camera.transform.position = cameraPos;
 
                     // The editing limits follow the camera so the click-area frame stays on
                     // screen.
-                    editingLimits.transform.position = v2;
+                    editingLimits.transform.position = cameraPos;
                 }
 
                 lastMouseCoordinate = Input.mousePosition;
