@@ -745,24 +745,24 @@ namespace ElmeNex.BubbleShooter {
         {
             int size = blockedGraphics.Count;
 
-            SpriteRenderer aux = null;
+            SpriteRenderer marker = null;
             if (blockedGraphicsIdx < size)
             {
-                aux = blockedGraphics[blockedGraphicsIdx];             
+                marker = blockedGraphics[blockedGraphicsIdx];             
                 blockedGraphics[blockedGraphicsIdx].gameObject.SetActive(true);
             }
             else
             {
-                aux = GameObject.Instantiate(bShooterData.editorBlockedPrefab);
-                blockedGraphics.Add(aux);
+                marker = GameObject.Instantiate(bShooterData.editorBlockedPrefab);
+                blockedGraphics.Add(marker);
             }
 
             // The marker is parented with its local transform kept, then placed at the cell's
             // world position so it moves with the grid.
-            aux.transform.SetParent(currentHexGrid.nhc.transform, false);
+            marker.transform.SetParent(currentHexGrid.nhc.transform, false);
 
             Vector3 npos = currentHexGrid.nhc.transform.localToWorldMatrix.MultiplyPoint(hc.Position());
-            aux.transform.position = npos;
+            marker.transform.position = npos;
 
             blockedGraphicsIdx++;
         }
@@ -771,22 +771,22 @@ namespace ElmeNex.BubbleShooter {
         {
             int size = specialpivotGraphics.Count;
 
-            SpriteRenderer aux = null;
+            SpriteRenderer marker = null;
             if (specialpivotGraphicsIdx < size)
             {
-                aux = specialpivotGraphics[specialpivotGraphicsIdx];               
+                marker = specialpivotGraphics[specialpivotGraphicsIdx];               
                 specialpivotGraphics[specialpivotGraphicsIdx].gameObject.SetActive(true);
             }
             else
             {
-                aux = GameObject.Instantiate(bShooterData.editorSpecialPivotPrefab);
-                specialpivotGraphics.Add(aux);
+                marker = GameObject.Instantiate(bShooterData.editorSpecialPivotPrefab);
+                specialpivotGraphics.Add(marker);
             }
 
-            aux.transform.SetParent(currentHexGrid.nhc.transform, false);
+            marker.transform.SetParent(currentHexGrid.nhc.transform, false);
 
             Vector3 npos = currentHexGrid.nhc.transform.localToWorldMatrix.MultiplyPoint(hc.Position());
-            aux.transform.position = npos;
+            marker.transform.position = npos;
 
             specialpivotGraphicsIdx++;
         }
