@@ -402,14 +402,14 @@ namespace ElmeNex.BubbleShooter {
             // The click is changed into the grid's local space. The grid is then moved to the
             // origin with no rotation, so local and world points match during the overlap test and
             // the cell lookup. Its transform is restored afterwards.
-            Vector3 posInWorld = currentHexGrid.transform.InverseTransformPoint(position);
+            Vector3 posInGrid = currentHexGrid.transform.InverseTransformPoint(position);
             Vector3 rotation = currentHexGrid.transform.localEulerAngles;
             Vector3 pos = currentHexGrid.transform.localPosition;
 
             currentHexGrid.transform.localEulerAngles = Vector3.zero;
             currentHexGrid.transform.localPosition = Vector3.zero;
 
-            Collider2D[] check = Physics2D.OverlapPointAll(posInWorld);
+            Collider2D[] check = Physics2D.OverlapPointAll(posInGrid);
             bool overSomething = false;
 
             if (check.Length>0)
@@ -428,7 +428,7 @@ namespace ElmeNex.BubbleShooter {
             if (!overSomething)
             {
                 // Clicks over a wall never toggle a bubble.
-                ToggleBubble(posInWorld);
+                ToggleBubble(posInGrid);
             }
             currentHexGrid.transform.localEulerAngles = rotation;
             currentHexGrid.transform.localPosition = pos;
@@ -527,14 +527,14 @@ namespace ElmeNex.BubbleShooter {
 
             // The wall position is stored relative to the current grid. Only x and y are set, so
             // any local z is dropped.
-            Vector3 posInWorld = currentHexGrid.transform.InverseTransformPoint(position);
+            Vector3 posInGrid = currentHexGrid.transform.InverseTransformPoint(position);
             if (_currentWall != null)
             {
-                _currentWall.transform.localPosition = new Vector2(posInWorld.x, posInWorld.y);
+                _currentWall.transform.localPosition = new Vector2(posInGrid.x, posInGrid.y);
                 // The initial position is updated too, so the wall does not snap back when play
                 // resets it.
                 _currentWall.SetInitialPos(new Vector2(_currentWall.transform.localPosition.x, _currentWall.transform.localPosition.y));
-                wallSelectionCross.transform.position = new Vector3(posInWorld.x, posInWorld.y, wallSelectionCross.transform.position.z);
+                wallSelectionCross.transform.position = new Vector3(posInGrid.x, posInGrid.y, wallSelectionCross.transform.position.z);
                 _currentWall.UpdateBlockedHolders();
                 ManageEditingVisuals();
             }
