@@ -74,18 +74,18 @@ namespace ElmeNex.BubbleShooter
             ShowWallSelection();
         }
 
-        protected void OnClickWall(BShooterWall hg)
+        protected void OnClickWall(BShooterWall wall)
         {
-            SelectWall(hg);
+            SelectWall(wall);
         }
 
-        protected void SelectWall(BShooterWall hg)
+        protected void SelectWall(BShooterWall wall)
         {
             // Cools input first so the same tap does not also reach the level editor behind the
             // pop-up.
             inputManager.InputCoolDown();
-            levelEditor.SelectWall(hg);
-            currentWall = hg;
+            levelEditor.SelectWall(wall);
+            currentWall = wall;
             ShowWallSelection();
             RefreshBtnType();
         }
