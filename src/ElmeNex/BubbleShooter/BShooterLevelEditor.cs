@@ -290,7 +290,7 @@ namespace ElmeNex.BubbleShooter {
 
                 if (isMouseDown)
                 {
-                    Vector3 v2 = main.camera.transform.position;
+                    Vector3 cameraPos = main.camera.transform.position;
 
 
                     // Vertical panning is always on. Horizontal panning needs draggingXY. Example:
@@ -298,16 +298,16 @@ namespace ElmeNex.BubbleShooter {
                     // dragging is on.
                     if (draggingXY)
                     {
-                        v2.x += deltaMouse.x * mouseDeltaForce;
+                        cameraPos.x += deltaMouse.x * mouseDeltaForce;
                     }
 
-                    v2.y += deltaMouse.y * mouseDeltaForce;
+                    cameraPos.y += deltaMouse.y * mouseDeltaForce;
 
-                    main.camera.transform.position = v2;
+                    main.camera.transform.position = cameraPos;
 
                     // The editing limits follow the camera so the click-area frame stays on
                     // screen.
-                    editingLimits.transform.position = v2;
+                    editingLimits.transform.position = cameraPos;
                 }
 
                 lastMouseCoordinate = Input.mousePosition;
@@ -366,9 +366,8 @@ namespace ElmeNex.BubbleShooter {
             Vector2 position = main.camera.ScreenToWorldPoint(Input.mousePosition);
 
             Vector3 posInWorld = FromTouchToWorld(position);
-            Vector2 posInWorld2 = new Vector2(posInWorld.x, posInWorld.y);
 
-            level.SetCameraPos(posInWorld2);
+            level.SetCameraPos(new Vector2(posInWorld.x, posInWorld.y));
         }
 
         protected void CreateDebugCube(Color c,Vector3 wpos,string cname)
@@ -403,14 +402,14 @@ namespace ElmeNex.BubbleShooter {
             // The click is changed into the grid's local space. The grid is then moved to the
             // origin with no rotation, so local and world points match during the overlap test and
             // the cell lookup. Its transform is restored afterwards.
-            Vector3 posInWorld = currentHexGrid.transform.InverseTransformPoint((Vector3)position);
+            Vector3 posInGrid = currentHexGrid.transform.InverseTransformPoint(position);
             Vector3 rotation = currentHexGrid.transform.localEulerAngles;
             Vector3 pos = currentHexGrid.transform.localPosition;
 
             currentHexGrid.transform.localEulerAngles = Vector3.zero;
             currentHexGrid.transform.localPosition = Vector3.zero;
 
-            Collider2D[] check = Physics2D.OverlapPointAll(posInWorld);
+            Collider2D[] check = Physics2D.OverlapPointAll(posInGrid);
             bool overSomething = false;
 
             if (check.Length>0)
@@ -429,7 +428,7 @@ namespace ElmeNex.BubbleShooter {
             if (!overSomething)
             {
                 // Clicks over a wall never toggle a bubble.
-                ToggleBubble(posInWorld);
+                ToggleBubble(posInGrid);
             }
             currentHexGrid.transform.localEulerAngles = rotation;
             currentHexGrid.transform.localPosition = pos;
@@ -528,14 +527,14 @@ namespace ElmeNex.BubbleShooter {
 
             // The wall position is stored relative to the current grid. Only x and y are set, so
             // any local z is dropped.
-            Vector3 posInWorld = currentHexGrid.transform.InverseTransformPoint((Vector3)position);
+            Vector3 posInGrid = currentHexGrid.transform.InverseTransformPoint(position);
             if (_currentWall != null)
             {
-                _currentWall.transform.localPosition = new Vector2(posInWorld.x, posInWorld.y);
+                _currentWall.transform.localPosition = new Vector2(posInGrid.x, posInGrid.y);
                 // The initial position is updated too, so the wall does not snap back when play
                 // resets it.
                 _currentWall.SetInitialPos(new Vector2(_currentWall.transform.localPosition.x, _currentWall.transform.localPosition.y));
-                wallSelectionCross.transform.position = new Vector3(posInWorld.x, posInWorld.y, wallSelectionCross.transform.position.z);
+                wallSelectionCross.transform.position = new Vector3(posInGrid.x, posInGrid.y, wallSelectionCross.transform.position.z);
                 _currentWall.UpdateBlockedHolders();
                 ManageEditingVisuals();
             }
@@ -579,9 +578,7 @@ namespace ElmeNex.BubbleShooter {
 
         protected Vector3 FromTouchToWorld(Vector2 screenPos)
         {
-            Vector3 pos = transform.InverseTransformPoint(screenPos);
-
-            return pos;
+            return transform.InverseTransformPoint(screenPos);
         }
 
         protected void ToggleBubble(Vector3 pos)
@@ -748,24 +745,24 @@ namespace ElmeNex.BubbleShooter {
         {
             int size = blockedGraphics.Count;
 
-            SpriteRenderer aux = null;
+            SpriteRenderer marker = null;
             if (blockedGraphicsIdx < size)
             {
-                aux = blockedGraphics[blockedGraphicsIdx];             
+                marker = blockedGraphics[blockedGraphicsIdx];             
                 blockedGraphics[blockedGraphicsIdx].gameObject.SetActive(true);
             }
             else
             {
-                aux = GameObject.Instantiate(bShooterData.editorBlockedPrefab);
-                blockedGraphics.Add(aux);
+                marker = GameObject.Instantiate(bShooterData.editorBlockedPrefab);
+                blockedGraphics.Add(marker);
             }
 
             // The marker is parented with its local transform kept, then placed at the cell's
             // world position so it moves with the grid.
-            aux.transform.SetParent(currentHexGrid.nhc.transform, false);
+            marker.transform.SetParent(currentHexGrid.nhc.transform, false);
 
             Vector3 npos = currentHexGrid.nhc.transform.localToWorldMatrix.MultiplyPoint(hc.Position());
-            aux.transform.position = npos;
+            marker.transform.position = npos;
 
             blockedGraphicsIdx++;
         }
@@ -774,22 +771,22 @@ namespace ElmeNex.BubbleShooter {
         {
             int size = specialpivotGraphics.Count;
 
-            SpriteRenderer aux = null;
+            SpriteRenderer marker = null;
             if (specialpivotGraphicsIdx < size)
             {
-                aux = specialpivotGraphics[specialpivotGraphicsIdx];               
+                marker = specialpivotGraphics[specialpivotGraphicsIdx];               
                 specialpivotGraphics[specialpivotGraphicsIdx].gameObject.SetActive(true);
             }
             else
             {
-                aux = GameObject.Instantiate(bShooterData.editorSpecialPivotPrefab);
-                specialpivotGraphics.Add(aux);
+                marker = GameObject.Instantiate(bShooterData.editorSpecialPivotPrefab);
+                specialpivotGraphics.Add(marker);
             }
 
-            aux.transform.SetParent(currentHexGrid.nhc.transform, false);
+            marker.transform.SetParent(currentHexGrid.nhc.transform, false);
 
             Vector3 npos = currentHexGrid.nhc.transform.localToWorldMatrix.MultiplyPoint(hc.Position());
-            aux.transform.position = npos;
+            marker.transform.position = npos;
 
             specialpivotGraphicsIdx++;
         }
