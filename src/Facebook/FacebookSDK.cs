@@ -19,7 +19,7 @@ namespace Facebook
 		/// <summary>
 		/// Login does not change IsLoggedIn.
 		/// </summary>
-		public static void Login(string data, Action<FBResult> OnFBLoggedFlow)
+		public static void Login(string scope, Action<FBResult> OnFBLoggedFlow)
 		{
 			OnFBLoggedFlow(new FBResult(string.Empty));
 		}
@@ -29,7 +29,7 @@ namespace Facebook
 			_logged = false;
 		}
 
-		public static void API(string apinonsense, HttpMethod method, Action<FBResult> callback)
+		public static void API(string query, HttpMethod method, Action<FBResult> callback)
 		{
 			callback(new FBResult(string.Empty));
 		}
