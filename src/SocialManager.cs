@@ -528,10 +528,10 @@ public class SocialManager : com.CYNORIX.GameManagerFramework.SingletonGameObjec
 	{
 		var parseFileTextRequest = new WWW(pf.Url.AbsoluteUri);
 		
-		// Steps 5: wait for the text request to complete
+		// Wait for the text request to complete
 		yield return parseFileTextRequest;
 		
-		// Step 6: extract the text from the file
+		// Extract the text from the file
 		string fileText = parseFileTextRequest.text;
 		Debug.Log( "-------------> parse file retrieved " + fileText);
 		// Replaces local scores with the cloud copy, then merges device scores back in, keeping
