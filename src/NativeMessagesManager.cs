@@ -124,9 +124,7 @@ public class NativeMessagesManager : BubbleShooterSingleton<NativeMessagesManage
 	protected NotificationData getDataForNotificationType(NotificationType type)
 	{
 		// Throws KeyNotFoundException for any type not added in initializeNotificationDataByType.
-		var data = notificationDataByType[type];
-
-		return data;
+		return notificationDataByType[type];
 	}
 
 	void HandleOnShooterIn (NewShooter arg1)
