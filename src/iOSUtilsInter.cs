@@ -28,10 +28,10 @@ public class iOSUtilsInter : MonoBehaviour {
 	private static extern void UtilIOSPlugin_IsVolumeDisable(string methodToCall);
 	
 	[DllImport("__Internal", EntryPoint="UtilIOSPlugin_GetDeviceLanguage")]
-	private static extern void UtilIOSPlugin_GetDeviceLanguage(string closedMethod);
+	private static extern void UtilIOSPlugin_GetDeviceLanguage(string methodToCall);
 
     [DllImport("__Internal", EntryPoint = "UtilIOSPlugin_CanOpenUrl")]
-    private static extern void UtilIOSPlugin_CanOpenUrl(string closedMethod, string url);
+    private static extern void UtilIOSPlugin_CanOpenUrl(string methodToCall, string url);
 
 
     #endregion
