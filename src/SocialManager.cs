@@ -689,11 +689,11 @@ public class SocialManager : com.CYNORIX.GameManagerFramework.SingletonGameObjec
 		}
 
 		profile = FacebookUtils.DeserializeJSONProfile(result.Text);
-		List<object> scoresList = FacebookUtils.DeserializeJSONFriends(result.Text);
+		List<object> friendsList = FacebookUtils.DeserializeJSONFriends(result.Text);
 
-		foreach (object score in scoresList) 
+		foreach (object friend in friendsList) 
 		{
-			var entry = (Dictionary<string,object>) score;
+			var entry = (Dictionary<string,object>) friend;
 			var id = (string)entry["id"];
 			var name = (string)entry["first_name"];
 			
