@@ -578,17 +578,17 @@ public class SocialManager : com.CYNORIX.GameManagerFramework.SingletonGameObjec
 	{
 		foreach (var friendPO in results)
 		{
-			int score = friendPO.Get<int>(KEY_PARSE_PROGRESSVALUE);
+			int progress = friendPO.Get<int>(KEY_PARSE_PROGRESSVALUE);
 			string friendFBID = convertFriendParseIdAndroidToIOS(friendPO.Get<string>(KEY_PARSE_FBID));
 
 			List<string> fbids = null;
-			fbIdsByProgress.TryGetValue(score, out fbids);
+			fbIdsByProgress.TryGetValue(progress, out fbids);
 			if(fbids == null)
 			{
 				fbids = new List<string>();
 			}
 			fbids.Add(friendFBID);
-			fbIdsByProgress[score] = fbids;
+			fbIdsByProgress[progress] = fbids;
 
 			ParseFile pf = null;
 			string fileText = string.Empty;
