@@ -528,10 +528,10 @@ public class SocialManager : com.CYNORIX.GameManagerFramework.SingletonGameObjec
 	{
 		var parseFileTextRequest = new WWW(pf.Url.AbsoluteUri);
 		
-		// Steps 5: wait for the text request to complete
+		// Wait for the text request to complete
 		yield return parseFileTextRequest;
 		
-		// Step 6: extract the text from the file
+		// Extract the text from the file
 		string fileText = parseFileTextRequest.text;
 		Debug.Log( "-------------> parse file retrieved " + fileText);
 		// Replaces local scores with the cloud copy, then merges device scores back in, keeping
@@ -578,17 +578,17 @@ public class SocialManager : com.CYNORIX.GameManagerFramework.SingletonGameObjec
 	{
 		foreach (var friendPO in results)
 		{
-			int score = friendPO.Get<int>(KEY_PARSE_PROGRESSVALUE);
+			int progress = friendPO.Get<int>(KEY_PARSE_PROGRESSVALUE);
 			string friendFBID = convertFriendParseIdAndroidToIOS(friendPO.Get<string>(KEY_PARSE_FBID));
 
 			List<string> fbids = null;
-			fbIdsByProgress.TryGetValue(score, out fbids);
+			fbIdsByProgress.TryGetValue(progress, out fbids);
 			if(fbids == null)
 			{
 				fbids = new List<string>();
 			}
 			fbids.Add(friendFBID);
-			fbIdsByProgress[score] = fbids;
+			fbIdsByProgress[progress] = fbids;
 
 			ParseFile pf = null;
 			string fileText = string.Empty;
@@ -689,11 +689,11 @@ public class SocialManager : com.CYNORIX.GameManagerFramework.SingletonGameObjec
 		}
 
 		profile = FacebookUtils.DeserializeJSONProfile(result.Text);
-		List<object> scoresList = FacebookUtils.DeserializeJSONFriends(result.Text);
+		List<object> friendsList = FacebookUtils.DeserializeJSONFriends(result.Text);
 
-		foreach (object score in scoresList) 
+		foreach (object friend in friendsList) 
 		{
-			var entry = (Dictionary<string,object>) score;
+			var entry = (Dictionary<string,object>) friend;
 			var id = (string)entry["id"];
 			var name = (string)entry["first_name"];
 			
