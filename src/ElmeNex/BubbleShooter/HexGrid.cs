@@ -76,7 +76,7 @@ namespace ElmeNex.BubbleShooter
             if(hexGridDisplacementControl.typeOfGrid == HexGridDisplacementType.CHILD_HEXGRID &&
                hexGridDisplacementControl.parentHexGrid != null)
             {
-                Vector3 offset = new Vector3((float)hexGridData.OffsetFromMainPixel.x, (float)hexGridData.OffsetFromMainPixel.y, 0);
+                Vector3 offset = new Vector3(hexGridData.OffsetFromMainPixel.x, hexGridData.OffsetFromMainPixel.y, 0);
                 
                 transform.position = hexGridDisplacementControl.parentHexGrid.transform.position + offset;
             }
@@ -345,10 +345,10 @@ namespace ElmeNex.BubbleShooter
         {
             Bubble b = structureProvider.GetBubbleFromPool(bd.bubblePrefab, bd);
 
-            Vector3 neworinWorldPos = nhc.toWorldCoords(n.Position());
+            Vector3 worldPos = nhc.toWorldCoords(n.Position());
 
             b.transform.SetParent(transform);
-            b.transform.position = neworinWorldPos;
+            b.transform.position = worldPos;
             b.SetHexGrid(this);
             b.hexGrid.nhc.AddBubble(b);
             b.transform.localRotation = new Quaternion(0, 0, 0, 1);
@@ -373,11 +373,11 @@ namespace ElmeNex.BubbleShooter
         {
             Bubble b = structureProvider.GetBubbleFromPool(bd.bubblePrefab, bd);
 
-            Vector3 neworinWorldPos = nhc.toWorldCoords(n.Position());
+            Vector3 worldPos = nhc.toWorldCoords(n.Position());
 
             b.setHexCoord(n);
             b.transform.SetParent(transform);
-            b.transform.position = neworinWorldPos;
+            b.transform.position = worldPos;
             b.SetHexGrid(this);
             b.transform.localRotation = new Quaternion(0, 0, 0, 1);
             b.transform.localScale = new Vector3(1, 1, 1);
@@ -517,21 +517,21 @@ namespace ElmeNex.BubbleShooter
             len = allBubbles.Count;
             for (int i = 0; i < len; i++)
             {
-                Bubble bls = nhc.bubbles[i];
+                Bubble bubble = nhc.bubbles[i];
 
-                if (orphanTestedDictionary.ContainsKey(bls.newHexCoord.GetHashCode()))
+                if (orphanTestedDictionary.ContainsKey(bubble.newHexCoord.GetHashCode()))
                 {
                     continue;
                 }
                 
                 
 
-                bool isNormal = bls.bubbleState == BubbleState.NORMAL;
+                bool isNormal = bubble.bubbleState == BubbleState.NORMAL;
 
                 bool testedBubbleIsPivot =
-                    bls.defaultHexCoordType == BSHexCoordType.SPECIAL_PIVOT ||
-                    nhc.IsType(bls.newHexCoord.q, bls.newHexCoord.r, BSHexCoordType.SPECIAL_PIVOT) ||
-                    nhc.IsType(bls.newHexCoord.q, bls.newHexCoord.r, BSHexCoordType.OBJECTIVE_PIVOT);
+                    bubble.defaultHexCoordType == BSHexCoordType.SPECIAL_PIVOT ||
+                    nhc.IsType(bubble.newHexCoord.q, bubble.newHexCoord.r, BSHexCoordType.SPECIAL_PIVOT) ||
+                    nhc.IsType(bubble.newHexCoord.q, bubble.newHexCoord.r, BSHexCoordType.OBJECTIVE_PIVOT);
                 
                 if (isNormal)
                 {
@@ -540,12 +540,12 @@ namespace ElmeNex.BubbleShooter
                         // A bubble that is a pivot only by its own default type or by nhc cell
                         // type is added as a seed here. Add throws if that hash is already
                         // present.
-                        orphanTestedDictionary.Add(bls.newHexCoord.GetHashCode(), bls);
+                        orphanTestedDictionary.Add(bubble.newHexCoord.GetHashCode(), bubble);
                     }
                     else
                     {
-                        bls.SetBubbleState(BubbleState.ORPHAN);
-                        orphans.Add(bls);
+                        bubble.SetBubbleState(BubbleState.ORPHAN);
+                        orphans.Add(bubble);
                     }
                 }
             }
@@ -582,14 +582,14 @@ namespace ElmeNex.BubbleShooter
                 nhc.PopulateWithNeighbourgBubblesHexCoords(listPool, node.newHexCoord, false,false);
                 for (var i = 0; i < listPool.Count; i++)
                 {
-                    Bubble bv = nhc.GetBubbleFromHexCoord(listPool[i]);
-                    if (bv != null)
+                    Bubble neighbour = nhc.GetBubbleFromHexCoord(listPool[i]);
+                    if (neighbour != null)
                     {
                         // Bubbles in other states, such as ones being matched, block the walk and
                         // are not passed through.
-                        if (bv.bubbleState == BubbleState.NORMAL || bv.bubbleState == BubbleState.ORPHAN)
+                        if (neighbour.bubbleState == BubbleState.NORMAL || neighbour.bubbleState == BubbleState.ORPHAN)
                         {
-                            GetRKOrphans(bv, ref orphans, ref visited);
+                            GetRKOrphans(neighbour, ref orphans, ref visited);
                         }
                     }
                 }
@@ -649,10 +649,10 @@ namespace ElmeNex.BubbleShooter
             
             Bubble newBubble = structureProvider.GetBubbleFromPool(newBubbleData.bubblePrefab,newBubbleData);
 
-            Vector3 neworinWorldPos = nhc.toWorldCoords(oldHexCoord.Position());
+            Vector3 worldPos = nhc.toWorldCoords(oldHexCoord.Position());
 
             newBubble.transform.SetParent(transform);
-            newBubble.transform.position = neworinWorldPos;
+            newBubble.transform.position = worldPos;
             newBubble.SetHexGrid(this);
             newBubble.hexGrid.nhc.AddBubble(newBubble);
 
@@ -683,10 +683,10 @@ namespace ElmeNex.BubbleShooter
             
             Bubble newBubble = structureProvider.GetBubbleFromPool(newBubbleData.bubblePrefab,newBubbleData);
 
-            Vector3 neworinWorldPos = nhc.toWorldCoords(oldHexCoord.Position());
+            Vector3 worldPos = nhc.toWorldCoords(oldHexCoord.Position());
 
             newBubble.transform.SetParent(transform);
-            newBubble.transform.position = neworinWorldPos;
+            newBubble.transform.position = worldPos;
             newBubble.SetHexGrid(this);
             newBubble.hexGrid.nhc.AddBubble(newBubble);
 
@@ -713,8 +713,7 @@ namespace ElmeNex.BubbleShooter
 
         public BSHexCoord GetHexCoordFromCenter(Vector3 worldpos)
         {
-            BSHexCoord neworin = nhc.GetHexCoordFromWorldPoint(worldpos);
-            return neworin;
+            return nhc.GetHexCoordFromWorldPoint(worldpos);
         }
 
         public List<Bubble> GetMatchForNew(Bubble b, BSHexCoord bhc, List<Bubble> l, int bubbleId, BSMatchConditionBase condition, bool ignoreNotMatcheables)
