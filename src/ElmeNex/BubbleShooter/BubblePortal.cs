@@ -36,11 +36,11 @@ namespace ElmeNex.BubbleShooter
         /// </summary>
         protected BubblePortal FindOtherPortal(int pId)
         {
-            HexGrid newHexGrid = null;
+            HexGrid grid = null;
             for (int j = 0; j < level.hexGrids.Count; j++)
             {
-                newHexGrid = level.hexGrids[j];
-				List<Bubble> bubbles = newHexGrid.nhc.bubbles;
+                grid = level.hexGrids[j];
+				List<Bubble> bubbles = grid.nhc.bubbles;
                 using (var it = bubbles.GetEnumerator())
                 {
                     while (it.MoveNext())
@@ -48,11 +48,11 @@ namespace ElmeNex.BubbleShooter
                         if (it.Current is BubblePortal &&
                             it.Current != this)
                         {
-                            var nBPortal = it.Current as BubblePortal;
+                            var portal = it.Current as BubblePortal;
 
-                            if (nBPortal.bubbleId == pId)
+                            if (portal.bubbleId == pId)
                             {
-                                return nBPortal;
+                                return portal;
                             }
                         }
                     }
@@ -103,22 +103,21 @@ namespace ElmeNex.BubbleShooter
         /// </summary>
         protected IEnumerator doPortalThingProccess()
         {
-            var bportal = FindOtherPortal(exitBubblePortalId);
+            var exitPortal = FindOtherPortal(exitBubblePortalId);
 			main.OnBubbleEnterPortal.Invoke(bullet);
             // Both colliders are off so the hidden bullet does not hit either portal again during
             // transit.
-            bportal.GetComponent<Collider2D>().enabled = false;
+            exitPortal.GetComponent<Collider2D>().enabled = false;
             GetComponent<Collider2D>().enabled = false;
             //portal effect disabling bullet renderer
             Quaternion bRot = bullet.transform.rotation;
-            Vector3 pos = bportal.transform.position;
+            Vector3 pos = exitPortal.transform.position;
             //to avoid overlapping with other bullets and colliding
             bullet.setPosition(pos);
             //finally we proceed to the FX
-            BubbleExplosionFX be=null;
             if (portalIn != null)
             {
-                be = Instantiate(portalIn, transform.position, Quaternion.identity) as BubbleExplosionFX;
+                Instantiate(portalIn, transform.position, Quaternion.identity);
             }
 
             // Example: portalTime 1 at Time.time 10 keeps the bullet hidden until 11.
@@ -128,7 +127,7 @@ namespace ElmeNex.BubbleShooter
             //during the portal time
             while (Time.time < endTime)
             {
-                pos = bportal.transform.position;
+                pos = exitPortal.transform.position;
                 yield return new WaitForEndOfFrame();
                 // The bullet can be cleared by another hit during any yield, so each resume checks
                 // it again.
@@ -146,7 +145,7 @@ namespace ElmeNex.BubbleShooter
                 //bullet feedback over
                 oldRadius = bullet.circleVirtualRadius;
                 //bullet to exit in the middle of the portal
-                pos = bportal.transform.position;
+                pos = exitPortal.transform.position;
                 bullet.setPosition(pos);
                 //so the portal out doesn't move the bullet to the chosen direction
                 bullet.transform.rotation = bRot;
@@ -160,7 +159,7 @@ namespace ElmeNex.BubbleShooter
                 //to avoid overlapping bullet and portal
                 //end of PortalFX
             }
-            var regs = new Collider2D[8];
+            var overlaps = new Collider2D[8];
             var n = 0;
             var check = false;
             var dist = 0f;
@@ -181,11 +180,11 @@ namespace ElmeNex.BubbleShooter
                     check = true;
 
                     // At most 8 colliders are reported; others past that are not checked.
-                    n = Physics2D.OverlapCircleNonAlloc(bullet.transform.position, bullet.circleVirtualRadius, regs);
+                    n = Physics2D.OverlapCircleNonAlloc(bullet.transform.position, bullet.circleVirtualRadius, overlaps);
 
                     for (var i = 0; i < n; i++)
                     {
-                        if (regs[i] == bportal.GetComponent<Collider2D>())
+                        if (overlaps[i] == exitPortal.GetComponent<Collider2D>())
 
                         {
                             check = false;
@@ -194,7 +193,7 @@ namespace ElmeNex.BubbleShooter
                     }
                     if (check)
                     {
-                    dist=Vector2.Distance(bullet.transform.position, bportal.transform.position);
+                    dist=Vector2.Distance(bullet.transform.position, exitPortal.transform.position);
 			               
 				    	// Example: oldRadius 0.5 keeps waiting while the bullet is within 1.5
 				    	// units of the exit portal.
@@ -217,14 +216,14 @@ namespace ElmeNex.BubbleShooter
             }
 
 
-            bportal.GetComponent<Collider2D>().enabled = true;
+            exitPortal.GetComponent<Collider2D>().enabled = true;
             GetComponent<Collider2D>().enabled = true;
             bullet = null;
             //PortalFXokay portal out, you can shoot again
             //in this case we put bullet out
             if (portalOut != null)
             {
-                be = Instantiate(portalOut, pos, Quaternion.identity) as BubbleExplosionFX;
+                Instantiate(portalOut, pos, Quaternion.identity);
             }
             yield break;
         }
@@ -241,20 +240,20 @@ namespace ElmeNex.BubbleShooter
             {
                 //this portal has died so should other
                 //if it hasn't died as destructor bullet or bubble
-                var thisport = FindOtherPortal(exitBubblePortalId);
+                var exitPortal = FindOtherPortal(exitBubblePortalId);
                 if ((bubbleState == BubbleState.ORPHAN ||
                      bubbleState == BubbleState.MATCHED))
                 {
-                    thisport = FindOtherPortal(exitBubblePortalId);
-                    while (thisport != null &&
-                           (thisport.bubbleState != BubbleState.MATCHED &&
-                            thisport.bubbleState != BubbleState.ORPHAN))
+                    exitPortal = FindOtherPortal(exitBubblePortalId);
+                    while (exitPortal != null &&
+                           (exitPortal.bubbleState != BubbleState.MATCHED &&
+                            exitPortal.bubbleState != BubbleState.ORPHAN))
                     {
                         // The pooled portal is no longer found on the next search, so the loop
                         // ends once its pair is gone.
-                        thisport.SendToPool(updateData, updateNhc);
-                        thisport = null;
-                        thisport = FindOtherPortal(exitBubblePortalId);
+                        exitPortal.SendToPool(updateData, updateNhc);
+                        exitPortal = null;
+                        exitPortal = FindOtherPortal(exitBubblePortalId);
                     }
                 }
             }
