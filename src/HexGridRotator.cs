@@ -51,9 +51,9 @@ public class HexGridRotator : HexGrid {
 					dirMultiplier = (NormalDirection == NORMALDIRECTION.DOWN ? -1 : 1);
 					break;
 				}
-				float val = GetComponent<Rigidbody2D>().rotation + dirMultiplier*currentSpeed;
+				float angle = GetComponent<Rigidbody2D>().rotation + dirMultiplier*currentSpeed;
 
-				GetComponent<Rigidbody2D>().MoveRotation(val);
+				GetComponent<Rigidbody2D>().MoveRotation(angle);
 			}
 		}
 		currentSpeed*=Friction;
@@ -61,9 +61,7 @@ public class HexGridRotator : HexGrid {
 
 	public override void CollidedNew (BubbleBullet bullet, Bubble bubble,RaycastHit2D collision)
 	{
-		Bubble bb = (bubble);
-		
-		if(bb!=null && bb.overridesHexGridRotation){
+		if(bubble!=null && bubble.overridesHexGridRotation){
 			currentSpeed = bubble.hexGridRotationValue;
 			MovementDirection = bubble.hexGridRotationDirection;
 		}
