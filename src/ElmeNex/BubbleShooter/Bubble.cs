@@ -504,17 +504,17 @@ namespace ElmeNex.BubbleShooter
 
         public void CheckViewport()
         {
-            var hp2 = main.camera.WorldToViewportPoint(transform.position);
-            bool fine = true;
+            var viewportPoint = main.camera.WorldToViewportPoint(transform.position);
+            bool inside = true;
             // Viewport coordinates are 0 to 1 inside the camera; enter and exit events fire only
             // on a change.
-            if (hp2.y < 0 || hp2.y > 1 || hp2.x < 0 || hp2.x > 1)
+            if (viewportPoint.y < 0 || viewportPoint.y > 1 || viewportPoint.x < 0 || viewportPoint.x > 1)
             {
-                fine = false;
+                inside = false;
             }
-            if (fine != insideViewport)
+            if (inside != insideViewport)
             {
-                insideViewport = fine;
+                insideViewport = inside;
                 if (insideViewport)
                 {
                     if (OnEnterViewport != null)
@@ -581,7 +581,7 @@ namespace ElmeNex.BubbleShooter
 
         public virtual void DestroyedByRotatingNew(HexGrid dHg)
         {
-            FocusData toFocus = main.turnsProvider.CreateFocusOnHexCoord(dHg, newHexCoord, true, "DestroyedByRotatingNew", true);
+            main.turnsProvider.CreateFocusOnHexCoord(dHg, newHexCoord, true, "DestroyedByRotatingNew", true);
         }
 
         public virtual bool CanBeOverlapped(int overlapId)
@@ -785,7 +785,7 @@ namespace ElmeNex.BubbleShooter
             replacementDid = true;
             BubbleData bubbleData = null;
             bubbleData = main.GetBubbleDataById(HiddenBubbleId);
-            var newBubble = DoReplaceAction(fd, td, bubbleData);
+            DoReplaceAction(fd, td, bubbleData);
         }
         public override void Respawn()
         {
@@ -909,13 +909,13 @@ namespace ElmeNex.BubbleShooter
         /// </summary>
         public void DoRespawn()
         {
-            var dehc = hexGrid.nhc.GetHexCoordFromWorldPoint(transform.position);
-            var bub = hexGrid.nhc.GetBubbleFromHexCoord(dehc);
-            if (bub != null)
+            var hc = hexGrid.nhc.GetHexCoordFromWorldPoint(transform.position);
+            var occupant = hexGrid.nhc.GetBubbleFromHexCoord(hc);
+            if (occupant != null)
             {
-                bub.SendToPool(true);
+                occupant.SendToPool(true);
             }
-            setHexCoord(dehc);
+            setHexCoord(hc);
             if (parentBubble == null)
             {
                 foreach (var item in linkedBubbles)
@@ -1023,7 +1023,7 @@ namespace ElmeNex.BubbleShooter
             {
                 bubbleData = main.GetBubbleDataById(fd.bubbleOriginId);
             }
-            var newBubble = DoReplaceAction(fd, td, bubbleData);
+            DoReplaceAction(fd, td, bubbleData);
         }
         public override void Respawn()
         {
