@@ -123,9 +123,9 @@ public class NewHexCoords : BubbleShooterMonoBehaviour
         return AddOverrideDynamicPivot(hc);
     }
 
-    public Vector3 toWorldCoords(Vector3 wp)
+    public Vector3 toWorldCoords(Vector3 localPos)
     {
-        return transform.localToWorldMatrix.MultiplyPoint(wp);
+        return transform.localToWorldMatrix.MultiplyPoint(localPos);
     }
 
     public Vector3 toLocalCoords(Vector3 wp)
@@ -280,16 +280,16 @@ public class NewHexCoords : BubbleShooterMonoBehaviour
     /// Appends the bubbles in the six neighbouring cells, and only NORMAL ones when checkNormal is
     /// set. Existing entries are kept and duplicates are not filtered.
     /// </summary>
-    public void PopulateWithNeighbourgBubbles(List<Bubble> links, BSHexCoord originBubble, bool checkNormal = true)
+    public void PopulateWithNeighbourgBubbles(List<Bubble> links, BSHexCoord origin, bool checkNormal = true)
     {
         for (int i = 0; i < 6; i++)
         {
-            Bubble neighbor = GetBubbleFromHexCoord(originBubble.Neighbor(i));
+            Bubble neighbor = GetBubbleFromHexCoord(origin.Neighbor(i));
             if (neighbor != null)
             {
                 if (!checkNormal || neighbor.bubbleState == BubbleState.NORMAL)
                 {
-                    if (neighbor.GetHashCode() != originBubble.GetHashCode())
+                    if (neighbor.GetHashCode() != origin.GetHashCode())
                     {
                         links.Add(neighbor);
                     }
@@ -299,15 +299,15 @@ public class NewHexCoords : BubbleShooterMonoBehaviour
     }
 
     /// <summary>
-    /// Appends the stored cells of neighbouring bubbles. With includeSelf, the cell of hh's own
+    /// Appends the stored cells of neighbouring bubbles. With includeSelf, the cell of origin's own
     /// bubble is added last.
     /// </summary>
-    public void PopulateWithNeighbourgBubblesHexCoords(List<BSHexCoord> links, BSHexCoord hh, bool includeSelf = false, bool checkNormal = true)
+    public void PopulateWithNeighbourgBubblesHexCoords(List<BSHexCoord> links, BSHexCoord origin, bool includeSelf = false, bool checkNormal = true)
     {
         Bubble bubble = null;
         for (int i = 0; i < 6; i++)
         {
-            bubble = GetBubbleFromHexCoord(hh.Neighbor(i));
+            bubble = GetBubbleFromHexCoord(origin.Neighbor(i));
             if (bubble != null)
             {
                 if (!checkNormal || bubble.bubbleState == BubbleState.NORMAL)
@@ -318,7 +318,7 @@ public class NewHexCoords : BubbleShooterMonoBehaviour
         }
         if (includeSelf)
         {
-            bubble = GetBubbleFromHexCoord(hh);
+            bubble = GetBubbleFromHexCoord(origin);
             if (bubble != null)
             {
                 if (!checkNormal || bubble.bubbleState == BubbleState.NORMAL)
