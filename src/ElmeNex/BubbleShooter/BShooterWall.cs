@@ -97,10 +97,10 @@ namespace ElmeNex.BubbleShooter
             data.pos = pos;
         }
 
-        public void SetInitialSize(Vector2 pos)
+        public void SetInitialSize(Vector2 size)
         {
-            transform.localScale = pos;
-            data.size = pos;
+            transform.localScale = size;
+            data.size = size;
         }
         public void SetInitialRotation(float a)
         {
