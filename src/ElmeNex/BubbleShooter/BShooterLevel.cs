@@ -93,16 +93,16 @@ namespace ElmeNex.BubbleShooter
                 {
                     for (int c = 0; c < bsConditionSet.inclusiveConditions.Count; c++)
                     {
-                        GameConditionData gcCompleted = bsConditionSet.inclusiveConditions[c];
-                        if (gcCompleted.cMode == BubbleGameConditionMode.BULLETS && overrideInfo.overridedBullets > 0)
+                        GameConditionData condition = bsConditionSet.inclusiveConditions[c];
+                        if (condition.cMode == BubbleGameConditionMode.BULLETS && overrideInfo.overridedBullets > 0)
                         {
                             // This writes into the parsed level data in place, so a later Save
                             // keeps the overridden number.
-                            gcCompleted.number = overrideInfo.overridedBullets;
+                            condition.number = overrideInfo.overridedBullets;
                         }
-                        else if (gcCompleted.cMode == BubbleGameConditionMode.TIME && overrideInfo.overridedTime > 0)
+                        else if (condition.cMode == BubbleGameConditionMode.TIME && overrideInfo.overridedTime > 0)
                         {
-                            gcCompleted.number = overrideInfo.overridedTime;
+                            condition.number = overrideInfo.overridedTime;
                         }
                     }
                 }
