@@ -19,17 +19,17 @@ namespace ElmeNex.BubbleShooter
 
         public bool DoCheckDisplacement()
         {
-            bool f = false;
+            bool displaced = false;
             // Every grid is checked, with no early exit, so each grid's CheckHexGridLimits runs
             // even after one returns true.
             for( int t = 0; t < level.hexGrids.Count; t++ )
             {
                 if( level.hexGrids[ t ].CheckHexGridLimits() )
                 {
-                    f = true;
+                    displaced = true;
                 }
             }
-            return f;
+            return displaced;
         }
 
         public void CheckGamePostConditions()
@@ -70,24 +70,24 @@ namespace ElmeNex.BubbleShooter
             List<HexLayer> hLayers = HexLayer.BuildLayers( structureProvider, hg, origin, p, bShooterData.AnimationDepth );
             for( int i = 0; i < hLayers.Count; i++ )
             {
-                HexLayer t = hLayers[ i ];
-                for( int j = 0; j < t.Holders.Count; j++ )
+                HexLayer layer = hLayers[ i ];
+                for( int j = 0; j < layer.Holders.Count; j++ )
                 {
                     Color _color = Color.white;
                     // Layer depth as a fraction of the layer count; the colour it builds is not
                     // applied to the bubble.
-                    float st = ( t.Depth / ( float ) hLayers.Count );
+                    float st = ( layer.Depth / ( float ) hLayers.Count );
                     _color.r = st;
                     _color.g = st;
                     _color.b = st;
-                    Bubble cb = t.Holders[ j ];
+                    Bubble cb = layer.Holders[ j ];
                     bool contains = p.dictionary.ContainsKey( cb ) && p.dictionary[ cb ] != null;
                     // Bubbles with a recorded parent are pushed away from that parent, so the
                     // wobble spreads outward from the impact.
                     if( contains )
                     {
-                        Bubble Parent = p.dictionary[ t.Holders[ j ] ];
-                        direction = cb.transform.position - Parent.transform.position;
+                        Bubble parent = p.dictionary[ layer.Holders[ j ] ];
+                        direction = cb.transform.position - parent.transform.position;
                     }
                     else if( !cb.isDead )
                     {
@@ -100,7 +100,7 @@ namespace ElmeNex.BubbleShooter
                     // Outer layers get less intensity, and parentless bubbles get the extra boost.
                     // Example: 3 layers, depth 1, extra 2, step 0.1 gives 0.2 with a parent and
                     // 0.4 without.
-                    cb.AnimationIntensity = ( contains ? ( hLayers.Count - t.Depth ) : ( hLayers.Count - t.Depth + bShooterData.ExtraIntensityToMainLayer ) ) * bShooterData.DistancePerLayer;
+                    cb.AnimationIntensity = ( contains ? ( hLayers.Count - layer.Depth ) : ( hLayers.Count - layer.Depth + bShooterData.ExtraIntensityToMainLayer ) ) * bShooterData.DistancePerLayer;
                     cb.AnimationMaxTime = bShooterData.AnimationMaxTime;
                     cb.StartCollisionMove();
                 }
