@@ -132,8 +132,8 @@ public class OnOrphanDeadBehaviour : BubbleExplosionFX
             return;
 
         // Toggles every Behaviour under Particles except this one.
-        var em = Particles.GetComponentsInChildren<Behaviour>();
-        foreach (var item in em)
+        var behaviours = Particles.GetComponentsInChildren<Behaviour>();
+        foreach (var item in behaviours)
         {
             if (item != this)
             {
