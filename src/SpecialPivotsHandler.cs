@@ -124,7 +124,7 @@ public class SpecialPivotsHandler : BubbleShooterMonoBehaviour
     /// Collects goal cells with no bubble; a newly freed cell spawns the effect prefab unless at
     /// start, and markers refresh only when the set changes.
     /// </summary>
-    public void CheckForFreeObjectivePivots(STATE atStart)
+    public void CheckForFreeObjectivePivots(STATE currentState)
     {
         List<BSHexCoord> currentFreePivots = new List<BSHexCoord>();
         bool hasChanged = false;
@@ -137,10 +137,10 @@ public class SpecialPivotsHandler : BubbleShooterMonoBehaviour
                 if (!freeObjectivePivots.Contains(objectivePivot))
                 {
                     hasChanged = true;
-                    if (atStart != STATE.START)
+                    if (currentState != STATE.START)
                     {
-                        GameObject OnPivotFree = Instantiate(OnPivotFreePrefab);
-                        OnPivotFree.transform.position = hexCoords.GetWorldPosition(objectivePivot);
+                        GameObject freeEffect = Instantiate(OnPivotFreePrefab);
+                        freeEffect.transform.position = hexCoords.GetWorldPosition(objectivePivot);
                     }
                 }
             }
@@ -152,12 +152,12 @@ public class SpecialPivotsHandler : BubbleShooterMonoBehaviour
         freeObjectivePivots = currentFreePivots;
         if (hasChanged)
         {
-            UpdateObjectivePivots(atStart);
+            UpdateObjectivePivots(currentState);
         }
 
     }
 
-    protected void UpdateObjectivePivots(STATE atStart)
+    protected void UpdateObjectivePivots(STATE currentState)
     {
         // Without an objective pivot prefab there are no markers to show or hide.
         if (pivotGOs == null)
