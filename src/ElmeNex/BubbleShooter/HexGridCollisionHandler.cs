@@ -80,10 +80,10 @@ namespace ElmeNex.BubbleShooter {
 					if(b.bubbleState==BubbleState.NORMAL){
 						originalLayer = b.gameObject.layer;
 						b.gameObject.layer = 0;
-						int results = Physics2D.OverlapCircleNonAlloc(b.transform.position,(b.GetComponent<Collider2D>() as CircleCollider2D).radius,cResults,rayLayer);
+						int hitCount = Physics2D.OverlapCircleNonAlloc(b.transform.position,(b.GetComponent<Collider2D>() as CircleCollider2D).radius,cResults,rayLayer);
 
-						if(results>0){
-							for(int i=0; i<results; i++){
+						if(hitCount>0){
+							for(int i=0; i<hitCount; i++){
 								Bubble otherBubble = cResults[i].GetComponent<Collider2D>().GetComponent<Bubble>();
 
 								if(otherBubble!=null && otherBubble.hexGrid!=null && !otherBubble.isDead && 
