@@ -67,8 +67,8 @@ public static class AnalyticsManager {
         }
         // The second progression field records the player's best level won, so each event shows
         // how far the player had already got.
-        string score = "Completed" + GetLevelIndexFormat (SingletonGameObject<PersistentDataSystem>.Instance.GetBestLevelWon ());
-        GameAnalyticsSDK.GameAnalytics.NewProgressionEvent (GA_Progression.GAProgressionStatus.GAProgressionStatusStart, level, score);
+        string lastLevel = "Completed" + GetLevelIndexFormat (SingletonGameObject<PersistentDataSystem>.Instance.GetBestLevelWon ());
+        GameAnalyticsSDK.GameAnalytics.NewProgressionEvent (GA_Progression.GAProgressionStatus.GAProgressionStatusStart, level, lastLevel);
         DebugEnd ();
     }
 
@@ -98,8 +98,8 @@ public static class AnalyticsManager {
         if (!level.StartsWith ("Menu")) {
             newLevel = "Level" + GetLevelIndexFormat (level);
         }
-        string score = "Completed" + GetLevelIndexFormat (SingletonGameObject<PersistentDataSystem>.Instance.GetBestLevelWon ());
-        GameAnalyticsSDK.GameAnalytics.NewProgressionEvent (GA_Progression.GAProgressionStatus.GAProgressionStatusFail, newLevel, score);
+        string lastLevel = "Completed" + GetLevelIndexFormat (SingletonGameObject<PersistentDataSystem>.Instance.GetBestLevelWon ());
+        GameAnalyticsSDK.GameAnalytics.NewProgressionEvent (GA_Progression.GAProgressionStatus.GAProgressionStatusFail, newLevel, lastLevel);
         DebugEnd ();
     }
 
@@ -297,9 +297,9 @@ public static class AnalyticsManager {
 
     public static void SettingsToggleSounds (bool on) {
         DebugStart ("[DSGN] Turning sounds: " + (on ? "on" : "off"));
-        string level = "Settings";
-        string iap = "Sounds";
-        string eventString = level + ":" + iap;
+        string category = "Settings";
+        string setting = "Sounds";
+        string eventString = category + ":" + setting;
         GameAnalyticsSDK.GameAnalytics.NewDesignEvent (eventString, on ? 1f : 0f);
         DebugEnd ();
     }
@@ -313,14 +313,13 @@ public static class AnalyticsManager {
 
     public static void EndGameDataGameMoves (string winLoseORExit, bool continuedUsed, bool powerupUsed, int mremaining) {
         DebugStart ("[DSGN] EndgameData, duration: " + mremaining);
-        string level = "End_puzzle";
-        string iap = winLoseORExit;
+        string category = "End_puzzle";
         string cont = continuedUsed ? "Continue_True" : "Continue_False";
         string powUp = powerupUsed ? "PowerUp_True" : "PowerUp_False";
-        string score = "Moves";
+        string metric = "Moves";
         // Builds an id such as "End_puzzle:win:Continue_False:PowerUp_True:Moves", with the
         // remaining moves as its value.
-        string eventString = level + ":" + iap + ":" + cont + ":" + powUp + ":" + score;
+        string eventString = category + ":" + winLoseORExit + ":" + cont + ":" + powUp + ":" + metric;
         // A second start banner with no matching DebugEnd, so the console shows two openings for
         // one close.
         DebugStart (eventString + "," + mremaining);
@@ -330,12 +329,11 @@ public static class AnalyticsManager {
 
     public static void EndGameDataGameDuration (string winLoseORExit, bool continuedUsed, bool powerupUsed, int seconds) {
         DebugStart ("[DSGN] EndgameData, duration: " + seconds);
-        string level = "End_puzzle";
-        string iap = winLoseORExit;
+        string category = "End_puzzle";
         string cont = continuedUsed ? "Continue_True" : "Continue_False";
         string powUp = powerupUsed ? "PowerUp_True" : "PowerUp_False";
-        string score = "Duration";
-        string eventString = level + ":" + iap + ":" + cont + ":" + powUp + ":" + score;
+        string metric = "Duration";
+        string eventString = category + ":" + winLoseORExit + ":" + cont + ":" + powUp + ":" + metric;
         DebugStart (eventString + "," + seconds);
         GameAnalyticsSDK.GameAnalytics.NewDesignEvent (eventString, seconds);
         DebugEnd ();
@@ -343,23 +341,20 @@ public static class AnalyticsManager {
 
     public static void EndGameDataGameScore (string winLoseORExit, bool continuedUsed, bool powerupUsed, int points) {
         DebugStart ("[DSGN] EndgameData, points: " + points);
-        string level = "End_puzzle";
-        string iap = winLoseORExit;
+        string category = "End_puzzle";
         string cont = continuedUsed ? "Continue_True" : "Continue_False";
         string powUp = powerupUsed ? "PowerUp_True" : "PowerUp_False";
-        string score = "Points";
-        string eventString = level + ":" + iap + ":" + cont + ":" + powUp + ":" + score;
+        string metric = "Points";
+        string eventString = category + ":" + winLoseORExit + ":" + cont + ":" + powUp + ":" + metric;
         DebugStart (eventString + "," + points);
         GameAnalyticsSDK.GameAnalytics.NewDesignEvent (eventString, points);
         DebugEnd ();
     }
 
     public static void IAPFlowOK (string iapID, string cartType = "default") {
-        string level = "IAP";
-        string iap = cartType;
-        string valueEvent = iapID;
+        string category = "IAP";
         string type = "ok";
-        string eventString = level + ":" + iap + ":" + valueEvent + ":" + type;
+        string eventString = category + ":" + cartType + ":" + iapID + ":" + type;
         DebugStart ("IAP Flow: " + eventString);
         GameAnalyticsSDK.GameAnalytics.NewDesignEvent (eventString);
         DebugEnd ();
@@ -370,22 +365,19 @@ public static class AnalyticsManager {
     /// the id.
     /// </summary>
     public static void IAPFlowError (string iapID, string error) {
-        string level = "IAP";
-        string iap = "cartType";
-        string valueEvent = iapID;
+        string category = "IAP";
+        string cart = "cartType";
         string type = "error/cancel";
-        string score = error;
-        string eventString = level + ":" + iap + ":" + valueEvent + ":" + type + ":" + score;
+        string eventString = category + ":" + cart + ":" + iapID + ":" + type + ":" + error;
         DebugStart ("IAP Flow: " + eventString);
         GameAnalyticsSDK.GameAnalytics.NewDesignEvent (eventString);
         DebugEnd ();
     }
 
     public static void NavigationStoreWindowOpen (string windowId) {
-        string level = "Navigation";
-        string iap = "Store";
-        string valueEvent = windowId;
-        string eventString = level + ":" + iap + ":" + valueEvent;
+        string category = "Navigation";
+        string screen = "Store";
+        string eventString = category + ":" + screen + ":" + windowId;
         DebugStart ("Navigation window: " + eventString);
         GameAnalyticsSDK.GameAnalytics.NewDesignEvent (eventString);
         DebugEnd ();
