@@ -119,14 +119,14 @@ public class ManagerAppConfig : SingletonGameObject<ManagerAppConfig>
 
 	public bool VideoForRetryEnabled()
 	{
-		var ptlsv = SingletonGameObject<PersistentDataSystem>.Instance.GetTimesLostSinceLastVideo();
+		var timesLostSinceLastVideo = SingletonGameObject<PersistentDataSystem>.Instance.GetTimesLostSinceLastVideo();
 		var videoEnabledForFirstTime = SingletonGameObject<PersistentDataSystem>.Instance.videoEnabledForFirsTime;
 
 		Debug.Log("VideoForRetryEnabled videoEnabledForFirstTime: " + videoEnabledForFirstTime);
-		Debug.Log("VideoForRetryEnabled timesLostSinceLastVideoShown: " + ptlsv);
+		Debug.Log("VideoForRetryEnabled timesLostSinceLastVideoShown: " + timesLostSinceLastVideo);
 
 		// The video offer needs the remote flag plus either the first-time grant or enough losses
 		// since the last video.
-		return configData.viewVideoForContinueAndroid && (videoEnabledForFirstTime || ptlsv >= configData.timesToLoseForWatchVideo);
+		return configData.viewVideoForContinueAndroid && (videoEnabledForFirstTime || timesLostSinceLastVideo >= configData.timesToLoseForWatchVideo);
 	}
 }
