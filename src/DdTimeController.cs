@@ -42,30 +42,30 @@ public class DdTimeController:MonoBehaviour
 
 	public void SplitString(WWW www)
 	{
-		string[] s1=www.text.Split(';');
+		string[] fields=www.text.Split(';');
 		// The reply must split into exactly nine ';'-separated fields; any other count leaves the
 		// stored time untouched and isGetTime false.
-		if (s1.Length!=9) {
+		if (fields.Length!=9) {
 			Debug.Log("获取时间错误");
 			return;
 		}
 
 		
-		string[] s = new string[s1.Length];
-		for (int i=0; i<s1.Length; i++) {
-			string[] temp=s1[i].Split('=');
+		string[] values = new string[fields.Length];
+		for (int i=0; i<fields.Length; i++) {
+			string[] parts=fields[i].Split('=');
 			// Only the last '='-separated piece of each field is kept, so "key=value" becomes
 			// "value" and a field with no '=' is kept whole.
-			foreach(string ss in temp)
+			foreach(string part in parts)
 			{
-				s[i]=ss;
+				values[i]=part;
 			}
 		}
 
 		// Fields 1-3 are year, month and day, field 4 the weekday, and 5-7 hour, minute and
 		// second; a non-numeric field makes int.Parse throw before isGetTime is set.
-		currWeekDay=int.Parse(s[4]);
-		currDataTime =new DateTime(int.Parse(s[1]),int.Parse(s[2]),int.Parse(s[3]),int.Parse(s[5]),int.Parse(s[6]),int.Parse(s[7]));
+		currWeekDay=int.Parse(values[4]);
+		currDataTime =new DateTime(int.Parse(values[1]),int.Parse(values[2]),int.Parse(values[3]),int.Parse(values[5]),int.Parse(values[6]),int.Parse(values[7]));
 		currUnixTime = ConvertDateTimeInt (currDataTime);
 		Debug.Log ("成功获取网络时间"+currDataTime);
 		isGetTime = true;
