@@ -82,18 +82,18 @@ public class PersistentDataBestLevelWon : PersistentDataBase<string> {
 				return;
 			}
 			GameLevelData bestData = newData;
-			GameLevelData existingDataName;
+			GameLevelData existingData;
 			for (int i = 0; i < providers.Count; i++) {
 				DataProviderBase provider = providers[i];	
-				existingDataName = gLevelsData.getLevelDataByName(provider.getStringValue(key));
-				if(existingDataName == null || existingDataName.IsLevelEqualOrBetterThan(bestData)){
-					bestData = (existingDataName != null)?existingDataName:bestData;
+				existingData = gLevelsData.getLevelDataByName(provider.getStringValue(key));
+				if(existingData == null || existingData.IsLevelEqualOrBetterThan(bestData)){
+					bestData = (existingData != null)?existingData:bestData;
 				}
 			}
 			for (int i = 0; i < providers.Count; i++) {
 				DataProviderBase provider = providers[i];
-				existingDataName = gLevelsData.getLevelDataByName(provider.getStringValue(key));
-				if(existingDataName == null || !existingDataName.IsLevelEqualOrBetterThan(bestData)){
+				existingData = gLevelsData.getLevelDataByName(provider.getStringValue(key));
+				if(existingData == null || !existingData.IsLevelEqualOrBetterThan(bestData)){
 					provider.setStringValue(key, bestData.levelName);
 				}
 			}
