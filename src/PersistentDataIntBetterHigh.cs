@@ -48,13 +48,13 @@ public class PersistentDataIntBetterHigh : PersistentDataBase<int>
         string key = getLevelRelativeKey(levelName);
         // Needs at least one provider; provider 0 seeds the maximum.
         int better = providers[0].getIntValue(key);
-        int nxVal;
+        int nextVal;
         for (int i = 1; i < providers.Count; i++)
         {
-            nxVal = providers[i].getIntValue(key);
-            if (nxVal > better)
+            nextVal = providers[i].getIntValue(key);
+            if (nextVal > better)
             {
-                better = nxVal;
+                better = nextVal;
             }
         }
 
