@@ -317,8 +317,7 @@ public class PersistentDataSystem : SingletonGameObject<PersistentDataSystem> {
 
 	public double GetLastSignRewardTime(){
 		// double.Parse throws if the stored value is empty or not a number.
-		double lastRewardTime = double.Parse( lastSignRewardTime.getValue() );
-		return lastRewardTime;
+		return double.Parse( lastSignRewardTime.getValue() );
 	}
 	
 	public void SetLastSignRewardTime( double newValue ){
