@@ -566,9 +566,9 @@ public class PersistentDataSystem : SingletonGameObject<PersistentDataSystem> {
 	/// </summary>
 	protected IEnumerator refreshWithBetterValues_cor(string[] keysUpdated){		
 		System.Diagnostics.Stopwatch watch = new System.Diagnostics.Stopwatch();
-		System.Diagnostics.Stopwatch watch2 = new System.Diagnostics.Stopwatch();
+		System.Diagnostics.Stopwatch totalWatch = new System.Diagnostics.Stopwatch();
 
-		watch2.Start();
+		totalWatch.Start();
 		bool mustRecalculateUnblockedItems = false;
 		int perFrameCount = 0;
 		for(int keyCounter = 0; keyCounter < keysUpdated.Length; keyCounter++){
