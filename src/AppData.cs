@@ -25,12 +25,12 @@ public static class AppData
     /// <summary>
     /// Equal to int.MaxValue, so in practice match points have no cap.
     /// </summary>
-    public static int pointsPerMatchLimit = 2147483647;
+    public static int pointsPerMatchLimit = int.MaxValue;
     public static int pointsPerOrphan = 20;
     public static int IncrementOrphansPerMultiplier = 20;
-    public static int pointsPerOrphanLimit = 2147483647;
+    public static int pointsPerOrphanLimit = int.MaxValue;
     public static int pointsPerStar = 1000;
-    public static int pointsPerStarLimit = 2147483647;
+    public static int pointsPerStarLimit = int.MaxValue;
     public static int pointsPerSpecialItem = 50;
     public static int IncrementSpecialPerMultiplier = 50;
     /// <summary>
