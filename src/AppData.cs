@@ -53,9 +53,8 @@ public static class AppData
     /// </summary>
     public static int CalculatePoints(string DebugString, int multiplier, int PointsPerItem, int PointsPerMultiplier, int Limit)
     {
-        int m_PointsPerItem = PointsPerItem;
-        int m_multiplier = multiplier * PointsPerMultiplier;
-        int scorePerItem = m_PointsPerItem + m_multiplier;
+        int multiplierPoints = multiplier * PointsPerMultiplier;
+        int scorePerItem = PointsPerItem + multiplierPoints;
 
         if (scorePerItem > Limit)
         {
