@@ -42,51 +42,51 @@ public class SignRewardUI : SignReward {
 
 
 	void GetReward(int rewardid){
-		int temp=0;
+		int owned=0;
 		// Matches on the item name set in the Inspector; a name not listed here grants nothing and
 		// reports nothing.
 		switch (rewardItems [rewardid].Name) {
 				case "COIN":
-			temp = SingletonGameObject<PersistentDataSystem>.Instance.GetCoins();
-					SingletonGameObject<PersistentDataSystem>.Instance.SetCurrencyAmount (temp + rewardItems [rewardid].Amount);
+			owned = SingletonGameObject<PersistentDataSystem>.Instance.GetCoins();
+					SingletonGameObject<PersistentDataSystem>.Instance.SetCurrencyAmount (owned + rewardItems [rewardid].Amount);
 			// Coins are reported only to the analytics bonus call, while item rewards go through
 			// GainItems.
 			UcSend.UmBonusCoin(rewardItems [rewardid].Amount);
 					break;
 				case "RAINBOW":
-			temp = SingletonGameObject<PersistentDataSystem>.Instance.GetPoweUpAmount (POWERUP_TYPES.Rainbow);
-			SingletonGameObject<PersistentDataSystem>.Instance.SetPowerUpAmount (POWERUP_TYPES.Rainbow, temp + rewardItems [rewardid].Amount);
+			owned = SingletonGameObject<PersistentDataSystem>.Instance.GetPoweUpAmount (POWERUP_TYPES.Rainbow);
+			SingletonGameObject<PersistentDataSystem>.Instance.SetPowerUpAmount (POWERUP_TYPES.Rainbow, owned + rewardItems [rewardid].Amount);
 			UcSend.GainItems(string.Empty,string.Empty,0,"Rainbow","SignReward",rewardItems[rewardid].Amount);
 					break;
 				case "STAR":
-			temp = SingletonGameObject<PersistentDataSystem>.Instance.GetPoweUpAmount (POWERUP_TYPES.ColorReplacement);
-			SingletonGameObject<PersistentDataSystem>.Instance.SetPowerUpAmount (POWERUP_TYPES.ColorReplacement, temp + rewardItems [rewardid].Amount);
+			owned = SingletonGameObject<PersistentDataSystem>.Instance.GetPoweUpAmount (POWERUP_TYPES.ColorReplacement);
+			SingletonGameObject<PersistentDataSystem>.Instance.SetPowerUpAmount (POWERUP_TYPES.ColorReplacement, owned + rewardItems [rewardid].Amount);
 			UcSend.GainItems(string.Empty,string.Empty,0,"ColorReplacement","SignReward",rewardItems[rewardid].Amount);
 					break;
 				case "ENERGY":
-			temp = SingletonGameObject<PersistentDataSystem>.Instance.GetPoweUpAmount (POWERUP_TYPES.Fireball);
-			SingletonGameObject<PersistentDataSystem>.Instance.SetPowerUpAmount (POWERUP_TYPES.Fireball, temp + rewardItems [rewardid].Amount);
+			owned = SingletonGameObject<PersistentDataSystem>.Instance.GetPoweUpAmount (POWERUP_TYPES.Fireball);
+			SingletonGameObject<PersistentDataSystem>.Instance.SetPowerUpAmount (POWERUP_TYPES.Fireball, owned + rewardItems [rewardid].Amount);
 			UcSend.GainItems(string.Empty,string.Empty,0,"Fireball","SignReward",rewardItems[rewardid].Amount);
 					break;
 				case "EXTRA_BUBBLE":
-			temp = SingletonGameObject<PersistentDataSystem>.Instance.GetBoosterAmount (BOOSTER_TYPES.EXTRA_BUBBLES);
-			SingletonGameObject<PersistentDataSystem>.Instance.SetBoosterAmount (BOOSTER_TYPES.EXTRA_BUBBLES, temp + rewardItems [rewardid].Amount);
+			owned = SingletonGameObject<PersistentDataSystem>.Instance.GetBoosterAmount (BOOSTER_TYPES.EXTRA_BUBBLES);
+			SingletonGameObject<PersistentDataSystem>.Instance.SetBoosterAmount (BOOSTER_TYPES.EXTRA_BUBBLES, owned + rewardItems [rewardid].Amount);
 			UcSend.GainItems(string.Empty,string.Empty,0,"EXTRA_BUBBLES","SignReward",rewardItems[rewardid].Amount);
 					break;
 				case "EXTRA_TIME":
 					// Extra time shares the EXTRA_BUBBLES stock, the one the boosters read.
-					temp = SingletonGameObject<PersistentDataSystem>.Instance.GetBoosterAmount (BOOSTER_TYPES.EXTRA_BUBBLES);
-					SingletonGameObject<PersistentDataSystem>.Instance.SetBoosterAmount (BOOSTER_TYPES.EXTRA_BUBBLES, temp + rewardItems [rewardid].Amount);
+					owned = SingletonGameObject<PersistentDataSystem>.Instance.GetBoosterAmount (BOOSTER_TYPES.EXTRA_BUBBLES);
+					SingletonGameObject<PersistentDataSystem>.Instance.SetBoosterAmount (BOOSTER_TYPES.EXTRA_BUBBLES, owned + rewardItems [rewardid].Amount);
 			UcSend.GainItems(string.Empty,string.Empty,0,"EXTRA_TIME","SignReward",rewardItems[rewardid].Amount);
 					break;
 				case "SLOT":
-					temp = SingletonGameObject<PersistentDataSystem>.Instance.GetBoosterAmount (BOOSTER_TYPES.ADD_BUBBLE_SLOT);
-					SingletonGameObject<PersistentDataSystem>.Instance.SetBoosterAmount (BOOSTER_TYPES.ADD_BUBBLE_SLOT, temp + rewardItems [rewardid].Amount);
+					owned = SingletonGameObject<PersistentDataSystem>.Instance.GetBoosterAmount (BOOSTER_TYPES.ADD_BUBBLE_SLOT);
+					SingletonGameObject<PersistentDataSystem>.Instance.SetBoosterAmount (BOOSTER_TYPES.ADD_BUBBLE_SLOT, owned + rewardItems [rewardid].Amount);
 			UcSend.GainItems(string.Empty,string.Empty,0,"ADD_BUBBLE_SLOT","SignReward",rewardItems[rewardid].Amount);
 					break;
 				case "ACCURACY":
-					temp = SingletonGameObject<PersistentDataSystem>.Instance.GetBoosterAmount (BOOSTER_TYPES.ACCURACY);
-					SingletonGameObject<PersistentDataSystem>.Instance.SetBoosterAmount (BOOSTER_TYPES.ACCURACY, temp + rewardItems [rewardid].Amount);
+					owned = SingletonGameObject<PersistentDataSystem>.Instance.GetBoosterAmount (BOOSTER_TYPES.ACCURACY);
+					SingletonGameObject<PersistentDataSystem>.Instance.SetBoosterAmount (BOOSTER_TYPES.ACCURACY, owned + rewardItems [rewardid].Amount);
 			UcSend.GainItems(string.Empty,string.Empty,0,"ACCURACY","SignReward",rewardItems[rewardid].Amount);
 					break;
 
