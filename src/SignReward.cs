@@ -41,7 +41,7 @@ public class SignReward : MonoBehaviour
 	void ShowSignReward(){
 		
 		//实例化基地对象
-		GameObject sign = GameObject.Instantiate (signRewardUI) as GameObject;
+		GameObject sign = GameObject.Instantiate (signRewardUI);
 		
 		//获取显示层
 		sign.transform.parent = this.transform;//这里场景正在加载 没有通过在Inspector里实现，SendMesssage会失效
