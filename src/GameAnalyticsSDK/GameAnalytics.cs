@@ -9,26 +9,26 @@ namespace GameAnalyticsSDK
 	public static class GameAnalytics
 	{
 
-		public static void NewDesignEvent(string arg, int arg2)
+		public static void NewDesignEvent(string eventName, int eventValue)
 		{
 
 		}
-		public static void NewDesignEvent(string arg, float arg2)
+		public static void NewDesignEvent(string eventName, float eventValue)
 		{
 
 		}
-		public static void NewDesignEvent(string arg)
+		public static void NewDesignEvent(string eventName)
 		{
 
 		}
-		public static void NewResourceEvent(object a,object b,int c,object d,object e)
+		public static void NewResourceEvent(object flowType,object currency,int amount,object itemType,object itemId)
 		{
 		}
-		public static void NewProgressionEvent(object a, object b, object c)
+		public static void NewProgressionEvent(object progressionStatus, object progression01, object progression02)
 		{
 
 		}
-		public static void NewProgressionEvent(object a, object b, object c, object d)
+		public static void NewProgressionEvent(object progressionStatus, object progression01, object progression02, object score)
 		{
 
 		}
@@ -36,7 +36,7 @@ namespace GameAnalyticsSDK
 		{
 
 		}
-		public static void SetCustomDimension01(string what)
+		public static void SetCustomDimension01(string customDimension)
 		{
 
 		}
