@@ -317,8 +317,7 @@ public class PersistentDataSystem : SingletonGameObject<PersistentDataSystem> {
 
 	public double GetLastSignRewardTime(){
 		// double.Parse throws if the stored value is empty or not a number.
-		double lastRewardTime = double.Parse( lastSignRewardTime.getValue() );
-		return lastRewardTime;
+		return double.Parse( lastSignRewardTime.getValue() );
 	}
 	
 	public void SetLastSignRewardTime( double newValue ){
@@ -567,9 +566,9 @@ public class PersistentDataSystem : SingletonGameObject<PersistentDataSystem> {
 	/// </summary>
 	protected IEnumerator refreshWithBetterValues_cor(string[] keysUpdated){		
 		System.Diagnostics.Stopwatch watch = new System.Diagnostics.Stopwatch();
-		System.Diagnostics.Stopwatch watch2 = new System.Diagnostics.Stopwatch();
+		System.Diagnostics.Stopwatch totalWatch = new System.Diagnostics.Stopwatch();
 
-		watch2.Start();
+		totalWatch.Start();
 		bool mustRecalculateUnblockedItems = false;
 		int perFrameCount = 0;
 		for(int keyCounter = 0; keyCounter < keysUpdated.Length; keyCounter++){
