@@ -84,7 +84,7 @@ public class BagController : MonoBehaviour {
 	/// </summary>
 	/// <param name="id">Identifier.</param>
 	public void PopUpItemInfo(int id){
-		GameObject popup = GameObject.Instantiate (popupiteminfo) as GameObject;
+		GameObject popup = GameObject.Instantiate (popupiteminfo);
 		// Setting parent this way keeps the world transform, so the position is copied from this
 		// object straight afterwards.
 		popup.transform.parent = this.gameObject.transform;

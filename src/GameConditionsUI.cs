@@ -183,33 +183,33 @@ public class GameConditionsUI : MonoBehaviour {
 				switch(gct)
 				{
 				case GameConditionType.CLEAR_TOP :
-					visual = (GameConditionsVisualProgress) Instantiate(clearTopVisualPrefab);
+					visual = Instantiate(clearTopVisualPrefab);
 					toList = false;
 					cachedClearTheTopVisualProgress = visual;
 					levelTarget = gct;
 					break;
 
 				case GameConditionType.SCORE :
-					visual = (GameConditionsVisualProgress) Instantiate(scoreVisualPrefab);
+					visual = Instantiate(scoreVisualPrefab);
 					levelTarget = gct;
 					break;
 
 				case GameConditionType.FREE_STAR :
-					visual = (GameConditionsVisualProgress) Instantiate(freeStarVisualPrefab);
+					visual = Instantiate(freeStarVisualPrefab);
 					toList = false;
 					cachedFreeStarVisualProgress = visual;
 					levelTarget = gct;
 					break;
 
 				case GameConditionType.FREE_ROSE :
-					visual = (GameConditionsVisualProgress) Instantiate(freeRoseVisualPrefab);
+					visual = Instantiate(freeRoseVisualPrefab);
 					toList = false;
 					cachedFreeRoseVisualProgress = visual;
 					levelTarget = gct;
 					break;
 
 				case GameConditionType.PAGES :
-					visual = (GameConditionsVisualProgress) Instantiate(pagesVisualPrefab);
+					visual = Instantiate(pagesVisualPrefab);
 					toList = false;
 					cachedPageVisualProgress = visual;
 					// Setting target to 1 first stops it from being replaced by gcd.number below.
@@ -218,12 +218,12 @@ public class GameConditionsUI : MonoBehaviour {
 					break;
 
 				case GameConditionType.SNOW_GLOBES :
-					visual = (GameConditionsVisualProgress) Instantiate(snowGlobesVisualPrefab);
+					visual = Instantiate(snowGlobesVisualPrefab);
 					levelTarget = gct;
 					break;
 
 				case GameConditionType.TIME :
-					visual = (GameConditionsVisualProgress) Instantiate(timeVisualPrefab);
+					visual = Instantiate(timeVisualPrefab);
 					// The hurry-up hook is removed in cleanGameConditions and OnDestroy, so a
 					// restart does not raise it twice.
 					visual.OnHurryUp += RaiseOnHurryUp;

@@ -147,17 +147,17 @@ public class GameResultConfirm : PopUpLayer {
 			r = Mathf.InverseLerp(initT, endT, Time.time);
 
 			// The cast truncates. For a final score of 12000, at 1 second r is 0.5 and p is 6000.
-			int p = (int)Mathf.Lerp(0, (float)SingletonGameObject<BubbleShooter>.Instance.gameConditionsManager.score, r);
+			int p = (int)Mathf.Lerp(0, SingletonGameObject<BubbleShooter>.Instance.gameConditionsManager.score, r);
 
 			_currentPoints = p;
 			scoreText.text = _currentPoints.ToString();
 
 			// This is the fraction of the level's maximum points, clamped to 0..1. For example,
 			// 6000 / 30000 gives 0.2, and 45000 / 30000 is clamped to 1.
-			TargetValue = (((float)p) / ((float)MaxLevelPoints));
-			TargetValue = Mathf.Clamp(TargetValue, (float)0f, (float)1f);
+			TargetValue = (float)p / MaxLevelPoints;
+			TargetValue = Mathf.Clamp(TargetValue, 0f, 1f);
 
-			ChangeCurScorePic (int.Parse (scoreText.text.ToString ()));
+			ChangeCurScorePic (int.Parse (scoreText.text));
 
 			// currentStarIndex advances at most once per frame, so when one frame passes several
 			// thresholds, the next stars fire on the following frames.

@@ -12,7 +12,7 @@ public class PopUpYouLoseLayerTimed : PopUpLayerTimed {
 	protected override void Start () {
 		base.Start();
 		//实例化基地对象
-		GameObject characterInstan = GameObject.Instantiate (SingletonGameObject<BubbleShooter>.Instance.currCharacter) as GameObject;
+		GameObject characterInstan = GameObject.Instantiate (SingletonGameObject<BubbleShooter>.Instance.currCharacter);
 
 		//获取显示层
 		characterInstan.transform.parent = character.transform;//这里场景正在加载 没有通过在Inspector里实现，SendMesssage会失效

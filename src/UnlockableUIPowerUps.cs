@@ -31,13 +31,13 @@ public class UnlockableUIPowerUps : UnlockableUIElement
         // count display.
         if (!unlock)
         {
-            ((Component)countDisplay).gameObject.SetActive(false);
+            countDisplay.gameObject.SetActive(false);
             powerAppsNumber.SetActive(false);
             AddPUpsButton.SetActive(false);
         }
         else
         {
-            ((Component)countDisplay).gameObject.SetActive(true);
+            countDisplay.gameObject.SetActive(true);
         }
 
         // For marking as first time, we save into persistent data

@@ -482,7 +482,7 @@ namespace ElmeNex.BubbleShooter
                 if(null == currentGroup.prefab[i].popupPrefab){
                     Debug.LogError("ArgumentException: The prefab you want to instantiate is null trying to Instantiate PopUpGroup " + currentGroup.name);
                 }
-                n = Instantiate(currentGroup.prefab[i].popupPrefab, Vector3.zero, Quaternion.identity) as PopUpLayer;
+                n = Instantiate(currentGroup.prefab[i].popupPrefab, Vector3.zero, Quaternion.identity);
                 n.Reset();
                 n.gameObject.SetActive(true);
                 n.manager = this;
