@@ -44,10 +44,10 @@ public class UnlockableUIPowerUps : UnlockableUIElement
         // an amount of 3, and update its value in here
         if (firstTime)
         {
-            int xdelval = SingletonGameObject<PersistentDataSystem>.Instance.GetPoweUpAmount(this.ToEnumPowerUpType());
+            int amount = SingletonGameObject<PersistentDataSystem>.Instance.GetPoweUpAmount(this.ToEnumPowerUpType());
             SingletonGameObject<PersistentDataSystem>.Instance.SetPowerUpAmount(
                 this.ToEnumPowerUpType(),
-                xdelval + 3
+                amount + 3
                 );
             SingletonGameObject<PersistentDataSystem>.Instance.SetUnlockableItemUnlocked(typeOfUnlockable, true);
             Debug.Log("The item: " + typeOfUnlockable.ToString() + " has been marked as unlocked");
