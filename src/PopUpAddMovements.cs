@@ -156,8 +156,8 @@ public class PopUpAddMovements : PopUpLayer
         GoTo(CommonFlowPopUpsManager.POPUP_LOSE_TIMED);
         PersistentDataSystem pdata = SingletonGameObject<PersistentDataSystem>.Instance;
 
-        int gems = pdata.GetLives();
-        pdata.SetLives(--gems);
+        int lives = pdata.GetLives();
+        pdata.SetLives(--lives);
         main.HandleGameplayFinished(false, gameConditionsManager.score);
 
         AnalyticsManager.LoseOneLife();
