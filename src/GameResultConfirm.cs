@@ -94,9 +94,9 @@ public class GameResultConfirm : PopUpLayer {
 		if (SingletonGameObject<PersistentDataSystem>.Instance.GetLevelStarsReward (SingletonGameObject<BubbleShooter>.Instance.levelFileName) == 0) {
 			if (SingletonGameObject<PersistentDataSystem>.Instance.GetLevelStars (SingletonGameObject<BubbleShooter>.Instance.levelFileName) == 3) {
 				Debug.Log("三星奖励可领取");
-				int id = PersistentDataSystem.Instance.GetCoins ();
+				int coins = PersistentDataSystem.Instance.GetCoins ();
 				// Adds exactly one coin to the current amount, for example 5 becomes 6.
-				PersistentDataSystem.Instance.SetCurrencyAmount (id + 1);
+				PersistentDataSystem.Instance.SetCurrencyAmount (coins + 1);
 				PersistentDataSystem.Instance.SetLevelStarsReward (SingletonGameObject<BubbleShooter>.Instance.levelFileName, 1);
 				starRewardUI.SetActive (true);
 				UcSend.UmBonusCoin (1.0);
@@ -283,10 +283,10 @@ public class GameResultConfirm : PopUpLayer {
         GameLevelData gameLevelDataOf = GetGameLevelDataOf(global::SingletonGameObject<BubbleShooter>.Instance.levelFileName);
         // Moves to the level whose progressValue is one higher. Past the final level, the fallback
         // returns the last level again.
-        GameLevelData data2 = GetGameLevelDataOf(gameLevelDataOf.progressValue + 1);
+        GameLevelData nextLevelData = GetGameLevelDataOf(gameLevelDataOf.progressValue + 1);
         // The level name is changed right away. The current game is torn down and restarted only
         // after the close animation, in HandleOnCloseAndGoNext.
-        global::SingletonGameObject<BubbleShooter>.Instance.levelFileName = data2.levelName;
+        global::SingletonGameObject<BubbleShooter>.Instance.levelFileName = nextLevelData.levelName;
 
         manager.OnFinishClosingPopUpAnimation += new System.Action(HandleOnCloseAndGoNext);
 
