@@ -36,13 +36,13 @@ public class PopUpManagerSettings : ElmeNex.BubbleShooter.PopUpsManager
     }
 
     /// <summary>
-    /// wasOn is true when the SFX group is muted, so a muted group gets unmuted, and the other way
+    /// isMuted is true when the SFX group is muted, so a muted group gets unmuted, and the other way
     /// round.
     /// </summary>
     public void ToggleFX()
     {
-        bool wasOn = SingletonGameObject<AudioManager>.Instance.isGroupMute("SFX");
-        if (wasOn)
+        bool isMuted = SingletonGameObject<AudioManager>.Instance.isGroupMute("SFX");
+        if (isMuted)
         {
             SingletonGameObject<AudioManager>.Instance.UnMuteGroup("SFX");
             Debug.Log("FX On");
