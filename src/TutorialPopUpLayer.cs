@@ -21,7 +21,7 @@ public class TutorialPopUpLayer : PopUpLayer
         if (hasForcedTutorial == true)
         {
 
-            string popUpName = ShowMaskedPopUp();
+            string popUpName = GetMaskedPopUpName();
 
             bool tutShowed = true;
             if (forceTutorialOneShot)
@@ -49,7 +49,7 @@ public class TutorialPopUpLayer : PopUpLayer
     /// <summary>
     /// Maps the mask type to its pop-up group name. An unmapped type gives string.Empty.
     /// </summary>
-    protected string ShowMaskedPopUp()
+    protected string GetMaskedPopUpName()
     {
         switch (maskTutorialType)
         {
