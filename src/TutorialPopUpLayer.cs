@@ -23,15 +23,15 @@ public class TutorialPopUpLayer : PopUpLayer
 
             string popUpName = GetMaskedPopUpName();
 
-            bool tutShowed = true;
+            bool mayShow = true;
             if (forceTutorialOneShot)
             {
-                // Here tutShowed means "may be shown", which is true when it has not been shown
+                // It may be shown only when it has not been shown
                 // yet.
-                tutShowed = !SingletonGameObject<PersistentDataSystem>.Instance.IsTutorialShowed(popUpName);
+                mayShow = !SingletonGameObject<PersistentDataSystem>.Instance.IsTutorialShowed(popUpName);
             }
 
-            if ( tutShowed || bShooterData.ignoreOneShotGuidedTutorialsSetting)
+            if ( mayShow || bShooterData.ignoreOneShotGuidedTutorialsSetting)
             {
                 // The tutorial is marked as shown before it opens, so a later close cannot show it
                 // twice.
