@@ -99,42 +99,42 @@ public class GameConditionsVisualProgress : BubbleShooterMonoBehaviour {
 
 	virtual protected int getNewValueProgress()
 	{
-		int nPr = -1;
+		int newProgress = -1;
 		switch (type) {
 		case GameConditionType.SCORE:
-			nPr = BubbleShooter.Instance.gameConditionsManager.score;
+			newProgress = BubbleShooter.Instance.gameConditionsManager.score;
 			break;
 		case GameConditionType.CLEAR_TOP:
-			nPr = BubbleShooter.Instance.gameConditionsManager.getEmptyObjectivePivots();
+			newProgress = BubbleShooter.Instance.gameConditionsManager.getEmptyObjectivePivots();
 			// A later refresh with more empty pivots than before plays the boing animation; the
 			// first refresh only records the count.
 			if(lastClearTheTopProgress == -1)
 			{
-				lastClearTheTopProgress = nPr;
+				lastClearTheTopProgress = newProgress;
 			}else
 			{
-				if(lastClearTheTopProgress < nPr)
+				if(lastClearTheTopProgress < newProgress)
 				{
 					targetBoingAnimation.PlayUnscaled(targetBoingAnimation.clip);
 				}
-				lastClearTheTopProgress = nPr;
+				lastClearTheTopProgress = newProgress;
 			}
 			break;
 		case GameConditionType.FREE_STAR:
 			// Each refresh counts one more collected item, so these types must be refreshed
 			// exactly once per item collected.
-			nPr = currentProgressValue +1;
+			newProgress = currentProgressValue +1;
 			targetBoingAnimation.PlayUnscaled (targetBoingAnimation.clip);
 			break;
 
 		case GameConditionType.PAGES:
-			nPr = currentProgressValue +1;
+			newProgress = currentProgressValue +1;
 			targetBoingAnimation.PlayUnscaled (targetBoingAnimation.clip);
 
 			break;
 
 		case GameConditionType.FREE_ROSE:
-			nPr = currentProgressValue +1;
+			newProgress = currentProgressValue +1;
 			targetBoingAnimation.PlayUnscaled (targetBoingAnimation.clip);
 			break;
 
@@ -143,10 +143,10 @@ public class GameConditionsVisualProgress : BubbleShooterMonoBehaviour {
 			break;
 
 		case GameConditionType.TIME:
-			nPr = target- BubbleShooter.Instance.levelTime;
+			newProgress = target- BubbleShooter.Instance.levelTime;
 			break;
 		}
-		return nPr;
+		return newProgress;
 	}
 
 	void Update()
