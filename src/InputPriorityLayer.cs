@@ -52,9 +52,9 @@ public class InputPriorityLayer : BubbleShooterMonoBehaviour , IPointerEnterHand
         bool stillOpen = false;
         if (all.Count > 0)
         {
-            foreach (var pk in all)
+            foreach (var popUpsManager in all)
             {
-                if (pk.currentGroupPopUps != null && pk.currentGroupPopUps.Count > 0)
+                if (popUpsManager.currentGroupPopUps != null && popUpsManager.currentGroupPopUps.Count > 0)
                 {
                     stillOpen = true;
                     break;
