@@ -34,7 +34,7 @@ public class ScoreBarMgr : BubbleShooterMonoBehaviour
 
     base.Awake();
     // Update does not run until OnGameStart finds level data.
-    enabled = (false);
+    enabled = false;
     if (!SingletonGameObject<BubbleShooter>.Instance.bubbleShooterGameStarted)
     {
 
@@ -62,7 +62,7 @@ public class ScoreBarMgr : BubbleShooterMonoBehaviour
     if (levelData != null)
     {
       SingletonGameObject<BubbleShooter>.Instance.OnBubbleGameInitializationStart.RemoveListener(OnGameStart);
-      enabled = (true);
+      enabled = true;
 
       RectTransform rt = anim.transform as RectTransform;
       rt.GetWorldCorners(corners);
