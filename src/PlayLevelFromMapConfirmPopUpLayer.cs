@@ -134,7 +134,7 @@ public class PlayLevelFromMapConfirmPopUpLayer : PopUpLayerOKCancel
   public void OnClickPowerUp(POWERUP_TYPES powerUp)
   {
     (manager as CommonFlowPopUpsManager).powerUp = powerUp;
-    ShowPopUpGroup( "Popup_buy_PowerUp" );
+    ShowPopUpGroup( CommonFlowPopUpsManager.POPUP_BUY_POWERUP );
 
   }
 
@@ -146,7 +146,7 @@ public class PlayLevelFromMapConfirmPopUpLayer : PopUpLayerOKCancel
   public void ShowPopUpBuyBooster(BOOSTER_TYPES bType)
   {
     (manager as CommonFlowPopUpsManager).booster = bType;
-    ShowPopUpGroup("Popup_buy_Booster");
+    ShowPopUpGroup(CommonFlowPopUpsManager.POPUP_BUY_BOOSTER);
   }
 
   /// <summary>
