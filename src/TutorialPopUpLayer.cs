@@ -21,17 +21,17 @@ public class TutorialPopUpLayer : PopUpLayer
         if (hasForcedTutorial == true)
         {
 
-            string popUpName = ShowMaskedPopUp();
+            string popUpName = GetMaskedPopUpName();
 
-            bool tutShowed = true;
+            bool mayShow = true;
             if (forceTutorialOneShot)
             {
-                // Here tutShowed means "may be shown", which is true when it has not been shown
+                // It may be shown only when it has not been shown
                 // yet.
-                tutShowed = !SingletonGameObject<PersistentDataSystem>.Instance.IsTutorialShowed(popUpName);
+                mayShow = !SingletonGameObject<PersistentDataSystem>.Instance.IsTutorialShowed(popUpName);
             }
 
-            if ( tutShowed || bShooterData.ignoreOneShotGuidedTutorialsSetting)
+            if ( mayShow || bShooterData.ignoreOneShotGuidedTutorialsSetting)
             {
                 // The tutorial is marked as shown before it opens, so a later close cannot show it
                 // twice.
@@ -49,7 +49,7 @@ public class TutorialPopUpLayer : PopUpLayer
     /// <summary>
     /// Maps the mask type to its pop-up group name. An unmapped type gives string.Empty.
     /// </summary>
-    protected string ShowMaskedPopUp()
+    protected string GetMaskedPopUpName()
     {
         switch (maskTutorialType)
         {

@@ -31,23 +31,23 @@ public class UnlockableUIPowerUps : UnlockableUIElement
         // count display.
         if (!unlock)
         {
-            ((Component)countDisplay).gameObject.SetActive(false);
+            countDisplay.gameObject.SetActive(false);
             powerAppsNumber.SetActive(false);
             AddPUpsButton.SetActive(false);
         }
         else
         {
-            ((Component)countDisplay).gameObject.SetActive(true);
+            countDisplay.gameObject.SetActive(true);
         }
 
         // For marking as first time, we save into persistent data
         // an amount of 3, and update its value in here
         if (firstTime)
         {
-            int xdelval = SingletonGameObject<PersistentDataSystem>.Instance.GetPoweUpAmount(this.ToEnumPowerUpType());
+            int amount = SingletonGameObject<PersistentDataSystem>.Instance.GetPoweUpAmount(this.ToEnumPowerUpType());
             SingletonGameObject<PersistentDataSystem>.Instance.SetPowerUpAmount(
                 this.ToEnumPowerUpType(),
-                xdelval + 3
+                amount + 3
                 );
             SingletonGameObject<PersistentDataSystem>.Instance.SetUnlockableItemUnlocked(typeOfUnlockable, true);
             Debug.Log("The item: " + typeOfUnlockable.ToString() + " has been marked as unlocked");
