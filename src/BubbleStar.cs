@@ -11,32 +11,32 @@ public class BubbleStar : Bubble
     protected override void OnEnable()
     {
         base.OnEnable();
-        main.OnBubbleDestroyedOutOfTurn.AddListener(CheckB);
-        main.OnFocusDatasDepleted.AddListener(CheckA);
+        main.OnBubbleDestroyedOutOfTurn.AddListener(HandleBubbleDestroyedOutOfTurn);
+        main.OnFocusDatasDepleted.AddListener(HandleFocusDatasDepleted);
     }
 
     protected override void OnDisable()
     {
-        main.OnBubbleDestroyedOutOfTurn.RemoveListener(CheckB);
-        main.OnFocusDatasDepleted.RemoveListener(CheckA);
+        main.OnBubbleDestroyedOutOfTurn.RemoveListener(HandleBubbleDestroyedOutOfTurn);
+        main.OnFocusDatasDepleted.RemoveListener(HandleFocusDatasDepleted);
         base.OnDisable();
     }
 
-    protected void CheckA(bool v)
+    protected void HandleFocusDatasDepleted(bool v)
     {
-        DoMagic();
+        FreeIfNoOrphanNeighbour();
     }
 
-    protected void CheckB(HexGrid hg, int bId)
+    protected void HandleBubbleDestroyedOutOfTurn(HexGrid hg, int bId)
     {
-        DoMagic();
+        FreeIfNoOrphanNeighbour();
     }
 
     /// <summary>
     /// This is checked after out-of-turn destructions and when focus data runs out. The listeners
     /// are removed before destruction so it runs only once.
     /// </summary>
-    protected void DoMagic()
+    protected void FreeIfNoOrphanNeighbour()
     {
         IEnumerator<BSHexCoord> bse = newHexCoord.Neighbors().GetEnumerator();
         Bubble b = null;
@@ -52,8 +52,8 @@ public class BubbleStar : Bubble
         }
         if (foundFree)
         {
-            main.OnBubbleDestroyedOutOfTurn.RemoveListener(CheckB);
-            main.OnFocusDatasDepleted.RemoveListener(CheckA);
+            main.OnBubbleDestroyedOutOfTurn.RemoveListener(HandleBubbleDestroyedOutOfTurn);
+            main.OnFocusDatasDepleted.RemoveListener(HandleFocusDatasDepleted);
             DestroyedByRotatingNew(hexGrid);
         }
     }

@@ -142,7 +142,7 @@ public class SpecialBubblesTests
 		Assert.Empty(Engine.Exceptions);
 	}
 
-	// A star is freed once no bubble beside it is falling (BubbleStar.DoMagic after each shot): both stars of level 5 at once.
+	// A star is freed once no bubble beside it is falling (BubbleStar.FreeIfNoOrphanNeighbour after each shot): both stars of level 5 at once.
 	[Fact]
 	public void StarsFreeThemselvesAfterTheShot()
 	{
