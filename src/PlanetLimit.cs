@@ -7,8 +7,8 @@ using UnityEngine;
 public class PlanetLimit : MonoBehaviour
 {
     public delegate void Callback(PlanetLimit limit, CHANGE change, float lastAngle);
-    public delegate void Callback2(PlanetLimit limit, float distance);
-    public delegate void Callback3(PlanetLimit limit, float Angle);
+    public delegate void NearToLimitCallback(PlanetLimit limit, float distance);
+    public delegate void AngleChangeCallback(PlanetLimit limit, float Angle);
 
     public enum CHANGE
     {
@@ -22,8 +22,8 @@ public class PlanetLimit : MonoBehaviour
     public Transform ReferencePoint;
 
     public event Callback OnChange;
-    public event Callback2 OnNearToLimit;
-    public event Callback3 OnAngleChange;
+    public event NearToLimitCallback OnNearToLimit;
+    public event AngleChangeCallback OnAngleChange;
 
     protected float lastSign;
     protected float lastAngle;
