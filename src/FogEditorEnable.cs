@@ -24,19 +24,19 @@ public class FogEditorEnable : BubbleShooterMonoBehaviour
         // heard.
         editorEnabled = main.isEditing;
         main.OnEditorToggle.AddListener(ChangeVisibility);
-        SetVisibility2(editorEnabled);
+        SetVisibility(editorEnabled);
 
     }
 
     private void ChangeVisibility(bool visibility)
     {
         editorEnabled = visibility;
-        SetVisibility2(visibility);
+        SetVisibility(visibility);
     }
     /// <summary>
     /// visualCue must be assigned in the Inspector.
     /// </summary>
-    protected void SetVisibility2(bool v)
+    protected void SetVisibility(bool v)
     {
         visualCue.SetActive(v);
     }
