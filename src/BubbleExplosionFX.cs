@@ -70,7 +70,7 @@ public class BubbleExplosionFX : BubbleShooterMonoBehaviour, IDie
             RaiseDie();
         }
         // IMPACT effects stay alive until the current shot ends, then end early through
-        // HandleOnShootEnded2.
+        // HandleOnShootEnded.
         switch (destroy)
         {
             case LPEffectEvent.IMPACT:
@@ -90,7 +90,7 @@ public class BubbleExplosionFX : BubbleShooterMonoBehaviour, IDie
         OnDie = null;
     }
 
-    protected virtual void HandleOnShootEnded2(NewShooter ns, BShooterColliderBase c, RaycastHit2D rh)
+    protected virtual void HandleOnShootEnded(NewShooter ns, BShooterColliderBase c, RaycastHit2D rh)
     {
         RemoveCustomEvents();
         EndEffect();
@@ -186,11 +186,11 @@ public class BubbleExplosionFX : BubbleShooterMonoBehaviour, IDie
 
     protected virtual void RemoveCustomEvents()
     {
-        main.OnShootEnded.RemoveListener(HandleOnShootEnded2);
+        main.OnShootEnded.RemoveListener(HandleOnShootEnded);
     }
 
     protected virtual void AddCustomEvents()
     {
-        main.OnShootEnded.AddListener(HandleOnShootEnded2);
+        main.OnShootEnded.AddListener(HandleOnShootEnded);
     }
 }

@@ -14,7 +14,7 @@ public class LPParticleFX : BubbleExplosionFX
 	private ParticleSystem particleSystem;
 
 
-	protected override void HandleOnShootEnded2(NewShooter ns, BShooterColliderBase c, RaycastHit2D rh)
+	protected override void HandleOnShootEnded(NewShooter ns, BShooterColliderBase c, RaycastHit2D rh)
 	{
 		// Coroutines cannot run on an inactive object, so the effect ends immediately.
 		if (!gameObject.activeInHierarchy)
