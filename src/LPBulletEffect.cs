@@ -125,7 +125,7 @@ public class LPEffectSpawnBase : BubbleShooterMonoBehaviour
 			for (int i = 0; i < count; i++)
 			{
 				l = fxDataByEvent[e][i];
-				effect = LPEffectsPool.Instance.GetTransform(bubbleId, l.prefab);
+				effect = LPEffectsPool.Instance.GetEffect(bubbleId, l.prefab);
 				if (l.position == LPEffectPosition.TOPARENT)
 				{
 					if (hexGrid != null)

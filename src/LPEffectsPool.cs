@@ -22,7 +22,7 @@ public class LPEffectsPool : com.CYNORIX.GameManagerFramework.SingletonGameObjec
    /// <summary>
    /// Prefabs that share a name share one pool for the same bubble id.
    /// </summary>
-   public T GetTransform<T>(int bubbleId, T prefab) where T : MonoBehaviour
+   public T GetEffect<T>(int bubbleId, T prefab) where T : MonoBehaviour
    {
       string key = prefab.name;
       if (!effectById.ContainsKey(bubbleId))

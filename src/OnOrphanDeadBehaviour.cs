@@ -199,7 +199,7 @@ public class OnOrphanDeadBehaviour : BubbleExplosionFX
 
         if (bubbleExplosionPrefab != null)
         {
-            BubbleExplosionFX effect = LPEffectsPool.Instance.GetTransform(0, bubbleExplosionPrefab);
+            BubbleExplosionFX effect = LPEffectsPool.Instance.GetEffect(0, bubbleExplosionPrefab);
             effect.transform.SetParent(transform.parent, true);
             effect.transform.position = transform.position;
 
