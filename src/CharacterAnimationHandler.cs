@@ -142,7 +142,7 @@ public class CharacterAnimationHandler : BubbleShooterMonoBehaviour {
 			}
 		}
 		lastShootTime = Time.time;
-		main.OnBulletShot.AddListener(OnShootEnd);
+		main.OnBulletShot.AddListener(HandleOnShootStarted);
 		main.OnBubbleGameWin.AddListener (OnWin);
 		main.OnBubbleGameLose.AddListener (OnLose);
 
@@ -261,7 +261,7 @@ public class CharacterAnimationHandler : BubbleShooterMonoBehaviour {
 
 	protected override void OnDisable ()
 	{
-		main.OnBulletShot.RemoveListener(OnShootEnd);
+		main.OnBulletShot.RemoveListener(HandleOnShootStarted);
 		main.OnBubbleGameWin.RemoveListener (OnWin);
 		main.OnBubbleGameLose.RemoveListener (OnLose);
 
@@ -306,7 +306,7 @@ public class CharacterAnimationHandler : BubbleShooterMonoBehaviour {
 	/// <summary>
 	/// Every shot resets the idle timer. A power-up bubble also plays a random variant with POW.
 	/// </summary>
-	protected void OnShootEnd(NewShooter nshooter, BubbleBullet bullet){
+	protected void HandleOnShootStarted(NewShooter nshooter, BubbleBullet bullet){
 		var gotPOWUp = nshooter.selectedBubble.bData.bubbleType == BubbleType.POWER_UP;
 		if (gotPOWUp)
 		{
