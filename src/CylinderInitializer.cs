@@ -52,7 +52,7 @@ public class CylinderInitializer : StateMachine {
 
 	protected float CurrentInterpolationTime = 0.0f;
 
-    protected float CurrentInterpolationTime2 = 0.0f;
+    protected float CurrentPortraitInterpolationTime = 0.0f;
 
 	protected Vector3 TargetUp = Vector3.zero;
 
@@ -177,9 +177,9 @@ public class CylinderInitializer : StateMachine {
 				// is close to 1.
 				float t = CurrentInterpolationTime / InterpolationTime;
 				
-				// CurrentInterpolationTime2 is never reset, so the portrait's progress carries
+				// CurrentPortraitInterpolationTime is never reset, so the portrait's progress carries
 				// across interpolations.
-				float t2 = CurrentInterpolationTime2 / InterpolationFB;
+				float t2 = CurrentPortraitInterpolationTime / InterpolationFB;
 				
 				lastObj.transform.up = Vector3.Slerp(lastObj.transform.up, TargetUp, t);
 				
@@ -199,7 +199,7 @@ public class CylinderInitializer : StateMachine {
 					}
 					
 				}
-                CurrentInterpolationTime2 += Time.deltaTime;
+                CurrentPortraitInterpolationTime += Time.deltaTime;
 				CurrentInterpolationTime += Time.deltaTime;
 			}
 			else
@@ -331,13 +331,13 @@ public class CylinderInitializer : StateMachine {
 	{
 		// Measures the angle between the button and the backward limit, seen from the cylinder
 		// reference point in the YZ plane, then turns that into an up vector about the X axis.
-		Transform cylinderForwardVector = FindObjectOfType<CylinderReferenceVectors>().transform;
+		Transform cylinderReference = FindObjectOfType<CylinderReferenceVectors>().transform;
 
-		Vector3 buttonToForwardVector = button.transform.TransformPoint((button.GetComponent<Collider>() as SphereCollider).center) - cylinderForwardVector.transform.position;
+		Vector3 buttonToForwardVector = button.transform.TransformPoint((button.GetComponent<Collider>() as SphereCollider).center) - cylinderReference.transform.position;
 
 		buttonToForwardVector.x = 0.0f;
 
-		Vector3 buttonToBackwardVector = backwardLimit.transform.position - cylinderForwardVector.position;
+		Vector3 buttonToBackwardVector = backwardLimit.transform.position - cylinderReference.position;
 
 		float newAngle = Vector3.Angle(buttonToForwardVector, buttonToBackwardVector);
 
