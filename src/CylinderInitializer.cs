@@ -120,8 +120,7 @@ public class CylinderInitializer : StateMachine {
 
 		if (!string.IsNullOrEmpty(lastLvl))
 		{
-			string b = SingletonGameObject<PersistentDataSystem>.Instance.gameLevelsData.getLevelDataByName(lastLvl).CylinderPiece;
-			InitialPiece = b;
+			InitialPiece = SingletonGameObject<PersistentDataSystem>.Instance.gameLevelsData.getLevelDataByName(lastLvl).CylinderPiece;
 		}
 
          loader.LoadGameObject(InitialPiece, OnGameObjectLoaded, 1.0f);

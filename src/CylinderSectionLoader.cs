@@ -99,7 +99,7 @@ public class CylinderSectionLoader : MonoBehaviour {
         		}
         		if (res != null && res.asset != null)
         		{
-            			GameObject go = Instantiate(res.asset as GameObject) as GameObject;
+            			GameObject go = Instantiate(res.asset as GameObject);
             			go.name = res.asset.name;
             			// The placeholder may already have been removed, so the entry is added
             			// again if needed.

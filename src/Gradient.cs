@@ -49,7 +49,7 @@ public class Gradient : BaseMeshEffect {
 		for (int i = 0; i < vertexCount; i++) {
 			UIVertex uiVertex=vertexList[i];
 			//按顶点高度在最下方(0)到最上方(1)之间插值 bottomColor 到 topColor
-			uiVertex.color=Color32.Lerp(bottomColor, topColor, height > 0 ? (uiVertex.position.y - bottomY) / height : 0f);;
+			uiVertex.color=Color32.Lerp(bottomColor, topColor, height > 0 ? (uiVertex.position.y - bottomY) / height : 0f);
 			vh.SetUIVertex(uiVertex,i);
 		}
 	}

@@ -56,7 +56,7 @@ public class LPEffectsPool : com.CYNORIX.GameManagerFramework.SingletonGameObjec
       }
 
       // A new instance is created only when every pooled instance is active.
-      result = Instantiate(prefab) as T;
+      result = Instantiate(prefab);
       effectById[bubbleId][key].Add(result);
 
       if (result == null)

@@ -12,7 +12,7 @@ public class LoadAssetOnStart : MonoBehaviour {
 
 	void OnAssetLoaded(GameObject myasset)
 	{
-		GameObject Instance = (GameObject) Instantiate(myasset);
+		Instantiate(myasset);
 	}
 	// Update is called once per frame
 	void Update () {

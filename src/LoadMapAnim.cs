@@ -9,7 +9,7 @@ public class LoadMapAnim : MonoBehaviour {
 
 	void Start ()
 	{
-		GameObject characterAnim = (GameObject)Instantiate(animObj, transform.position, transform.rotation);
+		GameObject characterAnim = Instantiate(animObj, transform.position, transform.rotation);
 		characterAnim.transform.SetParent(transform);
 
 		characterAnim.transform.localPosition = new Vector3 (0, 0, 0);

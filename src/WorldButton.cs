@@ -472,7 +472,7 @@ public class WorldButton : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
                     {
                         // Portraits fan out by padding 0.042: i=2 gives 0.084, or 0.294 when
                         // shifted.
-                        offset = playerIsSeeingPreviousLevel ? baseWidth + (padding * (float)i) : (padding * (float)i);
+                        offset = playerIsSeeingPreviousLevel ? baseWidth + (padding * i) : (padding * i);
                     }
                     instantiateFriendPortrait(aFBID,offset,i,numberOfFriends);
                 }
