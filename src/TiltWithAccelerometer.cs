@@ -24,10 +24,10 @@ public class TiltWithAccelerometer : MonoBehaviour
 		initialGyroY = 90f;
 		gyroCoords = Input.gyro.attitude.eulerAngles;
 		initialForward=transform.forward;
-		// 0.017453292 converts degrees to radians, since RotateTowards takes radians. Both targets
+		// Mathf.Deg2Rad converts degrees to radians, since RotateTowards takes radians. Both targets
 		// are fixed at wake from the starting orientation.
-		tiltLookLeft=Vector3.RotateTowards(transform.forward, -transform.right, 0.017453292f*maxAngle, 1);
-		tiltLookRight=Vector3.RotateTowards(transform.forward, transform.right, 0.017453292f*maxAngle, 1);
+		tiltLookLeft=Vector3.RotateTowards(transform.forward, -transform.right, Mathf.Deg2Rad*maxAngle, 1);
+		tiltLookRight=Vector3.RotateTowards(transform.forward, transform.right, Mathf.Deg2Rad*maxAngle, 1);
 	}
 	
 	void OnDrawGizmos()
