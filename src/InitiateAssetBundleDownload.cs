@@ -69,19 +69,19 @@ public class InitiateAssetBundleDownload : MonoBehaviour
 		DebugColor.Log ("[Already downloaded] Start check", "red");
 
 		bool check = true;
-		string v = Resources.Load<TextAsset> ("BuildVersion/iOSVersion").text;
+		string version = Resources.Load<TextAsset> ("BuildVersion/iOSVersion").text;
 
 		foreach (string assetBundleName in BundleConfig.AllBundles ()) {
-			int x = 0;
+			int downloaded = 0;
 
 			// Keys carry the build version, so a new build with different version text reads every
 			// pack as not downloaded.
-			if (PlayerPrefs.HasKey (assetBundleName + "_v" + v)) {
+			if (PlayerPrefs.HasKey (assetBundleName + "_v" + version)) {
 				DebugColor.Log ("[Already downloaded] true", "red");
-				x = PlayerPrefs.GetInt (assetBundleName + "_v" + v);
+				downloaded = PlayerPrefs.GetInt (assetBundleName + "_v" + version);
 			}
-			// A missing key leaves x at 0, which counts as not downloaded.
-			if (x == 0) {
+			// A missing key leaves downloaded at 0, which counts as not downloaded.
+			if (downloaded == 0) {
 				check = false;
 				DebugColor.Log ("[Already downloaded] false", "red");
 			}
@@ -93,10 +93,10 @@ public class InitiateAssetBundleDownload : MonoBehaviour
 
 	void SetAssetBundlesDownloaded ()
 	{
-		string v = Resources.Load<TextAsset> ("BuildVersion/iOSVersion").text;
+		string version = Resources.Load<TextAsset> ("BuildVersion/iOSVersion").text;
 
 		foreach (string assetBundleName in BundleConfig.AllBundles()) {
-			PlayerPrefs.SetInt (assetBundleName+"_v"+v, 1);
+			PlayerPrefs.SetInt (assetBundleName+"_v"+version, 1);
 			DebugColor.Log ("[Already downloaded] Setting " + assetBundleName + " as downloaded", "red");
 		}
 	}
@@ -112,7 +112,7 @@ public class InitiateAssetBundleDownload : MonoBehaviour
 	}
 
 
-	void HandleOnDownloadComplete (uint obj)
+	void HandleOnDownloadComplete (uint storedCount)
 	{
 		// Packs are marked downloaded before opening, so a failed open still counts them as stored
 		// next time.
@@ -125,12 +125,12 @@ public class InitiateAssetBundleDownload : MonoBehaviour
 		BundleLoader.Instance.OpenBundles (BundleConfig.AllBundles (), OnDownloadFinished);
 	}
 
-	void HandleOnProgressUpdated (uint arg1, float arg2)
+	void HandleOnProgressUpdated (uint index, float progress)
 	{
-		myLoadingBar.Value = arg2;
+		myLoadingBar.Value = progress;
 	}
 
-	private void OnDownloadFinished (bool a)
+	private void OnDownloadFinished (bool allOpen)
 	{
 		if (OnAllBundlesReady != null)
 			OnAllBundlesReady (this);
