@@ -125,19 +125,19 @@ public class TouchRotator : BubbleShooterMonoBehaviour {
 
                	 		RaycastHit hit;
                 			RaycastHit oldHit;
-                			int m = 1 << LayerMask.NameToLayer("Cylinder");
-                			bool currRay = Physics.Raycast(ray, out hit, 40, m);
-                			bool lRay = Physics.Raycast(lastRay, out oldHit, 40, m);
+                			int cylinderMask = 1 << LayerMask.NameToLayer("Cylinder");
+                			bool currentRayHits = Physics.Raycast(ray, out hit, 40, cylinderMask);
+                			bool lastRayHits = Physics.Raycast(lastRay, out oldHit, 40, cylinderMask);
 
                 			// The first ray to hit gives the anchor, and the angle is measured
                 			// from the next frame.
-                			if (currRay && !lRay)
+                			if (currentRayHits && !lastRayHits)
                 			{
                     				lastRay = ray;
                     				return;
                 			}
 
-                			if (currRay && lRay && oldHit.collider == hit.collider)
+                			if (currentRayHits && lastRayHits && oldHit.collider == hit.collider)
                 			{
                     				Vector3 vec1 = hit.point - transform.position;
                     				Vector3 vec2 = oldHit.point - transform.position;
