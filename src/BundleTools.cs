@@ -42,21 +42,21 @@ public class BundleTools : MonoBehaviour {
 					
 					if(theEntry.IsDirectory) continue;
 				
-					string directoryName = theEntry.Name;
+					string entryName = theEntry.Name;
 				
-					if (directoryName != string.Empty)
+					if (entryName != string.Empty)
 					{
 						
 						// Entries whose file name starts with "." are skipped.
-						if(Path.GetFileName(directoryName).StartsWith(".")) continue;
+						if(Path.GetFileName(entryName).StartsWith(".")) continue;
 						
-						string tmpFile = Path.Combine(tmpPath, directoryName + ".tmp");
-						string fileName = Path.Combine(outputPath, directoryName);
+						string tmpFile = Path.Combine(tmpPath, entryName + ".tmp");
+						string fileName = Path.Combine(outputPath, entryName);
 						
 						// Entries whose names use ".." or rooted paths would resolve outside these
 						// folders, so they are dropped.
 						if(!IsInsideFolder(tmpPath, tmpFile) || !IsInsideFolder(outputPath, fileName)){
-							Debug.LogWarning("Skipping zip entry outside the output folder: " + directoryName);
+							Debug.LogWarning("Skipping zip entry outside the output folder: " + entryName);
 							continue;
 						}
 						
