@@ -33,9 +33,9 @@ using UnityEngine;
 			// fieldOfView is vertical, so height is derived from the fixed world width. Example: 9
 			// wide on 1920x1080 gives 5.06 high, and at 60 degrees the camera goes to z = -4.38.
 			float fHeight = fWidth / Screen.width * Screen.height;
-			float vWidth = fHeight / (2*Mathf.Tan(.5f * myCamera.fieldOfView * Mathf.Deg2Rad));
+			float distance = fHeight / (2*Mathf.Tan(.5f * myCamera.fieldOfView * Mathf.Deg2Rad));
 			Vector3 pos = myCamera.transform.position;
-			pos.z = -vWidth;
+			pos.z = -distance;
 			myCamera.transform.position = pos;
 		}
 		#endregion
