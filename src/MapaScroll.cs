@@ -52,10 +52,10 @@ public class MapaScroll : StateMachine
         cpos = Input.mousePosition;
         // Both screen points are converted at the camera's default depth, so diff is a world-space
         // Y delta and not a pixel count.
-        float l1 = cam.ScreenToWorldPoint(lastpos).y;
-        float l2 = cam.ScreenToWorldPoint(cpos).y;
+        float lastY = cam.ScreenToWorldPoint(lastpos).y;
+        float currentY = cam.ScreenToWorldPoint(cpos).y;
         // calculamos la diferencia
-        float diff = l2 - l1;
+        float diff = currentY - lastY;
         // calculamos la Inertia
         if (diff!=0)
         {
@@ -120,12 +120,12 @@ public class MapaScroll : StateMachine
         detph = cam.transform.InverseTransformPoint(DownDummy.transform.position).z;
         // These are the bottom and top of the viewport, taken at the DownDummy's depth. Their
         // world Y difference is the visible height at that distance.
-        Vector3 V1 = new Vector3(0.5f, 0, detph);
-        Vector3 V2 = new Vector3(0.5f, 1, detph);
+        Vector3 viewBottom = new Vector3(0.5f, 0, detph);
+        Vector3 viewTop = new Vector3(0.5f, 1, detph);
         //Podemos calcular la diferencia en espacio de pantalla de dichos 2 puntos.
-        V1 = cam.ViewportToWorldPoint(V1);
-        V2 = cam.ViewportToWorldPoint(V2);
-        float Ydiff = V2.y - V1.y;
+        viewBottom = cam.ViewportToWorldPoint(viewBottom);
+        viewTop = cam.ViewportToWorldPoint(viewTop);
+        float Ydiff = viewTop.y - viewBottom.y;
         //calculamos el scroll wn y
         MinScrollY = (MaxScrollY + (DownDummy.transform.localPosition.y - UpDummy.transform.localPosition.y + Ydiff));
     }
