@@ -52,28 +52,28 @@ public class LPBubbleFX : BubbleExplosionFX
       if (spawnOnReachTarget != null)
       {
 	      
-	      AnimationToTarget alt = null;
+	      AnimationToTarget existingAnimation = null;
 	      // altMode reuses an existing AnimationToTarget in the scene. If none is found, a star is
 	      // created under the pop-ups manager.
 	      if (altMode)
 	      {
-		      alt = FindObjectOfType<AnimationToTarget>();
-		      if (alt != null) {
-			      alt.OnAnimationFinished += HandleOnPreAnimationFinished;
-			      alt.StartAnimation();
+		      existingAnimation = FindObjectOfType<AnimationToTarget>();
+		      if (existingAnimation != null) {
+			      existingAnimation.OnAnimationFinished += HandleOnPreAnimationFinished;
+			      existingAnimation.StartAnimation();
 		      }
 	      }
 
-	      if (alt == null)
+	      if (existingAnimation == null)
 	      {
 		      GameObject star = Instantiate(spawnOnReachTarget);
 		      star.transform.SetParent(FindObjectOfType<CommonFlowPopUpsManager>().transform);
 
 		      star.transform.localPosition = Vector3.zero;
 		      star.transform.localScale = Vector3.one;
-		      AnimationToTarget a = star.GetComponent<AnimationToTarget>();
-		      a.OnAnimationFinished += HandleOnPreAnimationFinished;
-		      a.StartAnimation();
+		      AnimationToTarget starAnimation = star.GetComponent<AnimationToTarget>();
+		      starAnimation.OnAnimationFinished += HandleOnPreAnimationFinished;
+		      starAnimation.StartAnimation();
 	      }
       }
       // Unsubscribing before pooling keeps a reused instance from handling its next arrival twice.
