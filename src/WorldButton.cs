@@ -482,11 +482,11 @@ public class WorldButton : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
 
     private void instantiateFriendPortrait(string friendID, float xOffset, int order, int numberOfFriends)
     {
-        GameObject fbPortraitPrefab = Instantiate(Resources.Load("Prefabs/fpo_portraitFriends", typeof(GameObject))) as GameObject;
-        fbPortraitPrefab.transform.parent = gameObject.transform;
+        GameObject fbPortrait = Instantiate(Resources.Load("Prefabs/fpo_portraitFriends", typeof(GameObject))) as GameObject;
+        fbPortrait.transform.parent = gameObject.transform;
         // Offset a bit to find the grid.
-        fbPortraitPrefab.transform.localPosition = new Vector3(xOffset,0.155f,0.031f); //Asumming a mesh of 0.2572261 by 0.05560745
-        billboardInstance = fbPortraitPrefab.GetComponent<FacebookFriendsCameraFacingBillboard>();
+        fbPortrait.transform.localPosition = new Vector3(xOffset,0.155f,0.031f); //Asumming a mesh of 0.2572261 by 0.05560745
+        billboardInstance = fbPortrait.GetComponent<FacebookFriendsCameraFacingBillboard>();
         billboardInstance.fbID = friendID; 
         // Earlier portraits sort higher: with 5 friends the orders are 5,4,3,2,1.
         billboardInstance.SetOrderInLayer(Math.Abs(order-numberOfFriends));
