@@ -109,7 +109,7 @@ public class BubbleExplosionFX : BubbleShooterMonoBehaviour, IDie
     protected IEnumerator animate()
     {
         anim.Play(state);
-        var result = true;
+        var playing = true;
         yield return new WaitForEndOfFrame();
         do
         {
@@ -122,9 +122,9 @@ public class BubbleExplosionFX : BubbleShooterMonoBehaviour, IDie
             }
             // The loop also ends if the Animator leaves the state, for example through a
             // transition, and not only when the clip completes.
-            result = asi.IsName(state) && asi.normalizedTime < 1;
+            playing = asi.IsName(state) && asi.normalizedTime < 1;
             yield return new WaitForEndOfFrame();
-        } while (result);
+        } while (playing);
         EndEffect();
     }
 
