@@ -127,8 +127,7 @@ public class SpinAroundAxis : MonoBehaviour {
         // The ease factor runs from curve(0) just after release to curve(1) once brakeTimer has
         // counted down secondsToBrake.
         float ease = elasticityCurve.Evaluate((secondsToBrake-brakeTimer)/secondsToBrake);
-        Vector3 final = lastDragVector * ease;
-        dragVector = final;
+        dragVector = lastDragVector * ease;
     }
 
     void OnDrawGizmos()
