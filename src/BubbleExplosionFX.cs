@@ -70,7 +70,7 @@ public class BubbleExplosionFX : BubbleShooterMonoBehaviour, IDie
             RaiseDie();
         }
         // IMPACT effects stay alive until the current shot ends, then end early through
-        // HandleOnShootEnded2.
+        // HandleOnShootEnded.
         switch (destroy)
         {
             case LPEffectEvent.IMPACT:
@@ -90,7 +90,7 @@ public class BubbleExplosionFX : BubbleShooterMonoBehaviour, IDie
         OnDie = null;
     }
 
-    protected virtual void HandleOnShootEnded2(NewShooter ns, BShooterColliderBase c, RaycastHit2D rh)
+    protected virtual void HandleOnShootEnded(NewShooter ns, BShooterColliderBase c, RaycastHit2D rh)
     {
         RemoveCustomEvents();
         EndEffect();
@@ -109,7 +109,7 @@ public class BubbleExplosionFX : BubbleShooterMonoBehaviour, IDie
     protected IEnumerator animate()
     {
         anim.Play(state);
-        var result = true;
+        var playing = true;
         yield return new WaitForEndOfFrame();
         do
         {
@@ -122,9 +122,9 @@ public class BubbleExplosionFX : BubbleShooterMonoBehaviour, IDie
             }
             // The loop also ends if the Animator leaves the state, for example through a
             // transition, and not only when the clip completes.
-            result = asi.IsName(state) && asi.normalizedTime < 1;
+            playing = asi.IsName(state) && asi.normalizedTime < 1;
             yield return new WaitForEndOfFrame();
-        } while (result);
+        } while (playing);
         EndEffect();
     }
 
@@ -186,11 +186,11 @@ public class BubbleExplosionFX : BubbleShooterMonoBehaviour, IDie
 
     protected virtual void RemoveCustomEvents()
     {
-        main.OnShootEnded.RemoveListener(HandleOnShootEnded2);
+        main.OnShootEnded.RemoveListener(HandleOnShootEnded);
     }
 
     protected virtual void AddCustomEvents()
     {
-        main.OnShootEnded.AddListener(HandleOnShootEnded2);
+        main.OnShootEnded.AddListener(HandleOnShootEnded);
     }
 }

@@ -22,7 +22,7 @@ public class LPEffectsPool : com.CYNORIX.GameManagerFramework.SingletonGameObjec
    /// <summary>
    /// Prefabs that share a name share one pool for the same bubble id.
    /// </summary>
-   public T GetTransform<T>(int bubbleId, T prefab) where T : MonoBehaviour
+   public T GetEffect<T>(int bubbleId, T prefab) where T : MonoBehaviour
    {
       string key = prefab.name;
       if (!effectById.ContainsKey(bubbleId))
@@ -56,7 +56,7 @@ public class LPEffectsPool : com.CYNORIX.GameManagerFramework.SingletonGameObjec
       }
 
       // A new instance is created only when every pooled instance is active.
-      result = Instantiate(prefab) as T;
+      result = Instantiate(prefab);
       effectById[bubbleId][key].Add(result);
 
       if (result == null)

@@ -472,7 +472,7 @@ public class WorldButton : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
                     {
                         // Portraits fan out by padding 0.042: i=2 gives 0.084, or 0.294 when
                         // shifted.
-                        offset = playerIsSeeingPreviousLevel ? baseWidth + (padding * (float)i) : (padding * (float)i);
+                        offset = playerIsSeeingPreviousLevel ? baseWidth + (padding * i) : (padding * i);
                     }
                     instantiateFriendPortrait(aFBID,offset,i,numberOfFriends);
                 }
@@ -482,11 +482,11 @@ public class WorldButton : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
 
     private void instantiateFriendPortrait(string friendID, float xOffset, int order, int numberOfFriends)
     {
-        GameObject fbPortraitPrefab = Instantiate(Resources.Load("Prefabs/fpo_portraitFriends", typeof(GameObject))) as GameObject;
-        fbPortraitPrefab.transform.parent = gameObject.transform;
+        GameObject fbPortrait = Instantiate(Resources.Load("Prefabs/fpo_portraitFriends", typeof(GameObject))) as GameObject;
+        fbPortrait.transform.parent = gameObject.transform;
         // Offset a bit to find the grid.
-        fbPortraitPrefab.transform.localPosition = new Vector3(xOffset,0.155f,0.031f); //Asumming a mesh of 0.2572261 by 0.05560745
-        billboardInstance = fbPortraitPrefab.GetComponent<FacebookFriendsCameraFacingBillboard>();
+        fbPortrait.transform.localPosition = new Vector3(xOffset,0.155f,0.031f); //Asumming a mesh of 0.2572261 by 0.05560745
+        billboardInstance = fbPortrait.GetComponent<FacebookFriendsCameraFacingBillboard>();
         billboardInstance.fbID = friendID; 
         // Earlier portraits sort higher: with 5 friends the orders are 5,4,3,2,1.
         billboardInstance.SetOrderInLayer(Math.Abs(order-numberOfFriends));
