@@ -117,7 +117,7 @@ namespace ElmeNex.BubbleShooter
                     // between gameFinished and gameContinued and after gameEnded.
                     if (checkTime)
                     {
-                        VerifyGameConditions2();
+                        VerifyTimeConditions();
                     }
 
                     gameConditionsManager.CheckEmptyPivots();
@@ -1061,7 +1061,7 @@ namespace ElmeNex.BubbleShooter
             hasShootThisGroup = false;
         }
         
-        protected void VerifyGameConditions2()
+        protected void VerifyTimeConditions()
         {
             gameConditionsManager.CheckTimeConditions();
             main.TestResult();
