@@ -65,7 +65,7 @@ namespace ElmeNex.BubbleShooter
             }
         }
         
-        protected void gameEnded(bool p)
+        protected void gameEnded(bool destroyedByPlayer)
         {
             checkTime = false;
             // OnBeforeTurn and OnMulti listeners are dropped on every game end, so anything that
