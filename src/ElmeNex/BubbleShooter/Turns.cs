@@ -738,8 +738,7 @@ namespace ElmeNex.BubbleShooter
                 //contemplate the remaining alphas
                 foreach (BubblePosData bpd in turnData.toCheck)
                 {
-                    BubblePosData bpdCheck = bpd;
-                    Bubble cb = bpdCheck.hexGrid.nhc.GetBubbleFromHexCoord(bpdCheck.hexCoord);
+                    Bubble cb = bpd.hexGrid.nhc.GetBubbleFromHexCoord(bpd.hexCoord);
                     if (cb != null && !cb.isDead && cb.hexGrid != null)
                     {
                         cb.NewCollisionSystemTrigger(fd, turnData, fd.bubbleOrigin,
@@ -753,13 +752,12 @@ namespace ElmeNex.BubbleShooter
                 //check if all affected bubbles have triggered
                 foreach (BubblePosData bpd in fd.lastTurn.toCheck)
                 {
-                    BubblePosData pd = bpd;
-                    if (!fd.proccessed.Contains(pd))
+                    if (!fd.proccessed.Contains(bpd))
                     {
-                        Bubble b = pd.hexGrid.nhc.GetBubbleFromHexCoord(pd.hexCoord);
+                        Bubble b = bpd.hexGrid.nhc.GetBubbleFromHexCoord(bpd.hexCoord);
                         if (b != null)
                         {
-                            fd.proccessed.Add(pd);
+                            fd.proccessed.Add(bpd);
                         }
                     }
                 }
