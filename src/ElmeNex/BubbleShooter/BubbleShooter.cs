@@ -520,7 +520,7 @@ namespace ElmeNex.BubbleShooter
         public BubbleData GetRandomBulletDataFromLevelSetup(bool checkIsBase, List<int> ignoreIds)
         {
             BubbleData current;
-            bool ignore = false;
+            bool anyShootable = false;
             BubbleData tmp = null;
             // Before sampling, this checks that at least one listed id can be shot. If none can,
             // it returns null instead of looping on canBeShoot.
@@ -535,7 +535,7 @@ namespace ElmeNex.BubbleShooter
                     tmp = GetBubbleDataById(baseBubblesIdsInSceneSetup[i]);
                     if (tmp.canBeShoot)
                     {
-                        ignore = true;
+                        anyShootable = true;
                         break;
                     }
                 }
@@ -551,12 +551,12 @@ namespace ElmeNex.BubbleShooter
                     tmp = GetBubbleDataById(bubblesIdsInSceneSetup[i]);
                     if (tmp.canBeShoot)
                     {
-                        ignore = true;
+                        anyShootable = true;
                         break;
                     }
                 }
             }
-            if (!ignore)
+            if (!anyShootable)
             {
                 return null;
             }
@@ -624,7 +624,7 @@ namespace ElmeNex.BubbleShooter
                 return null;
             }
             BubbleData current;
-            bool ignore = false;
+            bool anyShootable = false;
             BubbleData tmp = null;
             if (checkIsBase)
             {
@@ -635,7 +635,7 @@ namespace ElmeNex.BubbleShooter
                     tmp = GetBubbleDataById(baseBubblesIdsInScene[i]);
                     if (tmp.canBeShoot)
                     {
-                        ignore = true;
+                        anyShootable = true;
                         break;
                     }
                 }
@@ -647,12 +647,12 @@ namespace ElmeNex.BubbleShooter
                     tmp = GetBubbleDataById(bubblesIdsInScene[i]);
                     if (tmp.canBeShoot)
                     {
-                        ignore = true;
+                        anyShootable = true;
                         break;
                     }
                 }
             }
-            if (!ignore)
+            if (!anyShootable)
             {
                 return null;
             }
