@@ -474,19 +474,19 @@ namespace ElmeNex.BubbleShooter
             // Rebuilds the scene lists from the live grids, so this method counts only active
             // bubbles.
             CalculateBubblesIdsInScene();
-            int current_id = 0;
+            int shootableBaseIdCount = 0;
             for (int i = 0; i < bubblesIdsInScene.Count; i++)
             {
                 BubbleData bd = GetBubbleDataById(bubblesIdsInScene[i]);
                 if ((bd.bubbleType == BubbleType.BASE) && bd.canBeShoot)
                 {
-                    current_id++;
+                    shootableBaseIdCount++;
                 }
             }
-            Debug.Log("CurrentSHootable bubbles in scene:" + current_id);
+            Debug.Log("CurrentSHootable bubbles in scene:" + shootableBaseIdCount);
             // True only when exactly one shootable base colour is left. With none left it returns
             // false.
-            return current_id == 1;
+            return shootableBaseIdCount == 1;
         }
 
         public BubbleData GetRandomBulletDataInSetup(List<int> ignoreIds)
