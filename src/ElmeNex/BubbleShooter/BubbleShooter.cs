@@ -1206,11 +1206,11 @@ namespace ElmeNex.BubbleShooter
 
             // Drops the first six characters and parses the rest as an integer. For example,
             // "abcdef12" becomes "12" and then 12; a name of any other shape sends level 0.
-            var n = levelFileName.Remove(0, Mathf.Min(6, levelFileName.Length));
+            var levelNumberText = levelFileName.Remove(0, Mathf.Min(6, levelFileName.Length));
             int levelNumber;
-            int.TryParse(n, out levelNumber);
+            int.TryParse(levelNumberText, out levelNumber);
             // Eventos para Tune. Analytics
-            UcSend.FinishActivity(string.Empty, n, levelNumber, levelFileName, won, levelTime);
+            UcSend.FinishActivity(string.Empty, levelNumberText, levelNumber, levelFileName, won, levelTime);
         }
 
         public void HandleBubbleDestroyedOutOfTurn(HexGrid hg, int bubbleId)
