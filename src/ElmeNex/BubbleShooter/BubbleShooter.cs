@@ -984,10 +984,9 @@ namespace ElmeNex.BubbleShooter
 
         public void HandleBulletShot(NewShooter nshooter, BubbleBullet bullet)
         {
-            int shotConsumed = -1;
             // This uses the current shooter's selected bubble, not the bullet passed in. Its id
             // must be in the cache, and its shotsConsumed value is added to the shot count.
-            shotConsumed = bubbleDataByID[newShootersManager.currentShooter.selectedBubble.bubbleId].shotsConsumed;
+            int shotConsumed = bubbleDataByID[newShootersManager.currentShooter.selectedBubble.bubbleId].shotsConsumed;
             gameConditionsManager.bulletsShot += shotConsumed;
 
             // The first-move analytics event is sent only once per game start;
@@ -1220,8 +1219,6 @@ namespace ElmeNex.BubbleShooter
 
         public void CollidedBullet(BubbleBullet bullet, BShooterColliderBase collisionObject, RaycastHit2D rh)
         {
-            NewShooter ns = bullet.nshooter;
-
             BSHexCoord lPos = collisionObject.GetBulletToBubblePosition(bullet, collisionObject, rh.point);
             // A focus is created from the bullet before the bullet dies, while its data is still
             // valid.
