@@ -801,7 +801,7 @@ namespace ElmeNex.BubbleShooter
             matchedBubblesById[id] += 1;
             orphansAndMatchedBubblesById[id] += 1;
 
-            IDie die = (IDie)b;
+            IDie die = b;
 
             if(multiplier == -1)
                 multiplier = 0;
@@ -828,7 +828,7 @@ namespace ElmeNex.BubbleShooter
             orphansById[id] += 1;
             orphansAndMatchedBubblesById[id] += 1;
 
-            IDie die = (IDie)b;
+            IDie die = b;
             if(multiplier == -1)
                 multiplier = 0;
 
