@@ -806,8 +806,7 @@ namespace ElmeNex.BubbleShooter
             if(multiplier == -1)
                 multiplier = 0;
 
-            int points = 0;
-            points = AppData.CalculatePoints("Match Bubble",multiplier,AppData.pointsPerMatch,AppData.IncrementMatchPerMultiplier,AppData.pointsPerMatchLimit);
+            int points = AppData.CalculatePoints("Match Bubble",multiplier,AppData.pointsPerMatch,AppData.IncrementMatchPerMultiplier,AppData.pointsPerMatchLimit);
             if(UsingPowerUps)
             {
                 points += AppData.CalculatePoints("Match Bubble(POWER UP)",multiplier,AppData.pointsPerPowerUp,AppData.IncrementPowerUpPerMultiplier,AppData.pointsPerPowerUpLimit);
@@ -832,8 +831,7 @@ namespace ElmeNex.BubbleShooter
             if(multiplier == -1)
                 multiplier = 0;
 
-            int points = 0;
-            points = AppData.CalculatePoints("Orphan Bubble",multiplier,AppData.pointsPerOrphan,AppData.IncrementOrphansPerMultiplier,AppData.pointsPerOrphanLimit);
+            int points = AppData.CalculatePoints("Orphan Bubble",multiplier,AppData.pointsPerOrphan,AppData.IncrementOrphansPerMultiplier,AppData.pointsPerOrphanLimit);
             if(UsingPowerUps)
             {
                 points += AppData.CalculatePoints("Orphan Bubble(POWER UP)",multiplier,AppData.pointsPerPowerUp,AppData.IncrementPowerUpPerMultiplier,AppData.pointsPerPowerUpLimit);
@@ -1263,8 +1261,7 @@ namespace ElmeNex.BubbleShooter
         /// <param name="gcd">Gcd.</param>
         protected bool CheckEmptyObjectivePivots(GameConditionData gcd)
         {
-            var result = OperatorQuery(getEmptyObjectivePivots(), gcd.number, gcd.cOperator);
-            return result;
+            return OperatorQuery(getEmptyObjectivePivots(), gcd.number, gcd.cOperator);
         }
 
         public int getEmptyObjectivePivots()
@@ -1322,9 +1319,7 @@ namespace ElmeNex.BubbleShooter
         /// <param name="gcd">Gcd.</param>
         protected bool CheckTimeCondition(GameConditionData gcd)
         {
-            bool result = OperatorQuery(main.levelTime, gcd.number, gcd.cOperator);
-
-            return result;
+            return OperatorQuery(main.levelTime, gcd.number, gcd.cOperator);
         }
 
 
@@ -1397,8 +1392,7 @@ namespace ElmeNex.BubbleShooter
                 }
             }
 
-            var result = OperatorQuery(i, gcd.number, gcd.cOperator);
-            return result;
+            return OperatorQuery(i, gcd.number, gcd.cOperator);
         }
 
 
@@ -1409,8 +1403,7 @@ namespace ElmeNex.BubbleShooter
         /// <param name="gcd">Gcd.</param>
         protected bool CheckBulletsShot(GameConditionData gcd)
         {
-            var result = OperatorQuery(bulletsShot, gcd.number, gcd.cOperator);
-            return result;
+            return OperatorQuery(bulletsShot, gcd.number, gcd.cOperator);
         }
 
         /// <summary>
@@ -1422,8 +1415,7 @@ namespace ElmeNex.BubbleShooter
         {
             if(gcd.bubbleIds.Count == 0)
             {
-                var result = OperatorQuery(matchedBubbles, gcd.number, gcd.cOperator);
-                return result;
+                return OperatorQuery(matchedBubbles, gcd.number, gcd.cOperator);
             }
             else
             {
@@ -1435,8 +1427,7 @@ namespace ElmeNex.BubbleShooter
                     // This throws if a listed id was never seeded by ResetGame.
                     i += matchedBubblesById[bubbleId];
                 }
-                var result = OperatorQuery(i, gcd.number, gcd.cOperator);
-                return result;
+                return OperatorQuery(i, gcd.number, gcd.cOperator);
             }
         }
         /// <summary>
@@ -1448,8 +1439,7 @@ namespace ElmeNex.BubbleShooter
         {
             if(gcd.bubbleIds.Count == 0)
             {
-                var result = OperatorQuery(orphans, gcd.number, gcd.cOperator);
-                return result;
+                return OperatorQuery(orphans, gcd.number, gcd.cOperator);
             }
             else
             {
@@ -1460,8 +1450,7 @@ namespace ElmeNex.BubbleShooter
                     bubbleId = gcd.bubbleIds[j];
                     i += orphansById[bubbleId];
                 }
-                var result = OperatorQuery(i, gcd.number, gcd.cOperator);
-                return result;
+                return OperatorQuery(i, gcd.number, gcd.cOperator);
             }
         }
         /// <summary>
@@ -1473,8 +1462,7 @@ namespace ElmeNex.BubbleShooter
         {
             if(gcd.bubbleIds.Count == 0)
             {
-                var result = OperatorQuery(orphansAndMatchedBubbles, gcd.number, gcd.cOperator);
-                return result;
+                return OperatorQuery(orphansAndMatchedBubbles, gcd.number, gcd.cOperator);
             }
             else
             {
@@ -1485,8 +1473,7 @@ namespace ElmeNex.BubbleShooter
                     bubbleId = gcd.bubbleIds[j];
                     i += orphansAndMatchedBubblesById[bubbleId];
                 }
-                var result = OperatorQuery(i, gcd.number, gcd.cOperator);
-                return result;
+                return OperatorQuery(i, gcd.number, gcd.cOperator);
             }
         }
         /// <summary>
@@ -1496,8 +1483,7 @@ namespace ElmeNex.BubbleShooter
         /// <param name="gcd">Gcd.</param>
         protected bool CheckMatches(GameConditionData gcd)
         {
-            var result = OperatorQuery(matches, gcd.number, gcd.cOperator);
-            return result;
+            return OperatorQuery(matches, gcd.number, gcd.cOperator);
         }
 
         /// <summary>
@@ -1507,8 +1493,7 @@ namespace ElmeNex.BubbleShooter
         /// <param name="gcd">Gcd.</param>
         protected bool CheckScore(GameConditionData gcd)
         {
-            var result = OperatorQuery(score, gcd.number, gcd.cOperator);
-            return result;
+            return OperatorQuery(score, gcd.number, gcd.cOperator);
         }
 
 
