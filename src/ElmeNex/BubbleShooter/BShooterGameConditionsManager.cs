@@ -660,11 +660,11 @@ namespace ElmeNex.BubbleShooter
 
 
 
-        public void UpdateStadistics(List<IDie> List)
+        public void UpdateStadistics(List<IDie> dying)
         {
-            for(int i= 0;i< List.Count;i++)
+            for(int i= 0;i< dying.Count;i++)
             {
-                IDie die = List[i];
+                IDie die = dying[i];
 
                 if(die!= null)
                 {
