@@ -248,9 +248,7 @@ namespace ElmeNex.BubbleShooter
                 fPosition = transform.position;
                 acumDelta = 0;
                 _direction = transform.up;
-                bool condition = false;
-                condition = nshooter.onExitScreenAction == BSShooterExitScreenAction.DESTROY;
-                if (condition)
+                if (nshooter.onExitScreenAction == BSShooterExitScreenAction.DESTROY)
                 {
                     // The viewport is padded by 5% on each side so the bullet is only destroyed
                     // once fully off screen.
