@@ -151,8 +151,7 @@ namespace ElmeNex.BubbleShooter{
 		protected float DistanceCursorYToBody(Transform item){
 			// Signed vertical offset of the touch from the item: positive above, negative below.
 			Vector3 d = worldPoint - item.position;
-			float dot = Vector3.Dot(Vector3.up, d);
-            return dot;
+            return Vector3.Dot(Vector3.up, d);
 		}
 
 		public void DrawLinesData()
@@ -179,11 +178,10 @@ namespace ElmeNex.BubbleShooter{
 		protected void ClearDots(){
 			if (lastDotsBubbleId != -1)
             {
-				List<LaserSightDot> tDots = null;
 				int i = 0;
 				// Dots of the previously drawn bubble id are hidden, so switching bubbles leaves
 				// no stale dots.
-				tDots = laserSightPoolByBubbleId [lastDotsBubbleId];
+				List<LaserSightDot> tDots = laserSightPoolByBubbleId [lastDotsBubbleId];
 				for (; i < tDots.Count; i++) {
 					tDots [i].SetActive (false);
 				}
@@ -286,10 +284,9 @@ namespace ElmeNex.BubbleShooter{
             bool teleporMustEnd = false;
 			do{ // if raycast hit a collider as same as Ths collider
                     
-				int c = 0;
 				// Colliders under the start point are disabled for the cast so it does not hit
 				// what the path begins inside; they are re-enabled at the end of each iteration.
-				c = Physics2D.OverlapPointNonAlloc (from, collidersOnSource);
+				int c = Physics2D.OverlapPointNonAlloc (from, collidersOnSource);
 				if (c > 0) {
 					for (int i = 0; i < c; i++) {
 						Collider2D col = collidersOnSource [i];
@@ -629,9 +626,7 @@ namespace ElmeNex.BubbleShooter{
 
 		public int populatedSlots{
 			get {
-				int c = reloadSlot.populatedSlots ();
-				
-				return c;
+				return reloadSlot.populatedSlots ();
 			}
 		}
 
