@@ -234,9 +234,9 @@ namespace ElmeNex.BubbleShooter
                     RetPos += P;
                 }
 
-                RetPos.x /= (float)positions.Length;
-                RetPos.y /= (float)positions.Length;
-                RetPos.z /= (float)positions.Length;
+                RetPos.x /= positions.Length;
+                RetPos.y /= positions.Length;
+                RetPos.z /= positions.Length;
             }
             return RetPos;
         }
