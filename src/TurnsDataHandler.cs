@@ -188,7 +188,7 @@ public class TurnsDataHandler : BubbleShooterMonoBehaviour
 
     protected GameObject InstantiateWordPrefab(GameObject prefab)
     {
-        GameObject go = (GameObject)GameObject.Instantiate(prefab);
+        GameObject go = GameObject.Instantiate(prefab);
         go.transform.SetParent(this.transform);
         // This copies this object's local position into the child's local space, not zero.
         go.transform.localPosition = this.transform.localPosition;
