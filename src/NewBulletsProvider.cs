@@ -68,8 +68,7 @@ public class NewBulletsProvider : BubbleShooterMonoBehaviour {
 	protected int GetNextBubble(){
 		main.CalculateBubblesIdsInScene ();
     
-		BubbleData db = null;
-		db = main.GetRandomBulletDataFromLevel (true, null);
+		BubbleData db = main.GetRandomBulletDataFromLevel (true, null);
 		if(db == null){
 			// Fallback to the level setup pool; the loop ends only when a valid id is found or the
 			// pool returns null.
