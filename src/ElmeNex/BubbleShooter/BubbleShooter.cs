@@ -474,19 +474,19 @@ namespace ElmeNex.BubbleShooter
             // Rebuilds the scene lists from the live grids, so this method counts only active
             // bubbles.
             CalculateBubblesIdsInScene();
-            int current_id = 0;
+            int shootableBaseIdCount = 0;
             for (int i = 0; i < bubblesIdsInScene.Count; i++)
             {
                 BubbleData bd = GetBubbleDataById(bubblesIdsInScene[i]);
                 if ((bd.bubbleType == BubbleType.BASE) && bd.canBeShoot)
                 {
-                    current_id++;
+                    shootableBaseIdCount++;
                 }
             }
-            Debug.Log("CurrentSHootable bubbles in scene:" + current_id);
+            Debug.Log("CurrentSHootable bubbles in scene:" + shootableBaseIdCount);
             // True only when exactly one shootable base colour is left. With none left it returns
             // false.
-            return current_id == 1;
+            return shootableBaseIdCount == 1;
         }
 
         public BubbleData GetRandomBulletDataInSetup(List<int> ignoreIds)
@@ -520,7 +520,7 @@ namespace ElmeNex.BubbleShooter
         public BubbleData GetRandomBulletDataFromLevelSetup(bool checkIsBase, List<int> ignoreIds)
         {
             BubbleData current;
-            bool ignore = false;
+            bool anyShootable = false;
             BubbleData tmp = null;
             // Before sampling, this checks that at least one listed id can be shot. If none can,
             // it returns null instead of looping on canBeShoot.
@@ -535,7 +535,7 @@ namespace ElmeNex.BubbleShooter
                     tmp = GetBubbleDataById(baseBubblesIdsInSceneSetup[i]);
                     if (tmp.canBeShoot)
                     {
-                        ignore = true;
+                        anyShootable = true;
                         break;
                     }
                 }
@@ -551,12 +551,12 @@ namespace ElmeNex.BubbleShooter
                     tmp = GetBubbleDataById(bubblesIdsInSceneSetup[i]);
                     if (tmp.canBeShoot)
                     {
-                        ignore = true;
+                        anyShootable = true;
                         break;
                     }
                 }
             }
-            if (!ignore)
+            if (!anyShootable)
             {
                 return null;
             }
@@ -624,7 +624,7 @@ namespace ElmeNex.BubbleShooter
                 return null;
             }
             BubbleData current;
-            bool ignore = false;
+            bool anyShootable = false;
             BubbleData tmp = null;
             if (checkIsBase)
             {
@@ -635,7 +635,7 @@ namespace ElmeNex.BubbleShooter
                     tmp = GetBubbleDataById(baseBubblesIdsInScene[i]);
                     if (tmp.canBeShoot)
                     {
-                        ignore = true;
+                        anyShootable = true;
                         break;
                     }
                 }
@@ -647,12 +647,12 @@ namespace ElmeNex.BubbleShooter
                     tmp = GetBubbleDataById(bubblesIdsInScene[i]);
                     if (tmp.canBeShoot)
                     {
-                        ignore = true;
+                        anyShootable = true;
                         break;
                     }
                 }
             }
-            if (!ignore)
+            if (!anyShootable)
             {
                 return null;
             }
@@ -984,10 +984,9 @@ namespace ElmeNex.BubbleShooter
 
         public void HandleBulletShot(NewShooter nshooter, BubbleBullet bullet)
         {
-            int shotConsumed = -1;
             // This uses the current shooter's selected bubble, not the bullet passed in. Its id
             // must be in the cache, and its shotsConsumed value is added to the shot count.
-            shotConsumed = bubbleDataByID[newShootersManager.currentShooter.selectedBubble.bubbleId].shotsConsumed;
+            int shotConsumed = bubbleDataByID[newShootersManager.currentShooter.selectedBubble.bubbleId].shotsConsumed;
             gameConditionsManager.bulletsShot += shotConsumed;
 
             // The first-move analytics event is sent only once per game start;
@@ -1206,11 +1205,11 @@ namespace ElmeNex.BubbleShooter
 
             // Drops the first six characters and parses the rest as an integer. For example,
             // "abcdef12" becomes "12" and then 12; a name of any other shape sends level 0.
-            var n = levelFileName.Remove(0, Mathf.Min(6, levelFileName.Length));
+            var levelNumberText = levelFileName.Remove(0, Mathf.Min(6, levelFileName.Length));
             int levelNumber;
-            int.TryParse(n, out levelNumber);
+            int.TryParse(levelNumberText, out levelNumber);
             // Eventos para Tune. Analytics
-            UcSend.FinishActivity(string.Empty, n, levelNumber, levelFileName, won, levelTime);
+            UcSend.FinishActivity(string.Empty, levelNumberText, levelNumber, levelFileName, won, levelTime);
         }
 
         public void HandleBubbleDestroyedOutOfTurn(HexGrid hg, int bubbleId)
@@ -1220,8 +1219,6 @@ namespace ElmeNex.BubbleShooter
 
         public void CollidedBullet(BubbleBullet bullet, BShooterColliderBase collisionObject, RaycastHit2D rh)
         {
-            NewShooter ns = bullet.nshooter;
-
             BSHexCoord lPos = collisionObject.GetBulletToBubblePosition(bullet, collisionObject, rh.point);
             // A focus is created from the bullet before the bullet dies, while its data is still
             // valid.
