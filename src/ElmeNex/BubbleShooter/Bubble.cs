@@ -783,8 +783,7 @@ namespace ElmeNex.BubbleShooter
             // Set before replacing so a second trigger in the same life does nothing; Respawn
             // clears it.
             replacementDid = true;
-            BubbleData bubbleData = null;
-            bubbleData = main.GetBubbleDataById(HiddenBubbleId);
+            BubbleData bubbleData = main.GetBubbleDataById(HiddenBubbleId);
             DoReplaceAction(fd, td, bubbleData);
         }
         public override void Respawn()
