@@ -369,7 +369,7 @@ namespace ElmeNex.BubbleShooter
         /// Unlike CreateBubbleOn, this sets the coordinate itself and neither adds to nhc nor
         /// writes level data, so the caller must register the bubble.
         /// </summary>
-        public Bubble CreateBubbleOn2(BSHexCoord n, BubbleData bd, bool updateData)
+        public Bubble CreateUnregisteredBubbleOn(BSHexCoord n, BubbleData bd, bool updateData)
         {
             Bubble b = structureProvider.GetBubbleFromPool(bd.bubblePrefab, bd);
 

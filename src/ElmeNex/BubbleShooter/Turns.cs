@@ -970,7 +970,7 @@ namespace ElmeNex.BubbleShooter
             
             BubbleData bd = main.GetBubbleDataById(bullet.bubbleId);
 
-            Bubble b = collisionObject.hexGrid.CreateBubbleOn2(hc, bd, false);
+            Bubble b = collisionObject.hexGrid.CreateUnregisteredBubbleOn(hc, bd, false);
             if (collisionObject is Bubble)
             {
                 collisionObject.hexGrid.CollidedNew(bullet, collisionObject as Bubble, rh);
